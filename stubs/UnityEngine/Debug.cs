@@ -1,0 +1,26 @@
+// Stand-in for UnityEngine.Debug: writes the game's log lines to the console; draws nothing.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) { Write("", message); }
+        public static void Log(object message, Object context) { Write("", message); }
+        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
+        public static void LogWarning(object message) { Write("warning: ", message); }
+        public static void LogWarning(object message, Object context) { Write("warning: ", message); }
+        public static void LogWarningFormat(string format, params object[] args) { Write("warning: ", string.Format(format, args)); }
+        public static void LogError(object message) { Write("error: ", message); }
+        public static void LogError(object message, Object context) { Write("error: ", message); }
+        public static void LogErrorFormat(string format, params object[] args) { Write("error: ", string.Format(format, args)); }
+        public static void LogException(Exception exception) { Write("exception: ", exception); }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+
+        static void Write(string level, object message)
+        {
+            Console.WriteLine("[frame " + Time.frameCount + "] " + level + message);
+        }
+    }
+}
