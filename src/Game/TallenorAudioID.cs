@@ -9,8 +9,7 @@ namespace Game
 		/// </summary>
 		None = 0,
 		/// <summary>
-		/// Button_Click_01 is 1001 here but 1 in ZenmeNia.Fake, so casting between the two enums
-		/// does not map names.
+		/// Button_Click_01 is 1001.
 		/// </summary>
 		Button_Click_01 = 1001,
 		Cake_Egg_MoveIn = 1100,

@@ -10,5 +10,6 @@ namespace ZenmeNia
         Non,
         RV,
         IAP,
+        Currency,
     }
 }

@@ -1,13 +1,7 @@
 using UnityEngine;
 
-namespace ZenmeNia.Fake
+namespace Game
 {
-	public enum TallenorAudioID
-	{
-		None,
-		Button_Click_01
-	}
-
 	public enum TallenorLanguage
 	{
 		English,
@@ -23,6 +17,10 @@ namespace ZenmeNia.Fake
 		Portuguese
 	}
 
+}
+
+namespace ZenmeNia
+{
 	public enum TallenorRoleBoneID
 	{
 		None,
@@ -41,11 +39,18 @@ namespace ZenmeNia.Fake
 		EyeBrow
 	}
 
+}
+
+namespace Game
+{
 	public enum TallenorSceneID
 	{
 		None,
 		CoverPage,
-		Map
+		Map,
+		Bakery_Common,
+		Contest,
+		Dressup
 	}
 
 	public enum TallenorStoreID
@@ -63,7 +68,9 @@ namespace ZenmeNia.Fake
 		Spa,
 		RMoney,
 		CoverShoot,
-		Contest
+		Contest,
+		Coins,
+		Makers
 	}
 
 	public enum TallenorUIButtonID

@@ -1,0 +1,8 @@
+namespace Game
+{
+	public enum CustomType
+	{
+		Custom_Girls,
+		Custom_Boy
+	}
+}

@@ -1,0 +1,206 @@
+using System.Collections.Generic;
+using UnityEngine;
+using strange.extensions.signal.impl;
+
+namespace Game
+{
+	/// <summary>
+	/// The game's shared state: the scene being played and the one before, the shop and recipe
+	/// chosen for the bakery, the recipe table, and the contest, task and reward values handed
+	/// from scene to scene.
+	/// </summary>
+	public class GameGlobalData
+	{
+		public TallenorSceneID CurSceneID { get; set; }
+		public TallenorSceneID FrontSceneID { get; set; }
+		public TallenorSceneID BackToSceneID { get; set; }
+
+		public BakeryStore m_CurBakeryStore = BakeryStore.shop_1;
+		public RecipeItemID m_CurRecipeItemID = RecipeItemID.ChocolateBirthdayCake;
+
+		public int MakerFoodCoins { get; set; }
+		public int MakerFoodXP { get; set; }
+		public int curCakeCompleteCount;
+		public bool rateUsShowed;
+		public bool m_TaskFinished;
+		public int ShowRVCount;
+
+		public GameObject VoteFood;
+		public int useRvCountForContest;
+		public int useDecorationTypesForContest;
+
+		public Signal<int> updateGoldAndExpSignal = new Signal<int>();
+
+		readonly Dictionary<RecipeItemID, GameRecipeItemData> m_RecipeItemDatas = new Dictionary<RecipeItemID, GameRecipeItemData>();
+
+		public GameGlobalData()
+		{
+			InitRecipeItemDatas();
+		}
+
+		public GameRecipeItemData GetRecipeItemData(RecipeItemID id)
+		{
+			return m_RecipeItemDatas[id];
+		}
+
+		/// <summary>
+		/// The first recipe of the given kind in the table.
+		/// </summary>
+		public RecipeItemID GetRecipeTypeItem(RecipeType type)
+		{
+			foreach (GameRecipeItemData data in m_RecipeItemDatas.Values)
+			{
+				if (data.m_RecipeType == type)
+				{
+					return data.m_RecipeItemID;
+				}
+			}
+			return RecipeItemID.ChocolateBirthdayCake;
+		}
+
+		public void ClearContestData()
+		{
+			VoteFood = null;
+			useRvCountForContest = 0;
+			useDecorationTypesForContest = 0;
+		}
+
+		#region recipes
+		static readonly CakeStep[] CakeBatter = { CakeStep.Egg, CakeStep.Sugar_Weight, CakeStep.Sugar_Pour, CakeStep.Butter_Melt, CakeStep.Butter_Pour, CakeStep.Flour_Shake };
+
+		void InitRecipeItemDatas()
+		{
+			AddCake(RecipeItemID.ChocolateBirthdayCake, RecipeType.RecipeType_BirthdayCake, 60, CakeColorType.Brown, CakeFrostingType.FrostingType_Birthday,
+				CakeStep.Cocoa_Weight, CakeStep.Cocoa_Pour);
+			AddCake(RecipeItemID.StrawberryBirthdayCake, RecipeType.RecipeType_BirthdayCake, 70, CakeColorType.Pink, CakeFrostingType.FrostingType_Birthday,
+				CakeStep.StrawBerry_Cut, CakeStep.StrawBerry_Bowl);
+			AddCake(RecipeItemID.CarrotBirthdayCake, RecipeType.RecipeType_BirthdayCake, 80, CakeColorType.Yellow, CakeFrostingType.FrostingType_Birthday,
+				CakeStep.Carrot_Zest, CakeStep.Carrot_Pour);
+			AddCake(RecipeItemID.CheeseWeddingCake, RecipeType.RecipeType_WeddingCake, 120, CakeColorType.White, CakeFrostingType.FrostingType_Wedding,
+				CakeStep.Cheese_Grate, CakeStep.Cheese_Pour);
+			AddCake(RecipeItemID.ChocolateWeddingCake, RecipeType.RecipeType_WeddingCake, 130, CakeColorType.Brown, CakeFrostingType.FrostingType_Wedding,
+				CakeStep.Chocolate_Melt, CakeStep.Chocolate_Pour);
+			AddCake(RecipeItemID.PrincessCake, RecipeType.RecipeType_PrincessCake, 100, CakeColorType.Pink, CakeFrostingType.FrostingType_Princess,
+				CakeStep.Lemon_Zest, CakeStep.Lemon_Put);
+
+			Add(RecipeItemID.StrawberryVanillaCupCake, RecipeType.RecipeType_CupCake, FirstStepArea.StepArea_A, 50, CakeShapeType.CupCake, CakeColorType.Pink,
+				CakeStep.Egg, CakeStep.Butter_Melt, CakeStep.Butter_Pour, CakeStep.Flour_Shake, CakeStep.StrawBerry_Cut, CakeStep.StrawBerry_Bowl,
+				CakeStep.Mix_Heavy, CakeStep.FillTheCups, CakeStep.Baking, CakeStep.CakeDesign);
+			Add(RecipeItemID.BananaChocolateCupCake, RecipeType.RecipeType_CupCake, FirstStepArea.StepArea_A, 55, CakeShapeType.CupCake, CakeColorType.Brown,
+				CakeStep.Egg, CakeStep.Butter_Melt, CakeStep.Butter_Pour, CakeStep.Flour_Shake, CakeStep.Banana_Peel, CakeStep.Banana_Bowl,
+				CakeStep.Mix_Heavy, CakeStep.FillTheCups, CakeStep.Baking, CakeStep.CakeDesign);
+
+			Add(RecipeItemID.StrawberryBananaSmoothie, RecipeType.RecipeType_Juice, FirstStepArea.StepArea_C, 40, CakeShapeType.Drink1, CakeColorType.Pink,
+				CakeStep.StrawBerry_Cut, CakeStep.Banana_Peel, CakeStep.Mix_Fruit, CakeStep.Milk, CakeStep.CakeDesign)
+				.m_AddJuiceTypes = new List<CakeJuiceType>() { CakeJuiceType.StawBerry, CakeJuiceType.Banana, CakeJuiceType.Milk };
+			Add(RecipeItemID.AppleYogurtSmoothie, RecipeType.RecipeType_Juice, FirstStepArea.StepArea_C, 40, CakeShapeType.Drink2, CakeColorType.Greend,
+				CakeStep.Apple_Peel, CakeStep.Apple_Cut, CakeStep.Mix_Fruit, CakeStep.Milk, CakeStep.CakeDesign)
+				.m_AddJuiceTypes = new List<CakeJuiceType>() { CakeJuiceType.Apple, CakeJuiceType.Milk };
+			Add(RecipeItemID.MangoBananaSmoothie, RecipeType.RecipeType_Juice, FirstStepArea.StepArea_C, 45, CakeShapeType.Drink3, CakeColorType.Yellow,
+				CakeStep.Mango_Peel, CakeStep.Banana_Peel, CakeStep.Mix_Fruit, CakeStep.CakeDesign)
+				.m_AddJuiceTypes = new List<CakeJuiceType>() { CakeJuiceType.Mango, CakeJuiceType.Banana, CakeJuiceType.Ice };
+
+			AddDonut(RecipeItemID.RainbowDonut, 50, CakeColorType.Rainbow);
+			AddDonut(RecipeItemID.ChocolateDonut, 50, CakeColorType.Brown);
+			AddDonut(RecipeItemID.FunfettiDonut, 55, CakeColorType.Funfetti);
+			AddDonut(RecipeItemID.BananaDonut, 55, CakeColorType.Yellow);
+
+			AddCookie(RecipeItemID.ClassicCookie, 40, CakeColorType.White);
+			AddCookie(RecipeItemID.StrawberryCookie, 45, CakeColorType.Pink);
+			AddCookie(RecipeItemID.ChocolateChipCookie, 45, CakeColorType.ChocoLatChips, CakeStep.ChocolateChips_Pour);
+		}
+
+		void AddCake(RecipeItemID id, RecipeType type, int coin, CakeColorType color, CakeFrostingType frosting, params CakeStep[] flavourSteps)
+		{
+			var steps = new List<CakeStep>(CakeBatter);
+			steps.AddRange(flavourSteps);
+			steps.AddRange(new[] { CakeStep.Mix_Heavy, CakeStep.Flour_Pour, CakeStep.Baking, CakeStep.CakeDesign });
+			GameRecipeItemData data = Add(id, type, FirstStepArea.StepArea_A, coin, CakeShapeType.Round, color, steps.ToArray());
+			data.m_CakeFrostingType = frosting;
+			data.m_RecipeLayer = type == RecipeType.RecipeType_WeddingCake ? 3 : 1;
+			data.m_FrostingUsePaintKit = type == RecipeType.RecipeType_BirthdayCake;
+		}
+
+		void AddDonut(RecipeItemID id, int coin, CakeColorType color)
+		{
+			Add(id, RecipeType.RecipeType_Donuts, FirstStepArea.StepArea_B, coin, CakeShapeType.Round, color,
+				CakeStep.Egg, CakeStep.Sugar_Weight, CakeStep.Sugar_Pour, CakeStep.Flour_Shake, CakeStep.Mix_Heavy,
+				CakeStep.FlattenTheDough, CakeStep.FriedDough, CakeStep.CakeDesign);
+		}
+
+		void AddCookie(RecipeItemID id, int coin, CakeColorType color, params CakeStep[] extraSteps)
+		{
+			var steps = new List<CakeStep>() { CakeStep.Egg, CakeStep.Butter_Melt, CakeStep.Butter_Pour, CakeStep.Sugar_Weight, CakeStep.Sugar_Pour, CakeStep.Flour_Shake };
+			steps.AddRange(extraSteps);
+			steps.AddRange(new[] { CakeStep.Mix_Heavy, CakeStep.FlattenTheCookies, CakeStep.Baking, CakeStep.CakeDesign });
+			Add(id, RecipeType.RecipeType_Cookie, FirstStepArea.StepArea_B, coin, CakeShapeType.Cookie, color, steps.ToArray());
+		}
+
+		GameRecipeItemData Add(RecipeItemID id, RecipeType type, FirstStepArea area, int coin, CakeShapeType shape, CakeColorType color, params CakeStep[] steps)
+		{
+			GameRecipeItemData data = new GameRecipeItemData();
+			data.m_RecipeItemID = id;
+			data.m_RecipeType = type;
+			data.m_FirstStepArea = area;
+			data.m_Coin = coin;
+			data.m_CakeShapeType = shape;
+			data.m_CakeColorType = color;
+			data.m_CakeSteps = new List<CakeStep>(steps);
+			data.m_RecipeItemPath = "recipe/" + id;
+			data.m_RecipeItemIcon = "recipe_icon/" + id;
+			data.m_DecorationCategorys = DecorationCategoriesOf(type);
+			m_RecipeItemDatas.Add(id, data);
+			return data;
+		}
+
+		static List<GameRecipeDecorationCategory> DecorationCategoriesOf(RecipeType type)
+		{
+			switch (type)
+			{
+				case RecipeType.RecipeType_CupCake:
+					return Categories(DecorationCategory.CupCake_Frosting, DecorationCategory.CupCake_Topper, DecorationCategory.CupCake_Decoration3D);
+				case RecipeType.RecipeType_Juice:
+					return Categories(DecorationCategory.Drink_Straw);
+				case RecipeType.RecipeType_Donuts:
+					return Categories(DecorationCategory.Dough_Frosting, DecorationCategory.Dough_Decoration3D);
+				case RecipeType.RecipeType_Cookie:
+					return Categories(DecorationCategory.Cookie_Frosting, DecorationCategory.Cookie_Decoration3D);
+				default:
+					return Categories(DecorationCategory.Cake_Frosting, DecorationCategory.Cake_Patten, DecorationCategory.Cake_Cream,
+						DecorationCategory.Cake_Ribbon, DecorationCategory.Cake_Topper, DecorationCategory.Cake_Decoration3D);
+			}
+		}
+
+		static List<GameRecipeDecorationCategory> Categories(params DecorationCategory[] categories)
+		{
+			var list = new List<GameRecipeDecorationCategory>();
+			foreach (DecorationCategory category in categories)
+			{
+				list.Add(new GameRecipeDecorationCategory(category, 12, ItemPathOf(category)));
+			}
+			return list;
+		}
+
+		static string ItemPathOf(DecorationCategory category)
+		{
+			switch (category)
+			{
+				case DecorationCategory.Cake_Frosting: return PlayerKey.CakeDecoration_Frosting_Item;
+				case DecorationCategory.Cake_Patten: return PlayerKey.CakeDecoration_Patten_Item;
+				case DecorationCategory.Cake_Cream: return PlayerKey.CakeDecoration_Cream_Item;
+				case DecorationCategory.Cake_Ribbon: return PlayerKey.CakeDecoration_Ribbon_Item;
+				case DecorationCategory.Cake_Topper: return PlayerKey.CakeDecoration_Topper_Item;
+				case DecorationCategory.Cake_Decoration3D: return PlayerKey.CakeDecoration_Decoration3d_Item;
+				case DecorationCategory.Drink_Straw: return PlayerKey.CakeDecoration_DrinkStraw_Item;
+				case DecorationCategory.CupCake_Frosting: return PlayerKey.CakeDecoration_CupCakeFrosting_Item;
+				case DecorationCategory.CupCake_Topper: return PlayerKey.CakeDecoration_CupCakeTopper_Item;
+				case DecorationCategory.CupCake_Decoration3D: return PlayerKey.CakeDecoration_CupCakeDecoration3d_Item;
+				case DecorationCategory.Dough_Frosting: return PlayerKey.CakeDecoration_DoughFrosting_Item;
+				case DecorationCategory.Dough_Decoration3D: return PlayerKey.CakeDecoration_DoughDecoration3d_Item;
+				case DecorationCategory.Cookie_Frosting: return PlayerKey.CakeDecoration_CookieFrosting_Item;
+				default: return PlayerKey.CakeDecoration_CookieDecoration3d_Item;
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,40 @@
+using strange.extensions.injector.impl;
+using UnityEngine;
+using Game;
+
+namespace ZenmeNia
+{
+	/// <summary>
+	/// The game's context, on the first object of scene 1. On waking it binds the data, models and
+	/// signals that the whole game shares, so views can inject them and plain classes can fetch
+	/// them with GetInstance.
+	/// </summary>
+	public class TallenorRoot : MonoBehaviour
+	{
+		void Awake()
+		{
+			DontDestroyOnLoad(gameObject);
+			InjectionBinder binder = InjectionBinder.Instance;
+			binder.Bind<GameRecordStateModel>();
+			binder.Bind<TallenorGlobalRecordModel>();
+			binder.Bind<GameCenterRecordModel>();
+			binder.Bind<GameAnimatorData>();
+			binder.Bind<GameGlobalData>();
+			binder.Bind<GameBakeryCommonData>();
+			binder.Bind<TallenorDressupData>();
+		}
+
+		public static T GetInstance<T>()
+		{
+			return InjectionBinder.Instance.GetInstance<T>();
+		}
+
+		/// <summary>
+		/// The named form; the game binds one instance a type, so the name is not needed.
+		/// </summary>
+		public static T GetInstance<T>(object name)
+		{
+			return GetInstance<T>();
+		}
+	}
+}

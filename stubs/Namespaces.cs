@@ -1,0 +1,8 @@
+// Stand-in for the plug-in namespaces that the game's files import but take nothing from
+// (dependency injection and tween libraries, the studio's camera module, the engine's UI). Each
+// holds one internal marker, since a namespace with no type does not exist for the compiler.
+namespace Adic { internal static class NamespaceMarker { } }
+namespace Zenject { internal static class NamespaceMarker { } }
+namespace DG.Tweening { internal static class NamespaceMarker { } }
+namespace ZenmeNia.PersonalCamera { internal static class NamespaceMarker { } }
+namespace UnityEngine.UI { internal static class NamespaceMarker { } }

@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.StandIn;
+using ZenmeNia;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A fresh engine with its own data folder, and the game's context object as scene 1 holds it.
+    /// </summary>
+    public static class GameWorld
+    {
+        public static string NewDataFolder()
+        {
+            Player.Reset();
+            string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Player.DataPath = folder;
+            return folder;
+        }
+
+        public static void Start()
+        {
+            NewDataFolder();
+            MakeRoot();
+        }
+
+        public static void MakeRoot()
+        {
+            new GameObject("TallenorRoot").AddComponent<TallenorRoot>();
+        }
+    }
+}
