@@ -1,0 +1,135 @@
+// Stand-in for UnityEngine.Collider and its kinds (BoxCollider, SphereCollider, CapsuleCollider,
+// MeshCollider) and Rigidbody. A collider's shape is used by its world bounds: the stand-in's
+// raycasts (Physics, Collider.Raycast) hit those boxes. No physics is simulated; a Rigidbody only
+// keeps what it is told.
+using System;
+
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+        bool isEnabled = true;
+
+        public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
+        public bool isTrigger { get; set; }
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        public PhysicMaterial sharedMaterial { get; set; }
+        public PhysicMaterial material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+
+        /// <summary>The shape's box in the object's own space (before its transform).</summary>
+        internal virtual Bounds LocalBounds { get { return new Bounds(Vector3.zero, Vector3.zero); } }
+
+        /// <summary>The world axis-aligned box around the collider.</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                Bounds local = LocalBounds;
+                Vector3 min = local.min, max = local.max;
+                var world = new Bounds(transform.TransformPoint(min), Vector3.zero);
+                for (int i = 1; i < 8; i++)
+                {
+                    var corner = new Vector3((i & 1) != 0 ? max.x : min.x, (i & 2) != 0 ? max.y : min.y, (i & 4) != 0 ? max.z : min.z);
+                    world.Encapsulate(transform.TransformPoint(corner));
+                }
+                return world;
+            }
+        }
+
+        public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
+        public Vector3 ClosestPoint(Vector3 position) { return bounds.ClosestPoint(position); }
+
+        /// <summary>Casts the ray against this collider alone, as Physics.Raycast would.</summary>
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default(RaycastHit);
+            if (!enabled || !gameObject.activeInHierarchy) return false;
+            return Physics.Cast(this, ray, maxDistance, out hitInfo);
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        internal override Bounds LocalBounds { get { return new Bounds(center, size); } }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        internal override Bounds LocalBounds { get { return new Bounds(center, Vector3.one * (radius * 2f)); } }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        /// <summary>The axis the capsule lies along: 0 x, 1 y, 2 z.</summary>
+        public int direction { get; set; } = 1;
+        internal override Bounds LocalBounds
+        {
+            get
+            {
+                Vector3 size = Vector3.one * (radius * 2f);
+                size[direction] = Mathf.Max(height, radius * 2f);
+                return new Bounds(center, size);
+            }
+        }
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh { get; set; }
+        public bool convex { get; set; }
+        internal override Bounds LocalBounds { get { return sharedMesh != null ? sharedMesh.bounds : base.LocalBounds; } }
+    }
+
+    public class PhysicMaterial : Object
+    {
+        public float bounciness { get; set; }
+        public float dynamicFriction { get; set; } = 0.6f;
+        public float staticFriction { get; set; } = 0.6f;
+    }
+
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0,
+        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
+        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126,
+    }
+
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+
+    public class Rigidbody : Component
+    {
+        public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
+        public float mass { get; set; } = 1f;
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public RigidbodyConstraints constraints { get; set; }
+        public bool detectCollisions { get; set; } = true;
+
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+
+        public void MovePosition(Vector3 position) { transform.position = position; }
+        public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; }
+        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            if (isKinematic) return;
+            velocity += mode == ForceMode.Impulse ? force / mass : mode == ForceMode.VelocityChange ? force : force * Time.fixedDeltaTime / (mode == ForceMode.Force ? mass : 1f);
+        }
+        public void AddTorque(Vector3 torque) { }
+        public void Sleep() { }
+        public void WakeUp() { }
+    }
+}

@@ -1,0 +1,147 @@
+// Stand-in for UnityEngine.Physics, RaycastHit and LayerMask: rays and lines are cast against the
+// world bounds of the enabled colliders of active objects (box, sphere, capsule, and a mesh by its
+// mesh's bounds), nearest first, and RaycastHit is filled with the collider, point, distance,
+// normal and transform.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.StandIn;
+
+namespace UnityEngine
+{
+    public struct RaycastHit
+    {
+        internal Collider hitCollider;
+
+        public Collider collider { get { return hitCollider; } }
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Transform transform { get { return hitCollider != null ? hitCollider.transform : null; } }
+        public Rigidbody rigidbody { get { return hitCollider != null ? hitCollider.attachedRigidbody : null; } }
+    }
+
+    public struct LayerMask
+    {
+        static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+
+        int mask;
+
+        public int value { get { return mask; } set { mask = value; } }
+
+        public static implicit operator int(LayerMask m) { return m.mask; }
+        public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
+
+        /// <summary>The built-in layers, then the names the host part gave with Physics stand-in's layer list.</summary>
+        public static int NameToLayer(string layerName)
+        {
+            int i = System.Array.IndexOf(builtIn, layerName);
+            if (i >= 0 && layerName.Length > 0) return i;
+            int user = Physics.LayerNames.IndexOf(layerName);
+            return user >= 0 ? 8 + user : -1;
+        }
+
+        public static string LayerToName(int layer)
+        {
+            if (layer >= 0 && layer < builtIn.Length) return builtIn[layer];
+            int user = layer - 8;
+            return user >= 0 && user < Physics.LayerNames.Count ? Physics.LayerNames[user] : "";
+        }
+
+        public static int GetMask(params string[] layerNames)
+        {
+            int m = 0;
+            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
+            return m;
+        }
+    }
+
+    public static class Physics
+    {
+        public const int IgnoreRaycastLayer = 4;
+        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        public const int AllLayers = -1;
+
+        /// <summary>Stand-in only: the names of the user layers 8, 9, … that LayerMask.NameToLayer knows. The host part may add to it.</summary>
+        public static readonly List<string> LayerNames = new List<string>();
+
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        public static bool queriesHitTriggers { get; set; } = true;
+
+        static Physics() { Player.ResetHooks += () => { LayerNames.Clear(); queriesHitTriggers = true; }; }
+
+        public static bool Raycast(Ray ray) { return Raycast(ray, out RaycastHit _, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, float maxDistance) { return Raycast(ray, out RaycastHit _, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, float maxDistance, int layerMask) { return Raycast(ray, out RaycastHit _, maxDistance, layerMask); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
+            hitInfo = hits.Length > 0 ? hits[0] : default(RaycastHit);
+            return hits.Length > 0;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(new Ray(origin, direction)); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Raycast(new Ray(origin, direction), maxDistance); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), maxDistance, layerMask); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask); }
+
+        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        {
+            return RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
+        }
+        /// <summary>Every collider the ray meets within maxDistance, nearest first.</summary>
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+            {
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (c.isTrigger && !queriesHitTriggers) continue;
+                if (Cast(c, ray, maxDistance, out RaycastHit hit)) hits.Add(hit);
+            }
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+
+        public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, out RaycastHit _, DefaultRaycastLayers); }
+        public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return Linecast(start, end, out RaycastHit _, layerMask); }
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Linecast(start, end, out hitInfo, DefaultRaycastLayers); }
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
+        {
+            Vector3 d = end - start;
+            return Raycast(new Ray(start, d), out hitInfo, d.magnitude, layerMask);
+        }
+
+        /// <summary>The ray against one collider's world bounds.</summary>
+        internal static bool Cast(Collider c, Ray ray, float maxDistance, out RaycastHit hit)
+        {
+            hit = default(RaycastHit);
+            Bounds b = c.bounds;
+            if (!b.IntersectRay(ray, out float distance) || distance > maxDistance) return false;
+            Vector3 point = ray.GetPoint(distance);
+            hit.hitCollider = c;
+            hit.distance = distance;
+            hit.point = point;
+            hit.normal = FaceNormal(b, point, ray.direction);
+            return true;
+        }
+
+        static Vector3 FaceNormal(Bounds b, Vector3 point, Vector3 direction)
+        {
+            Vector3 local = point - b.center, ext = b.extents;
+            int axis = 0;
+            float best = -1f;
+            for (int i = 0; i < 3; i++)
+            {
+                float closeness = ext[i] <= 1e-7f ? 1f : Mathf.Abs(local[i]) / ext[i];
+                if (closeness > best) { best = closeness; axis = i; }
+            }
+            Vector3 n = Vector3.zero;
+            n[axis] = Mathf.Abs(local[axis]) > 1e-7f ? Mathf.Sign(local[axis]) : -Mathf.Sign(direction[axis]);
+            return n;
+        }
+    }
+}

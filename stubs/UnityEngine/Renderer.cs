@@ -1,0 +1,152 @@
+// Stand-in for UnityEngine.Renderer and its kinds (MeshRenderer, SkinnedMeshRenderer,
+// SpriteRenderer, LineRenderer): a renderer holds its materials and draws nothing. As in the engine,
+// `material`/`materials` give this renderer's own copies of the shared materials, made on first
+// access, while `sharedMaterial(s)` are the shared ones.
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        Material[] shared = new Material[0];
+        bool[] instanced = new bool[0];
+        bool isEnabled = true;
+        int instancedBy; // a clone made by Instantiate shares the materials but owns no copies yet
+
+        public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
+        public bool isVisible { get { return isEnabled && gameObject.activeInHierarchy; } }
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingLayerID { get; set; }
+        public bool receiveShadows { get; set; } = true;
+
+        public Material sharedMaterial
+        {
+            get { return shared.Length > 0 ? shared[0] : null; }
+            set
+            {
+                if (shared.Length == 0) { shared = new Material[1]; instanced = new bool[1]; }
+                shared[0] = value;
+                instanced[0] = false;
+            }
+        }
+
+        public Material[] sharedMaterials
+        {
+            get { return (Material[])shared.Clone(); }
+            set { shared = value == null ? new Material[0] : (Material[])value.Clone(); instanced = new bool[shared.Length]; }
+        }
+
+        public Material material
+        {
+            get
+            {
+                if (shared.Length == 0) return null;
+                return Own(0);
+            }
+            set
+            {
+                sharedMaterial = value;
+                Own(-1);
+                instanced[0] = true;
+            }
+        }
+
+        public Material[] materials
+        {
+            get
+            {
+                for (int i = 0; i < shared.Length; i++) Own(i);
+                return (Material[])shared.Clone();
+            }
+            set
+            {
+                sharedMaterials = value;
+                Own(-1);
+                for (int i = 0; i < instanced.Length; i++) instanced[i] = true;
+            }
+        }
+
+        Material Own(int i)
+        {
+            if (instancedBy != GetInstanceID()) { instanced = new bool[shared.Length]; instancedBy = GetInstanceID(); }
+            if (i < 0) return null;
+            if (!instanced[i] && shared[i] != null)
+            {
+                var copy = (Material)Instantiate(shared[i]);
+                copy.name = shared[i].name + " (Instance)";
+                shared[i] = copy;
+            }
+            instanced[i] = true;
+            return shared[i];
+        }
+
+        internal virtual Bounds LocalBounds
+        {
+            get
+            {
+                MeshFilter filter = GetComponent<MeshFilter>();
+                return filter != null && filter.sharedMesh != null ? filter.sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.zero);
+            }
+        }
+
+        /// <summary>The world axis-aligned box around the drawn mesh.</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                Bounds local = LocalBounds;
+                Vector3 min = local.min, max = local.max;
+                var world = new Bounds(transform.TransformPoint(min), Vector3.zero);
+                for (int i = 1; i < 8; i++)
+                    world.Encapsulate(transform.TransformPoint(new Vector3((i & 1) != 0 ? max.x : min.x, (i & 2) != 0 ? max.y : min.y, (i & 4) != 0 ? max.z : min.z)));
+                return world;
+            }
+        }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+        readonly System.Collections.Generic.Dictionary<int, float> blendShapeWeights = new System.Collections.Generic.Dictionary<int, float>();
+
+        public Mesh sharedMesh { get; set; }
+        public Transform rootBone { get; set; }
+        public Transform[] bones { get; set; } = new Transform[0];
+        public Bounds localBounds { get; set; }
+        public bool updateWhenOffscreen { get; set; }
+
+        public float GetBlendShapeWeight(int index) { return blendShapeWeights.TryGetValue(index, out float w) ? w : 0f; }
+        public void SetBlendShapeWeight(int index, float value) { blendShapeWeights[index] = value; }
+        public void BakeMesh(Mesh mesh) { if (sharedMesh != null) mesh.vertices = sharedMesh.vertices; }
+
+        internal override Bounds LocalBounds { get { return sharedMesh != null ? sharedMesh.bounds : localBounds; } }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+
+        internal override Bounds LocalBounds { get { return sprite != null ? sprite.bounds : base.LocalBounds; } }
+    }
+
+    public class LineRenderer : Renderer
+    {
+        Vector3[] points = new Vector3[0];
+
+        public int positionCount { get { return points.Length; } set { System.Array.Resize(ref points, value); } }
+        public bool useWorldSpace { get; set; } = true;
+        public float startWidth { get; set; } = 1f;
+        public float endWidth { get; set; } = 1f;
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
+
+        public void SetPosition(int index, Vector3 position) { points[index] = position; }
+        public Vector3 GetPosition(int index) { return points[index]; }
+        public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
+    }
+}
