@@ -38,7 +38,23 @@ namespace UnityEngine
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
         {
-            get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+            get { return active && !destroyed && (transform.parent == null ? !isAsset : transform.parent.gameObject.activeInHierarchy); }
+        }
+
+        /// <summary>
+        /// An asset (a prefab held by Resources) is not in the scene: it and its children are never
+        /// active in the hierarchy, so their scripts do not run and Find skips them; Instantiate
+        /// makes the live copy.
+        /// </summary>
+        internal bool isAsset;
+
+        internal void MarkAsAsset()
+        {
+            if (isAsset) return;
+            if (transform.parent != null) transform.SetParent(null, true);
+            if (activeInHierarchy) Player.DeactivateTree(this);
+            isAsset = true;
+            Player.Unregister(this);
         }
 
         public void SetActive(bool value)
