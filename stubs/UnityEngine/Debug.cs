@@ -17,6 +17,10 @@ namespace UnityEngine
         public static void LogException(Exception exception) { Write("exception: ", exception); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 
         static void Write(string level, object message)
         {

@@ -16,6 +16,14 @@ namespace UnityEngine
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
         public float distance { get; set; }
+        /// <summary>
+        /// The texture coordinate at the hit: from the mesh's triangles and uv when the collider is a
+        /// MeshCollider whose mesh has them and the ray meets one, else the place of the hit on the
+        /// face of the collider's own (local) box, from 0 to 1 along the face's two other axes.
+        /// </summary>
+        public Vector2 textureCoord { get; set; }
+        public Vector2 textureCoord2 { get { return textureCoord; } }
+        public int triangleIndex { get; set; }
         public Transform transform { get { return hitCollider != null ? hitCollider.transform : null; } }
         public Rigidbody rigidbody { get { return hitCollider != null ? hitCollider.attachedRigidbody : null; } }
     }
@@ -126,7 +134,59 @@ namespace UnityEngine
             hit.distance = distance;
             hit.point = point;
             hit.normal = FaceNormal(b, point, ray.direction);
+            hit.triangleIndex = -1;
+            hit.textureCoord = TextureCoord(c, ray, point, ref hit);
             return true;
+        }
+
+        static Vector2 TextureCoord(Collider c, Ray ray, Vector3 point, ref RaycastHit hit)
+        {
+            Transform t = c.transform;
+            var localRay = new Ray(t.InverseTransformPoint(ray.origin), t.InverseTransformDirection(ray.direction));
+            if (c is MeshCollider mc && mc.sharedMesh != null && MeshUV(mc.sharedMesh, localRay, out Vector2 uv, out int tri))
+            {
+                hit.triangleIndex = tri;
+                return uv;
+            }
+            Bounds lb = c.LocalBounds;
+            Vector3 lp = t.InverseTransformPoint(point) - lb.min, size = lb.size;
+            Vector3 f = new Vector3(size.x > 0f ? lp.x / size.x : 0f, size.y > 0f ? lp.y / size.y : 0f, size.z > 0f ? lp.z / size.z : 0f);
+            Vector3 n = FaceNormal(lb, t.InverseTransformPoint(point), localRay.direction);
+            if (n.y != 0f) return new Vector2(Mathf.Clamp01(f.x), Mathf.Clamp01(f.z));
+            if (n.x != 0f) return new Vector2(Mathf.Clamp01(f.z), Mathf.Clamp01(f.y));
+            return new Vector2(Mathf.Clamp01(f.x), Mathf.Clamp01(f.y));
+        }
+
+        /// <summary>The nearest triangle the ray meets (Möller–Trumbore), and the uv there.</summary>
+        static bool MeshUV(Mesh mesh, Ray ray, out Vector2 uv, out int triangle)
+        {
+            uv = Vector2.zero;
+            triangle = -1;
+            Vector3[] v = mesh.vertices;
+            int[] tris = mesh.triangles;
+            Vector2[] uvs = mesh.uv;
+            if (tris == null || uvs == null || uvs.Length != v.Length) return false;
+            float best = float.PositiveInfinity;
+            for (int i = 0; i + 2 < tris.Length; i += 3)
+            {
+                Vector3 a = v[tris[i]], b = v[tris[i + 1]], c = v[tris[i + 2]];
+                Vector3 e1 = b - a, e2 = c - a, p = Vector3.Cross(ray.direction, e2);
+                float det = Vector3.Dot(e1, p);
+                if (Mathf.Abs(det) < 1e-9f) continue;
+                float inv = 1f / det;
+                Vector3 s = ray.origin - a;
+                float bu = Vector3.Dot(s, p) * inv;
+                if (bu < 0f || bu > 1f) continue;
+                Vector3 q = Vector3.Cross(s, e1);
+                float bv = Vector3.Dot(ray.direction, q) * inv;
+                if (bv < 0f || bu + bv > 1f) continue;
+                float dist = Vector3.Dot(e2, q) * inv;
+                if (dist < 0f || dist >= best) continue;
+                best = dist;
+                triangle = i / 3;
+                uv = uvs[tris[i]] * (1f - bu - bv) + uvs[tris[i + 1]] * bu + uvs[tris[i + 2]] * bv;
+            }
+            return triangle >= 0;
         }
 
         static Vector3 FaceNormal(Bounds b, Vector3 point, Vector3 direction)

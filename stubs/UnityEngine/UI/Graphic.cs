@@ -115,6 +115,17 @@ namespace UnityEngine.UI
         public HorizontalWrapMode horizontalOverflow { get; set; }
         public VerticalWrapMode verticalOverflow { get; set; }
 
+        public TextGenerationSettings GetGenerationSettings(Vector2 extents)
+        {
+            return new TextGenerationSettings
+            {
+                font = font, color = color, fontSize = fontSize, lineSpacing = lineSpacing, richText = supportRichText,
+                scaleFactor = 1f, fontStyle = fontStyle, textAnchor = alignment, resizeTextForBestFit = resizeTextForBestFit,
+                horizontalOverflow = horizontalOverflow, verticalOverflow = verticalOverflow, generationExtents = extents,
+                pivot = rectTransform.pivot,
+            };
+        }
+
         /// <summary>Roughly half the font size a character on one line.</summary>
         public float preferredWidth { get { return value.Length * fontSize * 0.5f; } }
         public float preferredHeight { get { return value.Length == 0 ? 0f : fontSize * lineSpacing * (value.Split('\n').Length); } }
