@@ -1,8 +1,7 @@
 // Stand-in for the plug-in namespaces that the game's files import but take nothing from
-// (dependency injection and tween libraries, the studio's camera module, the engine's UI). Each
+// (dependency injection and tween libraries, the studio's camera module). Each
 // holds one internal marker, since a namespace with no type does not exist for the compiler.
 namespace Adic { internal static class NamespaceMarker { } }
 namespace Zenject { internal static class NamespaceMarker { } }
 namespace DG.Tweening { internal static class NamespaceMarker { } }
 namespace ZenmeNia.PersonalCamera { internal static class NamespaceMarker { } }
-namespace UnityEngine.UI { internal static class NamespaceMarker { } }
