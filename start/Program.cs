@@ -1,5 +1,6 @@
 // The start: does only the engine's host part. It builds scene 0 in code (a GameObject holding
-// Game.GameStartup, as the scene would), steps frames, and prints what the game did and asked for.
+// Game.GameStartup, as the scene would), builds each scene the game then asks for (Scenes.cs),
+// steps frames, and prints what the game did and asked for.
 using System;
 using System.IO;
 using UnityEngine;
@@ -11,14 +12,15 @@ static class Program
     {
         Player.DataPath = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "game-start");
         Console.WriteLine("data folder: " + Player.DataPath);
+        Scenes.Install();
 
         Console.WriteLine("scene 0: GameStartup");
         new GameObject("GameStartup").AddComponent<Game.GameStartup>();
-        Player.StepUntil(() => Player.SceneRequests.Count > 0, 300);
+        Player.StepSeconds(3f);
 
         Console.WriteLine("frames run: " + Time.frameCount);
         Console.WriteLine("target frame rate: " + Application.targetFrameRate);
         Console.WriteLine("scenes asked for: " + string.Join(", ", Player.SceneRequests));
-        return Player.SceneRequests.Count > 0 ? 0 : 1;
+        return Player.SceneRequests.Count > 1 ? 0 : 1;
     }
 }

@@ -1,4 +1,5 @@
 using strange.extensions.injector.impl;
+using TabTale;
 using UnityEngine;
 using Game;
 
@@ -22,6 +23,9 @@ namespace ZenmeNia
 			binder.Bind<GameGlobalData>();
 			binder.Bind<GameBakeryCommonData>();
 			binder.Bind<TallenorDressupData>();
+			binder.Bind<TallenorUIButtonClickSignal>();
+			binder.Bind<TallenorPopupClosedSignal>();
+			binder.Bind<IBackButtonService, BackButtonService>();
 		}
 
 		public static T GetInstance<T>()

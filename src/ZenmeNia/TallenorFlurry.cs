@@ -1,10 +1,12 @@
-// Stand-in for the studio's analytics wrapper: events and timed events are written to the log.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
 namespace ZenmeNia
 {
+    /// <summary>
+    /// The game's analytics: events, with their parameters, and timed events go to the log.
+    /// </summary>
     public static class TallenorFlurry
     {
         public static void LogEvent(string eventName) { Debug.Log("analytics: " + eventName); }

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ZenmeNia
+{
+	/// <summary>
+	/// The loading picture shown while a scene is entered.
+	/// </summary>
+	public class TallenorGameAnimation : MonoBehaviour
+	{
+	}
+}

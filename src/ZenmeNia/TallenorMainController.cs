@@ -1,0 +1,162 @@
+using System.Collections;
+using System.Collections.Generic;
+using TabTale;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Game;
+
+namespace ZenmeNia
+{
+	/// <summary>
+	/// The object of scene 1 that runs the game: it sets up the game's context, holds the cameras
+	/// and the UI canvas, switches scenes with their modules, and shows popups.
+	/// </summary>
+	public class TallenorMainController : MonoBehaviour
+	{
+		public static TallenorMainController Instance { get; private set; }
+
+		[SerializeField]
+		Camera m_MainCamera;
+		[SerializeField]
+		Camera m_UICamera;
+		[SerializeField]
+		Canvas m_CanvasUI;
+		[SerializeField]
+		TallenorSceneID m_FirstScene = TallenorSceneID.Map;
+
+		public static Camera MainCamera { get { return Instance.m_MainCamera; } }
+		public static Camera UICamera { get { return Instance.m_UICamera; } }
+		public static Canvas Canvas_UI { get { return Instance.m_CanvasUI; } }
+		public static TallenorPluginManager PluginManager { get; private set; }
+
+		/// <summary>
+		/// The running scene switch; null when no switch is under way.
+		/// </summary>
+		public static Coroutine sceneSwitchControl { get; private set; }
+
+		public static bool isPopupShowing
+		{
+			get { return Instance != null && Instance.m_OpenPopups.Count > 0; }
+		}
+
+		/// <summary>
+		/// Whether the player's touches reach the game.
+		/// </summary>
+		public bool TouchEnable { get; set; }
+
+		readonly List<string> m_OpenPopups = new List<string>();
+		TallenorSceneModuleBase m_CurModule;
+		GameGenericSceneBase m_CurScene;
+
+		void Awake()
+		{
+			Instance = this;
+			TouchEnable = true;
+			DontDestroyOnLoad(gameObject);
+			if (GetComponent<TallenorRoot>() == null)
+			{
+				gameObject.AddComponent<TallenorRoot>();
+			}
+			PluginManager = gameObject.AddComponent<TallenorPluginManager>();
+		}
+
+		void Start()
+		{
+			EnterScene(m_FirstScene);
+		}
+
+		void OnDestroy()
+		{
+			if (Instance == this)
+			{
+				Instance = null;
+				sceneSwitchControl = null;
+			}
+		}
+
+		/// <summary>
+		/// Leaves the current scene and its module and enters the given one. The switch finishes
+		/// on a later frame, when the new scene has started; its OnLoadingFinished runs then.
+		/// </summary>
+		public static void EnterScene(TallenorSceneID sceneId)
+		{
+			if (sceneSwitchControl != null)
+			{
+				return;
+			}
+			sceneSwitchControl = Instance.StartCoroutine(Instance.SwitchScene(sceneId));
+		}
+
+		IEnumerator SwitchScene(TallenorSceneID sceneId)
+		{
+			TouchEnable = false;
+			if (m_CurScene != null)
+			{
+				m_CurScene.LeaveScene();
+			}
+			if (m_CurModule != null)
+			{
+				m_CurModule.Leave();
+			}
+
+			GameGlobalData globalData = TallenorRoot.GetInstance<GameGlobalData>();
+			globalData.FrontSceneID = globalData.CurSceneID;
+			globalData.CurSceneID = sceneId;
+			Debug.Log("enter scene " + sceneId);
+
+			m_CurModule = CreateModule(sceneId);
+			m_CurModule.Enter();
+			SceneManager.LoadScene(sceneId.ToString());
+			yield return null;
+
+			m_CurScene = FindObjectOfType<GameGenericSceneBase>();
+			sceneSwitchControl = null;
+			TouchEnable = true;
+			if (m_CurScene != null)
+			{
+				m_CurScene.LoadingFinished();
+			}
+		}
+
+		static TallenorSceneModuleBase CreateModule(TallenorSceneID sceneId)
+		{
+			switch (sceneId)
+			{
+				case TallenorSceneID.Contest:
+					return new ContestSceneModule();
+				default:
+					return new TallenorSceneModuleBase();
+			}
+		}
+
+		public static void ShowPopup(string popupName)
+		{
+			ShowPopup(popupName, IModalMaskType.Masked, TallenorAudioID.None);
+		}
+
+		/// <summary>
+		/// Opens the popup prefab of this name under the UI canvas. When it closes, its name reaches
+		/// the scene as the popup's key.
+		/// </summary>
+		public static void ShowPopup(string popupName, IModalMaskType maskType, TallenorAudioID audioId)
+		{
+			GameObject popup = TallenorLoad.Instantiate(popupName, Canvas_UI.transform, TallenorLoad.TransStayOption.Local);
+			if (popup == null)
+			{
+				return;
+			}
+			TallenorAudio.PlaySound(audioId);
+			AppModalView modalView = popup.GetComponent<AppModalView>();
+			if (modalView == null)
+			{
+				modalView = popup.AddComponent<AppModalView>();
+			}
+			Instance.m_OpenPopups.Add(popupName);
+			modalView.Closed += () =>
+			{
+				Instance.m_OpenPopups.Remove(popupName);
+				TallenorRoot.GetInstance<TallenorPopupClosedSignal>().Dispatch(popupName);
+			};
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using Game;
+
+namespace ZenmeNia
+{
+	/// <summary>
+	/// The device plug-ins: the device's language.
+	/// </summary>
+	public class TallenorPluginManager : MonoBehaviour
+	{
+		public TallenorLanguage Language
+		{
+			get
+			{
+				switch (Application.systemLanguage)
+				{
+					case SystemLanguage.ChineseSimplified:
+					case SystemLanguage.Chinese:
+						return TallenorLanguage.ChineseSimplified;
+					case SystemLanguage.ChineseTraditional:
+						return TallenorLanguage.ChineseTraditional;
+					default:
+						return TallenorLanguage.English;
+				}
+			}
+		}
+	}
+}
