@@ -150,6 +150,7 @@ namespace UnityEngine
             for (Type t = source.GetType(); t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             {
                 if (declaredIn != null && t == typeof(Transform)) break;
+                if (t == typeof(MonoBehaviour)) continue;
                 bool engineType = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(FieldFlags))
                 {

@@ -22,7 +22,20 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public virtual Material material { get; set; }
+        static Material defaultGraphicMaterial;
+        Material assignedMaterial;
+
+        /// <summary>The assigned material, or the UI's shared default material when none is assigned.</summary>
+        public virtual Material material
+        {
+            get
+            {
+                if (assignedMaterial != null) return assignedMaterial;
+                if (defaultGraphicMaterial == null) defaultGraphicMaterial = new Material((Shader)null) { name = "Default UI Material" };
+                return defaultGraphicMaterial;
+            }
+            set { assignedMaterial = value; }
+        }
         public bool raycastTarget { get; set; } = true;
 
         public RectTransform rectTransform

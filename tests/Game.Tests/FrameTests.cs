@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using ZenmeNia;
+
+namespace Game.Tests
+{
+    public class FrameTests
+    {
+        static void BootMain()
+        {
+            GameWorld.NewDataFolder();
+            Scenes.Install();
+            Scenes.BuildMain();
+            Player.Step(2);
+        }
+
+        [Fact]
+        public void EnteringAScene_SwitchesModulesAndSceneIds()
+        {
+            BootMain();
+            var global = TallenorRoot.GetInstance<GameGlobalData>();
+            Assert.Equal(TallenorSceneID.Map, global.CurSceneID);
+
+            TallenorMainController.EnterScene(TallenorSceneID.Contest);
+            Assert.NotNull(TallenorMainController.sceneSwitchControl);
+            Player.Step(2);
+            Assert.Null(TallenorMainController.sceneSwitchControl);
+            Assert.Equal(TallenorSceneID.Contest, global.CurSceneID);
+            Assert.Equal(TallenorSceneID.Map, global.FrontSceneID);
+            Assert.Same(TallenorRoot.GetInstance<ContestData>(), TallenorRoot.GetInstance<ContestData>());
+
+            TallenorMainController.EnterScene(TallenorSceneID.Map);
+            Player.Step(2);
+            Assert.Equal(TallenorSceneID.Contest, global.FrontSceneID);
+            Assert.Throws<InvalidOperationException>(() => TallenorRoot.GetInstance<ContestData>());
+            Assert.Equal(new object[] { "Map", "Contest", "Map" }, Player.SceneRequests);
+        }
+
+        [Fact]
+        public void EnterScene_IsIgnoredWhileASwitchIsRunning()
+        {
+            BootMain();
+            TallenorMainController.EnterScene(TallenorSceneID.Contest);
+            TallenorMainController.EnterScene(TallenorSceneID.Bakery_Common);
+            Player.Step(2);
+            Assert.Equal(TallenorSceneID.Contest, TallenorRoot.GetInstance<GameGlobalData>().CurSceneID);
+        }
+
+        static GameObject MakePopupPrefab(string key)
+        {
+            GameObject prefab = ResourceStore.NewPrefab(key);
+            prefab.AddComponent<TallenorGenericPopupBase>();
+            var close = new GameObject("CloseBtn");
+            close.transform.SetParent(prefab.transform, false);
+            Player.SetField(close.AddComponent<TallenorUINormalButton>(), "m_ButtonID", TallenorUIButtonID.Popup_Close);
+            return prefab;
+        }
+
+        [Fact]
+        public void Popup_ShownByKey_ButtonsReportKeys_CloseReportsThePopupKey()
+        {
+            BootMain();
+            MakePopupPrefab("RatePopup");
+            var closed = new List<string>();
+            var clicked = new List<string>();
+            TallenorRoot.GetInstance<TallenorPopupClosedSignal>().AddListener(closed.Add);
+            TallenorRoot.GetInstance<TallenorUIButtonClickSignal>().AddListener(b => clicked.Add(b.ButtonKey));
+
+            TallenorMainController.ShowPopup("RatePopup");
+            Player.Step(1);
+            Transform popup = TallenorMainController.Canvas_UI.transform.Find("RatePopup(Clone)");
+            Assert.NotNull(popup);
+            Assert.True(TallenorMainController.isPopupShowing);
+
+            Pointer.Click(popup.Find("CloseBtn").gameObject);
+            Player.StepSeconds(1f);
+            Assert.Equal(new[] { "CloseBtn" }, clicked);
+            Assert.Equal(new[] { "RatePopup" }, closed);
+            Assert.False(TallenorMainController.isPopupShowing);
+            Assert.Null(TallenorMainController.Canvas_UI.transform.Find("RatePopup(Clone)"));
+        }
+
+        [Fact]
+        public void BackKey_ClosesOnlyThePopupOnTop()
+        {
+            BootMain();
+            MakePopupPrefab("First");
+            MakePopupPrefab("Second");
+            var closed = new List<string>();
+            TallenorRoot.GetInstance<TallenorPopupClosedSignal>().AddListener(closed.Add);
+            TallenorMainController.ShowPopup("First");
+            TallenorMainController.ShowPopup("Second");
+            Player.Step(1);
+
+            InputState.PressKey(KeyCode.Escape);
+            Player.Step(1);
+            InputState.ReleaseKey(KeyCode.Escape);
+            Player.StepSeconds(1f);
+
+            Assert.Equal(new[] { "Second" }, closed);
+            Assert.True(TallenorMainController.isPopupShowing);
+        }
+
+        [Fact]
+        public void Analytics_SceneEntryFromDoneCountsTheFunnelAndLogsItsParameters()
+        {
+            GameWorld.Start();
+            var log = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                GameFlurry.m_CurSceneEntryFrom = SceneEntryFrom.From_Done_Click;
+                GameFlurry.Instance.SendSceneEntry("Map");
+                GameFlurry.Instance.StartEventDuration("Map");
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Equal(1, TallenorRoot.GetInstance<TallenorGlobalRecordModel>().FunnelSceneCount);
+            Assert.Contains("analytics: Scene_Entry {From_Done_Click=1_Map_unlocked, 1_Progress=1}", log.ToString());
+            Assert.Contains("analytics: start Map_duration_unlocked", log.ToString());
+        }
+
+        [Fact]
+        public void LocalizedLogo_FollowsTheDeviceLanguage()
+        {
+            GameWorld.Start();
+            Device.Language = SystemLanguage.Chinese;
+            var logo = new GameObject("Logo");
+            logo.SetActive(false);
+            Image image = logo.AddComponent<Image>();
+            image.material = new Material((Shader)null);
+            SetLogoByLanguage setter = logo.AddComponent<SetLogoByLanguage>();
+            setter.key = "tex_logo_title";
+            setter.isFirstScene = true;
+            logo.SetActive(true);
+            Player.Step(1);
+            Assert.Equal("logo_title_cn", image.material.mainTexture.name);
+
+            Device.Language = SystemLanguage.German;
+            var other = UnityEngine.Object.Instantiate(logo);
+            Player.Step(1);
+            Assert.Empty(Player.Errors);
+            Assert.Equal("logo_title_en", other.GetComponent<Image>().material.mainTexture.name);
+        }
+    }
+}
