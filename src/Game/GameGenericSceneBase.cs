@@ -23,8 +23,15 @@ namespace Game
 		public TallenorPopupClosedSignal popupClosedSignal { get; set; }
 		[Inject]
 		public IBackButtonService backButtonService { get; set; }
+		[Inject]
+		public TallenorRoleControl roleControl { get; set; }
 
 		protected TallenorSceneID curSceneId;
+
+		/// <summary>
+		/// The player's avatar in this scene.
+		/// </summary>
+		protected TallenorRoleEntity m_CurRole;
 
 		protected override void OnRegister()
 		{
@@ -67,6 +74,7 @@ namespace Game
 
 		protected virtual void initCharacter()
 		{
+			m_CurRole = roleControl.CurRole;
 		}
 
 		protected virtual void initUI()

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using strange.extensions.signal.impl;
+using ZenmeNia;
 
 namespace Game
 {
@@ -31,6 +32,11 @@ namespace Game
 
 		public Signal<int> updateGoldAndExpSignal = new Signal<int>();
 
+		[Inject]
+		public TallenorRoleControl roleControl { get; set; }
+		[Inject]
+		public GameRecordStateModel recordStateModel { get; set; }
+
 		readonly Dictionary<RecipeItemID, GameRecipeItemData> m_RecipeItemDatas = new Dictionary<RecipeItemID, GameRecipeItemData>();
 
 		public GameGlobalData()
@@ -56,6 +62,23 @@ namespace Game
 				}
 			}
 			return RecipeItemID.ChocolateBirthdayCake;
+		}
+
+		public TallenorRoleEntity CreateRandomGirlCustomer(string name, int skinColorIndex)
+		{
+			return CreateCustomer("customer_girl", name, skinColorIndex);
+		}
+
+		public TallenorRoleEntity CreateRandomBoyCustomer(string name, int skinColorIndex)
+		{
+			return CreateCustomer("customer_boy", name, skinColorIndex);
+		}
+
+		TallenorRoleEntity CreateCustomer(string prefabName, string name, int skinColorIndex)
+		{
+			TallenorRoleEntity customer = roleControl.CreateTempRole(prefabName, name, null, true);
+			recordStateModel.SetRoleSkinColor(customer.transform, skinColorIndex);
+			return customer;
 		}
 
 		public void ClearContestData()

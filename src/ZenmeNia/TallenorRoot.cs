@@ -23,6 +23,7 @@ namespace ZenmeNia
 			binder.Bind<GameGlobalData>();
 			binder.Bind<GameBakeryCommonData>();
 			binder.Bind<TallenorDressupData>();
+			binder.Bind<TallenorRoleControl>();
 			binder.Bind<TallenorUIButtonClickSignal>();
 			binder.Bind<TallenorPopupClosedSignal>();
 			binder.Bind<IBackButtonService, BackButtonService>();
