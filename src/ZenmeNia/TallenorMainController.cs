@@ -129,6 +129,44 @@ namespace ZenmeNia
 			}
 		}
 
+		public const string MainStorePopupName = "MainStorePopup";
+		public const string MiniStorePopupName = "MiniStorePopup";
+
+		/// <summary>
+		/// Opens the main store, its content growing out of the given world position (the store
+		/// button). Only one store is open at a time.
+		/// </summary>
+		public void ShowMainStorePopup(Vector3 fromPos)
+		{
+			if (m_CanvasUI.GetComponentInChildren<TallenorStorePopupBase>() != null)
+			{
+				return;
+			}
+			ShowPopup(MainStorePopupName);
+			TallenorMainStorePopManager store = m_CanvasUI.GetComponentInChildren<TallenorMainStorePopManager>();
+			if (store != null)
+			{
+				store.ShowFrom(fromPos);
+			}
+		}
+
+		/// <summary>
+		/// Opens the mini store offering one product. Only one store is open at a time.
+		/// </summary>
+		public void ShowMiniStorePopup(TallenorStoreID storeId, TallenorMiniStoreOpenType openType)
+		{
+			if (m_CanvasUI.GetComponentInChildren<TallenorStorePopupBase>() != null)
+			{
+				return;
+			}
+			ShowPopup(MiniStorePopupName);
+			MiniStoreManager store = m_CanvasUI.GetComponentInChildren<MiniStoreManager>();
+			if (store != null)
+			{
+				store.Init(storeId, openType);
+			}
+		}
+
 		public static void ShowPopup(string popupName)
 		{
 			ShowPopup(popupName, IModalMaskType.Masked, TallenorAudioID.None);

@@ -26,6 +26,11 @@ namespace ZenmeNia
 			binder.Bind<TallenorUIButtonClickSignal>();
 			binder.Bind<TallenorPopupClosedSignal>();
 			binder.Bind<IBackButtonService, BackButtonService>();
+			binder.Bind<ITallenorStoreConfigData, StoreConfigData>();
+			binder.Bind<TallenorStoreControl>();
+			binder.Bind<TallenorStoreUpdateStateSignal>();
+			binder.Bind<IAPPurchaseDoneSignal>();
+			binder.Bind<IInAppPurchaseService, InAppPurchaseService>();
 		}
 
 		public static T GetInstance<T>()

@@ -1,5 +1,5 @@
-// Stand-in for the platform's game services (achievements and leaderboards): it keeps the
-// progress and scores it is given and reaches no service.
+// Stand-in for the platform's game services (achievements, leaderboards, the age-gate age): it keeps
+// the progress, scores and age it is given and reaches no service.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -29,6 +29,17 @@ namespace ZenmeNia
         {
             AchievementProgress[achievementName] = progress;
             Debug.Log("game services: achievement " + achievementName + " " + progress);
+        }
+
+        /// <summary>The age last given by the age gate (0 while none was) and whether it was skipped.</summary>
+        public int AgeGateAge { get; private set; }
+        public bool AgeGateSkipped { get; private set; }
+
+        public void SetAgeGateAge(int age, bool skipped)
+        {
+            AgeGateAge = age;
+            AgeGateSkipped = skipped;
+            Debug.Log("game services: age gate " + age + (skipped ? " (skipped)" : ""));
         }
 
         public void SetLeaderboardScoreByName(string leaderboardName, long score)

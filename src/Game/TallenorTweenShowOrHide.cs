@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-namespace ZenmeNia
+namespace Game
 {
 	/// <summary>
 	/// Scales an object in when it is enabled and out when it is hidden. IsShowed holds while it
