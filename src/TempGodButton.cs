@@ -15,7 +15,7 @@ public class TempGodButton : ZenmeNia.TallenorGodButton
 		base.OnClick ();
 		recordStateModel.curUserLevel = 13;
 		recordStateModel.ResetTaskDifficultyList ();
-		recordStateModel.curExpValue = 50000;
 		recordStateModel.totalExpValue = 50000;
+		recordStateModel.curExpValue = 50000;
 	}
 }

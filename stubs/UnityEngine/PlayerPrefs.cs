@@ -21,6 +21,15 @@ namespace UnityEngine
             File.WriteAllLines(FilePath, prefs.Select(p => p.Key + "\t" + p.Value));
         }
 
+        public static bool HasKey(string key) { return Read().ContainsKey(key); }
+
+        public static void SetString(string key, string value)
+        {
+            Dictionary<string, string> prefs = Read();
+            prefs[key] = value;
+            Write(prefs);
+        }
+
         public static void DeleteAll() { File.Delete(FilePath); }
         public static void Save() { if (!File.Exists(FilePath)) Write(new Dictionary<string, string>()); }
     }
