@@ -3,21 +3,22 @@ using UnityEngine.UI;
 using ZenmeNia;
 
 /// <summary>
-/// Messages for the player and the log.
+/// Messages for the player and the developer.
 /// </summary>
 public static class CCLog
 {
 	/// <summary>
-	/// Logs the message and shows it as a text over the game's UI for the given seconds.
+	/// Writes the message to the log and shows it on the UI canvas for the given seconds.
 	/// </summary>
 	public static void ShowPopMsg(string msg, float time)
 	{
 		Debug.Log(msg);
-		GameObject pop = new GameObject("PopMsg");
-		if (TallenorMainController.Instance != null)
+		if (TallenorMainController.Instance == null || TallenorMainController.Canvas_UI == null)
 		{
-			pop.transform.SetParent(TallenorMainController.Canvas_UI.transform, false);
+			return;
 		}
+		GameObject pop = new GameObject("PopMsg", typeof(RectTransform));
+		pop.transform.SetParent(TallenorMainController.Canvas_UI.transform, false);
 		pop.AddComponent<Text>().text = msg;
 		Object.Destroy(pop, time);
 	}
