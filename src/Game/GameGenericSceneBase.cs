@@ -26,6 +26,25 @@ namespace Game
 
 		protected TallenorSceneID curSceneId;
 
+		static CCGuideManager s_Guide;
+
+		/// <summary>
+		/// The hint layer that every scene and step shares, on the UI canvas. A step may destroy
+		/// it; the next use makes a new one.
+		/// </summary>
+		public static CCGuideManager Guide
+		{
+			get
+			{
+				if (s_Guide == null)
+				{
+					Transform parent = TallenorMainController.Instance != null && TallenorMainController.Canvas_UI != null ? TallenorMainController.Canvas_UI.transform : null;
+					s_Guide = CCGuideManager.Create(parent);
+				}
+				return s_Guide;
+			}
+		}
+
 		protected override void OnRegister()
 		{
 			curSceneId = GlobalData.CurSceneID;

@@ -30,6 +30,11 @@ namespace ZenmeNia
 		public static TallenorPluginManager PluginManager { get; private set; }
 
 		/// <summary>
+		/// Hands the finger events on to the game as the down, drag and up signals.
+		/// </summary>
+		public static TallenorFingerControl FingerControl { get; private set; }
+
+		/// <summary>
 		/// The running scene switch; null when no switch is under way.
 		/// </summary>
 		public static Coroutine sceneSwitchControl { get; private set; }
@@ -58,6 +63,7 @@ namespace ZenmeNia
 				gameObject.AddComponent<TallenorRoot>();
 			}
 			PluginManager = gameObject.AddComponent<TallenorPluginManager>();
+			FingerControl = gameObject.AddComponent<TallenorFingerControl>();
 		}
 
 		void Start()

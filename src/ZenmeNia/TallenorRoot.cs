@@ -26,6 +26,10 @@ namespace ZenmeNia
 			binder.Bind<TallenorUIButtonClickSignal>();
 			binder.Bind<TallenorPopupClosedSignal>();
 			binder.Bind<IBackButtonService, BackButtonService>();
+			binder.Bind<DragGestureSignal>();
+			binder.Bind<DownEventSignal>();
+			binder.Bind<UpEventSignal>();
+			binder.Bind<CakeStepFinishedSingal>();
 		}
 
 		public static T GetInstance<T>()
