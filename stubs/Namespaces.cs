@@ -5,3 +5,4 @@ namespace Adic { internal static class NamespaceMarker { } }
 namespace Zenject { internal static class NamespaceMarker { } }
 namespace DG.Tweening { internal static class NamespaceMarker { } }
 namespace ZenmeNia.PersonalCamera { internal static class NamespaceMarker { } }
+namespace DarkTonic.MasterAudio { internal static class NamespaceMarker { } }

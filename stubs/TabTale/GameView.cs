@@ -23,6 +23,8 @@ namespace TabTale
 
         protected virtual void RemoveListeners() { }
 
+        protected virtual void OnDisable() { }
+
         protected virtual void OnDestroy()
         {
             RemoveListeners();
