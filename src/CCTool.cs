@@ -61,14 +61,15 @@ public static class CCTool
 	}
 
 	/// <summary>
-	/// How far in front of the UI camera the UI canvas lies.
+	/// The UI canvas when it is drawn by the UI camera; null for a canvas laid over the screen,
+	/// whose world positions are screen pixels.
 	/// </summary>
-	static float UIPlaneDistance
+	static Canvas CameraCanvas
 	{
 		get
 		{
 			Canvas canvas = TallenorMainController.Instance != null ? TallenorMainController.Canvas_UI : null;
-			return canvas != null && canvas.renderMode == RenderMode.ScreenSpaceCamera ? canvas.planeDistance : 0f;
+			return canvas != null && canvas.renderMode == RenderMode.ScreenSpaceCamera ? canvas : null;
 		}
 	}
 
@@ -85,7 +86,12 @@ public static class CCTool
 	/// </summary>
 	public static Vector3 GetScreenToUIWorldPos(Vector3 screenPos)
 	{
-		return UICamera.ScreenToWorldPoint(new Vector3(screenPos.x, screenPos.y, UIPlaneDistance));
+		Canvas canvas = CameraCanvas;
+		if (canvas == null)
+		{
+			return new Vector3(screenPos.x, screenPos.y, 0f);
+		}
+		return UICamera.ScreenToWorldPoint(new Vector3(screenPos.x, screenPos.y, canvas.planeDistance));
 	}
 
 	/// <summary>
@@ -101,7 +107,7 @@ public static class CCTool
 	/// </summary>
 	public static Vector3 GetUIToScreenPos(Vector3 uiPos)
 	{
-		Vector3 screen = UICamera.WorldToScreenPoint(uiPos);
+		Vector3 screen = CameraCanvas == null ? uiPos : UICamera.WorldToScreenPoint(uiPos);
 		screen.z = 0f;
 		return screen;
 	}

@@ -16,6 +16,7 @@ public class CakeRotateGuide : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		m_HandGuide = GetComponentInChildren<CCGuideManager> ();
+		StartCoroutine (rotate ());
 	}
 
 
