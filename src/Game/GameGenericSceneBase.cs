@@ -32,6 +32,22 @@ namespace Game
 		/// The player's avatar in this scene.
 		/// </summary>
 		protected TallenorRoleEntity m_CurRole;
+		static CCGuideManager s_Guide;
+
+		/// The hint layer that every scene and step shares, on the UI canvas. A step may destroy
+		/// it; the next use makes a new one.
+		public static CCGuideManager Guide
+		{
+			get
+			{
+				if (s_Guide == null)
+				{
+					Transform parent = TallenorMainController.Instance != null && TallenorMainController.Canvas_UI != null ? TallenorMainController.Canvas_UI.transform : null;
+					s_Guide = CCGuideManager.Create(parent);
+				}
+				return s_Guide;
+			}
+		}
 
 		protected override void OnRegister()
 		{

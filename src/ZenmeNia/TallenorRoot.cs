@@ -32,6 +32,10 @@ namespace ZenmeNia
 			binder.Bind<TallenorStoreUpdateStateSignal>();
 			binder.Bind<IAPPurchaseDoneSignal>();
 			binder.Bind<IInAppPurchaseService, InAppPurchaseService>();
+			binder.Bind<DragGestureSignal>();
+			binder.Bind<DownEventSignal>();
+			binder.Bind<UpEventSignal>();
+			binder.Bind<CakeStepFinishedSingal>();
 		}
 
 		public static T GetInstance<T>()
