@@ -5,8 +5,9 @@ using UnityEngine;
 namespace ZenmeNia
 {
 	/// <summary>
-	/// What a role wears: one dress item a category. An item id names its category after the
-	/// role's prefix (girl_top_001_002 is a top); an item of a category replaces the one worn.
+	/// What a role wears: one dress item a category. An item id starts with its category, after
+	/// the role's prefix if it has one (girl_top_001_002 is a top, skin_002 a skin); an item of a
+	/// category replaces the one worn.
 	/// Each worn item is its prefab, loaded from dress/ and put on the role.
 	/// </summary>
 	public class TallenorRoleDress : MonoBehaviour
@@ -17,7 +18,8 @@ namespace ZenmeNia
 		public static string CategoryOf(string itemId)
 		{
 			string[] parts = itemId.Split('_');
-			return parts.Length > 1 ? parts[1] : itemId;
+			bool hasRolePrefix = parts.Length > 1 && (parts[0] == "girl" || parts[0] == "boy");
+			return hasRolePrefix ? parts[1] : parts[0];
 		}
 
 		public void AddDressItem(List<string> itemIds, Action onFinished)
