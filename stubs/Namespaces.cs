@@ -1,5 +1,6 @@
 // Stand-in for the plug-in namespaces that the game's files import but take nothing from
-// (dependency injection and tween libraries, the studio's camera module, an audio plug-in). Each
+// (dependency injection and tween libraries, the studio's camera module, an audio plug-in, the
+// PlayMaker state machines, the publisher's ads plug-in, the I2 localization plug-in). Each
 // holds one internal marker, since a namespace with no type does not exist for the compiler.
 namespace Adic { internal static class NamespaceMarker { } }
 namespace Zenject { internal static class NamespaceMarker { } }
@@ -7,3 +8,6 @@ namespace DG.Tweening { internal static class NamespaceMarker { } }
 namespace ZenmeNia.PersonalCamera { internal static class NamespaceMarker { } }
 namespace strange.extensions.mediation.impl { internal static class NamespaceMarker { } }
 namespace DarkTonic.MasterAudio { internal static class NamespaceMarker { } }
+namespace HutongGames.PlayMaker { internal static class NamespaceMarker { } }
+namespace TabTale.Plugins.Ads { internal static class NamespaceMarker { } }
+namespace I2.Loc { internal static class NamespaceMarker { } }

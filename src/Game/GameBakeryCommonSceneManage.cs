@@ -147,19 +147,19 @@ namespace Game
             {
                 switch (m_CurRecipeItemData.m_FirstStepArea)
                 {
-                    case GameBakeryCommonData.FirstStepArea.StepArea_A:
+                    case FirstStepArea.StepArea_A:
                         TallenorMainController.MainCamera.transform.position = GameBakeryCommonData.ProductionCameraInitPos_A;
                         TallenorMainController.MainCamera.transform.eulerAngles = GameBakeryCommonData.ProductionCameraInitRotation_A;
                         break;
-                    case GameBakeryCommonData.FirstStepArea.StepArea_B:
+                    case FirstStepArea.StepArea_B:
                         TallenorMainController.MainCamera.transform.position = GameBakeryCommonData.ProductionCameraInitPos_B;
                         TallenorMainController.MainCamera.transform.eulerAngles = GameBakeryCommonData.ProductionCameraInitRotation_B;
                         break;
-                    case GameBakeryCommonData.FirstStepArea.StepArea_C:
+                    case FirstStepArea.StepArea_C:
                         TallenorMainController.MainCamera.transform.position = GameBakeryCommonData.ProductionCameraInitPos_C;
                         TallenorMainController.MainCamera.transform.eulerAngles = GameBakeryCommonData.ProductionCameraInitRotation_C;
                         break;
-                    case GameBakeryCommonData.FirstStepArea.StepArea_D:
+                    case FirstStepArea.StepArea_D:
                         TallenorMainController.MainCamera.transform.position = GameBakeryCommonData.ProductionCameraInitPos_D;
                         TallenorMainController.MainCamera.transform.eulerAngles = GameBakeryCommonData.ProductionCameraInitRotation_D;
                         break;
@@ -907,19 +907,19 @@ namespace Game
             List<Vector3> switchCameraPos = new List<Vector3>();
             switch (m_CurRecipeItemData.m_FirstStepArea)
             {
-                case GameBakeryCommonData.FirstStepArea.StepArea_A:
+                case FirstStepArea.StepArea_A:
                     switchCameraPos.Add(GameBakeryCommonData.ProductionCameraInitPos_A);
                     switchCameraPos.Add(GameBakeryCommonData.ProductionCameraInitRotation_A);
                     break;
-                case GameBakeryCommonData.FirstStepArea.StepArea_B:
+                case FirstStepArea.StepArea_B:
                     switchCameraPos.Add(GameBakeryCommonData.ProductionCameraInitPos_B);
                     switchCameraPos.Add(GameBakeryCommonData.ProductionCameraInitRotation_B);
                     break;
-                case GameBakeryCommonData.FirstStepArea.StepArea_C:
+                case FirstStepArea.StepArea_C:
                     switchCameraPos.Add(GameBakeryCommonData.ProductionCameraInitPos_C);
                     switchCameraPos.Add(GameBakeryCommonData.ProductionCameraInitRotation_C);
                     break;
-                case GameBakeryCommonData.FirstStepArea.StepArea_D:
+                case FirstStepArea.StepArea_D:
                     switchCameraPos.Add(GameBakeryCommonData.ProductionCameraInitPos_D);
                     switchCameraPos.Add(GameBakeryCommonData.ProductionCameraInitRotation_D);
                     break;

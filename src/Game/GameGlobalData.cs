@@ -36,6 +36,30 @@ namespace Game
 		public TallenorRoleControl roleControl { get; set; }
 		[Inject]
 		public GameRecordStateModel recordStateModel { get; set; }
+		[Inject]
+		public TallenorStoreControl storeControl { get; set; }
+
+		/// <summary>
+		/// The debug popup that asks whether to skip a rewarded video (GameDebugSkipRVPopup).
+		/// </summary>
+		public string RVConfigPopupAssetPath
+		{
+			get { return "DebugSkipRVPopup"; }
+		}
+
+		public bool IsPurchased(TallenorStoreID id)
+		{
+			return storeControl.IsPurchased(id);
+		}
+
+		/// <summary>
+		/// Starts the decoration's count of rewarded videos watched to release items afresh, at the
+		/// start of a bakery visit; the count goes to the contest when the decoration is done.
+		/// </summary>
+		public void ClearDecorationRvRelease()
+		{
+			TallenorRoot.GetInstance<GameBakeryCommonData>().UseRVNum = 0;
+		}
 
 		readonly Dictionary<RecipeItemID, GameRecipeItemData> m_RecipeItemDatas = new Dictionary<RecipeItemID, GameRecipeItemData>();
 

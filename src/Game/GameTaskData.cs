@@ -26,6 +26,6 @@ namespace Game
 		public List<string> decorationIcons = new List<string>();
 		public List<DecorationCategory> randomTaskDetailKeys = new List<DecorationCategory>();
 		public List<int> randomTaskDetailValues = new List<int>();
-		public List<bool> completeDetailList = new List<bool>();
+		public List<DecorationCategory> completeDetailList = new List<DecorationCategory>();
 	}
 }

@@ -28,6 +28,7 @@ namespace ZenmeNia
 		public static Camera UICamera { get { return Instance.m_UICamera; } }
 		public static Canvas Canvas_UI { get { return Instance.m_CanvasUI; } }
 		public static TallenorPluginManager PluginManager { get; private set; }
+		public static TallenorAdsControl AdsControl { get; private set; }
 
 		/// <summary>
 		/// Hands the finger events on to the game as the down, drag and up signals.
@@ -63,6 +64,7 @@ namespace ZenmeNia
 				gameObject.AddComponent<TallenorRoot>();
 			}
 			PluginManager = gameObject.AddComponent<TallenorPluginManager>();
+			AdsControl = gameObject.AddComponent<TallenorAdsControl>();
 			FingerControl = gameObject.AddComponent<TallenorFingerControl>();
 		}
 

@@ -36,6 +36,9 @@ namespace ZenmeNia
 			binder.Bind<DownEventSignal>();
 			binder.Bind<UpEventSignal>();
 			binder.Bind<CakeStepFinishedSingal>();
+			binder.Bind<GoldReleaseLockSignal>();
+			binder.Bind<GoldBuyItemSignal>();
+			binder.Bind<GameCollectStarSignal>();
 		}
 
 		public static T GetInstance<T>()

@@ -1,5 +1,5 @@
-// Stand-in for the publisher's SDK (TabTale PSDK): its manager and the audience part that is told
-// the player's birth year for age-appropriate ads. It keeps what it is told and reaches no service.
+// Stand-in for the publisher's SDK (TabTale PSDK): its manager, the audience part that is told
+// the player's birth year for age-appropriate ads, and the rewarded-video part (PsdkRewardedAds). It keeps what it is told and reaches no service.
 using UnityEngine;
 
 namespace TabTale.Plugins.PSDK
@@ -41,5 +41,9 @@ namespace TabTale.Plugins.PSDK
         readonly PsdkAudience audience = new PsdkAudience();
 
         public IPsdkAudience GetAudience() { return audience; }
+
+        readonly PsdkRewardedAds rewardedAds = new PsdkRewardedAds();
+
+        public PsdkRewardedAds GetRewardedAdsService() { return rewardedAds; }
     }
 }

@@ -1,0 +1,346 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using TabTale;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using ZenmeNia;
+
+namespace Game.Tests
+{
+    /// <summary>Issue 10: the bakery visit's coins, coin-star payout, experience and reward burst.</summary>
+    public class BakeryVisitTests : IDisposable
+    {
+        readonly StringWriter log = new StringWriter();
+        readonly TextWriter console = Console.Out;
+
+        public BakeryVisitTests() { Console.SetOut(log); }
+
+        public void Dispose() { Console.SetOut(console); }
+
+        static GameRecordStateModel Record { get { return TallenorRoot.GetInstance<GameRecordStateModel>(); } }
+
+        /// <summary>Scene 1 with a pixel-sized orthographic UI camera behind the canvas.</summary>
+        static void MainScene()
+        {
+            GameWorld.NewDataFolder();
+            Scenes.BuildMain();
+            Camera ui = TallenorMainController.UICamera;
+            ui.orthographic = true;
+            ui.orthographicSize = Screen.height / 2f;
+            TallenorMainController.Canvas_UI.worldCamera = ui;
+            Player.Step(2);
+            GameMapData.needCheckUnlockBuilding = false;
+        }
+
+        static GameObject Child(Transform parent, string name, Vector3 localPos = default(Vector3))
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            go.transform.localPosition = localPos;
+            return go;
+        }
+
+        static Text Label(Transform parent, string name)
+        {
+            GameObject go = Child(parent, name);
+            go.AddComponent<RectTransform>();
+            return go.AddComponent<Text>();
+        }
+
+        /// <summary>The prefabs the coin and experience views load: the fly number, a coin, and the two falling pickups.</summary>
+        static void PutPrefabs()
+        {
+            GameObject number = ResourceStore.NewPrefab("Text_FlyPrice");
+            number.AddComponent<RectTransform>();
+            Player.SetField(number.AddComponent<GameFlyNumberControl>(), "m_text", number.AddComponent<Text>());
+            ResourceStore.NewPrefab("Gold_Prefab").AddComponent<CommonIconEvent>();
+            PutPickup("GoldAddStar", true);
+            PutPickup("Star_AddStar", false);
+        }
+
+        static void PutPickup(string path, bool coin)
+        {
+            GameObject root = ResourceStore.NewPrefab(path);
+            GameObject star = Child(root.transform, "Star");
+            star.AddComponent<Animation>();
+            star.AddComponent<BoxCollider>().size = new Vector3(60f, 60f, 60f);
+            var move = star.AddComponent<GameMoveStar>();
+            Player.SetField(move, "m_DownParticle", star.AddComponent<ParticleSystem>());
+            Player.SetField(move, "m_IsCoin", coin);
+        }
+
+        /// <summary>The coin counter as the bakery's HUD holds it, with the star spawner on the same object.</summary>
+        static GameGlodControl CoinCounter(out GameObject starRoot)
+        {
+            GameObject hud = Child(TallenorMainController.Canvas_UI.transform, "GoldHud", new Vector3(-300f, 200f, 0f));
+            hud.SetActive(false);
+            var counter = hud.AddComponent<GameGlodControl>();
+            Player.SetField(counter, "m_GlodText", Label(hud.transform, "GoldText"));
+            Player.SetField(counter, "m_GlodIcon", Child(hud.transform, "GoldIcon"));
+            Player.SetField(counter, "m_IconParticle", hud.AddComponent<ParticleSystem>());
+            Player.SetField(counter, "m_FlyNumberParent", Child(hud.transform, "FlyNumbers").transform);
+            var stars = hud.AddComponent<GoldAddStarControl>();
+            starRoot = Child(TallenorMainController.Canvas_UI.transform, "StarRoot");
+            Player.SetField(stars, "StarParentRoot", starRoot);
+            Player.SetField(stars, "StarEndObj", Child(hud.transform, "StarEnd"));
+            hud.SetActive(true);
+            Player.Step(2);
+            return counter;
+        }
+
+        static string GoldText(GameGlodControl counter) { return counter.transform.Find("GoldText").GetComponent<Text>().text; }
+
+        [Fact]
+        public void Coins_CounterShowsTheSavedGold_AndABuySpendsItCoinByCoinWithTouchOff()
+        {
+            MainScene();
+            PutPrefabs();
+            Record.GlodCount = 500;
+            GameGlodControl counter = CoinCounter(out _);
+            Assert.Equal("500", GoldText(counter));
+
+            bool released = false;
+            TallenorRoot.GetInstance<GoldReleaseLockSignal>().AddListener(() => released = true);
+            GameObject item = Child(TallenorMainController.Canvas_UI.transform, "Item", new Vector3(200f, -100f, 0f));
+            TallenorRoot.GetInstance<GoldBuyItemSignal>().Dispatch(120, item.transform);
+            Player.Step(1);
+
+            Assert.Equal(380, Record.GlodCount);
+            Assert.False(TallenorMainController.Instance.TouchEnable);
+            Assert.StartsWith("-", counter.transform.Find("FlyNumbers").GetComponentInChildren<Text>().text);
+            Assert.True(Player.StepUntil(() => released, 300));
+            Assert.Equal("380", GoldText(counter));
+            Assert.True(TallenorMainController.Instance.TouchEnable);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Coins_AFreeBuyReleasesAtOnceAndSpendsNothing()
+        {
+            MainScene();
+            PutPrefabs();
+            Record.GlodCount = 50;
+            GameGlodControl counter = CoinCounter(out _);
+            bool released = false;
+            TallenorRoot.GetInstance<GoldReleaseLockSignal>().AddListener(() => released = true);
+
+            counter.BuyItemByPrice(0, counter.transform);
+
+            Assert.True(released);
+            Assert.Equal(50, Record.GlodCount);
+            Assert.True(TallenorMainController.Instance.TouchEnable);
+        }
+
+        [Fact]
+        public void Coins_TheOwnedCoinsPackPinsTheTotalAndShowsUnlimited()
+        {
+            MainScene();
+            PutPrefabs();
+            Record.GlodCount = 50;
+            GameGlodControl counter = CoinCounter(out _);
+
+            ((InAppPurchaseService)TallenorRoot.GetInstance<IInAppPurchaseService>()).AnswerNextPaid();
+            TallenorRoot.GetInstance<TallenorStoreControl>().Purchase(TallenorStoreID.Coins);
+            Player.Step(2);
+
+            Assert.Equal("9999+", GoldText(counter));
+            Assert.Equal(int.MaxValue, Record.GlodCount);
+        }
+
+        [Fact]
+        public void Coins_CrossingTheCoinTargetWithFullExperienceRaisesTheUnlockFlagOnce()
+        {
+            MainScene();
+            PutPrefabs();
+            Record.needCoinValue = 100;
+            Record.totalExpValue = 10;
+            Record.curExpValue = 10;
+            GameGlodControl counter = CoinCounter(out _);
+
+            counter.AddGoldToDB(60);
+            Assert.False(GameMapData.needCheckUnlockBuilding);
+            counter.AddGoldToDB(60);
+            Assert.True(GameMapData.needCheckUnlockBuilding);
+
+            GameMapData.needCheckUnlockBuilding = false;
+            counter.AddGoldToDB(60);
+            Assert.False(GameMapData.needCheckUnlockBuilding);
+            Assert.Equal(180, Record.GlodCount);
+        }
+
+        /// <summary>The customer's hand in the bakery, in front of the main camera.</summary>
+        static void CustomerHand()
+        {
+            Transform cam = TallenorMainController.MainCamera.transform;
+            GoldAddStarControl.m_FlowTrans = new GameObject("Bip001 L Hand").transform;
+            GoldAddStarControl.m_FlowTrans.position = cam.position + new Vector3(0.5f, 0f, 5f);
+        }
+
+        [Fact]
+        public void CoinStars_SixStarsFlyFromTheHandToTheCounterAddingTheWholePayment()
+        {
+            MainScene();
+            PutPrefabs();
+            GameGlodControl counter = CoinCounter(out GameObject starRoot);
+            CustomerHand();
+
+            // As the bakery pays: the total goes to the record, the stars bring it to the label.
+            var values = new List<int>();
+            counter.AddGoldToDB(100);
+            counter.goldAddSignal.Dispatch(6, 100, 0.4f, v => { values.Add(v); counter.AddGoldForEffect(v); });
+            Player.StepSeconds(0.5f);
+            Assert.Equal(6, starRoot.transform.childCount);
+            Assert.Equal("0", GoldText(counter));
+
+            Assert.True(Player.StepUntil(() => values.Count == 6, 400));
+            Assert.Equal(new[] { 16, 16, 16, 16, 16, 20 }, values.ToArray());
+            Assert.Equal("100", GoldText(counter));
+            Assert.Equal(100, Record.GlodCount);
+            Player.Step(1);
+            Assert.Equal(0, starRoot.transform.childCount);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void CoinStars_DraggingOverAFallenStarCollectsItBeforeItsWait()
+        {
+            MainScene();
+            PutPrefabs();
+            GameGlodControl counter = CoinCounter(out GameObject starRoot);
+            CustomerHand();
+            var values = new List<int>();
+            counter.goldAddSignal.Dispatch(1, 30, 0.1f, v => values.Add(v));
+            Player.StepSeconds(0.5f);
+
+            Vector3 star = TallenorMainController.UICamera.WorldToScreenPoint(starRoot.GetComponentInChildren<GameMoveStar>().transform.position);
+            InputState.MoveMouse(star.x - 40f, star.y);
+            InputState.PressMouse();
+            Player.Step(1);
+            for (int i = 0; i < 4; i++) { InputState.MoveMouse(star.x - 30f + i * 10f, star.y); Player.Step(1); }
+            InputState.ReleaseMouse();
+            Player.StepSeconds(0.7f);
+
+            Assert.Equal(new[] { 30 }, values.ToArray());
+        }
+
+        /// <summary>The experience bar as the HUD holds it.</summary>
+        static GameExpService ExpBar()
+        {
+            GameObject bar = Child(TallenorMainController.Canvas_UI.transform, "ExpBar", new Vector3(300f, 200f, 0f));
+            bar.SetActive(false);
+            var exp = bar.AddComponent<GameExpService>();
+            exp.fillImage = Child(bar.transform, "Fill").AddComponent<Image>();
+            exp.fallIconsParent = Child(TallenorMainController.Canvas_UI.transform, "FallStars").transform;
+            exp.endPosTrans = Child(bar.transform, "StarEnd").transform;
+            exp.iconUi = Child(bar.transform, "StarIcon");
+            exp.iconParticle = bar.AddComponent<ParticleSystem>();
+            exp.flyTextParentTrans = Child(bar.transform, "FlyNumbers").transform;
+            exp.expText = Label(bar.transform, "ExpText");
+            bar.SetActive(true);
+            Player.Step(2);
+            return exp;
+        }
+
+        [Fact]
+        public void Experience_TheBarFillsAsTheStarsLand_AndAFullBarRaisesTheUnlockFlag()
+        {
+            MainScene();
+            PutPrefabs();
+            Record.totalExpValue = 100;
+            Record.curExpValue = 40;
+            GameExpService exp = ExpBar();
+            Assert.Equal("40/100", exp.expText.text);
+            Assert.Equal(0.4f, exp.fillImage.fillAmount, 3);
+
+            exp.addExpSignal.Dispatch(6, 60, null);
+            Assert.Equal(100, Record.curExpValue);
+            Assert.True(GameMapData.needCheckUnlockBuilding);
+            Player.StepSeconds(1f);
+            Assert.Equal("40/100", exp.expText.text);
+
+            Assert.True(Player.StepUntil(() => exp.expText.text == "100/100", 600));
+            Assert.Equal(1f, exp.fillImage.fillAmount, 3);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Experience_BelowTheTargetLeavesTheFlag_AndTheRecordStopsAtTheTotal()
+        {
+            MainScene();
+            PutPrefabs();
+            Record.totalExpValue = 100;
+            Record.curExpValue = 40;
+            GameExpService exp = ExpBar();
+
+            exp.AddExpToDB(30);
+            Assert.False(GameMapData.needCheckUnlockBuilding);
+            exp.AddExpToDB(500);
+            Assert.Equal(100, Record.curExpValue);
+            Assert.True(GameMapData.needCheckUnlockBuilding);
+        }
+
+        static CommonIconAnimControl Burst(GameObject target, float waitFly, List<int> values, Action finished)
+        {
+            CommonIconAnimControl burst = CommonIconAnimControl.CreateIcons(TallenorMainController.Canvas_UI.transform);
+            burst.iconCount = 3;
+            burst.totalValue = 100;
+            burst.createArea1 = burst.createArea2 = new Vector3(0f, 300f, 0f);
+            burst.endArea1 = new Vector3(-200f, -100f, 0f);
+            burst.endArea2 = new Vector3(200f, -100f, 0f);
+            burst.flyTarget = target;
+            burst.flyTime = 0.6f;
+            burst.waitFlyTime = waitFly;
+            burst.flyOneIconFinished = values.Add;
+            burst.flyFinished = finished;
+            return burst;
+        }
+
+        [Fact]
+        public void RewardBurst_IconsFallThenFlyToTheCounterReportingEachAndTheLast()
+        {
+            MainScene();
+            PutPrefabs();
+            GameObject target = Child(TallenorMainController.Canvas_UI.transform, "GoldIcon", new Vector3(-300f, 200f, 0f));
+            var values = new List<int>();
+            bool fell = false, finished = false;
+            CommonIconAnimControl burst = Burst(target, 1f, values, () => finished = true);
+            burst.fallFinished = () => fell = true;
+
+            Player.StepSeconds(1.5f);
+            Assert.True(fell);
+            Assert.Empty(values);
+            Assert.True(Player.StepUntil(() => finished, 200));
+            Assert.Equal(new[] { 33, 33, 34 }, values.ToArray());
+            Assert.All(burst.GetComponentsInChildren<CommonIconEvent>(true), icon => Assert.False(icon.gameObject.activeSelf));
+        }
+
+        [Fact]
+        public void RewardBurst_ATouchedIconFliesAtOnce_ButNotWhileFallingNorTwice()
+        {
+            MainScene();
+            PutPrefabs();
+            GameObject target = Child(TallenorMainController.Canvas_UI.transform, "GoldIcon");
+            var values = new List<int>();
+            bool finished = false;
+            CommonIconAnimControl burst = Burst(target, 5f, values, () => finished = true);
+            Player.Step(2);
+            GameObject first = burst.transform.GetChild(0).gameObject;
+
+            Pointer.Click(first);
+            Player.StepSeconds(1.5f);
+            Assert.Empty(values);
+
+            Pointer.Click(first);
+            Pointer.Click(first);
+            Player.StepSeconds(0.7f);
+            Assert.Equal(new[] { 33 }, values.ToArray());
+
+            Assert.True(Player.StepUntil(() => finished, 400));
+            Assert.Equal(new[] { 33, 33, 34 }, values.ToArray());
+        }
+    }
+}
