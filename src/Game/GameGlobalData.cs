@@ -25,6 +25,10 @@ namespace Game
 		public bool rateUsShowed;
 		public bool m_TaskFinished;
 		public int ShowRVCount;
+		/// <summary>
+		/// The debug popup that asks whether to skip a rewarded video.
+		/// </summary>
+		public string RVConfigPopupAssetPath = "DebugSkipRVPopup";
 
 		public GameObject VoteFood;
 		public int useRvCountForContest;
