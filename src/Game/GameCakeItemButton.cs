@@ -84,8 +84,12 @@ namespace Game
 			}
 			int price = lockType == TallenorLockType.Currency ? GameCakeDecorationItemData.Instance().GetPrice(data.recipeType, data.category, data.index) : 0;
 			m_StateControl.InitState(new TallenorLockableItemData(data.ItemId, price, lockType), lockStateModel);
-			// A coin purchase, once its coins have flown, puts one item in stock.
-			m_StateControl.OnReleased = () => { m_StateControl.Count += 1; };
+			// A coin purchase, once its coins have flown, puts one item in stock (a video unlock
+			// releases too, but takes no coins and gives no stock).
+			if (lockType == TallenorLockType.Currency)
+			{
+				m_StateControl.OnReleased = () => { m_StateControl.Count += 1; };
+			}
 		}
 
 		public void SetSelectStatus(bool select)

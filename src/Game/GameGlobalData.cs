@@ -193,8 +193,12 @@ namespace Game
 				case RecipeType.RecipeType_Cookie:
 					return Categories(DecorationCategory.Cookie_Frosting, DecorationCategory.Cookie_Decoration3D);
 				default:
-					return Categories(DecorationCategory.Cake_Frosting, DecorationCategory.Cake_Patten, DecorationCategory.Cake_Cream,
+					List<GameRecipeDecorationCategory> cake = Categories(DecorationCategory.Cake_Frosting, DecorationCategory.Cake_Patten, DecorationCategory.Cake_Cream,
 						DecorationCategory.Cake_Ribbon, DecorationCategory.Cake_Topper, DecorationCategory.Cake_Decoration3D);
+					// The pattern colours (GameBakeryCommonData.GetDecorateColor) cover patterns 1 to 6,
+					// and 1 to 8 on wedding cakes.
+					cake[1].m_CategoryItemCount = type == RecipeType.RecipeType_WeddingCake ? 8 : 6;
+					return cake;
 			}
 		}
 

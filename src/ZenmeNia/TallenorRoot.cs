@@ -36,6 +36,14 @@ namespace ZenmeNia
 			binder.Bind<DownEventSignal>();
 			binder.Bind<UpEventSignal>();
 			binder.Bind<CakeStepFinishedSingal>();
+			binder.Bind<GameDecorationCategoryBtnClickSignal>();
+			binder.Bind<CakeColorSingal>();
+			binder.Bind<CakeColorEndSingal>();
+			binder.Bind<GoldReleaseLockSignal>();
+			binder.Bind<GoldBuyItemSignal>();
+			binder.Bind<GameDecorationLockStateModel>();
+			binder.Bind<IRewardedAdsService, RewardedAdsService>();
+			binder.Bind<IModalityManager, ModalityManager>();
 		}
 
 		public static T GetInstance<T>()

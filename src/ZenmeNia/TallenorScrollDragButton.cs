@@ -161,19 +161,20 @@ namespace ZenmeNia
 		}
 
 		/// <summary>
-		/// Whether the button is outside the strip's visible frame.
+		/// Whether the button is still over the strip's frame (the list around the items): there
+		/// the dragged item shows as its icon, and past it as the thing it puts on the food.
 		/// </summary>
 		protected bool IsOutFrame()
 		{
 			if (m_ScrollRect == null)
 			{
-				return true;
+				return false;
 			}
 			RectTransform frame = m_ScrollRect.viewport != null ? m_ScrollRect.viewport : (RectTransform)m_ScrollRect.transform;
 			Vector3[] corners = new Vector3[4];
 			frame.GetWorldCorners(corners);
 			Vector3 pos = transform.position;
-			return pos.x < corners[0].x || pos.x > corners[2].x || pos.y < corners[0].y || pos.y > corners[2].y;
+			return pos.x >= corners[0].x && pos.x <= corners[2].x && pos.y >= corners[0].y && pos.y <= corners[2].y;
 		}
 	}
 }
