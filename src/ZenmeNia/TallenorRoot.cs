@@ -39,6 +39,12 @@ namespace ZenmeNia
 			binder.Bind<GoldReleaseLockSignal>();
 			binder.Bind<GoldBuyItemSignal>();
 			binder.Bind<GameCollectStarSignal>();
+			binder.Bind<GameDecorationCategoryBtnClickSignal>();
+			binder.Bind<CakeColorSingal>();
+			binder.Bind<CakeColorEndSingal>();
+			binder.Bind<GameDecorationLockStateModel>();
+			binder.Bind<IRewardedAdsService, RewardedAdsService>();
+			binder.Bind<IModalityManager, ModalityManager>();
 		}
 
 		public static T GetInstance<T>()
