@@ -7,3 +7,5 @@ namespace DG.Tweening { internal static class NamespaceMarker { } }
 namespace ZenmeNia.PersonalCamera { internal static class NamespaceMarker { } }
 namespace strange.extensions.mediation.impl { internal static class NamespaceMarker { } }
 namespace DarkTonic.MasterAudio { internal static class NamespaceMarker { } }
+namespace strange.extensions.command.impl { internal static class NamespaceMarker { } }
+namespace Holoville.HOTween.Plugins { internal static class NamespaceMarker { } }

@@ -36,6 +36,49 @@ namespace Game
 		public TallenorRoleControl roleControl { get; set; }
 		[Inject]
 		public GameRecordStateModel recordStateModel { get; set; }
+		[Inject]
+		public TallenorStoreControl storeControl { get; set; }
+
+		/// <summary>
+		/// The debug popup that asks whether to skip a rewarded video.
+		/// </summary>
+		public string RVConfigPopupAssetPath = "DebugSkipRVPopup";
+
+		public bool IsPurchased(TallenorStoreID id)
+		{
+			return storeControl.IsPurchased(id);
+		}
+
+		/// <summary>
+		/// The first shop on the map that offers the recipe (the map's shop table).
+		/// </summary>
+		public BakeryStore GetBakeryStoreById(RecipeItemID id)
+		{
+			BakeryStore store;
+			return RecipeStores.TryGetValue(id, out store) ? store : BakeryStore.shop_1;
+		}
+
+		static readonly Dictionary<RecipeItemID, BakeryStore> RecipeStores = new Dictionary<RecipeItemID, BakeryStore>()
+		{
+			{ RecipeItemID.ChocolateBirthdayCake, BakeryStore.shop_1 },
+			{ RecipeItemID.StrawberryBirthdayCake, BakeryStore.shop_2 },
+			{ RecipeItemID.StrawberryBananaSmoothie, BakeryStore.shop_2 },
+			{ RecipeItemID.PrincessCake, BakeryStore.shop_3 },
+			{ RecipeItemID.ClassicCookie, BakeryStore.shop_3 },
+			{ RecipeItemID.AppleYogurtSmoothie, BakeryStore.shop_3 },
+			{ RecipeItemID.MangoBananaSmoothie, BakeryStore.shop_4 },
+			{ RecipeItemID.BananaChocolateCupCake, BakeryStore.shop_4 },
+			{ RecipeItemID.StrawberryCookie, BakeryStore.shop_4 },
+			{ RecipeItemID.ChocolateChipCookie, BakeryStore.shop_5 },
+			{ RecipeItemID.StrawberryVanillaCupCake, BakeryStore.shop_5 },
+			{ RecipeItemID.RainbowDonut, BakeryStore.shop_5 },
+			{ RecipeItemID.CheeseWeddingCake, BakeryStore.shop_6 },
+			{ RecipeItemID.CarrotBirthdayCake, BakeryStore.shop_6 },
+			{ RecipeItemID.ChocolateDonut, BakeryStore.shop_6 },
+			{ RecipeItemID.ChocolateWeddingCake, BakeryStore.shop_7 },
+			{ RecipeItemID.FunfettiDonut, BakeryStore.shop_7 },
+			{ RecipeItemID.BananaDonut, BakeryStore.shop_9 },
+		};
 
 		readonly Dictionary<RecipeItemID, GameRecipeItemData> m_RecipeItemDatas = new Dictionary<RecipeItemID, GameRecipeItemData>();
 

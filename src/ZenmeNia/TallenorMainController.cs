@@ -35,6 +35,11 @@ namespace ZenmeNia
 		public static TallenorFingerControl FingerControl { get; private set; }
 
 		/// <summary>
+		/// The ads: whether a rewarded video is ready.
+		/// </summary>
+		public static TallenorAdsControl AdsControl { get; private set; }
+
+		/// <summary>
 		/// The running scene switch; null when no switch is under way.
 		/// </summary>
 		public static Coroutine sceneSwitchControl { get; private set; }
@@ -64,6 +69,7 @@ namespace ZenmeNia
 			}
 			PluginManager = gameObject.AddComponent<TallenorPluginManager>();
 			FingerControl = gameObject.AddComponent<TallenorFingerControl>();
+			AdsControl = new TallenorAdsControl();
 		}
 
 		void Start()

@@ -36,6 +36,14 @@ namespace ZenmeNia
 			binder.Bind<DownEventSignal>();
 			binder.Bind<UpEventSignal>();
 			binder.Bind<CakeStepFinishedSingal>();
+			binder.Bind<GoldReleaseLockSignal>();
+			binder.Bind<GoldBuyItemSignal>();
+			binder.Bind<GameCollectStarSignal>();
+			binder.Bind<UpdateRvStatusSignal>();
+			binder.Bind<RequestRewardedAdsSignal>();
+			binder.Bind<RewardedAdResultSignal>();
+			binder.Bind<IModalityManager, ModalityManager>();
+			binder.Bind<TallenorDressStateModel>();
 		}
 
 		public static T GetInstance<T>()
