@@ -2,7 +2,9 @@
 // are built here in code, with their serialized fields wired as the scene would. The start and the
 // tests load them the same way.
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using ZenmeNia;
 
 public static class Scenes
@@ -16,6 +18,7 @@ public static class Scenes
     static void Load(object scene)
     {
         if (scene is int index && index == 1) BuildMain();
+        if ("Contest".Equals(scene)) BuildContest();
     }
 
     /// <summary>Scene 1: the main controller with its cameras and UI canvas.</summary>
@@ -39,5 +42,93 @@ public static class Scenes
         Player.SetField(controller, "m_CanvasUI", canvas.AddComponent<Canvas>());
         root.SetActive(true);
         return controller;
+    }
+
+    /// <summary>The contest scene: its manager with the talk bubble, the skip button, the vote step
+    /// (title, VS badge, two vote buttons with their shares, six round ticks, two plates) and three
+    /// result podiums, the countdown and an event system.</summary>
+    public static ContestSceneManager BuildContest()
+    {
+        var root = new GameObject("ContestScene");
+        root.SetActive(false);
+        ContestChild(root, "EventSystem").AddComponent<EventSystem>();
+        GameObject ui = ContestChild(root, "Canvas");
+        ui.AddComponent<Canvas>();
+
+        GameObject talk = ContestChild(ui, "TalkUi");
+        ContestChild(talk, "TalkText").AddComponent<Text>();
+        ContestChild(talk, "TalkButton").AddComponent<Button>();
+        GameObject next = ContestChild(ui, "ContestNext");
+        next.AddComponent<TallenorUINormalButton>();
+
+        GameObject voteUi = ContestChild(ui, "VoteStep");
+        voteUi.AddComponent<CanvasGroup>();
+        var vote = voteUi.AddComponent<ContestVoteStepManager>();
+        Player.SetField(vote, "selfCanvas", voteUi.AddComponent<Canvas>());
+        Player.SetField(vote, "voteTitleUi", ContestChild(voteUi, "VoteTitle"));
+        Player.SetField(vote, "nextButton", next);
+        Player.SetField(vote, "voteVsUi", ContestChild(voteUi, "VoteVs"));
+        Player.SetField(vote, "voteBottomUi", ContestChild(voteUi, "VoteBottom"));
+        foreach (string side in new[] { "Left", "Right" })
+        {
+            GameObject group = ContestChild(voteUi, "Vote" + side);
+            GameObject button = ContestChild(ContestChild(group, "Vote" + side + "BtnParent"), "Vote" + side + "Btn");
+            ContestChild(ContestChild(group, "Vote" + side + "Num"), "Vote" + side + "Text").AddComponent<Text>();
+            Player.SetField(vote, "vote" + side + "Btn", button.AddComponent<Button>());
+            Player.SetField(vote, "vote" + side + "Area", ContestChild(voteUi, "Vote" + side + "Area").AddComponent<Button>());
+            Player.SetField(vote, "vote" + side + "Particle", ContestChild(group, "Particle").AddComponent<ParticleSystem>());
+            Player.SetField(vote, "voteFood" + side + "Particle", ContestChild(group, "FoodParticle").AddComponent<ParticleSystem>());
+            GameObject plate = ContestChild(root, side.ToLower() + "Plate");
+            ContestChild(plate, "Shadow");
+            Player.SetField(vote, side.ToLower() + "Plate", plate);
+        }
+        var ticks = new GameObject[6];
+        for (int i = 0; i < ticks.Length; i++)
+        {
+            ticks[i] = ContestChild(voteUi, "VoteComplete" + i);
+            ContestChild(ticks[i], "Particle").AddComponent<ParticleSystem>();
+        }
+        Player.SetField(vote, "voteCompleteUis", ticks);
+        Player.SetField(vote, "voteBtnScaleCurve", AnimationCurve.Linear(0f, 1f, 1f, 1f));
+
+        var plates = new ContestResultModel[3];
+        for (int i = 0; i < plates.Length; i++)
+        {
+            GameObject podium = ContestChild(root, "ResultPlate" + i);
+            podium.transform.localPosition = new Vector3(i - 1f, 0.4f, 0f);
+            ContestChild(podium, "Top").transform.localPosition = Vector3.up * 0.5f;
+            ContestChild(podium, "Particle").AddComponent<ParticleSystem>();
+            podium.AddComponent<MeshRenderer>().materials = new[] { new Material((Shader)null), new Material((Shader)null) };
+            plates[i] = podium.AddComponent<ContestResultModel>();
+            var ranks = new GameObject[3];
+            for (int r = 0; r < ranks.Length; r++) ranks[r] = ContestChild(podium, "Rank" + r);
+            plates[i].scoreModels = ranks;
+        }
+
+        GameObject count = ContestChild(ui, "CountDown");
+        var sprites = new Sprite[3];
+        for (int i = 0; i < sprites.Length; i++) sprites[i] = Sprite.Create(null, new Rect(0f, 0f, 100f, 100f), Vector2.zero);
+
+        var manager = root.AddComponent<ContestSceneManager>();
+        manager.talkUiParent = talk;
+        manager.nextButtonUi = next;
+        manager.handTip = ContestChild(ui, "HandTip");
+        manager.voteStepManager = vote;
+        manager.resultStepUiParent = ContestChild(ui, "ResultStep");
+        manager.resultPlates = plates;
+        manager.contestTable = ContestChild(root, "ContestTable");
+        manager.resultGrayBg = ContestChild(ui, "ResultGrayBg");
+        manager.countDownImage = count.AddComponent<Image>();
+        manager.countDownSprites = sprites;
+        manager.resultParticle = ContestChild(root, "ResultParticle").AddComponent<ParticleSystem>();
+        root.SetActive(true);
+        return manager;
+    }
+
+    static GameObject ContestChild(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
     }
 }

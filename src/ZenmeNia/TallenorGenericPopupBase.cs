@@ -10,6 +10,7 @@ namespace ZenmeNia
 	/// </summary>
 	public class TallenorGenericPopupBase : GameView, IBackButtonListener
 	{
+		[SerializeField]
 		protected GameObject m_ScaleParent;
 
 		[Inject]

@@ -1,0 +1,320 @@
+using System;
+using System.IO;
+using TabTale;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using ZenmeNia;
+
+namespace Game.Tests
+{
+    /// <summary>Issue 12: the contest (choosing a challenge, the voting rounds, the result).</summary>
+    public class ContestTests : IDisposable
+    {
+        readonly StringWriter log = new StringWriter();
+        readonly TextWriter console = Console.Out;
+
+        public ContestTests() { Console.SetOut(log); }
+
+        public void Dispose() { Console.SetOut(console); }
+
+        static GameGlobalData Global { get { return TallenorRoot.GetInstance<GameGlobalData>(); } }
+        static GameRecordStateModel Record { get { return TallenorRoot.GetInstance<GameRecordStateModel>(); } }
+
+        /// <summary>A fresh game: scene 1 up, the map entered, the map tutorial over.</summary>
+        static void MainScene()
+        {
+            GameWorld.NewDataFolder();
+            Scenes.Install();
+            Scenes.BuildMain();
+            Player.Step(2);
+            typeof(GameCenterData).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            Record.guideIndex = 8;
+        }
+
+        static GameObject Child(Transform parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        static T Button<T>(Transform parent, string key, TallenorUIButtonID id = TallenorUIButtonID.None) where T : TallenorUINormalButton
+        {
+            var button = Child(parent, key).AddComponent<T>();
+            Player.SetField(button, "m_ButtonKey", key);
+            Player.SetField(button, "m_ButtonID", id);
+            return button;
+        }
+
+        /// <summary>The challenge popup: three time-locked slots, one purchase/video-locked slot, a back button.</summary>
+        static void PutSpecialPopup()
+        {
+            GameObject prefab = ResourceStore.NewPrefab("ContestSpecialPopup");
+            prefab.AddComponent<CanvasGroup>();
+            GameObject scale = Child(prefab.transform, "Scale");
+            prefab.AddComponent<ContestSpecialPopup>().scaleParent = scale;
+            for (int i = 0; i < 4; i++)
+            {
+                var slot = Button<ContestSpecialPopupEventButton>(scale.transform, "SelectContestBtn");
+                slot.name = "Slot" + i;
+                slot.btnIndex = i;
+                slot.useTimeLock = i < 3;
+                slot.timeText = Child(Child(slot.transform, "Time").transform, "TimeText").AddComponent<Text>();
+                slot.contentImage = Child(slot.transform, "Content").AddComponent<Image>();
+                slot.eventNameText = Child(slot.transform, "Name").AddComponent<Text>();
+                slot.expValueText = Child(slot.transform, "Exp").AddComponent<Text>();
+                slot.goldValueText = Child(slot.transform, "Gold").AddComponent<Text>();
+                slot.lockUi = Child(slot.transform, "Lock");
+                slot.getfreeUi = Child(slot.transform, "GetFree");
+            }
+            Button<TallenorUINormalButton>(scale.transform, "ContestBackToMapBtn");
+        }
+
+        /// <summary>The result popup with its coin and experience counters, and the icons they fly.</summary>
+        static void PutResultPopup()
+        {
+            foreach (string icon in new[] { "Gold_Prefab", "Star_Prefab" })
+                ResourceStore.NewPrefab(icon).AddComponent<CommonIconEvent>();
+            GameObject fly = ResourceStore.NewPrefab("Text_FlyPrice");
+            var flyText = fly.AddComponent<Text>();
+            _ = flyText.rectTransform;
+            Player.SetField(fly.AddComponent<GameFlyNumberControl>(), "m_text", flyText);
+
+            GameObject prefab = ResourceStore.NewPrefab("ContestResultPopup");
+            var popup = prefab.AddComponent<ContestResultPopup>();
+            Transform scale = Child(prefab.transform, "Scale").transform;
+            Player.SetField(popup, "m_ScaleParent", scale.gameObject);
+            GameObject coins = Child(scale, "Coins");
+            popup.glodControl = coins.AddComponent<GameGlodControl>();
+            Player.SetField(popup.glodControl, "m_GlodText", Child(coins.transform, "Text").AddComponent<Text>());
+            Player.SetField(popup.glodControl, "m_GlodIcon", Child(coins.transform, "Icon"));
+            Player.SetField(popup.glodControl, "m_IconParticle", Child(coins.transform, "Particle").AddComponent<ParticleSystem>());
+            Player.SetField(popup.glodControl, "m_FlyNumberParent", coins.transform);
+            GameObject exp = Child(scale, "Exp");
+            popup.expService = exp.AddComponent<GameExpService>();
+            popup.expService.fillImage = Child(exp.transform, "Fill").AddComponent<Image>();
+            popup.expService.iconUi = Child(exp.transform, "Icon");
+            popup.expService.iconParticle = Child(exp.transform, "Particle").AddComponent<ParticleSystem>();
+            popup.expService.flyTextParentTrans = exp.transform;
+            popup.expService.expText = Child(exp.transform, "Text").AddComponent<Text>();
+            _ = popup.expService.expText.rectTransform;
+            popup.goldText = Child(scale, "GoldText").AddComponent<Text>();
+            popup.expText = Child(scale, "ExpText").AddComponent<Text>();
+            popup.titleText = Child(scale, "Title").AddComponent<Text>();
+            popup.lightUis = Child(scale, "Lights");
+            popup.cupUiImage = Child(scale, "Cup").AddComponent<Image>();
+            popup.cupParticle = Child(scale, "CupParticle");
+            popup.okBtnParent = Child(scale, "Ok");
+            Button<TallenorUINormalButton>(popup.okBtnParent.transform, "ContestResultOk", TallenorUIButtonID.Popup_Close);
+            popup.okBtnParent.SetActive(false);
+        }
+
+        static ContestSpecialPopup EnterForChallenge()
+        {
+            PutSpecialPopup();
+            TallenorMainController.EnterScene(TallenorSceneID.Contest);
+            Assert.True(Player.StepUntil(() => TallenorMainController.Canvas_UI.GetComponentInChildren<ContestSpecialPopup>() != null));
+            Player.StepSeconds(0.5f);
+            return TallenorMainController.Canvas_UI.GetComponentInChildren<ContestSpecialPopup>();
+        }
+
+        static void Click(string name)
+        {
+            Pointer.Click(GameObject.Find(name));
+            Player.Step(1);
+        }
+
+        /// <summary>What the bakery hands back after a contest dish (its PlayEnd and price step), then the contest entered.</summary>
+        static ContestSceneManager BackFromBakery(int rvUses, int decorationTypes)
+        {
+            PutResultPopup();
+            ContestBtnData slot = Record.GetContestBtnByIndex(2);
+            slot.recipeItemID = RecipeItemID.StrawberryBirthdayCake;
+            ContestData.curContestType = RecipeType.RecipeType_BirthdayCake;
+            ContestData.curContestBtnData = slot;
+            Global.m_CurRecipeItemID = slot.recipeItemID;
+            Global.BackToSceneID = TallenorSceneID.Contest;
+            Global.useRvCountForContest = rvUses;
+            Global.useDecorationTypesForContest = decorationTypes;
+            var food = new GameObject("PlayerCake");
+            UnityEngine.Object.DontDestroyOnLoad(food);
+            Global.VoteFood = food;
+            TallenorMainController.EnterScene(TallenorSceneID.Contest);
+            Player.Step(3);
+            return UnityEngine.Object.FindObjectOfType<ContestSceneManager>();
+        }
+
+        static object LastScene { get { return Player.SceneRequests[Player.SceneRequests.Count - 1]; } }
+
+        [Fact]
+        public void Challenge_PopupShowsTheSlotsAndAChosenSlotEntersTheBakeryToComeBack()
+        {
+            MainScene();
+            EnterForChallenge();
+            GameObject slot3 = GameObject.Find("Slot3");
+            Assert.True(slot3.transform.Find("Lock").gameObject.activeSelf);
+            Assert.False(slot3.transform.Find("Time").gameObject.activeSelf);
+            Assert.Equal("+2000", GameObject.Find("Slot0").transform.Find("Exp").GetComponent<Text>().text);
+
+            Click("Slot0");
+            Player.StepSeconds(1f);
+
+            Assert.Equal("Bakery_Common", LastScene);
+            Assert.Equal(TallenorSceneID.Contest, Global.BackToSceneID);
+            RecipeItemID chosen = ContestData.curContestBtnData.recipeItemID;
+            Assert.Equal(chosen, Global.m_CurRecipeItemID);
+            Assert.Equal(Global.GetBakeryStoreById(chosen), Global.m_CurBakeryStore);
+            Assert.Equal(Global.GetRecipeItemData(chosen).m_RecipeType, ContestData.curContestType);
+            Assert.True(Record.GetContestBtnByIndex(0).recordTimeLock > DateTime.Now.AddMinutes(700));
+        }
+
+        [Fact]
+        public void Challenge_ATimeLockedSlotShowsItsCountdownAndRefusesTheClick()
+        {
+            MainScene();
+            Record.GetContestBtnByIndex(1).isReady = true;
+            Record.GetContestBtnByIndex(1).recordTimeLock = DateTime.Now.AddMinutes(90);
+            EnterForChallenge();
+
+            Assert.StartsWith("01:29:", GameObject.Find("Slot1").transform.Find("Time/TimeText").GetComponent<Text>().text);
+            Click("Slot1");
+            Player.StepSeconds(1f);
+            Assert.Equal("Contest", LastScene);
+        }
+
+        [Fact]
+        public void Challenge_PurchaseLockOpensTheMiniStoreAndAnUnwatchedVideoKeepsTheLock()
+        {
+            MainScene();
+            EnterForChallenge();
+            Click("Slot3");
+            Assert.Contains("MiniStorePopup", ResourceStore.Requests);
+
+            TallenorMainController.AdsControl.RVReady = true;
+            TallenorRoot.GetInstance<UpdateRvStatusSignal>().Dispatch();
+            Assert.True(GameObject.Find("Slot3").transform.Find("GetFree").gameObject.activeSelf);
+            Click("Slot3");
+            Player.StepSeconds(1f);
+            Assert.Equal("Contest", LastScene);
+        }
+
+        [Fact]
+        public void Challenge_AWatchedVideoUnlocksTheSlotAndEntersTheBakery()
+        {
+            MainScene();
+            TallenorMainController.AdsControl.RVReady = true;
+            EnterForChallenge();
+            TallenorRoot.GetInstance<RequestRewardedAdsSignal>().AnswerNextRewarded();
+
+            Click("Slot3");
+            Player.StepSeconds(1f);
+
+            Assert.Equal("Bakery_Common", LastScene);
+            Assert.Equal(3, ContestData.curContestBtnData.btnIndex);
+        }
+
+        [Fact]
+        public void Challenge_BackLeadsToTheMapWithoutAReturn()
+        {
+            MainScene();
+            EnterForChallenge();
+            Global.BackToSceneID = TallenorSceneID.Contest;
+
+            Click("ContestBackToMapBtn");
+            Player.StepSeconds(1f);
+
+            Assert.Equal("Map", LastScene);
+            Assert.Equal(TallenorSceneID.None, Global.BackToSceneID);
+        }
+
+        [Fact]
+        public void Vote_BackFromTheBakeryFiveRoundsOfTwoDishesWithTheirSharesThenTheResult()
+        {
+            MainScene();
+            ContestSceneManager manager = BackFromBakery(0, 0);
+            ContestVoteStepManager vote = manager.voteStepManager;
+            var group = vote.GetComponent<CanvasGroup>();
+            Text left = vote.voteLeftBtn.transform.parent.parent.GetComponentInChildren<Text>(true);
+            Text right = vote.voteRightBtn.transform.parent.parent.GetComponentInChildren<Text>(true);
+            bool ended = false;
+            vote.voteStepEndSignal.AddListener(() => ended = true);
+
+            for (int round = 0; round < 5; round++)
+            {
+                Assert.True(Player.StepUntil(() => group.blocksRaycasts));
+                Assert.NotNull(vote.leftPlate.transform.Find("BirthdayCakeParent"));
+                Assert.NotNull(vote.rightPlate.transform.Find("BirthdayCakeParent"));
+                Pointer.Click(round % 2 == 0 ? vote.voteLeftBtn.gameObject : vote.voteRightBtn.gameObject);
+                Player.Step(1);
+                int l = int.Parse(left.text.TrimEnd('%')), r = int.Parse(right.text.TrimEnd('%'));
+                Assert.Equal(100, l + r);
+                Assert.InRange(l, 35, 64);
+                Assert.Equal(Vector3.one, vote.voteCompleteUis[round].transform.localScale);
+            }
+            Assert.True(Player.StepUntil(() => ended));
+            Transform food = GameObject.Find("PlayerCake").transform;
+            Assert.True(Player.StepUntil(() => food.parent != null && food.parent.parent == manager.resultPlates[1].transform));
+        }
+
+        [Fact]
+        public void Vote_SkipStopsTheRoundsAndGoesToTheResult()
+        {
+            MainScene();
+            ContestSceneManager manager = BackFromBakery(0, 0);
+            Assert.True(Player.StepUntil(() => manager.nextButtonUi.activeSelf));
+            Assert.True(Player.StepUntil(() => manager.voteStepManager.GetComponent<CanvasGroup>().blocksRaycasts));
+
+            Click("ContestNext");
+
+            Assert.False(manager.nextButtonUi.activeSelf);
+            Assert.False(manager.voteStepManager.GetComponent<CanvasGroup>().blocksRaycasts);
+            Assert.True(Player.StepUntil(() => manager.resultStepUiParent.activeSelf, 30));
+            Player.StepSeconds(1f);
+            Assert.False(manager.voteStepManager.selfCanvas.enabled);
+        }
+
+        [Fact]
+        public void Result_AWinRaisesThePodiumsSavesTheGradeCountsTheWinAndTheRewardsReachTheRecord()
+        {
+            MainScene();
+            Record.totalExpValue = 5000;
+            int gold = Record.GlodCount, exp = Record.curExpValue;
+            ContestSceneManager manager = BackFromBakery(10, 10);
+            Assert.True(Player.StepUntil(() => manager.voteStepManager.GetComponent<CanvasGroup>().blocksRaycasts));
+            Click("ContestNext");
+
+            bool ok = Player.StepUntil(() => GameObject.Find("Ok") != null && GameObject.Find("Ok").activeSelf);
+            Assert.True(ok);
+            Assert.Equal(1, Record.lastContestGrade);
+            Assert.Equal(1, TallenorRoot.GetInstance<GameCenterRecordModel>().curWinContestCount);
+            Assert.True(manager.resultPlates[1].scoreModels[2].activeSelf);
+            Assert.InRange(manager.resultPlates[1].transform.localPosition.y, 0.4f + 0.7f * 0.8f, 1.1f);
+            Assert.Equal(gold + 350, Record.GlodCount);
+            Assert.Equal(exp + 700, Record.curExpValue);
+            Assert.Equal("350", GameObject.Find("Coins").transform.Find("Text").GetComponent<Text>().text);
+
+            Click("ContestResultOk");
+            Player.StepSeconds(0.5f);
+            Assert.Equal("Map", LastScene);
+            Assert.Null(Global.VoteFood);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Result_WithNothingInItsFavourThePlayerIsThirdWithoutAWin()
+        {
+            MainScene();
+            ContestSceneManager manager = BackFromBakery(0, 0);
+            Assert.True(Player.StepUntil(() => manager.voteStepManager.GetComponent<CanvasGroup>().blocksRaycasts));
+            Click("ContestNext");
+
+            Assert.True(Player.StepUntil(() => TallenorMainController.isPopupShowing));
+            Assert.Equal(3, Record.lastContestGrade);
+            Assert.Equal(0, TallenorRoot.GetInstance<ContestData>().playerGrade);
+            Assert.Equal(0, TallenorRoot.GetInstance<GameCenterRecordModel>().curWinContestCount);
+            Assert.True(manager.resultPlates[1].scoreModels[0].activeSelf);
+        }
+    }
+}
