@@ -168,6 +168,7 @@ namespace Game.Tests
             Assert.Equal(Global.GetBakeryStoreById(chosen), Global.m_CurBakeryStore);
             Assert.Equal(Global.GetRecipeItemData(chosen).m_RecipeType, ContestData.curContestType);
             Assert.True(Record.GetContestBtnByIndex(0).recordTimeLock > DateTime.Now.AddMinutes(700));
+            Assert.Empty(Player.Errors);
         }
 
         [Fact]
@@ -256,6 +257,7 @@ namespace Game.Tests
             Assert.True(Player.StepUntil(() => ended));
             Transform food = GameObject.Find("PlayerCake").transform;
             Assert.True(Player.StepUntil(() => food.parent != null && food.parent.parent == manager.resultPlates[1].transform));
+            Assert.Empty(Player.Errors);
         }
 
         [Fact]
