@@ -1,27 +1,28 @@
-using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using System;
 
 /// <summary>
-/// One falling coin or star of a reward burst. Once it has landed and its touch is on, a touch
-/// sends it to the counter; SetIconFlyed sends it without a touch. Either way it goes only once.
+/// On an icon of a reward burst (the "Gold_Prefab" and "Star_Prefab" icons): the value it carries,
+/// and the touch that sends it flying. A touch counts only while touch is enabled; SetIconFlyed
+/// sends it whatever the touch state. Either way an icon reports once.
 /// </summary>
 public class CommonIconEvent : MonoBehaviour, IPointerDownHandler
 {
 	public int iconValue;
 	public Action<CommonIconEvent> iconTouchedEvent;
 
-	bool m_TouchEnable;
-	bool m_Flyed;
-
-	public void SetTouchEnable()
-	{
-		m_TouchEnable = true;
-	}
+	private bool m_TouchEnable = true;
+	private bool m_Flyed;
 
 	public void SetTouchDisable()
 	{
 		m_TouchEnable = false;
+	}
+
+	public void SetTouchEnable()
+	{
+		m_TouchEnable = true;
 	}
 
 	public void SetIconFlyed()
@@ -39,12 +40,15 @@ public class CommonIconEvent : MonoBehaviour, IPointerDownHandler
 
 	void Fly()
 	{
-		if (m_Flyed || iconTouchedEvent == null)
+		if (m_Flyed)
 		{
 			return;
 		}
 		m_Flyed = true;
 		m_TouchEnable = false;
-		iconTouchedEvent(this);
+		if (iconTouchedEvent != null)
+		{
+			iconTouchedEvent(this);
+		}
 	}
 }

@@ -3,7 +3,8 @@ using strange.extensions.signal.impl;
 namespace Game
 {
 	/// <summary>
-	/// Sends every fallen star or coin still waiting on its way to the counter.
+	/// Collect every fallen star and coin now: each one waiting on the floor flies to its counter at
+	/// once instead of after its wait.
 	/// </summary>
 	public class GameCollectStarSignal : Signal
 	{

@@ -40,9 +40,12 @@ namespace Game
 		public TallenorStoreControl storeControl { get; set; }
 
 		/// <summary>
-		/// The debug popup that asks whether to skip a rewarded video.
+		/// The debug popup that asks whether to skip a rewarded video (GameDebugSkipRVPopup).
 		/// </summary>
-		public string RVConfigPopupAssetPath = "DebugSkipRVPopup";
+		public string RVConfigPopupAssetPath
+		{
+			get { return "DebugSkipRVPopup"; }
+		}
 
 		public bool IsPurchased(TallenorStoreID id)
 		{
@@ -79,6 +82,15 @@ namespace Game
 			{ RecipeItemID.FunfettiDonut, BakeryStore.shop_7 },
 			{ RecipeItemID.BananaDonut, BakeryStore.shop_9 },
 		};
+
+		/// <summary>
+		/// Starts the decoration's count of rewarded videos watched to release items afresh, at the
+		/// start of a bakery visit; the count goes to the contest when the decoration is done.
+		/// </summary>
+		public void ClearDecorationRvRelease()
+		{
+			TallenorRoot.GetInstance<GameBakeryCommonData>().UseRVNum = 0;
+		}
 
 		readonly Dictionary<RecipeItemID, GameRecipeItemData> m_RecipeItemDatas = new Dictionary<RecipeItemID, GameRecipeItemData>();
 

@@ -4,7 +4,8 @@ using UnityEngine;
 namespace Game
 {
 	/// <summary>
-	/// Pays a price with coins that fly from the counter to the given place.
+	/// Spend coins on an item: the price, and the item's transform the coins fly to. The coin
+	/// counter takes the price off the saved total and plays the coin flight.
 	/// </summary>
 	public class GoldBuyItemSignal : Signal<int, Transform>
 	{

@@ -3,7 +3,8 @@ using strange.extensions.signal.impl;
 namespace Game
 {
 	/// <summary>
-	/// The coins paid for an item have flown off the counter: the item may show itself unlocked.
+	/// A coin purchase's animation is over: the coin counter dispatches it when the last coin has
+	/// flown to the bought item (at once for a free item), so the item can play its unlock effect.
 	/// </summary>
 	public class GoldReleaseLockSignal : Signal
 	{

@@ -28,16 +28,12 @@ namespace ZenmeNia
 		public static Camera UICamera { get { return Instance.m_UICamera; } }
 		public static Canvas Canvas_UI { get { return Instance.m_CanvasUI; } }
 		public static TallenorPluginManager PluginManager { get; private set; }
+		public static TallenorAdsControl AdsControl { get; private set; }
 
 		/// <summary>
 		/// Hands the finger events on to the game as the down, drag and up signals.
 		/// </summary>
 		public static TallenorFingerControl FingerControl { get; private set; }
-
-		/// <summary>
-		/// The ads: whether a rewarded video is ready.
-		/// </summary>
-		public static TallenorAdsControl AdsControl { get; private set; }
 
 		/// <summary>
 		/// The running scene switch; null when no switch is under way.
@@ -68,8 +64,8 @@ namespace ZenmeNia
 				gameObject.AddComponent<TallenorRoot>();
 			}
 			PluginManager = gameObject.AddComponent<TallenorPluginManager>();
+			AdsControl = gameObject.AddComponent<TallenorAdsControl>();
 			FingerControl = gameObject.AddComponent<TallenorFingerControl>();
-			AdsControl = new TallenorAdsControl();
 		}
 
 		void Start()

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using TabTale;
+using TabTale.Plugins.PSDK;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -193,7 +194,7 @@ namespace Game.Tests
             Click("Slot3");
             Assert.Contains("MiniStorePopup", ResourceStore.Requests);
 
-            TallenorMainController.AdsControl.RVReady = true;
+            PSDKMgr.Instance.GetRewardedAdsService().SetAdReady(true);
             TallenorRoot.GetInstance<UpdateRvStatusSignal>().Dispatch();
             Assert.True(GameObject.Find("Slot3").transform.Find("GetFree").gameObject.activeSelf);
             Click("Slot3");
@@ -205,7 +206,7 @@ namespace Game.Tests
         public void Challenge_AWatchedVideoUnlocksTheSlotAndEntersTheBakery()
         {
             MainScene();
-            TallenorMainController.AdsControl.RVReady = true;
+            PSDKMgr.Instance.GetRewardedAdsService().SetAdReady(true);
             EnterForChallenge();
             TallenorRoot.GetInstance<RequestRewardedAdsSignal>().AnswerNextRewarded();
 
