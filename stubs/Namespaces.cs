@@ -9,6 +9,8 @@ namespace DG.Tweening { internal static class NamespaceMarker { } }
 namespace ZenmeNia.PersonalCamera { internal static class NamespaceMarker { } }
 namespace strange.extensions.mediation.impl { internal static class NamespaceMarker { } }
 namespace DarkTonic.MasterAudio { internal static class NamespaceMarker { } }
+namespace strange.extensions.command.impl { internal static class NamespaceMarker { } }
+namespace Holoville.HOTween.Plugins { internal static class NamespaceMarker { } }
 namespace HutongGames.PlayMaker { internal static class NamespaceMarker { } }
 namespace TabTale.Plugins.Ads { internal static class NamespaceMarker { } }
 namespace I2.Loc { internal static class NamespaceMarker { } }

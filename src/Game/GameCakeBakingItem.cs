@@ -15,6 +15,14 @@ namespace Game
 
 		public bool IsBakingEnd { get; private set; }
 
+		/// <summary>
+		/// Shows the cake in its baked look at once.
+		/// </summary>
+		public void SetEndEffect()
+		{
+			SetBakingEnd();
+		}
+
 		public void SetBakingEnd()
 		{
 			IsBakingEnd = true;

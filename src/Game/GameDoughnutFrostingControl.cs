@@ -11,8 +11,17 @@ namespace Game
 		[SerializeField]
 		float m_ShowTime = 0.5f;
 
+		/// <summary>
+		/// Set before Start to show the frosting in its finished look, without the show animation.
+		/// </summary>
+		public bool showFinalEffect;
+
 		public IEnumerator Show()
 		{
+			if (showFinalEffect)
+			{
+				yield break;
+			}
 			Vector3 scale = transform.localScale;
 			transform.localScale = Vector3.zero;
 			LeanTween.scale(gameObject, scale, m_ShowTime);

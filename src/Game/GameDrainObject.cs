@@ -13,6 +13,14 @@ namespace Game
 		[SerializeField]
 		float m_DropTime = 0.5f;
 
+		/// <summary>
+		/// Shows the decoration in its place at once, as it looks at the end.
+		/// </summary>
+		public void SetEndEffect()
+		{
+			LeanTween.cancel(gameObject);
+		}
+
 		public void ShowDecoration3d()
 		{
 			Vector3 place = transform.localPosition;

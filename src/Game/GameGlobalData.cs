@@ -53,6 +53,37 @@ namespace Game
 		}
 
 		/// <summary>
+		/// The first shop on the map that offers the recipe (the map's shop table).
+		/// </summary>
+		public BakeryStore GetBakeryStoreById(RecipeItemID id)
+		{
+			BakeryStore store;
+			return RecipeStores.TryGetValue(id, out store) ? store : BakeryStore.shop_1;
+		}
+
+		static readonly Dictionary<RecipeItemID, BakeryStore> RecipeStores = new Dictionary<RecipeItemID, BakeryStore>()
+		{
+			{ RecipeItemID.ChocolateBirthdayCake, BakeryStore.shop_1 },
+			{ RecipeItemID.StrawberryBirthdayCake, BakeryStore.shop_2 },
+			{ RecipeItemID.StrawberryBananaSmoothie, BakeryStore.shop_2 },
+			{ RecipeItemID.PrincessCake, BakeryStore.shop_3 },
+			{ RecipeItemID.ClassicCookie, BakeryStore.shop_3 },
+			{ RecipeItemID.AppleYogurtSmoothie, BakeryStore.shop_3 },
+			{ RecipeItemID.MangoBananaSmoothie, BakeryStore.shop_4 },
+			{ RecipeItemID.BananaChocolateCupCake, BakeryStore.shop_4 },
+			{ RecipeItemID.StrawberryCookie, BakeryStore.shop_4 },
+			{ RecipeItemID.ChocolateChipCookie, BakeryStore.shop_5 },
+			{ RecipeItemID.StrawberryVanillaCupCake, BakeryStore.shop_5 },
+			{ RecipeItemID.RainbowDonut, BakeryStore.shop_5 },
+			{ RecipeItemID.CheeseWeddingCake, BakeryStore.shop_6 },
+			{ RecipeItemID.CarrotBirthdayCake, BakeryStore.shop_6 },
+			{ RecipeItemID.ChocolateDonut, BakeryStore.shop_6 },
+			{ RecipeItemID.ChocolateWeddingCake, BakeryStore.shop_7 },
+			{ RecipeItemID.FunfettiDonut, BakeryStore.shop_7 },
+			{ RecipeItemID.BananaDonut, BakeryStore.shop_9 },
+		};
+
+		/// <summary>
 		/// Starts the decoration's count of rewarded videos watched to release items afresh, at the
 		/// start of a bakery visit; the count goes to the contest when the decoration is done.
 		/// </summary>

@@ -38,7 +38,9 @@ namespace ZenmeNia
 		public Action onTempUnlocked = () => { };
 
 		[Inject]
-		public IRewardedAdsService rewardedAdsService { get; set; }
+		public RequestRewardedAdsSignal requestRewardedAdsSignal { get; set; }
+		[Inject]
+		public RewardedAdResultSignal rewardedAdResultSignal { get; set; }
 		[Inject]
 		public TallenorStoreControl storeControl { get; set; }
 		[Inject]
@@ -57,11 +59,13 @@ namespace ZenmeNia
 		{
 			base.AddListeners();
 			storeUpdateStateSignal.AddListener(OnStoreUpdated);
+			rewardedAdResultSignal.AddListener(OnRewardedAdResult);
 		}
 
 		protected override void RemoveListeners()
 		{
 			storeUpdateStateSignal.RemoveListener(OnStoreUpdated);
+			rewardedAdResultSignal.RemoveListener(OnRewardedAdResult);
 			base.RemoveListeners();
 		}
 
@@ -165,17 +169,19 @@ namespace ZenmeNia
 			switch (m_StateData.lockType)
 			{
 				case TallenorLockType.RV:
-					rewardedAdsService.ShowRewardedAd(GetRVKey(), rewarded =>
-					{
-						if (rewarded)
-						{
-							OnRvReleased();
-						}
-					});
+					requestRewardedAdsSignal.Dispatch(new GameElementData(GameElementType.State, GetRVKey(), 0));
 					break;
 				case TallenorLockType.IAP:
 					storeControl.Purchase(TallenorStoreID.AllItems);
 					break;
+			}
+		}
+
+		void OnRewardedAdResult(bool rewarded, GameElementData data)
+		{
+			if (rewarded && m_StateData != null && data.key == GetRVKey())
+			{
+				OnRvReleased();
 			}
 		}
 

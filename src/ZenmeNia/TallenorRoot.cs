@@ -43,8 +43,11 @@ namespace ZenmeNia
 			binder.Bind<CakeColorSingal>();
 			binder.Bind<CakeColorEndSingal>();
 			binder.Bind<GameDecorationLockStateModel>();
-			binder.Bind<IRewardedAdsService, RewardedAdsService>();
 			binder.Bind<IModalityManager, ModalityManager>();
+			binder.Bind<UpdateRvStatusSignal>();
+			binder.Bind<RequestRewardedAdsSignal>();
+			binder.Bind<RewardedAdResultSignal>();
+			binder.Bind<TallenorDressStateModel>();
 		}
 
 		public static T GetInstance<T>()

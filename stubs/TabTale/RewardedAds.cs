@@ -1,29 +1,60 @@
-// Stand-in for the publisher framework's rewarded-video service: a video is asked for with a
-// placement and answers whether the player watched it to the end. Nothing is shown: a video
-// answers not rewarded (only a test's own AnswerNextRewarded makes the next one rewarded).
-using System;
+// Stand-in for the publisher framework's rewarded videos: the request signal, the result signal and
+// the element data they carry. A request is answered at once and answers not rewarded; only a
+// test's own call (AnswerNextRewarded) makes the next answer rewarded.
+using strange.extensions.signal.impl;
 using UnityEngine;
 
 namespace TabTale
 {
-    public interface IRewardedAdsService
+    public enum GameElementType
     {
-        void ShowRewardedAd(string placement, Action<bool> onDone);
+        State,
+        Currency,
+        Item
     }
 
-    public class RewardedAdsService : IRewardedAdsService
+    /// <summary>What a rewarded video is watched for.</summary>
+    public class GameElementData
     {
+        public GameElementType type;
+        public string key;
+        public int value;
+
+        public GameElementData(GameElementType type, string key, int value)
+        {
+            this.type = type;
+            this.key = key;
+            this.value = value;
+        }
+    }
+
+    /// <summary>The answer: whether the video was watched to the end, and what it was for.</summary>
+    public class RewardedAdResultSignal : Signal<bool, GameElementData>
+    {
+    }
+
+    /// <summary>Asks for a rewarded video; the answer comes on RewardedAdResultSignal.</summary>
+    public class RequestRewardedAdsSignal : Signal<GameElementData>
+    {
+        [Inject]
+        public RewardedAdResultSignal resultSignal { get; set; }
+
         bool rewardNext;
+
+        public RequestRewardedAdsSignal()
+        {
+            AddListener(Answer);
+        }
 
         /// <summary>A test's own call: the next video answers rewarded.</summary>
         public void AnswerNextRewarded() { rewardNext = true; }
 
-        public void ShowRewardedAd(string placement, Action<bool> onDone)
+        void Answer(GameElementData data)
         {
             bool rewarded = rewardNext;
             rewardNext = false;
-            Debug.Log("rewarded video: " + placement + (rewarded ? " rewarded" : " not rewarded"));
-            if (onDone != null) onDone(rewarded);
+            Debug.Log("rewarded video: " + data.key + (rewarded ? " rewarded" : " not rewarded"));
+            resultSignal.Dispatch(rewarded, data);
         }
     }
 }

@@ -378,7 +378,7 @@ namespace Game.Tests
             Assert.True(state.IsLocked);
             Assert.Null(control.m_RecipeObject.GetComponentInChildren<CakeRibbonTag>());
 
-            ((RewardedAdsService)TallenorRoot.GetInstance<IRewardedAdsService>()).AnswerNextRewarded();
+            TallenorRoot.GetInstance<RequestRewardedAdsSignal>().AnswerNextRewarded();
             DragItem(ribbon, CakePoint);
             Assert.False(state.IsLocked);
             DragItem(ribbon, CakePoint + new Vector2(0, 10), CakePoint);
