@@ -7,3 +7,4 @@ namespace DG.Tweening { internal static class NamespaceMarker { } }
 namespace ZenmeNia.PersonalCamera { internal static class NamespaceMarker { } }
 namespace strange.extensions.mediation.impl { internal static class NamespaceMarker { } }
 namespace DarkTonic.MasterAudio { internal static class NamespaceMarker { } }
+namespace strange.extensions.command.impl { internal static class NamespaceMarker { } }

@@ -25,6 +25,8 @@ namespace Game
 		public IBackButtonService backButtonService { get; set; }
 		[Inject]
 		public TallenorRoleControl roleControl { get; set; }
+		[Inject]
+		public TallenorDialogManager tallenorDialogManager { get; set; }
 
 		protected TallenorSceneID curSceneId;
 

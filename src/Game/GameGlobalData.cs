@@ -81,6 +81,14 @@ namespace Game
 			return customer;
 		}
 
+		/// <summary>
+		/// Whether the store product has been bought.
+		/// </summary>
+		public bool IsPurchased(TallenorStoreID storeId)
+		{
+			return TallenorRoot.GetInstance<TallenorStoreControl>().IsPurchased(storeId);
+		}
+
 		public void ClearContestData()
 		{
 			VoteFood = null;
@@ -183,7 +191,7 @@ namespace Game
 				case RecipeType.RecipeType_CupCake:
 					return Categories(DecorationCategory.CupCake_Frosting, DecorationCategory.CupCake_Topper, DecorationCategory.CupCake_Decoration3D);
 				case RecipeType.RecipeType_Juice:
-					return Categories(DecorationCategory.Drink_Straw);
+					return Categories(DecorationCategory.CupCake_Frosting, DecorationCategory.Drink_Straw);
 				case RecipeType.RecipeType_Donuts:
 					return Categories(DecorationCategory.Dough_Frosting, DecorationCategory.Dough_Decoration3D);
 				case RecipeType.RecipeType_Cookie:
@@ -199,9 +207,28 @@ namespace Game
 			var list = new List<GameRecipeDecorationCategory>();
 			foreach (DecorationCategory category in categories)
 			{
-				list.Add(new GameRecipeDecorationCategory(category, 12, ItemPathOf(category)));
+				list.Add(new GameRecipeDecorationCategory(category, 12, ItemPathOf(category), IsVideoLocked(category) ? TallenorLockType.RV : TallenorLockType.Non));
 			}
 			return list;
+		}
+
+		/// <summary>
+		/// Each kind of recipe has one category unlocked by a rewarded video (customer orders of
+		/// difficulty 3 and 5 ask for one) besides its free ones.
+		/// </summary>
+		static bool IsVideoLocked(DecorationCategory category)
+		{
+			switch (category)
+			{
+				case DecorationCategory.Cake_Decoration3D:
+				case DecorationCategory.CupCake_Decoration3D:
+				case DecorationCategory.Dough_Decoration3D:
+				case DecorationCategory.Cookie_Decoration3D:
+				case DecorationCategory.Drink_Straw:
+					return true;
+				default:
+					return false;
+			}
 		}
 
 		static string ItemPathOf(DecorationCategory category)

@@ -340,7 +340,7 @@ namespace Game
 				// BakeryStore.Null are skipped.
 				GameEnterSceneButton[] pAllBuidlingArray = buildingScroll.GetComponentsInChildren<GameEnterSceneButton>();
 				for (int i = 0; i < pAllBuidlingArray.Length; i++) {
-					if (pAllBuidlingArray [i].bakeryStore != BakeryStore.Null) {
+					if (pAllBuidlingArray [i].bakeryStore != BakeryStore.None) {
 						allBuildingsList.Add (pAllBuidlingArray [i]);
 					}
 				}

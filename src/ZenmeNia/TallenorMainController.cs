@@ -130,6 +130,8 @@ namespace ZenmeNia
 			{
 				case TallenorSceneID.Contest:
 					return new ContestSceneModule();
+				case TallenorSceneID.Map:
+					return new MapSceneModule();
 				default:
 					return new TallenorSceneModuleBase();
 			}

@@ -24,5 +24,14 @@ namespace ZenmeNia
 				}
 			}
 		}
+
+		/// <summary>
+		/// Asks the platform for the game's local notifications; the platform is not reached here,
+		/// the request is written to the log.
+		/// </summary>
+		public void RegisterNotifications()
+		{
+			Debug.Log("notifications: registered");
+		}
 	}
 }

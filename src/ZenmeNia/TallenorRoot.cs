@@ -36,6 +36,11 @@ namespace ZenmeNia
 			binder.Bind<DownEventSignal>();
 			binder.Bind<UpEventSignal>();
 			binder.Bind<CakeStepFinishedSingal>();
+			binder.Bind<IRateUsService, RateUsService>();
+			binder.Bind<GoldReleaseLockSignal>();
+			binder.Bind<GoldBuyItemSignal>();
+			binder.Bind<GameCollectStarSignal>();
+			binder.Bind<TallenorDialogManager>();
 		}
 
 		public static T GetInstance<T>()

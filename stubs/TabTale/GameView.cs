@@ -1,5 +1,5 @@
 // Stand-in for TabTale's GameView: a MonoBehaviour that injects itself through the game's binder
-// in Awake, then registers (OnRegister, which adds its listeners); OnDestroy removes them.
+// in Awake (RegisterView), then registers (OnRegister, which adds its listeners); OnDestroy removes them.
 using strange.extensions.injector.impl;
 using UnityEngine;
 
@@ -8,6 +8,12 @@ namespace TabTale
     public class GameView : MonoBehaviour
     {
         protected virtual void Awake()
+        {
+            RegisterView();
+        }
+
+        /// <summary>Injects the view through the game's binder and registers it.</summary>
+        protected virtual void RegisterView()
         {
             InjectionBinder.Instance.Inject(this);
             OnRegister();
