@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using ZenmeNia;
 
-public static class Scenes
+public static partial class Scenes
 {
     /// <summary>Builds each scene the game asks for once the old scene's objects are gone.</summary>
     public static void Install()
@@ -16,6 +16,7 @@ public static class Scenes
     static void Load(object scene)
     {
         if (scene is int index && index == 1) BuildMain();
+        else if ("Map".Equals(scene)) BuildMap();
     }
 
     /// <summary>Scene 1: the main controller with its cameras and UI canvas.</summary>

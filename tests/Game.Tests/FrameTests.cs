@@ -14,7 +14,6 @@ namespace Game.Tests
         static void BootMain()
         {
             GameWorld.NewDataFolder();
-            Scenes.Install();
             Scenes.BuildMain();
             Player.Step(2);
         }

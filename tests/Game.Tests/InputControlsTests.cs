@@ -20,7 +20,6 @@ namespace Game.Tests
         static void BootMain()
         {
             GameWorld.NewDataFolder();
-            Scenes.Install();
             Scenes.BuildMain();
             Player.Step(2);
         }
