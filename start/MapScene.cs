@@ -86,6 +86,7 @@ public static partial class Scenes
         map.maskImage.AddComponent<Image>();
         map.grayImage = Child(canvas, "Gray").AddComponent<Image>();
         map.handTip = Child(canvas, "HandTip");
+        map.handTip.SetActive(false);
         map.buildingScroll = scrollRect;
         map.firstStoreBuildingBtn = shops[1];
         map.secondStoreBuildingBtn = shops[2];
