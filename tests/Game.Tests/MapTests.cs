@@ -88,6 +88,26 @@ namespace Game.Tests
             Assert.Empty(Player.Errors);
         }
 
+        [Fact]
+        public void RateUs_AfterTwoCakes_OncePerRun()
+        {
+            Boot();
+            Global.curCakeCompleteCount = 2;
+            Player.StepSeconds(2.5f);
+            GameObject rateUs = Find("Panel_RateUSPop(Clone)");
+            Assert.NotNull(rateUs);
+            Assert.Equal(0, Global.curCakeCompleteCount);
+            Assert.True(Global.rateUsShowed);
+            Pointer.Click(rateUs.transform.Find("Close").gameObject);
+            Player.Step(1);
+            Assert.False(TallenorMainController.isPopupShowing);
+
+            Global.curCakeCompleteCount = 3;
+            TallenorMainController.EnterScene(TallenorSceneID.Map);
+            Player.StepSeconds(2.5f);
+            Assert.Null(Find("Panel_RateUSPop(Clone)"));
+        }
+
         // ---- J2: the first-time guide ----
 
         [Fact]
@@ -237,7 +257,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Recipe_LockedByPurchaseOrShortOfCoins_OpensTheMiniStore()
+        public void Recipe_ShortOfCoins_OpensTheMiniStoreAndSpendsNothing()
         {
             EnterMap(level: 7, coins: 300);
             Pointer.Click(OpenRecipe("Shop_7", RecipeItemID.FunfettiDonut).gameObject);
