@@ -7,7 +7,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using ZenmeNia;
 
-public static class Scenes
+public static partial class Scenes
 {
     /// <summary>Builds each scene the game asks for once the old scene's objects are gone.</summary>
     public static void Install()
@@ -18,7 +18,8 @@ public static class Scenes
     static void Load(object scene)
     {
         if (scene is int index && index == 1) BuildMain();
-        if ("Contest".Equals(scene)) BuildContest();
+        else if ("Map".Equals(scene)) BuildMap();
+        else if ("Contest".Equals(scene)) BuildContest();
     }
 
     /// <summary>Scene 1: the main controller with its cameras and UI canvas.</summary>

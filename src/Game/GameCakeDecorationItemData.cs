@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using ZenmeNia;
+
 namespace Game
 {
 	/// <summary>
@@ -17,6 +20,39 @@ namespace Game
 				s_Instance = new GameCakeDecorationItemData();
 			}
 			return s_Instance;
+		}
+
+		/// <summary>
+		/// The items a recipe kind offers in a category, numbered from 1 (patterns as group * 100 +
+		/// colour); empty when no recipe of that kind has the category.
+		/// </summary>
+		public List<CakeItemData> GetCategoryItemData(RecipeType recipeType, DecorationCategory category)
+		{
+			List<CakeItemData> items = new List<CakeItemData>();
+			GameGlobalData globalData = TallenorRoot.GetInstance<GameGlobalData>();
+			GameRecipeItemData recipe = globalData.GetRecipeItemData(globalData.GetRecipeTypeItem(recipeType));
+			foreach (GameRecipeDecorationCategory categoryData in recipe.m_DecorationCategorys)
+			{
+				if (categoryData.m_DecorationCategory != category)
+				{
+					continue;
+				}
+				for (int i = 1; i <= categoryData.m_CategoryItemCount; i++)
+				{
+					if (category == DecorationCategory.Cake_Patten)
+					{
+						for (int j = 1; j <= 4; j++)
+						{
+							items.Add(new CakeItemData(recipeType, category, i * 100 + j, categoryData.m_CategoryItemPath));
+						}
+					}
+					else
+					{
+						items.Add(new CakeItemData(recipeType, category, i, categoryData.m_CategoryItemPath));
+					}
+				}
+			}
+			return items;
 		}
 
 		public int GetPrice(RecipeType recipeType, DecorationCategory category, int index)

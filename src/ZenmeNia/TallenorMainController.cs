@@ -51,6 +51,7 @@ namespace ZenmeNia
 		public bool TouchEnable { get; set; }
 
 		readonly List<string> m_OpenPopups = new List<string>();
+		readonly List<AppModalView> m_OpenPopupViews = new List<AppModalView>();
 		TallenorSceneModuleBase m_CurModule;
 		GameGenericSceneBase m_CurScene;
 
@@ -106,6 +107,16 @@ namespace ZenmeNia
 			{
 				m_CurModule.Leave();
 			}
+			// The popups of the scene left go with it.
+			foreach (AppModalView view in m_OpenPopupViews)
+			{
+				if (view != null)
+				{
+					Destroy(view.gameObject);
+				}
+			}
+			m_OpenPopupViews.Clear();
+			m_OpenPopups.Clear();
 
 			GameGlobalData globalData = TallenorRoot.GetInstance<GameGlobalData>();
 			globalData.FrontSceneID = globalData.CurSceneID;
@@ -132,6 +143,8 @@ namespace ZenmeNia
 			{
 				case TallenorSceneID.Contest:
 					return new ContestSceneModule();
+				case TallenorSceneID.Map:
+					return new MapSceneModule();
 				default:
 					return new TallenorSceneModuleBase();
 			}
@@ -198,9 +211,11 @@ namespace ZenmeNia
 				modalView = popup.AddComponent<AppModalView>();
 			}
 			Instance.m_OpenPopups.Add(popupName);
+			Instance.m_OpenPopupViews.Add(modalView);
 			modalView.Closed += () =>
 			{
 				Instance.m_OpenPopups.Remove(popupName);
+				Instance.m_OpenPopupViews.Remove(modalView);
 				TallenorRoot.GetInstance<TallenorPopupClosedSignal>().Dispatch(popupName);
 			};
 		}

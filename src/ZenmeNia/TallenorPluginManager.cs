@@ -45,5 +45,14 @@ namespace ZenmeNia
 			yield return null;
 			onResult(Permission.HasUserAuthorizedPermission(permission));
 		}
+
+		/// <summary>
+		/// Asks the platform for the game's local notifications; the platform is not reached here,
+		/// the request is written to the log.
+		/// </summary>
+		public void RegisterNotifications()
+		{
+			Debug.Log("notifications: registered");
+		}
 	}
 }

@@ -48,6 +48,8 @@ namespace ZenmeNia
 			binder.Bind<RequestRewardedAdsSignal>();
 			binder.Bind<RewardedAdResultSignal>();
 			binder.Bind<TallenorDressStateModel>();
+			binder.Bind<IRateUsService, RateUsService>();
+			binder.Bind<TallenorDialogManager>();
 		}
 
 		public static T GetInstance<T>()

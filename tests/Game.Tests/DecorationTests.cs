@@ -291,7 +291,8 @@ namespace Game.Tests
         [Fact]
         public void Decoration3D_StaysWhereDroppedOnTheCake_AndIsDroppedElsewhereWithoutARecord()
         {
-            Build();
+            Build(g => g.GetRecipeItemData(g.m_CurRecipeItemID).m_DecorationCategorys
+                .First(c => c.m_DecorationCategory == DecorationCategory.Cake_Decoration3D).m_LockType = TallenorLockType.Non);
             ChooseCategory(DecorationCategory.Cake_Decoration3D);
             DragItem(Item<GameCakeDecoration3DButton>(1), CakePoint + new Vector2(0, 10), CakePoint);
             var cake3D = control.m_RecipeObject.GetComponent<Cake3DControl>();
