@@ -1,0 +1,487 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+using ZenmeNia;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The drink, cupcake, doughnut and cookie steps, each from the Create that the step chain calls,
+    /// with the prefabs built in code as the game's prefabs hold them.
+    /// </summary>
+    public class SnackStepsTests
+    {
+        readonly List<CakeStep> finished = new List<CakeStep>();
+
+        void Boot(RecipeItemID recipe)
+        {
+            GameWorld.NewDataFolder();
+            Scenes.Install();
+            Scenes.BuildMain();
+            Player.Step(2);
+            TallenorRoot.GetInstance<GameGlobalData>().m_CurRecipeItemID = recipe;
+            TallenorRoot.GetInstance<CakeStepFinishedSingal>().AddListener(finished.Add);
+            GameObject guide = ResourceStore.NewPrefab("cake_guide");
+            guide.AddComponent<RectTransform>();
+            CakeGuide cakeGuide = guide.AddComponent<CakeGuide>();
+            foreach (string field in new[] { "m_DragGuide", "m_RotateGuide", "m_LayRotateGuide", "m_ShakeGuide" })
+                Player.SetField(cakeGuide, field, Child(guide, field).AddComponent<UnityEngine.UI.Image>());
+        }
+
+        static GameObject Child(GameObject parent, string name, Vector3 pos = default(Vector3))
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            go.transform.localPosition = pos;
+            return go;
+        }
+
+        static GameObject UI(GameObject parent, string name)
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        static void Set(object target, params object[] fields)
+        {
+            for (int i = 0; i < fields.Length; i += 2) Player.SetField(target, (string)fields[i], fields[i + 1]);
+        }
+
+        static Animation Clips(GameObject go, params object[] clips)
+        {
+            var anim = go.AddComponent<Animation>();
+            for (int i = 0; i < clips.Length; i += 2)
+                anim.AddClip(new AnimationClip { name = (string)clips[i], length = (float)clips[i + 1] }, (string)clips[i]);
+            return anim;
+        }
+
+        static BoxCollider Box(GameObject go, float size)
+        {
+            var box = go.AddComponent<BoxCollider>();
+            box.size = Vector3.one * size;
+            return box;
+        }
+
+        static T Rend<T>(GameObject go) where T : Renderer
+        {
+            var renderer = go.AddComponent<T>();
+            renderer.sharedMaterial = new Material((Shader)null);
+            return renderer;
+        }
+
+        static Vector2 ScreenOf(Vector3 world)
+        {
+            Vector3 s = Camera.main.WorldToScreenPoint(world);
+            return new Vector2(s.x, s.y);
+        }
+
+        /// <summary>A cup prefab whose filling clip runs half a second.</summary>
+        static GameButterPourItem CupPrefab(string path)
+        {
+            GameObject cup = ResourceStore.NewPrefab(path);
+            GameObject fill = Child(cup, "Fill");
+            Clips(fill, "fill", 0.5f);
+            var item = fill.AddComponent<GameButterPourItem>();
+            Set(item, "m_CompleteEffect", fill.AddComponent<ParticleSystem>());
+            return item;
+        }
+
+        /// <summary>A side panel of drag buttons under a canvas, as the cup and mould panels are.</summary>
+        static GameObject Panel<TControl, TButton>(string path, int index, out TButton button)
+            where TControl : Component where TButton : Component
+        {
+            GameObject ui = ResourceStore.NewPrefab(path);
+            ui.AddComponent<RectTransform>();
+            ui.AddComponent<Canvas>();
+            var control = ui.AddComponent<TControl>();
+            GameObject right = UI(ui, "RightUI");
+            GameObject first = UI(right, "Button");
+            first.transform.localPosition = new Vector3(500f, 250f, 10f);
+            button = first.AddComponent<TButton>();
+            Set(button, "m_Icon", UI(first, "Icon"), "m_Index", index);
+            Set(control, "m_RightUI", right, "mFirstButton", first);
+            return ui;
+        }
+
+        /// <summary>Pulls the panel's button out and drops it where the scene point is seen.</summary>
+        static void DragOnto(string buttonName, Vector3 world, float settle = 0f)
+        {
+            GameObject button = Object.FindObjectsOfType<ZenmeNia.TallenorScrollDragButton>().First(b => b.name == buttonName).gameObject;
+            Vector2 target = ScreenOf(world);
+            Vector3 home = button.transform.localPosition;
+            InputState.MoveMouse(new Vector2(900, 100));
+            Pointer.Down(button, new Vector2(900, 100));
+            InputState.MoveMouse(new Vector2(900, 160));
+            Pointer.Drag(new Vector2(900, 160));
+            InputState.MoveMouse(target);
+            Pointer.Drag(target);
+            Pointer.Up(target);
+            Assert.True(Player.StepUntil(() => button == null || (TallenorMainController.Instance.TouchEnable && button.transform.localPosition == home)));
+            Player.StepSeconds(settle);
+        }
+
+        /// <summary>A finger drag in the scene through the screen points, one point a frame.</summary>
+        static void Swipe(params Vector2[] path)
+        {
+            InputState.MoveMouse(path[0]);
+            InputState.PressMouse();
+            Player.Step(1);
+            for (int i = 1; i < path.Length; i++) { InputState.MoveMouse(path[i]); Player.Step(1); }
+            InputState.ReleaseMouse();
+            Player.Step(2);
+        }
+
+        static Vector2[] Line(Vector2 from, Vector2 to, int steps)
+        {
+            return Enumerable.Range(0, steps + 1).Select(i => Vector2.Lerp(from, to, (float)i / steps)).ToArray();
+        }
+
+        /// <summary>The camera's place for a step, looking down at the work spot at the origin.</summary>
+        static Transform CameraSpot(GameObject root, float height)
+        {
+            GameObject cam = Child(root, "Camera", new Vector3(0f, height + 0.7f, -0.6f));
+            cam.transform.eulerAngles = new Vector3(50f, 0f, 0f);
+            return cam.transform;
+        }
+
+        /// <summary>Holds the finger on the scene point for the given time.</summary>
+        static void Hold(Vector3 world, float seconds)
+        {
+            InputState.MoveMouse(ScreenOf(world));
+            InputState.PressMouse();
+            Player.StepSeconds(seconds);
+            InputState.ReleaseMouse();
+            Player.Step(2);
+        }
+
+        static readonly Vector3[] CupSpots =
+        {
+            new Vector3(-0.30f, 0.55f, -1.95f), new Vector3(-0.22f, 0.55f, -1.90f),
+            new Vector3(-0.30f, 0.55f, -1.85f), new Vector3(-0.38f, 0.55f, -1.90f),
+        };
+
+        GameCupCakeOverControl CupcakeStage()
+        {
+            GameObject over = ResourceStore.NewPrefab("cupcake_over");
+            var control = over.AddComponent<GameCupCakeOverControl>();
+            control.m_CupCakePourItems = CupSpots.Select((p, i) =>
+            {
+                GameObject slot = Child(over, "Slot" + i, p);
+                Box(slot, 0.05f);
+                var item = slot.AddComponent<GameCupCakePourItem>();
+                item.m_Index = i;
+                return item;
+            }).ToArray();
+            GameObject bag = Child(over, "Bag");
+            bag.SetActive(false);
+            var extrude = bag.AddComponent<GameCakeCupcakeBatterExtrudeItem>();
+            Set(extrude, "m_AnimationBatter", Clips(bag, "cupcake_batter_extrude", 0.5f, "cupcake_batter_extrude0", 0.2f));
+            Set(control, "m_BatterExtrude", extrude, "mBatterExtrudeCollider", Box(bag, 0.03f));
+            control.guideTrans = bag.transform;
+            Panel<GameCupCakeItemUIControl, GameCupCakePourItemButton>("CupCakePourItem_UI", 3, out _);
+            CupPrefab("CupCake_PourItem_003");
+            return GameCupCakeOverControl.Create();
+        }
+
+        [Fact]
+        public void Cupcake_FourCupsPlacedAndPipedWhileHeld_SavesTheCupsAndFinishesFillTheCups()
+        {
+            Boot(RecipeItemID.StrawberryVanillaCupCake);
+            GameCupCakeOverControl stage = CupcakeStage();
+            Player.StepSeconds(2.5f);
+            for (int i = 0; i < 4; i++) DragOnto("Button", CupSpots[i]);
+            Assert.Equal(new[] { 3, 3, 3, 3 }, TallenorRoot.GetInstance<GameBakeryCommonData>().m_CupCakeSelectIndex);
+            Assert.All(stage.m_CupCakePourItems, s => Assert.NotNull(s.GetComponentInChildren<GameButterPourItem>()));
+
+            GameObject bag = stage.transform.Find("Bag").gameObject;
+            for (int i = 0; i < 4; i++)
+            {
+                Player.StepSeconds(1.2f);
+                Assert.Empty(finished);
+                Hold(bag.transform.position, 0.8f);
+            }
+            Player.StepSeconds(1.2f);
+            Assert.Equal(new[] { CakeStep.FillTheCups }, finished);
+            Player.StepSeconds(1.2f);
+            Assert.True(stage == null);
+            Assert.Empty(Player.Errors);
+        }
+
+        /// <summary>The step chain's control with the shared juice water, as the bakery scene holds it.</summary>
+        static GameCakeJuiceWaterControl StepControlWithWater()
+        {
+            var sc = new GameObject("GameCakeStepControl");
+            sc.SetActive(false);
+            GameObject water = Child(sc, "Water");
+            Clips(water, "rotate_start", 0.2f, "rotate_loop", 1f, "rotate_end", 0.2f, "manual", 0.5f);
+            water.SetActive(false);
+            var control = sc.AddComponent<GameCakeStepControl>();
+            control.waterControl = water.AddComponent<GameCakeJuiceWaterControl>();
+            sc.SetActive(true);
+            return control.waterControl;
+        }
+
+        static void JuicePrefabs()
+        {
+            GameObject bar = ResourceStore.NewPrefab("cake_stirrer_bar");
+            bar.AddComponent<RectTransform>();
+            Set(bar.AddComponent<CakeStirrerProcess>(), "m_ProcessMask", UI(bar, "Mask").transform);
+            GameObject bowl = ResourceStore.NewPrefab("cake_juice_apple");
+            GameObject move = Child(bowl, "Move");
+            GameObject pour = Child(move, "Pour");
+            Child(pour, "Apple").AddComponent<Rigidbody>();
+            Set(bowl.AddComponent<GameCakeJuiceBowl>(), "m_MoveObj", move, "m_Bowl", Child(move, "Bowl"), "m_PourRoot", pour);
+            GameObject milk = ResourceStore.NewPrefab("cake_juice_milk");
+            Clips(milk, "pour", 1.5f);
+            GameObject flow = Child(milk, "Flow");
+            Rend<MeshRenderer>(flow);
+            var uv = flow.AddComponent<GameUVAnimation>();
+            Set(uv, "m_EndValue", 1f, "m_Time", 0.5f);
+            Set(milk.AddComponent<GameCakeJuiceMilk>(), "m_Box", Child(milk, "Box"), "m_UVAni", uv);
+        }
+
+        static GameObject JuicerPrefab(string path)
+        {
+            GameObject root = ResourceStore.NewPrefab(path);
+            var control = root.AddComponent<GameCakeJuiceControl>();
+            GameObject switchObj = Child(root, "Switch", new Vector3(0f, 0.8f, -0.5f));
+            Clips(switchObj, "on", 0.2f, "off", 0.2f);
+            var switchControl = switchObj.AddComponent<GameCakeSwitchControl>();
+            Set(switchControl, "m_MeshRender", Rend<MeshRenderer>(switchObj));
+            GameObject juicer = Child(root, "Juicer");
+            Set(control, "m_Juicer", Clips(juicer, "open_01", 0.3f, "close", 0.3f, "rotate_start", 0.2f, "rotate_loop", 1f, "rotate_end", 0.2f),
+                "m_RotateFruitRoot", Child(root, "Fruit"), "m_SwitchTrans", switchObj.transform, "m_SwitchControl", switchControl,
+                "m_CompleteParticle", juicer.AddComponent<ParticleSystem>());
+            return root;
+        }
+
+        static readonly Vector3 JuicerSpot = new Vector3(-0.30f, 0.60f, -1.90f);
+
+        GameDrinkOverControl DrinkStagePrefab()
+        {
+            GameObject over = ResourceStore.NewPrefab("drink_over");
+            var control = over.AddComponent<GameDrinkOverControl>();
+            control.m_DrinkPourItems = CupSpots.Select((p, i) =>
+            {
+                GameObject slot = Child(over, "Slot" + i, p);
+                Box(slot, 0.05f);
+                var item = slot.AddComponent<GameDrinkPourItem>();
+                item.m_Index = i;
+                return item;
+            }).ToArray();
+            GameObject juicer = Child(over, "Juicer");
+            juicer.SetActive(false);
+            var extrude = juicer.AddComponent<GameDrinkJuicerExtrudeItem>();
+            Set(extrude, "m_AnimationJuicesExtrude", Clips(Child(juicer, "Extrude"), "manual_juicer_cup", 0.4f, "manual_juicer_cup0", 0.4f, "manual_juicer_cup1", 0.4f, "manual_juicer_cup2", 0.4f),
+                "m_AnimationJuices", Clips(Child(juicer, "Juice"), "juice_into", 0.4f, "juice_into0", 0.4f, "juice_into1", 0.4f, "juice_into2", 0.4f));
+            Set(control, "m_BatterExtrude", extrude, "mBatterExtrudeCollider", Box(juicer, 0.03f),
+                "m_JuiceMeshRenderer", Rend<SkinnedMeshRenderer>(over), "m_ButterRenderer", Rend<SkinnedMeshRenderer>(Child(over, "Butter")));
+            control.guideTrans = juicer.transform;
+            Panel<GameDrinkItemUIControl, GameDrinkPourItemButton>("JuiceGlass_UI", 2, out _);
+            CupPrefab("cake@juice_cup_02");
+            return control;
+        }
+
+        [Fact]
+        public void Juice_Electric_FruitAndMilkGoIn_TwoSwitchTapsBlend_ThenTheGlassesComeIn()
+        {
+            Boot(RecipeItemID.AppleYogurtSmoothie);
+            GameCakeJuiceWaterControl water = StepControlWithWater();
+            JuicePrefabs();
+            JuicerPrefab("cake_juice_electric");
+            DrinkStagePrefab();
+            GameCakeJuiceControl juicer = GameCakeJuiceControl.CreateElectric();
+            Transform fruit = juicer.transform.Find("Fruit");
+
+            Player.StepSeconds(8f);
+            Assert.Equal(new[] { "Pour", "cake_juice_milk" }, fruit.Cast<Transform>().Select(t => t.name.Replace("(Clone)", "")).ToArray());
+            Assert.False(water.gameObject.activeSelf);
+            Pointer.Click(GameGenericSceneBase.Guide.Touch);
+            Player.StepSeconds(1f);
+            Assert.True(water.gameObject.activeSelf);
+            Assert.False(fruit.gameObject.activeSelf);
+            Player.StepSeconds(4.5f);
+            Assert.Null(Object.FindObjectOfType<GameDrinkOverControl>());
+            Pointer.Click(GameGenericSceneBase.Guide.Touch);
+            Player.StepSeconds(4.5f);
+            Assert.NotNull(Object.FindObjectOfType<GameDrinkOverControl>());
+            Assert.True(juicer == null);
+            Assert.False(water.gameObject.activeSelf);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Juice_Manual_ClockwiseCrankTurnsFillTheBar_AnticlockwiseDoNot()
+        {
+            Boot(RecipeItemID.AppleYogurtSmoothie);
+            GameCakeJuiceWaterControl water = StepControlWithWater();
+            JuicePrefabs();
+            GameObject prefab = JuicerPrefab("cake_juice_manual");
+            GameObject crank = Child(prefab, "Crank", new Vector3(0f, 0.8f, -0.5f));
+            Set(crank.AddComponent<GameJuiceManaualControl>(), "m_RotateTrans", crank.transform);
+            DrinkStagePrefab();
+            GameCakeJuiceControl juicer = GameCakeJuiceControl.CreateManual();
+            Player.StepSeconds(8f);
+            Vector2 centre = ScreenOf(juicer.transform.Find("Crank").position);
+
+            Turn(centre, -1, 10);
+            Assert.Equal(0f, water.GetPercent());
+            Turn(centre, 1, 10);
+            Assert.InRange(water.GetPercent(), 0.1f, 0.99f);
+            Assert.True(water.gameObject.activeSelf);
+            Turn(centre, 1, 20);
+            Assert.Equal(1f, water.GetPercent());
+            Player.StepSeconds(5f);
+            Assert.NotNull(Object.FindObjectOfType<GameDrinkOverControl>());
+            Assert.True(juicer == null);
+            Assert.Empty(Player.Errors);
+        }
+
+        /// <summary>Drags the finger round the centre: on screen clockwise (1) or anticlockwise (-1).</summary>
+        static void Turn(Vector2 centre, int direction, int steps)
+        {
+            InputState.MoveMouse(centre + new Vector2(0f, 80f));
+            InputState.PressMouse();
+            Player.Step(1);
+            for (int i = 1; i <= steps; i++)
+            {
+                float a = Mathf.PI / 2f - direction * i * 0.3f;
+                InputState.MoveMouse(centre + new Vector2(Mathf.Cos(a), Mathf.Sin(a)) * 80f);
+                Player.Step(1);
+            }
+            InputState.ReleaseMouse();
+            Player.Step(2);
+        }
+
+        [Fact]
+        public void Drink_FourGlassesPlacedAndPouredOnTap_SavesTheGlassesAndFinishesMixFruit()
+        {
+            Boot(RecipeItemID.AppleYogurtSmoothie);
+            DrinkStagePrefab();
+            GameDrinkOverControl stage = GameDrinkOverControl.Create();
+            Player.StepSeconds(2f);
+            for (int i = 0; i < 4; i++) DragOnto("Button", CupSpots[i]);
+            Assert.Equal(new[] { 2, 2, 2, 2 }, TallenorRoot.GetInstance<GameBakeryCommonData>().m_DrinkSelectIndex);
+
+            GameObject juicer = stage.transform.Find("Juicer").gameObject;
+            for (int i = 0; i < 4; i++)
+            {
+                Player.StepSeconds(1f);
+                Assert.Empty(finished);
+                Hold(juicer.transform.position, 0.1f);
+                Player.StepSeconds(0.5f);
+            }
+            Player.StepSeconds(1.2f);
+            Assert.Equal(new[] { CakeStep.Mix_Fruit }, finished);
+            Assert.True(stage == null);
+            Assert.Null(Object.FindObjectOfType<GameDrinkItemUIControl>());
+            Assert.Empty(Player.Errors);
+        }
+
+        static Vector3 Spot(int i, float y) { return new Vector3(-0.15f + 0.06f * i, y, 0f); }
+
+        [Fact]
+        public void Cookies_RolledByDragging_SixCutWithTheMoulds_SavesTheMouldsAndFinishesFlattenTheCookies()
+        {
+            Boot(RecipeItemID.ClassicCookie);
+            StepControlWithWater();
+            GameObject prefab = ResourceStore.NewPrefab("flatten_the_cookie");
+            var control = prefab.AddComponent<GameFlattenTheCokiesControl>();
+            Transform cam = CameraSpot(prefab, 0f);
+            GameObject bowl = Child(prefab, "Bowl");
+            bowl.SetActive(false);
+            GameObject cut = Child(prefab, "Cut");
+            cut.SetActive(false);
+            GameObject plate = Child(prefab, "Plate", new Vector3(0.3f, 0f, 0.3f));
+            control.m_CookieTrans = Enumerable.Range(0, 6).Select(i =>
+            {
+                GameObject spot = Child(cut, "Spot" + i, Spot(i, 0f));
+                Box(spot, 0.05f);
+                spot.AddComponent<GameCookieDoughColliderTag>().m_Index = i;
+                Child(spot, "Dough");
+                return spot.transform;
+            }).ToArray();
+            Set(control, "m_CameraInitPos", cam, "m_CameraPlanPos", cam, "m_CookieAnimation", Clips(Child(prefab, "Roll"), "in", 0.3f, "loop", 0.5f, "out", 0.3f),
+                "m_Bowl", bowl, "m_GuideTrans", cam, "m_EdgeLeft", cam, "m_EdgeRight", cam, "m_DoughCompleteParticle", bowl.AddComponent<ParticleSystem>(),
+                "m_PlateObj", plate, "m_CutCookieParentObj", cut, "m_CompleteParticle", plate.AddComponent<ParticleSystem>(),
+                "m_CookiePlateTrans", Enumerable.Range(0, 6).Select(i => Child(plate, "Place" + i).transform).ToArray());
+            Panel<GameCookieMouleControl, GameCookieMouleButton>("CookiesMould_UI", 1, out _);
+            foreach (string path in new[] { "cake@dough_cookie001_shear_01", "cake@dough_cookie001", "cake@dough_cookie001_shear" }) ResourceStore.NewPrefab(path);
+            var stepControl = GameObject.Find("GameCakeStepControl");
+            control = GameFlattenTheCokiesControl.Create(stepControl.transform);
+            Player.StepSeconds(1.5f);
+            Assert.True(control.transform.Find("Bowl").gameObject.activeSelf);
+
+            Swipe(Line(new Vector2(400, 300), new Vector2(600, 300), 20));
+            Player.StepSeconds(2.5f);
+            Assert.Null(control.transform.Find("Roll"));
+            for (int i = 0; i < 6; i++) DragOnto("Button", control.m_CookieTrans[i].position, 1.5f);
+            Player.StepUntil(() => finished.Count > 0);
+
+            Assert.Equal(new[] { CakeStep.FlattenTheCookies }, finished);
+            Assert.Equal(Enumerable.Repeat(1, 6), TallenorRoot.GetInstance<GameBakeryCommonData>().m_CookieSelectIndex);
+            Assert.All(control.m_CookieTrans, t => Assert.Equal(new[] { "cake@dough_cookie001" }, t.Cast<Transform>().Select(c => c.name.Replace("(Clone)", ""))));
+            Assert.All(control.transform.Find("Plate").Cast<Transform>(), t => Assert.Equal(1, t.childCount));
+            Assert.Null(Object.FindObjectOfType<GameCookieMouleControl>());
+            Player.StepSeconds(1.2f);
+            Assert.True(control == null);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Doughnuts_RolledByDragging_FourRingsCutWithTheCutter_FinishFlattenTheDough()
+        {
+            Boot(RecipeItemID.ChocolateDonut);
+            StepControlWithWater();
+            GameObject prefab = ResourceStore.NewPrefab("flatten_the_dough");
+            var control = prefab.AddComponent<GameFlattenTheDoughControl>();
+            Transform cam = CameraSpot(prefab, 0f);
+            GameObject bowl = Child(prefab, "Bowl");
+            bowl.SetActive(false);
+            GameObject cut = Child(prefab, "Cut");
+            cut.SetActive(false);
+            GameObject plate = Child(prefab, "Plate", new Vector3(0.1f, 0f, 0.15f));
+            GameObject tools = Child(prefab, "Tools");
+            GameObject tool = Child(tools, "Cutter", new Vector3(0.15f, 0f, -0.1f));
+            Clips(Child(tool, "Blade"), "up", 0.2f, "down", 0.2f);
+            Transform[] pieces = Enumerable.Range(0, 4).Select(i =>
+            {
+                GameObject piece = Child(cut, "Piece" + i, Spot(i, 0f));
+                Box(piece, 0.05f);
+                var snack = piece.AddComponent<GameSnacksCollider>();
+                snack.m_Index = i;
+                Set(snack, "m_RecipeType", RecipeType.RecipeType_Donuts, "m_DoughRenderer", Rend<MeshRenderer>(piece));
+                return piece.transform;
+            }).ToArray();
+            GameObject roll = Child(prefab, "Roll");
+            Set(control, "m_FlattenDoughRenderer", Rend<MeshRenderer>(roll), "m_DoughRenderer", Rend<MeshRenderer>(bowl),
+                "m_SubDoughRenderer", pieces.Select(p => p.GetComponent<Renderer>()).ToArray());
+            Set(control, "m_CameraInitPos", cam, "m_CameraPlanPos", cam, "m_DoughnutAnimation", Clips(roll, "in", 0.3f, "loop", 0.5f, "out", 0.3f),
+                "m_Bowl", bowl, "m_GuideTrans", cam, "m_EdgeLeft", cam, "m_EdgeRight", cam, "m_DoughCompleteParticle", bowl.AddComponent<ParticleSystem>(),
+                "m_DragCollider", Box(tool, 0.06f), "m_LimitTran", Child(prefab, "Limit", Vector3.down).transform, "m_DoughTrans", pieces,
+                "m_DoughShearTrans", Enumerable.Range(0, 4).Select(i => { GameObject s = Child(plate, "Ring" + i, new Vector3(0.05f * i, 0f, 0f)); s.SetActive(false); return s.transform; }).ToArray(),
+                "m_DoughCurParentObj", cut, "m_PlateObj", plate, "m_PlanTools", tools, "m_DoughtToolParent", tool, "m_CompleteParticle", plate.AddComponent<ParticleSystem>());
+            control = GameFlattenTheDoughControl.Create(GameObject.Find("GameCakeStepControl").transform);
+            Player.StepSeconds(1.5f);
+            Swipe(Line(new Vector2(400, 300), new Vector2(600, 300), 20));
+            Player.StepSeconds(2.5f);
+            Transform cutter = control.transform.Find("Tools/Cutter");
+
+            for (int i = 0; i < 4; i++)
+            {
+                Vector2 from = ScreenOf(cutter.position), to = ScreenOf(control.transform.Find("Cut/Piece" + i).position);
+                Swipe(new[] { from }.Concat(Line(from + new Vector2(0f, 8f), new Vector2(to.x, from.y), 4)).Concat(Line(new Vector2(to.x, from.y), to, 4)).ToArray());
+                Player.StepSeconds(3f);
+            }
+            Assert.Equal(new[] { CakeStep.FlattenTheDough }, finished);
+            Assert.All(control.transform.Find("Cut").Cast<Transform>(), p => Assert.False(p.gameObject.activeSelf));
+            Assert.All(control.transform.Find("Plate").Cast<Transform>(), r => Assert.True(r.gameObject.activeSelf));
+            Player.StepSeconds(1f);
+            Assert.True(control == null);
+            Assert.Empty(Player.Errors);
+        }
+    }
+}
