@@ -114,10 +114,10 @@ namespace Game
 				CakeStep.Mix_Heavy, CakeStep.FillTheCups, CakeStep.Baking, CakeStep.CakeDesign);
 
 			Add(RecipeItemID.StrawberryBananaSmoothie, RecipeType.RecipeType_Juice, FirstStepArea.StepArea_C, 40, CakeShapeType.Drink1, CakeColorType.Pink,
-				CakeStep.StrawBerry_Cut, CakeStep.Banana_Peel, CakeStep.Mix_Fruit, CakeStep.Milk, CakeStep.CakeDesign)
+				CakeStep.StrawBerry_Cut, CakeStep.Banana_Peel, CakeStep.Mix_Fruit, CakeStep.CakeDesign)
 				.m_AddJuiceTypes = new List<CakeJuiceType>() { CakeJuiceType.StawBerry, CakeJuiceType.Banana, CakeJuiceType.Milk };
 			Add(RecipeItemID.AppleYogurtSmoothie, RecipeType.RecipeType_Juice, FirstStepArea.StepArea_C, 40, CakeShapeType.Drink2, CakeColorType.Greend,
-				CakeStep.Apple_Peel, CakeStep.Apple_Cut, CakeStep.Mix_Fruit, CakeStep.Milk, CakeStep.CakeDesign)
+				CakeStep.Apple_Peel, CakeStep.Apple_Cut, CakeStep.Mix_Fruit, CakeStep.CakeDesign)
 				.m_AddJuiceTypes = new List<CakeJuiceType>() { CakeJuiceType.Apple, CakeJuiceType.Milk };
 			Add(RecipeItemID.MangoBananaSmoothie, RecipeType.RecipeType_Juice, FirstStepArea.StepArea_C, 45, CakeShapeType.Drink3, CakeColorType.Yellow,
 				CakeStep.Mango_Peel, CakeStep.Banana_Peel, CakeStep.Mix_Fruit, CakeStep.CakeDesign)

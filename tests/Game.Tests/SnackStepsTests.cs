@@ -483,5 +483,217 @@ namespace Game.Tests
             Assert.True(control == null);
             Assert.Empty(Player.Errors);
         }
+
+        /// <summary>Drags the scene object from where it is seen to the screen point.</summary>
+        static void DragObject(Transform obj, Vector2 to)
+        {
+            Vector2 from = ScreenOf(obj.position);
+            Swipe(new[] { from }.Concat(Line(from + new Vector2(0f, 6f), to, 5)).ToArray());
+        }
+
+        [Fact]
+        public void FriedDoughnuts_StoveOn_FourRingsFriedThenPlated_StoveOff_FinishesFriedDough()
+        {
+            Boot(RecipeItemID.BananaDonut);
+            GameObject stove = new GameObject("Stove");
+            Set(stove.AddComponent<GameSwitchControl>(), "m_Switch", Clips(stove, "on", 0.2f, "off", 0.2f));
+            new GameObject("BakeryScene").AddComponent<GameBakerySceneControl>().m_StoveSwitch = stove.transform;
+            GameObject prefab = ResourceStore.NewPrefab("fried_donuts");
+            var control = prefab.AddComponent<GameFriedDoughControl>();
+            Transform cam = CameraSpot(prefab, 0.79f);
+            GameObject oil = Child(prefab, "Oil", new Vector3(0.12f, 0.79f, 0f));
+            oil.SetActive(false);
+            GameObject plan = Child(prefab, "Plan", new Vector3(-0.1f, 0.79f, 0f));
+            plan.SetActive(false);
+            Transform[] places = Enumerable.Range(0, 4).Select(i => Child(plan, "Place" + i, new Vector3(0.03f * (i - 1.5f), 0f, 0f)).transform).ToArray();
+            Collider[] rings = places.Select((p, i) =>
+            {
+                GameObject ring = Child(p.gameObject, "Ring");
+                ring.AddComponent<GameDoughColliderTag>().m_Index = i;
+                Clips(ring, "fry", 0.5f);
+                Set(ring.AddComponent<GameDoughnutTorusControl>(), "m_TorusRenderer", Rend<MeshRenderer>(ring));
+                ring.AddComponent<ParticleSystem>();
+                return (Collider)Box(ring, 0.04f);
+            }).ToArray();
+            Set(control, "m_CameraOliPos", cam, "m_CameraPlanPos", cam, "m_CameraInitPos", cam, "m_DoughOil", Clips(oil, "dough_oil", 0.5f),
+                "m_DoughRenderer", new Renderer[0], "m_DoughBakeRenderer", new Renderer[0], "m_OilParticle", oil.AddComponent<ParticleSystem>(),
+                "m_DoughCollider", rings, "m_PlateCollider", Box(plan, 0.2f), "m_LimitTrans", Child(prefab, "Limit", Vector3.down).transform,
+                "m_DoughOilParent", oil, "m_PlanObj", plan, "m_PlanDoughPos", places, "m_PutOilComplete", plan.AddComponent<ParticleSystem>(),
+                "m_OilDoughPos", Enumerable.Range(0, 4).Select(i =>
+                {
+                    GameObject slot = Child(oil, "Slot" + i, new Vector3(0.06f * (i - 1.5f), 0f, 0f));
+                    Box(slot, 0.05f);
+                    slot.AddComponent<GameOilColliderTag>().m_Index = i;
+                    return slot.transform;
+                }).ToArray());
+            control = GameFriedDoughControl.Create(null);
+            Player.StepSeconds(2f);
+            Pointer.Click(GameGenericSceneBase.Guide.Touch);
+            Player.StepSeconds(4f);
+            Assert.True(control.transform.Find("Oil").gameObject.activeSelf);
+
+            Transform[] ringsNow = control.transform.Find("Plan").GetComponentsInChildren<GameDoughColliderTag>().Select(t => t.transform).ToArray();
+            Transform[] slots = control.transform.Find("Oil").GetComponentsInChildren<GameOilColliderTag>().Select(t => t.transform).ToArray();
+            for (int i = 0; i < 4; i++)
+            {
+                DragObject(ringsNow[i], ScreenOf(slots[3 - i].position));
+                Player.StepSeconds(1f);
+                Assert.Same(slots[3 - i], ringsNow[i].parent);
+            }
+            Transform plate = control.transform.Find("Plan");
+            DragObject(ringsNow[2], new Vector2(20f, 20f));
+            Player.StepSeconds(0.5f);
+            Assert.Same(slots[1], ringsNow[2].parent);
+            Assert.Equal(Vector3.zero, ringsNow[2].localPosition);
+            for (int i = 0; i < 4; i++)
+            {
+                DragObject(ringsNow[i], ScreenOf(plate.position));
+                Player.StepSeconds(1f);
+                Assert.Same(plate, ringsNow[i].parent.parent);
+            }
+            Player.StepSeconds(1f);
+            Assert.Empty(finished);
+            Pointer.Click(GameGenericSceneBase.Guide.Touch);
+            Player.StepSeconds(2f);
+            Assert.Equal(new[] { CakeStep.FriedDough }, finished);
+            Assert.True(control == null);
+            Assert.Empty(Player.Errors);
+        }
+
+        static GameSnacksCollider Snack(RecipeType type, int index, bool decoration = true)
+        {
+            var go = new GameObject("Snack" + index);
+            go.SetActive(false);
+            var snack = go.AddComponent<GameSnacksCollider>();
+            snack.m_Index = index;
+            Set(snack, "m_RecipeType", type, "m_IsDecoration", decoration, "m_DecorationParent", Child(go, "Top").transform,
+                "m_DoughBakeRenderer", Rend<MeshRenderer>(go));
+            go.SetActive(true);
+            return snack;
+        }
+
+        static AnimationClip BakedPrefab<T>(string path) where T : Component
+        {
+            GameObject prefab = ResourceStore.NewPrefab(path);
+            prefab.AddComponent<T>();
+            return Clips(prefab, "bake", 0.7f).clip;
+        }
+
+        [Fact]
+        public void Snacks_TheBaseIsBuiltForTheRecipeType_FromTheChoicesOfTheSteps()
+        {
+            Boot(RecipeItemID.ChocolateDonut);
+            new GameObject("Decoration").AddComponent<GameCakeDecorationControl>();
+            var bakery = TallenorRoot.GetInstance<GameBakeryCommonData>();
+            bakery.m_DrinkSelectIndex[1] = 4;
+            bakery.m_CupCakeSelectIndex[2] = 3;
+            bakery.m_CookieSelectIndex[5] = 6;
+            AnimationClip juice = BakedPrefab<GameButterPourItem>("cake@juice_cup_04");
+            AnimationClip cupcake = BakedPrefab<GameCakeBakingItem>("cake@baking_cupcake_cake_03");
+            AnimationClip cookie = BakedPrefab<GameCookieBakingItem>("cake@bake_cookie_006");
+
+            GameSnacksCollider drink = Snack(RecipeType.RecipeType_Juice, 1);
+            GameSnacksCollider cup = Snack(RecipeType.RecipeType_CupCake, 2);
+            Snack(RecipeType.RecipeType_Cookie, 5);
+            GameSnacksCollider donut = Snack(RecipeType.RecipeType_Donuts, 2);
+            Player.Step(1);
+
+            Assert.NotNull(drink.GetComponentInChildren<GameButterPourItem>());
+            Assert.NotNull(cup.GetComponentInChildren<GameCakeBakingItem>());
+            Assert.Equal(new[] { 0.7f, 0.7f, 0.7f }, new[] { juice, cupcake, cookie }.Select(c => c.LastSampledTime));
+            Material baked = donut.GetComponent<Renderer>().material;
+            Assert.StartsWith("doughnut_chocolate_bake_002", baked.name);
+            Assert.Equal(1f, baked.color.a);
+            Assert.False(drink.IsFrosting());
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Snacks_FrostingThenToppingDropIn_ANewFrostingRebuildsTheTopping_TheSameOneIsRefused()
+        {
+            Boot(RecipeItemID.ChocolateDonut);
+            new GameObject("Decoration").AddComponent<GameCakeDecorationControl>();
+            GameObject sprinkles = ResourceStore.NewPrefab("donuts_particles_003");
+            Child(sprinkles, "Bit", new Vector3(0f, 0.02f, 0f)).AddComponent<GameDrainObject>();
+            GameSnacksCollider donut = Snack(RecipeType.RecipeType_Donuts, 0);
+            Player.Step(1);
+
+            GameObject Frosting()
+            {
+                var go = new GameObject("Frosting");
+                Clips(go, "flow", 0.3f);
+                go.AddComponent<GameDoughnutFrostingControl>();
+                return go;
+            }
+            GameObject first = Frosting();
+            donut.SetDoughnutFrosting(first, 1);
+            Assert.Same(donut.transform, first.transform.parent);
+            Assert.True(donut.IsFrosting());
+            Player.StepSeconds(0.4f);
+            donut.SetDoughnutDecoration3d("donuts_particles", 3);
+            Transform bit = donut.GetComponentInChildren<GameDrainObject>().transform;
+            Assert.False(TallenorMainController.Instance.TouchEnable);
+            Assert.Equal(0.12f, bit.localPosition.y, 3);
+            Player.StepSeconds(0.6f);
+            Assert.True(TallenorMainController.Instance.TouchEnable);
+            Assert.Equal(0.02f, bit.localPosition.y, 3);
+
+            GameObject again = Frosting();
+            donut.SetDoughnutFrosting(again, 1);
+            Player.Step(1);
+            Assert.True(again == null);
+            donut.SetDoughnutFrosting(Frosting(), 2);
+            Player.Step(1);
+            Assert.True(first == null);
+            Assert.Empty(donut.GetComponentsInChildren<GameDrainObject>());
+            Player.StepSeconds(0.5f);
+            Assert.Single(donut.GetComponentsInChildren<GameDrainObject>());
+
+            GameSnacksCollider cup = Snack(RecipeType.RecipeType_CupCake, 0, false);
+            ResourceStore.NewPrefab("papercup_cream_002_002");
+            ResourceStore.NewPrefab("Papercup_decoration_005");
+            Player.Step(1);
+            cup.SetCupCakeFrosting("papercup_cream", 8);
+            cup.SetCupCakeTopper("Papercup_decoration", 5);
+            Transform top = cup.transform.Find("Top");
+            Assert.Equal(new[] { "papercup_cream_002_002", "Papercup_decoration_005" }, top.Cast<Transform>().Select(t => t.name.Replace("(Clone)", "")));
+            Assert.Equal(GameSnacksCollider.getTopLocalPos(2, 5), top.GetChild(1).localPosition);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void CookiePieces_TakeTheStrawberryOrChocolateDough_PlainCookiesKeepTheirs()
+        {
+            foreach (var (recipe, dough, baked) in new[] {
+                (RecipeItemID.StrawberryCookie, "dough_strawberry", "baked_cookies_strawberry_003"),
+                (RecipeItemID.ChocolateChipCookie, "dough_chocolate_chocolate_002", "baked_cookies_chocolate_003"),
+                (RecipeItemID.ClassicCookie, "prefab", "prefab") })
+            {
+                Boot(recipe);
+                var go = new GameObject("Cookie");
+                go.SetActive(false);
+                var piece = go.AddComponent<GameCookiesColor>();
+                MeshRenderer doughRenderer = Rend<MeshRenderer>(Child(go, "Dough")), bakedRenderer = Rend<MeshRenderer>(Child(go, "Baked"));
+                doughRenderer.sharedMaterial.name = bakedRenderer.sharedMaterial.name = "prefab";
+                Set(piece, "m_Index", 3, "m_DoughtRenderer", doughRenderer, "m_BakeryRenderer", bakedRenderer);
+                go.SetActive(true);
+                Player.Step(1);
+                Assert.StartsWith(dough, doughRenderer.sharedMaterial.name);
+                Assert.StartsWith(baked, bakedRenderer.sharedMaterial.name);
+            }
+        }
+
+        [Fact]
+        public void Smoothies_TakeTheirMilkInTheJuicer_AndEndInTheDecoration()
+        {
+            GameWorld.Start();
+            var data = TallenorRoot.GetInstance<GameGlobalData>();
+            foreach (var id in new[] { RecipeItemID.StrawberryBananaSmoothie, RecipeItemID.AppleYogurtSmoothie, RecipeItemID.MangoBananaSmoothie })
+            {
+                GameRecipeItemData recipe = data.GetRecipeItemData(id);
+                Assert.Equal(new[] { CakeStep.Mix_Fruit, CakeStep.CakeDesign }, recipe.m_CakeSteps.Skip(recipe.m_CakeSteps.Count - 2));
+                Assert.DoesNotContain(CakeStep.Milk, recipe.m_CakeSteps);
+            }
+        }
     }
 }
