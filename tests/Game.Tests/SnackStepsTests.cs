@@ -9,7 +9,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The drink, cupcake, doughnut and cookie steps, each from the Create that the step chain calls,
-    /// with the prefabs built in code as the game's prefabs hold them.
+    /// with their prefabs built in code as the game's prefabs hold them.
     /// </summary>
     public class SnackStepsTests
     {
@@ -27,21 +27,15 @@ namespace Game.Tests
             guide.AddComponent<RectTransform>();
             CakeGuide cakeGuide = guide.AddComponent<CakeGuide>();
             foreach (string field in new[] { "m_DragGuide", "m_RotateGuide", "m_LayRotateGuide", "m_ShakeGuide" })
-                Player.SetField(cakeGuide, field, Child(guide, field).AddComponent<UnityEngine.UI.Image>());
+                Set(cakeGuide, field, Child(guide, field).AddComponent<UnityEngine.UI.Image>());
         }
 
-        static GameObject Child(GameObject parent, string name, Vector3 pos = default(Vector3))
+        static GameObject Child(GameObject parent, string name, Vector3 pos = default(Vector3), bool active = true)
         {
-            var go = new GameObject(name);
+            var go = parent.GetComponent<RectTransform>() != null ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
             go.transform.SetParent(parent.transform, false);
             go.transform.localPosition = pos;
-            return go;
-        }
-
-        static GameObject UI(GameObject parent, string name)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent.transform, false);
+            go.SetActive(active);
             return go;
         }
 
@@ -50,6 +44,7 @@ namespace Game.Tests
             for (int i = 0; i < fields.Length; i += 2) Player.SetField(target, (string)fields[i], fields[i + 1]);
         }
 
+        /// <summary>An Animation with the named clips and lengths; the first is the default.</summary>
         static Animation Clips(GameObject go, params object[] clips)
         {
             var anim = go.AddComponent<Animation>();
@@ -78,43 +73,35 @@ namespace Game.Tests
             return new Vector2(s.x, s.y);
         }
 
+        static string[] Names(Transform parent) { return parent.Cast<Transform>().Select(t => t.name.Replace("(Clone)", "")).ToArray(); }
+
         /// <summary>A cup prefab whose filling clip runs half a second.</summary>
-        static GameButterPourItem CupPrefab(string path)
+        static void CupPrefab(string path)
         {
-            GameObject cup = ResourceStore.NewPrefab(path);
-            GameObject fill = Child(cup, "Fill");
+            GameObject fill = Child(ResourceStore.NewPrefab(path), "Fill");
             Clips(fill, "fill", 0.5f);
-            var item = fill.AddComponent<GameButterPourItem>();
-            Set(item, "m_CompleteEffect", fill.AddComponent<ParticleSystem>());
-            return item;
+            Set(fill.AddComponent<GameButterPourItem>(), "m_CompleteEffect", fill.AddComponent<ParticleSystem>());
         }
 
-        /// <summary>A side panel of drag buttons under a canvas, as the cup and mould panels are.</summary>
-        static GameObject Panel<TControl, TButton>(string path, int index, out TButton button)
-            where TControl : Component where TButton : Component
+        /// <summary>A side panel with one drag button, as the cup and mould panels are.</summary>
+        static void Panel<TControl, TButton>(string path, int index) where TControl : Component where TButton : Component
         {
             GameObject ui = ResourceStore.NewPrefab(path);
             ui.AddComponent<RectTransform>();
             ui.AddComponent<Canvas>();
-            var control = ui.AddComponent<TControl>();
-            GameObject right = UI(ui, "RightUI");
-            GameObject first = UI(right, "Button");
-            first.transform.localPosition = new Vector3(500f, 250f, 10f);
-            button = first.AddComponent<TButton>();
-            Set(button, "m_Icon", UI(first, "Icon"), "m_Index", index);
-            Set(control, "m_RightUI", right, "mFirstButton", first);
-            return ui;
+            GameObject right = Child(ui, "RightUI");
+            GameObject first = Child(right, "Button", new Vector3(500f, 250f, 10f));
+            Set(first.AddComponent<TButton>(), "m_Icon", Child(first, "Icon"), "m_Index", index);
+            Set(ui.AddComponent<TControl>(), "m_RightUI", right, "mFirstButton", first);
         }
 
-        /// <summary>Pulls the panel's button out and drops it where the scene point is seen.</summary>
-        static void DragOnto(string buttonName, Vector3 world, float settle = 0f)
+        /// <summary>Pulls the panel's button out, drops it where the scene point is seen, waits for it to be back.</summary>
+        static void DragOnto(Vector3 world, float settle = 0f)
         {
-            GameObject button = Object.FindObjectsOfType<ZenmeNia.TallenorScrollDragButton>().First(b => b.name == buttonName).gameObject;
+            GameObject button = Object.FindObjectsOfType<TallenorScrollDragButton>().First().gameObject;
             Vector2 target = ScreenOf(world);
             Vector3 home = button.transform.localPosition;
-            InputState.MoveMouse(new Vector2(900, 100));
             Pointer.Down(button, new Vector2(900, 100));
-            InputState.MoveMouse(new Vector2(900, 160));
             Pointer.Drag(new Vector2(900, 160));
             InputState.MoveMouse(target);
             Pointer.Drag(target);
@@ -123,13 +110,13 @@ namespace Game.Tests
             Player.StepSeconds(settle);
         }
 
-        /// <summary>A finger drag in the scene through the screen points, one point a frame.</summary>
+        /// <summary>A finger drag in the scene through the screen points, one a frame.</summary>
         static void Swipe(params Vector2[] path)
         {
             InputState.MoveMouse(path[0]);
             InputState.PressMouse();
             Player.Step(1);
-            for (int i = 1; i < path.Length; i++) { InputState.MoveMouse(path[i]); Player.Step(1); }
+            foreach (Vector2 p in path.Skip(1)) { InputState.MoveMouse(p); Player.Step(1); }
             InputState.ReleaseMouse();
             Player.Step(2);
         }
@@ -137,6 +124,22 @@ namespace Game.Tests
         static Vector2[] Line(Vector2 from, Vector2 to, int steps)
         {
             return Enumerable.Range(0, steps + 1).Select(i => Vector2.Lerp(from, to, (float)i / steps)).ToArray();
+        }
+
+        /// <summary>Drags the scene object from where it is seen to the screen point.</summary>
+        static void DragObject(Transform obj, Vector2 to)
+        {
+            Vector2 from = ScreenOf(obj.position);
+            Swipe(new[] { from }.Concat(Line(from + new Vector2(0f, 6f), to, 5)).ToArray());
+        }
+
+        static void Hold(Vector3 world, float seconds)
+        {
+            InputState.MoveMouse(ScreenOf(world));
+            InputState.PressMouse();
+            Player.StepSeconds(seconds);
+            InputState.ReleaseMouse();
+            Player.Step(2);
         }
 
         /// <summary>The camera's place for a step, looking down at the work spot at the origin.</summary>
@@ -147,61 +150,50 @@ namespace Game.Tests
             return cam.transform;
         }
 
-        /// <summary>Holds the finger on the scene point for the given time.</summary>
-        static void Hold(Vector3 world, float seconds)
-        {
-            InputState.MoveMouse(ScreenOf(world));
-            InputState.PressMouse();
-            Player.StepSeconds(seconds);
-            InputState.ReleaseMouse();
-            Player.Step(2);
-        }
-
         static readonly Vector3[] CupSpots =
         {
             new Vector3(-0.30f, 0.55f, -1.95f), new Vector3(-0.22f, 0.55f, -1.90f),
             new Vector3(-0.30f, 0.55f, -1.85f), new Vector3(-0.38f, 0.55f, -1.90f),
         };
 
-        GameCupCakeOverControl CupcakeStage()
+        static T[] Slots<T>(GameObject over) where T : Component
         {
-            GameObject over = ResourceStore.NewPrefab("cupcake_over");
-            var control = over.AddComponent<GameCupCakeOverControl>();
-            control.m_CupCakePourItems = CupSpots.Select((p, i) =>
+            return CupSpots.Select((p, i) =>
             {
                 GameObject slot = Child(over, "Slot" + i, p);
                 Box(slot, 0.05f);
-                var item = slot.AddComponent<GameCupCakePourItem>();
-                item.m_Index = i;
+                T item = slot.AddComponent<T>();
+                Set(item, "m_Index", i);
                 return item;
             }).ToArray();
-            GameObject bag = Child(over, "Bag");
-            bag.SetActive(false);
-            var extrude = bag.AddComponent<GameCakeCupcakeBatterExtrudeItem>();
-            Set(extrude, "m_AnimationBatter", Clips(bag, "cupcake_batter_extrude", 0.5f, "cupcake_batter_extrude0", 0.2f));
-            Set(control, "m_BatterExtrude", extrude, "mBatterExtrudeCollider", Box(bag, 0.03f));
-            control.guideTrans = bag.transform;
-            Panel<GameCupCakeItemUIControl, GameCupCakePourItemButton>("CupCakePourItem_UI", 3, out _);
-            CupPrefab("CupCake_PourItem_003");
-            return GameCupCakeOverControl.Create();
         }
 
         [Fact]
         public void Cupcake_FourCupsPlacedAndPipedWhileHeld_SavesTheCupsAndFinishesFillTheCups()
         {
             Boot(RecipeItemID.StrawberryVanillaCupCake);
-            GameCupCakeOverControl stage = CupcakeStage();
+            GameObject over = ResourceStore.NewPrefab("cupcake_over");
+            var control = over.AddComponent<GameCupCakeOverControl>();
+            control.m_CupCakePourItems = Slots<GameCupCakePourItem>(over);
+            GameObject bag = Child(over, "Bag", active: false);
+            var extrude = bag.AddComponent<GameCakeCupcakeBatterExtrudeItem>();
+            Set(extrude, "m_AnimationBatter", Clips(bag, "cupcake_batter_extrude", 0.5f, "cupcake_batter_extrude0", 0.2f));
+            Set(control, "m_BatterExtrude", extrude, "mBatterExtrudeCollider", Box(bag, 0.03f), "guideTrans", bag.transform);
+            Panel<GameCupCakeItemUIControl, GameCupCakePourItemButton>("CupCakePourItem_UI", 3);
+            CupPrefab("CupCake_PourItem_003");
+
+            GameCupCakeOverControl stage = GameCupCakeOverControl.Create();
             Player.StepSeconds(2.5f);
-            for (int i = 0; i < 4; i++) DragOnto("Button", CupSpots[i]);
+            foreach (Vector3 spot in CupSpots) DragOnto(spot);
             Assert.Equal(new[] { 3, 3, 3, 3 }, TallenorRoot.GetInstance<GameBakeryCommonData>().m_CupCakeSelectIndex);
             Assert.All(stage.m_CupCakePourItems, s => Assert.NotNull(s.GetComponentInChildren<GameButterPourItem>()));
 
-            GameObject bag = stage.transform.Find("Bag").gameObject;
+            Transform piping = stage.transform.Find("Bag");
             for (int i = 0; i < 4; i++)
             {
                 Player.StepSeconds(1.2f);
                 Assert.Empty(finished);
-                Hold(bag.transform.position, 0.8f);
+                Hold(piping.position, 0.8f);
             }
             Player.StepSeconds(1.2f);
             Assert.Equal(new[] { CakeStep.FillTheCups }, finished);
@@ -215,23 +207,22 @@ namespace Game.Tests
         {
             var sc = new GameObject("GameCakeStepControl");
             sc.SetActive(false);
-            GameObject water = Child(sc, "Water");
+            GameObject water = Child(sc, "Water", active: false);
             Clips(water, "rotate_start", 0.2f, "rotate_loop", 1f, "rotate_end", 0.2f, "manual", 0.5f);
-            water.SetActive(false);
             var control = sc.AddComponent<GameCakeStepControl>();
             control.waterControl = water.AddComponent<GameCakeJuiceWaterControl>();
             sc.SetActive(true);
             return control.waterControl;
         }
 
-        static void JuicePrefabs()
+        /// <summary>The progress bar, the apple bowl, the milk carton, the juicer and the glass stage.</summary>
+        static GameObject JuicePrefabs(string juicerPath)
         {
             GameObject bar = ResourceStore.NewPrefab("cake_stirrer_bar");
             bar.AddComponent<RectTransform>();
-            Set(bar.AddComponent<CakeStirrerProcess>(), "m_ProcessMask", UI(bar, "Mask").transform);
+            Set(bar.AddComponent<CakeStirrerProcess>(), "m_ProcessMask", Child(bar, "Mask").transform);
             GameObject bowl = ResourceStore.NewPrefab("cake_juice_apple");
-            GameObject move = Child(bowl, "Move");
-            GameObject pour = Child(move, "Pour");
+            GameObject move = Child(bowl, "Move"), pour = Child(move, "Pour");
             Child(pour, "Apple").AddComponent<Rigidbody>();
             Set(bowl.AddComponent<GameCakeJuiceBowl>(), "m_MoveObj", move, "m_Bowl", Child(move, "Bowl"), "m_PourRoot", pour);
             GameObject milk = ResourceStore.NewPrefab("cake_juice_milk");
@@ -241,48 +232,33 @@ namespace Game.Tests
             var uv = flow.AddComponent<GameUVAnimation>();
             Set(uv, "m_EndValue", 1f, "m_Time", 0.5f);
             Set(milk.AddComponent<GameCakeJuiceMilk>(), "m_Box", Child(milk, "Box"), "m_UVAni", uv);
-        }
+            DrinkStagePrefab();
 
-        static GameObject JuicerPrefab(string path)
-        {
-            GameObject root = ResourceStore.NewPrefab(path);
-            var control = root.AddComponent<GameCakeJuiceControl>();
-            GameObject switchObj = Child(root, "Switch", new Vector3(0f, 0.8f, -0.5f));
+            GameObject root = ResourceStore.NewPrefab(juicerPath);
+            GameObject switchObj = Child(root, "Switch", new Vector3(0f, 0.8f, -0.5f)), juicer = Child(root, "Juicer");
             Clips(switchObj, "on", 0.2f, "off", 0.2f);
             var switchControl = switchObj.AddComponent<GameCakeSwitchControl>();
             Set(switchControl, "m_MeshRender", Rend<MeshRenderer>(switchObj));
-            GameObject juicer = Child(root, "Juicer");
-            Set(control, "m_Juicer", Clips(juicer, "open_01", 0.3f, "close", 0.3f, "rotate_start", 0.2f, "rotate_loop", 1f, "rotate_end", 0.2f),
+            Set(root.AddComponent<GameCakeJuiceControl>(), "m_Juicer", Clips(juicer, "open_01", 0.3f, "close", 0.3f, "rotate_start", 0.2f, "rotate_loop", 1f, "rotate_end", 0.2f),
                 "m_RotateFruitRoot", Child(root, "Fruit"), "m_SwitchTrans", switchObj.transform, "m_SwitchControl", switchControl,
                 "m_CompleteParticle", juicer.AddComponent<ParticleSystem>());
             return root;
         }
 
-        static readonly Vector3 JuicerSpot = new Vector3(-0.30f, 0.60f, -1.90f);
-
-        GameDrinkOverControl DrinkStagePrefab()
+        static void DrinkStagePrefab()
         {
             GameObject over = ResourceStore.NewPrefab("drink_over");
             var control = over.AddComponent<GameDrinkOverControl>();
-            control.m_DrinkPourItems = CupSpots.Select((p, i) =>
-            {
-                GameObject slot = Child(over, "Slot" + i, p);
-                Box(slot, 0.05f);
-                var item = slot.AddComponent<GameDrinkPourItem>();
-                item.m_Index = i;
-                return item;
-            }).ToArray();
-            GameObject juicer = Child(over, "Juicer");
-            juicer.SetActive(false);
+            control.m_DrinkPourItems = Slots<GameDrinkPourItem>(over);
+            GameObject juicer = Child(over, "Juicer", active: false);
             var extrude = juicer.AddComponent<GameDrinkJuicerExtrudeItem>();
-            Set(extrude, "m_AnimationJuicesExtrude", Clips(Child(juicer, "Extrude"), "manual_juicer_cup", 0.4f, "manual_juicer_cup0", 0.4f, "manual_juicer_cup1", 0.4f, "manual_juicer_cup2", 0.4f),
-                "m_AnimationJuices", Clips(Child(juicer, "Juice"), "juice_into", 0.4f, "juice_into0", 0.4f, "juice_into1", 0.4f, "juice_into2", 0.4f));
-            Set(control, "m_BatterExtrude", extrude, "mBatterExtrudeCollider", Box(juicer, 0.03f),
+            object[] cups = new[] { "", "0", "1", "2" }.SelectMany(n => new object[] { "manual_juicer_cup" + n, 0.4f }).ToArray();
+            object[] juices = new[] { "", "0", "1", "2" }.SelectMany(n => new object[] { "juice_into" + n, 0.4f }).ToArray();
+            Set(extrude, "m_AnimationJuicesExtrude", Clips(Child(juicer, "Extrude"), cups), "m_AnimationJuices", Clips(Child(juicer, "Juice"), juices));
+            Set(control, "m_BatterExtrude", extrude, "mBatterExtrudeCollider", Box(juicer, 0.03f), "guideTrans", juicer.transform,
                 "m_JuiceMeshRenderer", Rend<SkinnedMeshRenderer>(over), "m_ButterRenderer", Rend<SkinnedMeshRenderer>(Child(over, "Butter")));
-            control.guideTrans = juicer.transform;
-            Panel<GameDrinkItemUIControl, GameDrinkPourItemButton>("JuiceGlass_UI", 2, out _);
+            Panel<GameDrinkItemUIControl, GameDrinkPourItemButton>("JuiceGlass_UI", 2);
             CupPrefab("cake@juice_cup_02");
-            return control;
         }
 
         [Fact]
@@ -290,14 +266,12 @@ namespace Game.Tests
         {
             Boot(RecipeItemID.AppleYogurtSmoothie);
             GameCakeJuiceWaterControl water = StepControlWithWater();
-            JuicePrefabs();
-            JuicerPrefab("cake_juice_electric");
-            DrinkStagePrefab();
+            JuicePrefabs("cake_juice_electric");
             GameCakeJuiceControl juicer = GameCakeJuiceControl.CreateElectric();
             Transform fruit = juicer.transform.Find("Fruit");
 
             Player.StepSeconds(8f);
-            Assert.Equal(new[] { "Pour", "cake_juice_milk" }, fruit.Cast<Transform>().Select(t => t.name.Replace("(Clone)", "")).ToArray());
+            Assert.Equal(new[] { "Pour", "cake_juice_milk" }, Names(fruit));
             Assert.False(water.gameObject.activeSelf);
             Pointer.Click(GameGenericSceneBase.Guide.Touch);
             Player.StepSeconds(1f);
@@ -318,11 +292,8 @@ namespace Game.Tests
         {
             Boot(RecipeItemID.AppleYogurtSmoothie);
             GameCakeJuiceWaterControl water = StepControlWithWater();
-            JuicePrefabs();
-            GameObject prefab = JuicerPrefab("cake_juice_manual");
-            GameObject crank = Child(prefab, "Crank", new Vector3(0f, 0.8f, -0.5f));
+            GameObject crank = Child(JuicePrefabs("cake_juice_manual"), "Crank", new Vector3(0f, 0.8f, -0.5f));
             Set(crank.AddComponent<GameJuiceManaualControl>(), "m_RotateTrans", crank.transform);
-            DrinkStagePrefab();
             GameCakeJuiceControl juicer = GameCakeJuiceControl.CreateManual();
             Player.StepSeconds(8f);
             Vector2 centre = ScreenOf(juicer.transform.Find("Crank").position);
@@ -340,20 +311,11 @@ namespace Game.Tests
             Assert.Empty(Player.Errors);
         }
 
-        /// <summary>Drags the finger round the centre: on screen clockwise (1) or anticlockwise (-1).</summary>
+        /// <summary>Drags the finger round the centre: clockwise on screen (1) or anticlockwise (-1).</summary>
         static void Turn(Vector2 centre, int direction, int steps)
         {
-            InputState.MoveMouse(centre + new Vector2(0f, 80f));
-            InputState.PressMouse();
-            Player.Step(1);
-            for (int i = 1; i <= steps; i++)
-            {
-                float a = Mathf.PI / 2f - direction * i * 0.3f;
-                InputState.MoveMouse(centre + new Vector2(Mathf.Cos(a), Mathf.Sin(a)) * 80f);
-                Player.Step(1);
-            }
-            InputState.ReleaseMouse();
-            Player.Step(2);
+            Swipe(Enumerable.Range(0, steps + 1).Select(i => Mathf.PI / 2f - direction * i * 0.3f)
+                .Select(a => centre + new Vector2(Mathf.Cos(a), Mathf.Sin(a)) * 80f).ToArray());
         }
 
         [Fact]
@@ -363,15 +325,16 @@ namespace Game.Tests
             DrinkStagePrefab();
             GameDrinkOverControl stage = GameDrinkOverControl.Create();
             Player.StepSeconds(2f);
-            for (int i = 0; i < 4; i++) DragOnto("Button", CupSpots[i]);
+            foreach (Vector3 spot in CupSpots) DragOnto(spot);
             Assert.Equal(new[] { 2, 2, 2, 2 }, TallenorRoot.GetInstance<GameBakeryCommonData>().m_DrinkSelectIndex);
+            Assert.StartsWith("juice_002_green", stage.transform.Find("Butter").GetComponent<Renderer>().sharedMaterial.name);
 
-            GameObject juicer = stage.transform.Find("Juicer").gameObject;
+            Transform juicer = stage.transform.Find("Juicer");
             for (int i = 0; i < 4; i++)
             {
                 Player.StepSeconds(1f);
                 Assert.Empty(finished);
-                Hold(juicer.transform.position, 0.1f);
+                Hold(juicer.position, 0.1f);
                 Player.StepSeconds(0.5f);
             }
             Player.StepSeconds(1.2f);
@@ -381,49 +344,55 @@ namespace Game.Tests
             Assert.Empty(Player.Errors);
         }
 
-        static Vector3 Spot(int i, float y) { return new Vector3(-0.15f + 0.06f * i, y, 0f); }
+        static Vector3 Spot(int i) { return new Vector3(-0.15f + 0.06f * i, 0f, 0f); }
+
+        /// <summary>The parts that the cookie and doughnut dough prefabs share; their fields by the names both use.</summary>
+        static GameObject RollStage<T>(string path, out T control, out GameObject cut, out GameObject plate) where T : Component
+        {
+            GameObject prefab = ResourceStore.NewPrefab(path);
+            control = prefab.AddComponent<T>();
+            Transform cam = CameraSpot(prefab, 0f);
+            GameObject bowl = Child(prefab, "Bowl", active: false);
+            cut = Child(prefab, "Cut", active: false);
+            plate = Child(prefab, "Plate", new Vector3(0.1f, 0f, 0.15f));
+            Set(control, "m_CameraInitPos", cam, "m_CameraPlanPos", cam, "m_Bowl", bowl, "m_GuideTrans", cam, "m_EdgeLeft", cam, "m_EdgeRight", cam,
+                "m_DoughCompleteParticle", bowl.AddComponent<ParticleSystem>(), "m_PlateObj", plate, "m_CompleteParticle", plate.AddComponent<ParticleSystem>());
+            return prefab;
+        }
+
+        static readonly Vector2[] Rolling = Line(new Vector2(400, 300), new Vector2(600, 300), 20);
 
         [Fact]
         public void Cookies_RolledByDragging_SixCutWithTheMoulds_SavesTheMouldsAndFinishesFlattenTheCookies()
         {
             Boot(RecipeItemID.ClassicCookie);
             StepControlWithWater();
-            GameObject prefab = ResourceStore.NewPrefab("flatten_the_cookie");
-            var control = prefab.AddComponent<GameFlattenTheCokiesControl>();
-            Transform cam = CameraSpot(prefab, 0f);
-            GameObject bowl = Child(prefab, "Bowl");
-            bowl.SetActive(false);
-            GameObject cut = Child(prefab, "Cut");
-            cut.SetActive(false);
-            GameObject plate = Child(prefab, "Plate", new Vector3(0.3f, 0f, 0.3f));
+            GameObject prefab = RollStage("flatten_the_cookie", out GameFlattenTheCokiesControl control, out GameObject cut, out GameObject plate);
             control.m_CookieTrans = Enumerable.Range(0, 6).Select(i =>
             {
-                GameObject spot = Child(cut, "Spot" + i, Spot(i, 0f));
+                GameObject spot = Child(cut, "Spot" + i, Spot(i));
                 Box(spot, 0.05f);
                 spot.AddComponent<GameCookieDoughColliderTag>().m_Index = i;
                 Child(spot, "Dough");
                 return spot.transform;
             }).ToArray();
-            Set(control, "m_CameraInitPos", cam, "m_CameraPlanPos", cam, "m_CookieAnimation", Clips(Child(prefab, "Roll"), "in", 0.3f, "loop", 0.5f, "out", 0.3f),
-                "m_Bowl", bowl, "m_GuideTrans", cam, "m_EdgeLeft", cam, "m_EdgeRight", cam, "m_DoughCompleteParticle", bowl.AddComponent<ParticleSystem>(),
-                "m_PlateObj", plate, "m_CutCookieParentObj", cut, "m_CompleteParticle", plate.AddComponent<ParticleSystem>(),
+            Set(control, "m_CookieAnimation", Clips(Child(prefab, "Roll"), "in", 0.3f, "loop", 0.5f, "out", 0.3f), "m_CutCookieParentObj", cut,
                 "m_CookiePlateTrans", Enumerable.Range(0, 6).Select(i => Child(plate, "Place" + i).transform).ToArray());
-            Panel<GameCookieMouleControl, GameCookieMouleButton>("CookiesMould_UI", 1, out _);
+            Panel<GameCookieMouleControl, GameCookieMouleButton>("CookiesMould_UI", 1);
             foreach (string path in new[] { "cake@dough_cookie001_shear_01", "cake@dough_cookie001", "cake@dough_cookie001_shear" }) ResourceStore.NewPrefab(path);
-            var stepControl = GameObject.Find("GameCakeStepControl");
-            control = GameFlattenTheCokiesControl.Create(stepControl.transform);
+
+            control = GameFlattenTheCokiesControl.Create(GameObject.Find("GameCakeStepControl").transform);
             Player.StepSeconds(1.5f);
             Assert.True(control.transform.Find("Bowl").gameObject.activeSelf);
-
-            Swipe(Line(new Vector2(400, 300), new Vector2(600, 300), 20));
+            Swipe(Rolling);
             Player.StepSeconds(2.5f);
             Assert.Null(control.transform.Find("Roll"));
-            for (int i = 0; i < 6; i++) DragOnto("Button", control.m_CookieTrans[i].position, 1.5f);
+            foreach (Transform spot in control.m_CookieTrans) DragOnto(spot.position, 1.5f);
             Player.StepUntil(() => finished.Count > 0);
 
             Assert.Equal(new[] { CakeStep.FlattenTheCookies }, finished);
             Assert.Equal(Enumerable.Repeat(1, 6), TallenorRoot.GetInstance<GameBakeryCommonData>().m_CookieSelectIndex);
-            Assert.All(control.m_CookieTrans, t => Assert.Equal(new[] { "cake@dough_cookie001" }, t.Cast<Transform>().Select(c => c.name.Replace("(Clone)", ""))));
+            Assert.All(control.m_CookieTrans, t => Assert.Equal(new[] { "cake@dough_cookie001" }, Names(t)));
             Assert.All(control.transform.Find("Plate").Cast<Transform>(), t => Assert.Equal(1, t.childCount));
             Assert.Null(Object.FindObjectOfType<GameCookieMouleControl>());
             Player.StepSeconds(1.2f);
@@ -436,44 +405,34 @@ namespace Game.Tests
         {
             Boot(RecipeItemID.ChocolateDonut);
             StepControlWithWater();
-            GameObject prefab = ResourceStore.NewPrefab("flatten_the_dough");
-            var control = prefab.AddComponent<GameFlattenTheDoughControl>();
-            Transform cam = CameraSpot(prefab, 0f);
-            GameObject bowl = Child(prefab, "Bowl");
-            bowl.SetActive(false);
-            GameObject cut = Child(prefab, "Cut");
-            cut.SetActive(false);
-            GameObject plate = Child(prefab, "Plate", new Vector3(0.1f, 0f, 0.15f));
-            GameObject tools = Child(prefab, "Tools");
-            GameObject tool = Child(tools, "Cutter", new Vector3(0.15f, 0f, -0.1f));
+            GameObject prefab = RollStage("flatten_the_dough", out GameFlattenTheDoughControl control, out GameObject cut, out GameObject plate);
+            GameObject tools = Child(prefab, "Tools"), tool = Child(tools, "Cutter", new Vector3(0.15f, 0f, -0.1f)), roll = Child(prefab, "Roll");
             Clips(Child(tool, "Blade"), "up", 0.2f, "down", 0.2f);
             Transform[] pieces = Enumerable.Range(0, 4).Select(i =>
             {
-                GameObject piece = Child(cut, "Piece" + i, Spot(i, 0f));
+                GameObject piece = Child(cut, "Piece" + i, Spot(i));
                 Box(piece, 0.05f);
                 var snack = piece.AddComponent<GameSnacksCollider>();
-                snack.m_Index = i;
-                Set(snack, "m_RecipeType", RecipeType.RecipeType_Donuts, "m_DoughRenderer", Rend<MeshRenderer>(piece));
+                Set(snack, "m_Index", i, "m_RecipeType", RecipeType.RecipeType_Donuts, "m_DoughRenderer", Rend<MeshRenderer>(piece));
                 return piece.transform;
             }).ToArray();
-            GameObject roll = Child(prefab, "Roll");
-            Set(control, "m_FlattenDoughRenderer", Rend<MeshRenderer>(roll), "m_DoughRenderer", Rend<MeshRenderer>(bowl),
-                "m_SubDoughRenderer", pieces.Select(p => p.GetComponent<Renderer>()).ToArray());
-            Set(control, "m_CameraInitPos", cam, "m_CameraPlanPos", cam, "m_DoughnutAnimation", Clips(roll, "in", 0.3f, "loop", 0.5f, "out", 0.3f),
-                "m_Bowl", bowl, "m_GuideTrans", cam, "m_EdgeLeft", cam, "m_EdgeRight", cam, "m_DoughCompleteParticle", bowl.AddComponent<ParticleSystem>(),
+            Set(control, "m_FlattenDoughRenderer", Rend<MeshRenderer>(roll), "m_DoughRenderer", Rend<MeshRenderer>(prefab.transform.Find("Bowl").gameObject),
+                "m_SubDoughRenderer", pieces.Select(p => p.GetComponent<Renderer>()).ToArray(), "m_DoughnutAnimation", Clips(roll, "in", 0.3f, "loop", 0.5f, "out", 0.3f),
                 "m_DragCollider", Box(tool, 0.06f), "m_LimitTran", Child(prefab, "Limit", Vector3.down).transform, "m_DoughTrans", pieces,
-                "m_DoughShearTrans", Enumerable.Range(0, 4).Select(i => { GameObject s = Child(plate, "Ring" + i, new Vector3(0.05f * i, 0f, 0f)); s.SetActive(false); return s.transform; }).ToArray(),
-                "m_DoughCurParentObj", cut, "m_PlateObj", plate, "m_PlanTools", tools, "m_DoughtToolParent", tool, "m_CompleteParticle", plate.AddComponent<ParticleSystem>());
+                "m_DoughShearTrans", Enumerable.Range(0, 4).Select(i => Child(plate, "Ring" + i, new Vector3(0.05f * i, 0f, 0f), false).transform).ToArray(),
+                "m_DoughCurParentObj", cut, "m_PlanTools", tools, "m_DoughtToolParent", tool);
+
             control = GameFlattenTheDoughControl.Create(GameObject.Find("GameCakeStepControl").transform);
             Player.StepSeconds(1.5f);
-            Swipe(Line(new Vector2(400, 300), new Vector2(600, 300), 20));
+            Swipe(Rolling);
             Player.StepSeconds(2.5f);
+            Assert.StartsWith("dough_chocolate", control.transform.Find("Cut/Piece0").GetComponent<Renderer>().sharedMaterial.name);
             Transform cutter = control.transform.Find("Tools/Cutter");
-
             for (int i = 0; i < 4; i++)
             {
-                Vector2 from = ScreenOf(cutter.position), to = ScreenOf(control.transform.Find("Cut/Piece" + i).position);
-                Swipe(new[] { from }.Concat(Line(from + new Vector2(0f, 8f), new Vector2(to.x, from.y), 4)).Concat(Line(new Vector2(to.x, from.y), to, 4)).ToArray());
+                // Along the cutter's own row, then straight onto the piece, so no other piece is crossed.
+                Vector2 from = ScreenOf(cutter.position), to = ScreenOf(control.transform.Find("Cut/Piece" + i).position), turn = new Vector2(to.x, from.y);
+                Swipe(new[] { from }.Concat(Line(from + new Vector2(0f, 8f), turn, 4)).Concat(Line(turn, to, 4)).ToArray());
                 Player.StepSeconds(3f);
             }
             Assert.Equal(new[] { CakeStep.FlattenTheDough }, finished);
@@ -482,13 +441,6 @@ namespace Game.Tests
             Player.StepSeconds(1f);
             Assert.True(control == null);
             Assert.Empty(Player.Errors);
-        }
-
-        /// <summary>Drags the scene object from where it is seen to the screen point.</summary>
-        static void DragObject(Transform obj, Vector2 to)
-        {
-            Vector2 from = ScreenOf(obj.position);
-            Swipe(new[] { from }.Concat(Line(from + new Vector2(0f, 6f), to, 5)).ToArray());
         }
 
         [Fact]
@@ -501,10 +453,7 @@ namespace Game.Tests
             GameObject prefab = ResourceStore.NewPrefab("fried_donuts");
             var control = prefab.AddComponent<GameFriedDoughControl>();
             Transform cam = CameraSpot(prefab, 0.79f);
-            GameObject oil = Child(prefab, "Oil", new Vector3(0.12f, 0.79f, 0f));
-            oil.SetActive(false);
-            GameObject plan = Child(prefab, "Plan", new Vector3(-0.1f, 0.79f, 0f));
-            plan.SetActive(false);
+            GameObject oil = Child(prefab, "Oil", new Vector3(0.12f, 0.79f, 0f), false), plan = Child(prefab, "Plan", new Vector3(-0.1f, 0.79f, 0f), false);
             Transform[] places = Enumerable.Range(0, 4).Select(i => Child(plan, "Place" + i, new Vector3(0.03f * (i - 1.5f), 0f, 0f)).transform).ToArray();
             Collider[] rings = places.Select((p, i) =>
             {
@@ -532,7 +481,8 @@ namespace Game.Tests
             Player.StepSeconds(4f);
             Assert.True(control.transform.Find("Oil").gameObject.activeSelf);
 
-            Transform[] ringsNow = control.transform.Find("Plan").GetComponentsInChildren<GameDoughColliderTag>().Select(t => t.transform).ToArray();
+            Transform plate = control.transform.Find("Plan");
+            Transform[] ringsNow = plate.GetComponentsInChildren<GameDoughColliderTag>().Select(t => t.transform).ToArray();
             Transform[] slots = control.transform.Find("Oil").GetComponentsInChildren<GameOilColliderTag>().Select(t => t.transform).ToArray();
             for (int i = 0; i < 4; i++)
             {
@@ -540,7 +490,6 @@ namespace Game.Tests
                 Player.StepSeconds(1f);
                 Assert.Same(slots[3 - i], ringsNow[i].parent);
             }
-            Transform plate = control.transform.Find("Plan");
             DragObject(ringsNow[2], new Vector2(20f, 20f));
             Player.StepSeconds(0.5f);
             Assert.Same(slots[1], ringsNow[2].parent);
@@ -565,8 +514,7 @@ namespace Game.Tests
             var go = new GameObject("Snack" + index);
             go.SetActive(false);
             var snack = go.AddComponent<GameSnacksCollider>();
-            snack.m_Index = index;
-            Set(snack, "m_RecipeType", type, "m_IsDecoration", decoration, "m_DecorationParent", Child(go, "Top").transform,
+            Set(snack, "m_Index", index, "m_RecipeType", type, "m_IsDecoration", decoration, "m_DecorationParent", Child(go, "Top").transform,
                 "m_DoughBakeRenderer", Rend<MeshRenderer>(go));
             go.SetActive(true);
             return snack;
@@ -656,7 +604,7 @@ namespace Game.Tests
             cup.SetCupCakeFrosting("papercup_cream", 8);
             cup.SetCupCakeTopper("Papercup_decoration", 5);
             Transform top = cup.transform.Find("Top");
-            Assert.Equal(new[] { "papercup_cream_002_002", "Papercup_decoration_005" }, top.Cast<Transform>().Select(t => t.name.Replace("(Clone)", "")));
+            Assert.Equal(new[] { "papercup_cream_002_002", "Papercup_decoration_005" }, Names(top));
             Assert.Equal(GameSnacksCollider.getTopLocalPos(2, 5), top.GetChild(1).localPosition);
             Assert.Empty(Player.Errors);
         }
