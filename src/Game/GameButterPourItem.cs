@@ -3,18 +3,24 @@ using UnityEngine;
 namespace Game
 {
 	/// <summary>
-	/// The filling of a cup: the juice in a glass or the batter in a cupcake cup. Its clip runs
-	/// from empty to full; the pouring step plays it or drives it by time, and a finished snack
-	/// shows it full.
+	/// What was poured into a cup: the juice in a glass or the batter in a cupcake cup. Its clip runs
+	/// from empty to full; the pouring step plays it or drives it by time. SetBakingEnd shows it
+	/// finished (the pouring stream hidden, the finished look shown, the clip at its end).
 	/// </summary>
 	public class GameButterPourItem : MonoBehaviour
 	{
 		[SerializeField]
-		private Animation m_Animation;
+		GameObject m_PourObject;
 		[SerializeField]
-		private ParticleSystem m_CompleteEffect;
+		GameObject m_EndObject;
+		[SerializeField]
+		Animation m_Animation;
+		[SerializeField]
+		ParticleSystem m_CompleteEffect;
 
-		private Animation FillAnimation
+		public bool IsBakingEnd { get; private set; }
+
+		Animation FillAnimation
 		{
 			get
 			{
@@ -58,11 +64,11 @@ namespace Game
 			}
 		}
 
-		/// <summary>
-		/// Shows the cup full at once, as the decorating stage and the contest show it.
-		/// </summary>
 		public void SetBakingEnd()
 		{
+			IsBakingEnd = true;
+			if (m_PourObject != null) m_PourObject.SetActive(false);
+			if (m_EndObject != null) m_EndObject.SetActive(true);
 			Animation animation = FillAnimation;
 			if (animation != null && animation.clip != null)
 			{

@@ -3,24 +3,23 @@ using UnityEngine;
 namespace Game
 {
 	/// <summary>
-	/// A cookie in the oven: its clip runs from raw batter to baked. The decorating stage shows it
-	/// baked at once.
+	/// A cookie in the oven: SetBakingEnd shows it fully baked (the baked look opaque, the raw one
+	/// hidden).
 	/// </summary>
 	public class GameCookieBakingItem : MonoBehaviour
 	{
 		[SerializeField]
-		private Animation m_Animation;
+		Renderer m_RawRenderer;
+		[SerializeField]
+		Renderer m_BakedRenderer;
+
+		public bool IsBakingEnd { get; private set; }
 
 		public void SetBakingEnd()
 		{
-			if (m_Animation == null)
-			{
-				m_Animation = GetComponentInChildren<Animation>();
-			}
-			if (m_Animation != null && m_Animation.clip != null)
-			{
-				m_Animation.clip.SampleAnimation(m_Animation.gameObject, m_Animation.clip.length);
-			}
+			IsBakingEnd = true;
+			if (m_RawRenderer != null) m_RawRenderer.enabled = false;
+			if (m_BakedRenderer != null) CCTool.SetMaterialAlpha(m_BakedRenderer.material, 1f);
 		}
 	}
 }

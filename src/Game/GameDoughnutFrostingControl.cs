@@ -4,47 +4,29 @@ using UnityEngine;
 namespace Game
 {
 	/// <summary>
-	/// A doughnut's frosting, which flows over the ring by its clip when it is put on; the
-	/// contest shows it already set (showFinalEffect, before Start).
+	/// A doughnut's frosting: Show grows it onto the doughnut over m_ShowTime seconds.
 	/// </summary>
 	public class GameDoughnutFrostingControl : MonoBehaviour
 	{
 		[SerializeField]
-		private Animation m_Animation;
-
-		public bool showFinalEffect;
-
-		private Animation FrostingAnimation
-		{
-			get
-			{
-				if (m_Animation == null)
-				{
-					m_Animation = GetComponentInChildren<Animation>();
-				}
-				return m_Animation;
-			}
-		}
-
-		void Start()
-		{
-			Animation animation = FrostingAnimation;
-			if (showFinalEffect && animation != null && animation.clip != null)
-			{
-				animation.clip.SampleAnimation(animation.gameObject, animation.clip.length);
-			}
-		}
+		float m_ShowTime = 0.5f;
 
 		/// <summary>
-		/// Plays the flow and ends when it has run.
+		/// Set before Start to show the frosting in its finished look, without the show animation.
 		/// </summary>
+		public bool showFinalEffect;
+
 		public IEnumerator Show()
 		{
-			Animation animation = FrostingAnimation;
-			if (animation != null)
+			if (showFinalEffect)
 			{
-				yield return animation.WaitForPlay();
+				yield break;
 			}
+			Vector3 scale = transform.localScale;
+			transform.localScale = Vector3.zero;
+			LeanTween.scale(gameObject, scale, m_ShowTime);
+			yield return new WaitForSeconds(m_ShowTime);
+			transform.localScale = scale;
 		}
 	}
 }

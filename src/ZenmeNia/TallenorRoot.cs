@@ -36,6 +36,18 @@ namespace ZenmeNia
 			binder.Bind<DownEventSignal>();
 			binder.Bind<UpEventSignal>();
 			binder.Bind<CakeStepFinishedSingal>();
+			binder.Bind<GoldReleaseLockSignal>();
+			binder.Bind<GoldBuyItemSignal>();
+			binder.Bind<GameCollectStarSignal>();
+			binder.Bind<GameDecorationCategoryBtnClickSignal>();
+			binder.Bind<CakeColorSingal>();
+			binder.Bind<CakeColorEndSingal>();
+			binder.Bind<GameDecorationLockStateModel>();
+			binder.Bind<IModalityManager, ModalityManager>();
+			binder.Bind<UpdateRvStatusSignal>();
+			binder.Bind<RequestRewardedAdsSignal>();
+			binder.Bind<RewardedAdResultSignal>();
+			binder.Bind<TallenorDressStateModel>();
 		}
 
 		public static T GetInstance<T>()

@@ -520,35 +520,27 @@ namespace Game.Tests
             return snack;
         }
 
-        static AnimationClip BakedPrefab<T>(string path) where T : Component
-        {
-            GameObject prefab = ResourceStore.NewPrefab(path);
-            prefab.AddComponent<T>();
-            return Clips(prefab, "bake", 0.7f).clip;
-        }
-
         [Fact]
         public void Snacks_TheBaseIsBuiltForTheRecipeType_FromTheChoicesOfTheSteps()
         {
             Boot(RecipeItemID.ChocolateDonut);
-            new GameObject("Decoration").AddComponent<GameCakeDecorationControl>();
             var bakery = TallenorRoot.GetInstance<GameBakeryCommonData>();
             bakery.m_DrinkSelectIndex[1] = 4;
             bakery.m_CupCakeSelectIndex[2] = 3;
             bakery.m_CookieSelectIndex[5] = 6;
-            AnimationClip juice = BakedPrefab<GameButterPourItem>("cake@juice_cup_04");
-            AnimationClip cupcake = BakedPrefab<GameCakeBakingItem>("cake@baking_cupcake_cake_03");
-            AnimationClip cookie = BakedPrefab<GameCookieBakingItem>("cake@bake_cookie_006");
+            ResourceStore.NewPrefab("cake@juice_cup_04").AddComponent<GameButterPourItem>();
+            ResourceStore.NewPrefab("cake@baking_cupcake_cake_03").AddComponent<GameCakeBakingItem>();
+            ResourceStore.NewPrefab("cake@bake_cookie_006").AddComponent<GameCookieBakingItem>();
 
             GameSnacksCollider drink = Snack(RecipeType.RecipeType_Juice, 1);
             GameSnacksCollider cup = Snack(RecipeType.RecipeType_CupCake, 2);
-            Snack(RecipeType.RecipeType_Cookie, 5);
+            GameSnacksCollider cookie = Snack(RecipeType.RecipeType_Cookie, 5, false);
             GameSnacksCollider donut = Snack(RecipeType.RecipeType_Donuts, 2);
             Player.Step(1);
 
-            Assert.NotNull(drink.GetComponentInChildren<GameButterPourItem>());
-            Assert.NotNull(cup.GetComponentInChildren<GameCakeBakingItem>());
-            Assert.Equal(new[] { 0.7f, 0.7f, 0.7f }, new[] { juice, cupcake, cookie }.Select(c => c.LastSampledTime));
+            Assert.True(drink.GetComponentInChildren<GameButterPourItem>().IsBakingEnd);
+            Assert.True(cup.GetComponentInChildren<GameCakeBakingItem>().IsBakingEnd);
+            Assert.False(cookie.GetComponentInChildren<GameCookieBakingItem>().IsBakingEnd);
             Material baked = donut.GetComponent<Renderer>().material;
             Assert.StartsWith("doughnut_chocolate_bake_002", baked.name);
             Assert.Equal(1f, baked.color.a);
@@ -560,24 +552,21 @@ namespace Game.Tests
         public void Snacks_FrostingThenToppingDropIn_ANewFrostingRebuildsTheTopping_TheSameOneIsRefused()
         {
             Boot(RecipeItemID.ChocolateDonut);
-            new GameObject("Decoration").AddComponent<GameCakeDecorationControl>();
+            var deco = new GameObject("Decoration");
+            deco.SetActive(false);
+            Set(deco.AddComponent<GameCakeDecorationControl>(), "m_CakeDecorationUIControl", Child(deco, "UI", active: false).AddComponent<GameCakeDecorationUIControl>());
+            deco.SetActive(true);
             GameObject sprinkles = ResourceStore.NewPrefab("donuts_particles_003");
             Child(sprinkles, "Bit", new Vector3(0f, 0.02f, 0f)).AddComponent<GameDrainObject>();
             GameSnacksCollider donut = Snack(RecipeType.RecipeType_Donuts, 0);
             Player.Step(1);
 
-            GameObject Frosting()
-            {
-                var go = new GameObject("Frosting");
-                Clips(go, "flow", 0.3f);
-                go.AddComponent<GameDoughnutFrostingControl>();
-                return go;
-            }
+            GameObject Frosting() { return new GameObject("Frosting").AddComponent<GameDoughnutFrostingControl>().gameObject; }
             GameObject first = Frosting();
             donut.SetDoughnutFrosting(first, 1);
             Assert.Same(donut.transform, first.transform.parent);
             Assert.True(donut.IsFrosting());
-            Player.StepSeconds(0.4f);
+            Player.StepSeconds(0.6f);
             donut.SetDoughnutDecoration3d("donuts_particles", 3);
             Transform bit = donut.GetComponentInChildren<GameDrainObject>().transform;
             Assert.False(TallenorMainController.Instance.TouchEnable);
@@ -594,7 +583,7 @@ namespace Game.Tests
             Player.Step(1);
             Assert.True(first == null);
             Assert.Empty(donut.GetComponentsInChildren<GameDrainObject>());
-            Player.StepSeconds(0.5f);
+            Player.StepSeconds(0.7f);
             Assert.Single(donut.GetComponentsInChildren<GameDrainObject>());
 
             GameSnacksCollider cup = Snack(RecipeType.RecipeType_CupCake, 0, false);
