@@ -7,3 +7,5 @@ namespace DG.Tweening { internal static class NamespaceMarker { } }
 namespace ZenmeNia.PersonalCamera { internal static class NamespaceMarker { } }
 namespace strange.extensions.mediation.impl { internal static class NamespaceMarker { } }
 namespace DarkTonic.MasterAudio { internal static class NamespaceMarker { } }
+namespace DragonBones { internal static class NamespaceMarker { } }
+namespace TabTale.Plugins.Ttp { internal static class NamespaceMarker { } }
