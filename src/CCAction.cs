@@ -34,11 +34,12 @@ public static class CCAction
 	}
 
 	/// <summary>
-	/// Moves the object to a world position, keeping its angles.
+	/// Moves the object to a position in its parent's space, keeping its angles (the fruit cut
+	/// steps pass offsets such as (0, 0.034, 0) that sit the fruit on its board).
 	/// </summary>
 	public static IEnumerator MoveGameobject(GameObject obj, Vector3 pos, float time)
 	{
-		LeanTween.move(obj, pos, time);
+		LeanTween.moveLocal(obj, pos, time);
 		yield return new WaitForSeconds(time);
 	}
 

@@ -1,0 +1,220 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using ZenmeNia;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The fruit steps, each built as its prefab would hold it, in the kitchen corner the step
+    /// cameras look at, and run the way the step control starts it (its Create).
+    /// </summary>
+    public class FruitStepsTests
+    {
+        static readonly Vector3 Kitchen = new Vector3(-1.65f, 0.583f, -1.736f);
+
+        static List<CakeStep> Boot()
+        {
+            GameWorld.NewDataFolder();
+            Scenes.Install();
+            Scenes.BuildMain();
+            Player.Step(2);
+            GameObject guide = ResourceStore.NewPrefab("cake_guide");
+            guide.AddComponent<RectTransform>();
+            CakeGuide g = guide.AddComponent<CakeGuide>();
+            foreach (string f in new[] { "m_DragGuide", "m_RotateGuide", "m_LayRotateGuide", "m_ShakeGuide" })
+            {
+                var part = new GameObject(f, typeof(RectTransform));
+                part.transform.SetParent(guide.transform, false);
+                part.SetActive(false);
+                Player.SetField(g, f, part.AddComponent<Image>());
+            }
+            var done = new List<CakeStep>();
+            TallenorRoot.GetInstance<CakeStepFinishedSingal>().AddListener(done.Add);
+            return done;
+        }
+
+        static GameObject Obj(GameObject parent, string name, Vector3 local, bool active = true)
+        {
+            var go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent.transform, false);
+            go.transform.localPosition = local;
+            go.SetActive(active);
+            return go;
+        }
+
+        static Transform Mark(GameObject parent, string name, Vector3 world, Vector3 euler = default(Vector3))
+        {
+            Transform t = Obj(parent, name, Vector3.zero).transform;
+            t.position = world;
+            t.eulerAngles = euler;
+            return t;
+        }
+
+        static void Wire(Component c, params object[] pairs)
+        {
+            for (int i = 0; i < pairs.Length; i += 2) Player.SetField(c, (string)pairs[i], pairs[i + 1]);
+        }
+
+        static Mesh Box(Vector3 h)
+        {
+            var m = new Mesh();
+            m.vertices = Enumerable.Range(0, 8).Select(i => new Vector3((i & 1) != 0 ? h.x : -h.x, (i & 2) != 0 ? h.y : -h.y, (i & 4) != 0 ? h.z : -h.z)).ToArray();
+            m.triangles = new[] { 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6, 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5 };
+            return m;
+        }
+
+        static ShatterTool Fruit(GameObject parent, string name, Vector3 local, Vector3 half)
+        {
+            GameObject go = Obj(parent, name, local);
+            Mesh mesh = Box(half);
+            go.AddComponent<MeshFilter>().sharedMesh = mesh;
+            go.AddComponent<MeshRenderer>();
+            go.AddComponent<MeshCollider>().sharedMesh = mesh;
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            return go.AddComponent<ShatterTool>();
+        }
+
+        static Animation Clips(GameObject go, float length, params string[] names)
+        {
+            var anim = go.AddComponent<Animation>();
+            foreach (string n in names) anim.AddClip(new AnimationClip { name = n, length = length }, n);
+            return anim;
+        }
+
+        static T Put<T>(string path, Vector3 at, out GameObject root) where T : Component
+        {
+            root = ResourceStore.NewPrefab(path);
+            root.transform.position = at;
+            return root.AddComponent<T>();
+        }
+
+        static Vector2 OnScreen(Vector3 world) { Vector3 s = Camera.main.WorldToScreenPoint(world); return new Vector2(s.x, s.y); }
+
+        /// <summary>Presses at from, moves by delta in equal steps a frame apart, then releases.</summary>
+        static void Swipe(Vector2 from, Vector2 delta, int moves, bool release = true)
+        {
+            InputState.MoveMouse(from);
+            InputState.PressMouse();
+            Player.Step(1);
+            for (int i = 1; i <= moves; i++) { InputState.MoveMouse(from + delta * ((float)i / moves)); Player.Step(1); }
+            if (!release) return;
+            InputState.ReleaseMouse();
+            Player.Step(1);
+        }
+
+        static int Pieces(GameObject root) { return root.GetComponentsInChildren<ShatterTool>().Count(t => t != null); }
+
+        /// <summary>The cutting board that a push part sweeps: board, touch area, pusher, knife, marks and the bowl.</summary>
+        class Board { public GameObject Root, Holder, Pusher; public Transform Left, Finish; public GameCakeCutBowlControl Bowl; }
+
+        static Board MakeBoard(Component push, GameObject knife)
+        {
+            var b = new Board { Root = push.gameObject };
+            GameObject chopping = Obj(b.Root, "ChoppingBoard", Vector3.zero);
+            GameObject board = Obj(chopping, "Board", Vector3.zero);
+            b.Holder = Obj(board, "RotateRoot", Vector3.zero);
+            GameObject touch = Obj(board, "TouchBoard", Vector3.zero);
+            touch.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.02f, 0.3f);
+            b.Pusher = Obj(b.Root, "Pusher", Vector3.zero, false);
+            Vector3 p = b.Root.transform.position;
+            b.Left = Mark(b.Root, "Left", p + new Vector3(0.2f, 0.15f, 0f));
+            b.Finish = Mark(b.Root, "Finish", p + new Vector3(0f, -0.25f, 0f));
+            b.Bowl = Obj(b.Root, "Bowl", new Vector3(0.1f, -0.3f, 0f)).AddComponent<GameCakeCutBowlControl>();
+            Wire(push, "m_PushObj", b.Pusher, "m_Board", board, "m_TouchBoard", touch, "m_Left", b.Left, "m_Right", Mark(b.Root, "Right", p + new Vector3(-0.1f, 0.15f, 0f)),
+                "m_Knife", knife, "m_FinishTrans", b.Finish, "m_Bowl", b.Bowl, "m_PushInit", Mark(b.Root, "PushInit", p + new Vector3(-0.1f, 0.16f, 0f)),
+                "m_PushReady", Mark(b.Root, "PushReady", p + new Vector3(-0.1f, 0.3f, 0f)), "m_PushGuideTrans", Mark(b.Root, "PushGuide", p + new Vector3(0f, 0.15f, 0f)), "m_ChoppingBoard", chopping);
+            return b;
+        }
+
+        /// <summary>
+        /// Sweeps the pieces with a leftward drag on the board. No physics runs in the stand-in
+        /// engine: where the engine would let the swept pieces tumble off the tilted board into the
+        /// bowl, this drops them there, and only once the pusher has reached the board's edge.
+        /// </summary>
+        static void Sweep(Board b, Vector2 delta)
+        {
+            Transform touch = b.Root.transform.Find("ChoppingBoard/Board/TouchBoard");
+            Swipe(OnScreen(touch.position), delta, 3);
+            Assert.True(Player.StepUntil(() => b.Pusher.transform.position == b.Left.position, 60));
+            foreach (ShatterTool piece in b.Root.GetComponentsInChildren<ShatterTool>())
+                piece.transform.position = b.Finish.position + Vector3.down * 0.1f;
+        }
+
+        static ParticleSystem Particle(GameObject root) { return Obj(root, "Complete", Vector3.zero).AddComponent<ParticleSystem>(); }
+
+        // ---------------------------------------------------------------- banana
+
+        static GameCakeBananaPeel BananaPrefabs(out Collider banana)
+        {
+            var peel = Put<GameCakeBananaPeel>("cake_banana_peel", new Vector3(-1.65f, 0.8f, -1.65f), out GameObject root);
+            GameObject skin = Obj(root, "Banana", Vector3.zero);
+            Clips(skin, 0.2f, "step_01", "step_02", "step_03", "step_04");
+            banana = skin.AddComponent<BoxCollider>();
+            ((BoxCollider)banana).size = new Vector3(0.15f, 0.05f, 0.05f);
+            Wire(peel, "m_GuidePos", skin.transform, "m_Collider", banana, "m_MainBanana", skin, "m_PeelList", new List<GameObject>(),
+                "m_CameraInit", Mark(root, "CameraInit", new Vector3(-1.65f, 1.0f, -1.35f), new Vector3(30f, 180f, 0f)));
+
+            var cutControl = Put<GameCakeBananaCutControl>("cake_banana_cut", new Vector3(-1.65f, 0.45f, -1.74f), out GameObject cutRoot);
+            GameObject chopping = Obj(cutRoot, "Cutting", Vector3.zero);
+            var cut = chopping.AddComponent<GameCakeBananaCut>();
+            var push = chopping.AddComponent<GameCakeBananaPush>();
+            GameObject knife = Obj(chopping, "Knife", Vector3.zero, false);
+            Board b = MakeBoard(push, knife);
+            ShatterTool fruit = Fruit(b.Holder, "BananaBody", Vector3.zero, new Vector3(0.06f, 0.012f, 0.012f));
+            // Where InitBanana lays the banana; the cut marks run along it, their right axis
+            // pointing back toward its start, so each slice comes off the front of the plane.
+            Vector3 at = new Vector3(-1.615f, 0.654f, -1.6685f);
+            Quaternion turn = Quaternion.Euler(2.8594f, -78.72623f, 65.43277f);
+            var points = new List<Transform>();
+            foreach (float x in new[] { -0.02f, 0f, 0.02f })
+            {
+                Transform mark = Mark(cutRoot, "Cut", at + turn * new Vector3(x, 0f, 0f));
+                mark.rotation = turn * Quaternion.Euler(0f, 180f, 0f);
+                points.Add(mark);
+            }
+            Wire(cut, "m_ShatterTool", fruit, "m_Knife", knife, "m_GuideTrans", points[0], "m_PointList", points);
+            Wire(push, "m_CameraPush", Mark(cutRoot, "CameraPush", new Vector3(-1.509f, 1.16f, -1.261f), new Vector3(43.56f, 180f, 0f)));
+            Wire(cutControl, "m_Cut", cut, "m_Push", push, "m_CompleteParticle", Particle(cutRoot));
+            return peel;
+        }
+
+        [Fact]
+        public void Banana_PeeledInFourSwipes_SlicedThreeTimes_PushedIntoTheBowl()
+        {
+            List<CakeStep> done = Boot();
+            BananaPrefabs(out _);
+            GameCakeBananaPeel peel = GameCakeBananaPeel.Create();
+            Player.StepSeconds(1.7f);
+            Collider banana = peel.GetComponentInChildren<Collider>();
+            for (int i = 0; i < 4; i++)
+            {
+                Swipe(OnScreen(banana.transform.position) + new Vector2(0, 20), new Vector2(0, -160), 4);
+                Player.StepSeconds(0.3f);
+            }
+            Assert.True(peel == null);
+            var cutControl = Object.FindObjectOfType<GameCakeBananaCutControl>();
+            Player.StepSeconds(1f);
+
+            for (int i = 0; i < 3; i++) { Swipe(new Vector2(500, 500), new Vector2(0, -200), 5); Player.StepSeconds(0.3f); }
+            Assert.Equal(4, Pieces(cutControl.gameObject));
+            Player.StepSeconds(3f);
+
+            Board b = new Board { Root = cutControl.transform.Find("Cutting").gameObject };
+            b.Pusher = b.Root.transform.Find("Pusher").gameObject;
+            b.Left = b.Root.transform.Find("Left");
+            b.Finish = b.Root.transform.Find("Finish");
+            Assert.True(b.Root.transform.Find("Bowl").gameObject.activeSelf);
+            Sweep(b, new Vector2(-120, 0));
+            Assert.Empty(done);
+            Player.StepSeconds(2f);
+            Assert.Equal(new[] { CakeStep.Banana_Peel }, done);
+            Player.StepSeconds(1.2f);
+            Assert.True(cutControl == null);
+            Assert.Empty(Player.Errors);
+        }
+    }
+}
