@@ -216,5 +216,101 @@ namespace Game.Tests
             Assert.True(cutControl == null);
             Assert.Empty(Player.Errors);
         }
+
+        // ---------------------------------------------------------------- apple
+
+        static GameCakeApplePeelControl ApplePeel()
+        {
+            var peel = Put<GameCakeApplePeelControl>("cake_apple_peel", new Vector3(-1.65f, 0.825f, -1.65f), out GameObject root);
+            CCFrameAniamtion tool = Obj(root, "Peeler", Vector3.zero).AddComponent<CCFrameAniamtion>();
+            CCFrameAniamtion apple = Obj(root, "Apple", Vector3.zero).AddComponent<CCFrameAniamtion>();
+            Clips(tool.gameObject, 0.2f, "play", "end");
+            Clips(apple.gameObject, 0.2f, "play", "end");
+            Wire(peel, "m_Animation_Tool", tool, "m_Animation_Apple", apple, "m_DragCollider", apple.transform, "m_RotateTrans", root.transform,
+                "m_GuideTrans", root.transform, "m_CompleteParticle", Particle(root),
+                "m_CameraInit", Mark(root, "CameraInit", new Vector3(-1.65f, 1.0f, -1.35f), new Vector3(30f, 180f, 0f)));
+            peel = GameCakeApplePeelControl.Create();
+            Player.StepSeconds(1.1f);
+            return peel;
+        }
+
+        /// <summary>Circles the finger round the apple, clockwise on screen when step is negative.</summary>
+        static void Circle(Component around, float step, int moves)
+        {
+            Vector2 c = OnScreen(around.transform.position);
+            System.Func<float, Vector2> at = deg => c + 100f * new Vector2(Mathf.Cos(deg * Mathf.Deg2Rad), Mathf.Sin(deg * Mathf.Deg2Rad));
+            InputState.MoveMouse(at(90f));
+            InputState.PressMouse();
+            Player.Step(1);
+            for (int i = 1; i <= moves; i++) { InputState.MoveMouse(at(90f + step * i)); Player.Step(1); }
+            InputState.ReleaseMouse();
+            Player.Step(1);
+        }
+
+        [Fact]
+        public void ApplePeel_ClockwiseCircles_PeelTheApple_AndFinishTheStep()
+        {
+            List<CakeStep> done = Boot();
+            GameCakeApplePeelControl peel = ApplePeel();
+            Circle(peel, -30f, 14);
+            Assert.Equal("end", peel.transform.Find("Apple").GetComponent<Animation>().Cast<AnimationState>().Single(s => s.enabled).name);
+            Player.StepSeconds(1.8f);
+            Assert.Equal(new[] { CakeStep.Apple_Peel }, done);
+            Player.StepSeconds(0.6f);
+            Assert.True(peel == null);
+        }
+
+        [Fact]
+        public void ApplePeel_AnticlockwiseCircles_OnlyTurnThePeeler()
+        {
+            List<CakeStep> done = Boot();
+            GameCakeApplePeelControl peel = ApplePeel();
+            Circle(peel, 30f, 14);
+            Player.StepSeconds(3f);
+            Assert.Equal(0f, peel.transform.Find("Peeler").GetComponent<CCFrameAniamtion>().GetPercent());
+            Assert.Empty(done);
+        }
+
+        static GameCakeKnifeControl Knife(GameObject root)
+        {
+            GameObject holder = Obj(root, "KnifeControl", Vector3.zero);
+            var knife = holder.AddComponent<GameCakeKnifeControl>();
+            Wire(knife, "m_Knife", Obj(holder, "Blade", Vector3.zero), "m_GuideTrans", holder.transform);
+            return knife;
+        }
+
+        static Board AppleCutPrefab()
+        {
+            var cut = Put<GameCakeAppleCutControl>("cake_apple_cut", Kitchen, out GameObject root);
+            Knife(root);
+            Board b = MakeBoard(Obj(root, "Cutting", Vector3.zero).AddComponent<GameCakeKiwiPushControl>(), Obj(root, "PushKnife", Vector3.zero, false));
+            Fruit(b.Holder, "Apple", new Vector3(0f, 0.034f, 0f), Vector3.one * 0.03f);
+            Wire(cut, "m_Push", b.Root.GetComponent<GameCakeKiwiPushControl>(), "m_CutPlane", Mark(root, "CutPlane", Kitchen + new Vector3(0f, 0.034f, 0f)),
+                "m_CutPos_01", Mark(root, "CutPos1", Kitchen + new Vector3(0.005f, 0.2f, 0.015f)), "m_CutPos_02", Mark(root, "CutPos2", Kitchen + new Vector3(0.005f, 0.2f, -0.015f)),
+                "m_RotateRoot", b.Holder, "m_CompleteParticle", Particle(root));
+            return b;
+        }
+
+        static void KnifeCut() { Swipe(new Vector2(500, 500), new Vector2(0, -240), 6); }
+
+        [Fact]
+        public void AppleCut_FourCutsWithTurns_ThenThePiecesArePushedIn()
+        {
+            List<CakeStep> done = Boot();
+            AppleCutPrefab();
+            GameCakeAppleCutControl cut = GameCakeAppleCutControl.Create();
+            Player.StepSeconds(1.1f);
+            for (int i = 0; i < 4; i++) { KnifeCut(); Player.StepSeconds(0.8f); }
+            Assert.True(Pieces(cut.gameObject) >= 5);
+            Player.StepSeconds(2f);
+            Board b = new Board { Root = cut.transform.Find("Cutting").gameObject };
+            b.Pusher = b.Root.transform.Find("Pusher").gameObject;
+            b.Left = b.Root.transform.Find("Left");
+            b.Finish = b.Root.transform.Find("Finish");
+            Sweep(b, new Vector2(-120, 0));
+            Player.StepSeconds(1.6f);
+            Assert.Equal(new[] { CakeStep.Apple_Cut }, done);
+            Assert.Empty(Player.Errors);
+        }
     }
 }
