@@ -312,5 +312,113 @@ namespace Game.Tests
             Assert.Equal(new[] { CakeStep.Apple_Cut }, done);
             Assert.Empty(Player.Errors);
         }
+
+        // ---------------------------------------------------------------- kiwi and mango
+
+        static readonly Vector3 PeelAt = new Vector3(-1.65f, 0.93f, -1.79f);
+
+        static GameObject PeelPrefab<T>(string path, out GameObject fruit) where T : Component
+        {
+            T peel = Put<T>(path, PeelAt, out GameObject root);
+            fruit = Obj(root, "Fruit", Vector3.zero);
+            GameObject tool = Obj(root, "Peeler", new Vector3(0f, 0f, 0.045f), false);
+            var peeler = tool.AddComponent<GameCakeKiwiTool>();
+            Wire(peeler, "m_CutTrans", tool.transform, "m_LookTrans", fruit.transform);
+            Wire(peel, "m_Tool", peeler, "m_Rotate", fruit, "m_GuideTrans", root.transform);
+            return root;
+        }
+
+        static Board SliceCutPrefab<T>(string path) where T : Component
+        {
+            T cut = Put<T>(path, Kitchen, out GameObject root);
+            Board b = MakeBoard(Obj(root, "Cutting", Vector3.zero).AddComponent<GameCakeKiwiPushControl>(), Obj(root, "PushKnife", Vector3.zero, false));
+            Fruit(b.Holder, "Fruit", Vector3.zero, Vector3.one * 0.03f);
+            Wire(cut, "m_Push", b.Root.GetComponent<GameCakeKiwiPushControl>(), "m_CutPlane", Mark(root, "CutPlane", Kitchen + new Vector3(0f, 0.034f, 0f)),
+                "m_RotateRoot", b.Holder, "m_KnifeControl", Knife(root), "m_CompleteParticle", Particle(root));
+            return b;
+        }
+
+        /// <summary>A quick downward stroke of the peeler from above the spot across it.</summary>
+        static void Peel(Vector3 spot)
+        {
+            Swipe(OnScreen(spot) + new Vector2(0, 70), new Vector2(0, -180), 6);
+            Player.StepSeconds(0.5f);
+        }
+
+        /// <summary>Six knife cuts of the fruit's cut prefab, then the push into the bowl.</summary>
+        static void SliceAndPush<T>(List<CakeStep> done, CakeStep step) where T : Component
+        {
+            Player.StepSeconds(1.3f);
+            T cut = Object.FindObjectOfType<T>();
+            for (int i = 0; i < 6; i++) { KnifeCut(); Player.StepSeconds(1f); }
+            Assert.Equal(10, Pieces(cut.gameObject));
+            Player.StepSeconds(1.5f);
+            Board b = new Board { Root = cut.transform.Find("Cutting").gameObject };
+            b.Pusher = b.Root.transform.Find("Pusher").gameObject;
+            b.Left = b.Root.transform.Find("Left");
+            b.Finish = b.Root.transform.Find("Finish");
+            Sweep(b, new Vector2(-120, 0));
+            Player.StepSeconds(1.6f);
+            Assert.Equal(new[] { step }, done);
+            Player.StepSeconds(1.1f);
+            Assert.True(cut == null);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Kiwi_EightSegmentsPeeledFaceByFace_ThenSlicedAndPushedIn()
+        {
+            List<CakeStep> done = Boot();
+            GameObject root = PeelPrefab<GameCakeKiwiControl>("cake_kiwi_peel", out GameObject fruit);
+            Wire(root.GetComponent<GameCakeKiwiControl>(), "m_PeelRoot", Obj(root, "PeelRoot", Vector3.zero));
+            float[] faces = { 0f, 124f, -142f, -46f };
+            for (int n = 1; n <= 8; n++)
+            {
+                Quaternion back = Quaternion.Inverse(Quaternion.Euler(0f, faces[(n - 1) / 2], 0f));
+                GameObject seg = Obj(fruit, "Segment" + n, back * new Vector3(n % 2 == 1 ? -0.006f : 0.006f, 0f, 0.03f));
+                seg.transform.localRotation = back;
+                Clips(seg, 0.1f, "peel");
+                seg.AddComponent<GameCakeKiwiAnimation>().index = n;
+                seg.AddComponent<GameCakeKiwiCollider>().index = n;
+                seg.AddComponent<BoxCollider>().size = new Vector3(0.01f, 0.08f, 0.004f);
+            }
+            SliceCutPrefab<GameCakeKiwiCutControl>("cake_kiwi_cut");
+            GameCakeKiwiControl peel = GameCakeKiwiControl.Create();
+            Player.StepSeconds(1.6f);
+
+            var segments = peel.GetComponentsInChildren<GameCakeKiwiAnimation>().OrderBy(a => a.index).ToList();
+            Peel(segments[2].transform.position);
+            Assert.False(segments[2].IsFinished);
+            for (int n = 0; n < 8; n++)
+            {
+                Peel(segments[n].transform.position);
+                if (n < 7) Assert.True(segments[n].IsFinished);
+            }
+            Assert.True(peel == null);
+            SliceAndPush<GameCakeKiwiCutControl>(done, CakeStep.Kiwi_Peel);
+        }
+
+        [Fact]
+        public void Mango_FiveFacesPeeled_ThenSlicedAndPushedIn()
+        {
+            List<CakeStep> done = Boot();
+            GameObject root = PeelPrefab<GameCakeMangoControl>("cake_mango_peel", out GameObject fruit);
+            Animation clips = Clips(fruit, 0.1f, "cut_01", "cut_02", "cut_03", "cut_04", "cut_05");
+            BoxCollider body = Obj(root, "Body", Vector3.zero).AddComponent<BoxCollider>();
+            body.size = new Vector3(0.06f, 0.08f, 0.06f);
+            Wire(root.GetComponent<GameCakeMangoControl>(), "m_Collider", body);
+            SliceCutPrefab<GameCakeMangoCutControl>("cake_mango_cut");
+            GameCakeMangoControl peel = GameCakeMangoControl.Create();
+            Player.StepSeconds(1.6f);
+
+            Transform mango = peel.transform.Find("Fruit");
+            for (int n = 1; n <= 5; n++)
+            {
+                Peel(body.transform.position);
+                if (n < 5) Assert.Equal(new[] { 0f, 60f, 110f, 166f, 230f }[n], mango.localEulerAngles.y, 1);
+            }
+            Assert.True(peel == null);
+            SliceAndPush<GameCakeMangoCutControl>(done, CakeStep.Mango_Peel);
+        }
     }
 }
