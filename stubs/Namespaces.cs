@@ -15,3 +15,5 @@ namespace HutongGames.PlayMaker { internal static class NamespaceMarker { } }
 namespace TabTale.Plugins.Ads { internal static class NamespaceMarker { } }
 namespace I2.Loc { internal static class NamespaceMarker { } }
 namespace Shared { internal static class NamespaceMarker { } }
+namespace DragonBones { internal static class NamespaceMarker { } }
+namespace TabTale.Plugins.Ttp { internal static class NamespaceMarker { } }
