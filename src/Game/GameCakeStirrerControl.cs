@@ -84,7 +84,7 @@ namespace Game
             {
                 return;
             }
-            if (m_Type == CakeMakeType.Machinery)
+            if (m_Type == CakeMakeType.Electric)
             {
                 m_MachineryControl.OnDrag(pDragGesture);
             }
@@ -112,7 +112,7 @@ namespace Game
         private void OnProcessFinished()
         {
             m_dragGestureSignal.RemoveListener(OnDrag);
-            if (m_Type == CakeMakeType.Machinery)
+            if (m_Type == CakeMakeType.Electric)
             {
                     if (m_ProcessCoroutine != null)
                     {
@@ -129,7 +129,7 @@ namespace Game
         private void OnTypeSelect(CakeMakeType type)
         {
             m_Type = type;
-            if (type == CakeMakeType.Machinery)
+            if (type == CakeMakeType.Electric)
             {
                 // The drag listener and progress bar are created only after the camera arrives, so
                 // early drags do nothing.
@@ -202,7 +202,7 @@ namespace Game
         IEnumerator End()
         {
             m_Finished = true;
-            if (m_Type == CakeMakeType.Machinery)
+            if (m_Type == CakeMakeType.Electric)
             {
                 m_FlourControl.StopRotate();
             }
