@@ -140,7 +140,7 @@ namespace Game
 			steps.AddRange(new[] { CakeStep.Mix_Heavy, CakeStep.Flour_Pour, CakeStep.Baking, CakeStep.CakeDesign });
 			GameRecipeItemData data = Add(id, type, FirstStepArea.StepArea_A, coin, CakeShapeType.Round, color, steps.ToArray());
 			data.m_CakeFrostingType = frosting;
-			data.m_RecipeLayer = type == RecipeType.RecipeType_WeddingCake ? 3 : 1;
+			data.m_RecipeLayer = type == RecipeType.RecipeType_WeddingCake ? 2 : 1;
 			data.m_FrostingUsePaintKit = type == RecipeType.RecipeType_BirthdayCake;
 		}
 
@@ -168,7 +168,10 @@ namespace Game
 			data.m_Coin = coin;
 			data.m_CakeShapeType = shape;
 			data.m_CakeColorType = color;
-			data.m_CakeSteps = new List<CakeStep>(steps);
+			// The chain starts from None (GameCakeStepControl.Init finishes None and asks for the
+			// step after it), so every list begins with None.
+			data.m_CakeSteps = new List<CakeStep>() { CakeStep.None };
+			data.m_CakeSteps.AddRange(steps);
 			data.m_RecipeItemPath = "recipe/" + id;
 			data.m_RecipeItemIcon = "recipe_icon/" + id;
 			data.m_DecorationCategorys = DecorationCategoriesOf(type);
