@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using ZenmeNia;
+using Object = UnityEngine.Object;
+using Pointer = UnityEngine.StandIn.Pointer;
+
+namespace Game.Tests
+{
+    /// <summary>Production steps I: each step started by the step chain the way the bakery starts it.</summary>
+    public class StepsOneTests
+    {
+        readonly List<CakeStep> done = new List<CakeStep>();
+        GameCakeStepControl sc;
+
+        static GameObject Obj(string name, Transform parent, Vector3 local = default, bool ui = false)
+        {
+            var go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+            go.transform.SetParent(parent, false);
+            go.transform.localPosition = local;
+            return go;
+        }
+
+        /// <summary>Fills each unset serialized engine field (and texture list) with a new child named after it, as a prefab would hold.</summary>
+        static T Wire<T>(T c) where T : Component
+        {
+            for (Type t = c.GetType(); t.Assembly == c.GetType().Assembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type ft = f.FieldType;
+                    if (f.GetValue(c) != null || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetCustomAttribute<HideInInspector>() != null) continue;
+                    if (ft == typeof(List<Texture>)) f.SetValue(c, Enumerable.Range(0, 6).Select(i => (Texture)new Texture2D(4, 4) { name = f.Name + i }).ToList());
+                    else if (ft == typeof(Texture)) f.SetValue(c, new Texture2D(4, 4) { name = f.Name });
+                    else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && ft.Assembly == typeof(GameObject).Assembly)
+                    {
+                        GameObject go = Obj(f.Name, c.transform, default, ft == typeof(RectTransform) || typeof(Graphic).IsAssignableFrom(ft));
+                        f.SetValue(c, ft == typeof(GameObject) ? go : ft == typeof(Transform) ? go.transform
+                            : (object)go.AddComponent(ft == typeof(Collider) ? typeof(BoxCollider) : ft == typeof(Renderer) ? typeof(MeshRenderer) : ft));
+                    }
+                }
+            return c;
+        }
+
+        static T Prefab<T>(string path) where T : Component { return ResourceStore.NewPrefab(path).AddComponent<T>(); }
+
+        static Animation Clips(Component on, float length, params string[] names)
+        {
+            Animation a = on.GetComponent<Animation>() ?? on.gameObject.AddComponent<Animation>();
+            foreach (string n in names) a.AddClip(new AnimationClip { name = n, length = length }, n);
+            return a;
+        }
+
+        static T Get<T>(object o, string field) { return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o); }
+
+        static void Set(object o, string field, object v) { Player.SetField(o, field, v); }
+
+        static GameGlobalData Global { get { return TallenorRoot.GetInstance<GameGlobalData>(); } }
+
+        /// <summary>The kitchen: main scene, hint and bar prefabs, bowl, stove and oven switches.</summary>
+        public StepsOneTests()
+        {
+            GameWorld.NewDataFolder();
+            Scenes.Install();
+            Scenes.BuildMain();
+            Player.Step(2);
+            Wire(Prefab<CakeGuide>("cake_guide"));
+            Wire(Prefab<CakeStirrerProcess>("cake_stirrer_bar")).gameObject.AddComponent<RectTransform>();
+            Wire(Prefab<GameCakeColorTextureControl>("CakeTextureControl"));
+            var plant = Wire(Prefab<GameCakePlantControl>("cakescene_plant"));
+            Clips(plant.m_BowCollider, 1f, "loop", "end");
+            var scene = new GameObject("Bakery").AddComponent<GameBakerySceneControl>();
+            scene.m_StoveSwitch = Switch("Stove");
+            scene.m_OvenSwitch = Switch("OvenSwitch");
+            TallenorRoot.GetInstance<CakeStepFinishedSingal>().AddListener(done.Add);
+        }
+
+        /// <summary>A step control at 'at' plays the recipe's steps.</summary>
+        void Play(Vector3 at, Action<GameCakeStepControl> wire, params CakeStep[] steps)
+        {
+            Global.GetRecipeItemData(Global.m_CurRecipeItemID).m_CakeSteps = new[] { CakeStep.None }.Concat(steps).ToList();
+            var go = new GameObject("StepControl");
+            go.SetActive(false);
+            go.transform.position = at;
+            sc = go.AddComponent<GameCakeStepControl>();
+            wire?.Invoke(sc);
+            go.SetActive(true);
+            sc.Init();
+            Player.Step(2);
+        }
+
+        static Transform Switch(string name)
+        {
+            var s = new GameObject(name).AddComponent<GameSwitchControl>();
+            Set(s, "m_Switch", Clips(s, 0.2f, "on", "off"));
+            return s.transform;
+        }
+
+        static Vector2 Screen(Transform t) { return Camera.main.WorldToScreenPoint(t.position); }
+
+        /// <summary>Presses at from, moves in steps (one a frame) by each offset, then releases unless hold.</summary>
+        static void Drag(Vector2 from, IEnumerable<Vector2> moves, bool hold = false)
+        {
+            InputState.MoveMouse(from);
+            InputState.PressMouse();
+            Player.Step(1);
+            foreach (Vector2 m in moves) { from += m; InputState.MoveMouse(from); Player.Step(1); }
+            if (!hold) { InputState.ReleaseMouse(); Player.Step(1); }
+        }
+
+        static IEnumerable<Vector2> Repeat(int n, params Vector2[] cycle) { return Enumerable.Range(0, n).Select(i => cycle[i % cycle.Length]); }
+
+        static void Release() { InputState.ReleaseMouse(); Player.Step(1); }
+
+        static void TapGuide()
+        {
+            Assert.True(GameGenericSceneBase.Guide.Touch.activeInHierarchy);
+            Pointer.Click(GameGenericSceneBase.Guide.Touch, Vector2.zero);
+        }
+
+        static GameCakeSaltControl SaltPrefab()
+        {
+            var salt = Prefab<GameCakeSaltControl>("cake_salt");
+            Clips(Obj("Shaker", salt.transform).transform, 1f, "play", "in", "out");
+            return salt;
+        }
+
+        [Fact]
+        public void StepChain_PlaysTheRecipeStepByStep_SaltShaken_EndsInTheDecoration()
+        {
+            SaltPrefab();
+            Play(Vector3.zero, s => Set(s, "bakeryCommonSceneManage", Wire(new GameObject("Scene").AddComponent<GameBakeryCommonSceneManage>())),
+                CakeStep.Bowl_Create, CakeStep.Salt, CakeStep.CakeDesign);
+            Set(Object.FindObjectOfType<GameBakeryCommonSceneManage>(), "cakeStepControl", sc);
+            Assert.Equal(GameBakeryCommonData.ProductionCameraInitPos_A, Camera.main.transform.position);
+            Assert.Equal(new[] { CakeStep.Bowl_Create }, done);
+            Assert.Equal(CakeStep.Salt, sc.m_CurStep);
+            Player.StepSeconds(2f);
+
+            Drag(new Vector2(500, 400), Repeat(33, new Vector2(30, 0), new Vector2(-30, 0)));
+            Player.StepSeconds(2f);
+            Assert.Null(Object.FindObjectOfType<GameCakeSaltControl>());
+            Assert.Equal(new[] { CakeStep.Bowl_Create, CakeStep.Salt }, done);
+            Assert.Equal(CakeStep.CakeDesign, sc.m_CurStep);
+            Assert.Null(Object.FindObjectOfType<GameCakePlantControl>());
+        }
+    }
+}
