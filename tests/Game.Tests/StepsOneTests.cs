@@ -148,5 +148,36 @@ namespace Game.Tests
             Assert.Equal(CakeStep.CakeDesign, sc.m_CurStep);
             Assert.Null(Object.FindObjectOfType<GameCakePlantControl>());
         }
+
+        [Fact]
+        public void Eggs_FlickedCrackedAndPoured_TwoForThisRecipe()
+        {
+            var prefab = Prefab<GameCakeEggControl>("CakeEggControl");
+            prefab.transform.position = new Vector3(-0.86f, 0.55f, -1.7f);
+            Wire(prefab);
+            var eggs = Enumerable.Range(0, 3).Select(i =>
+            {
+                var egg = Wire(Obj("Egg" + i, Get<Transform>(prefab, "m_EggRoot")).AddComponent<GameCakeEggItem>());
+                Get<Collider>(egg, "m_Collider").transform.localScale = Vector3.one * 0.1f;
+                Clips(egg, 0.3f, "hit_03", "pour");
+                return egg;
+            }).ToList();
+            Set(prefab, "m_EggList", eggs);
+            Play(Vector3.zero, null, CakeStep.Egg);
+            Player.StepSeconds(2.6f);
+
+            for (int i = 0; i < 2; i++)
+            {
+                var egg = Get<List<GameCakeEggItem>>(Object.FindObjectOfType<GameCakeEggControl>(), "m_EggList")[i];
+                Drag(Screen(egg.Collider.transform), new[] { new Vector2(6, 0), new Vector2(150, 0), new Vector2(150, 0) });
+                Player.StepSeconds(1f);
+                Assert.Equal(3, egg.m_Index);
+                TapGuide();
+                Player.StepSeconds(1.6f);
+                Assert.False(egg.Collider.activeSelf);
+            }
+            Assert.Equal(new[] { CakeStep.Egg }, done);
+            Assert.True(Get<GameObject>(Object.FindObjectOfType<GameCakeEggControl>(), "m_Plate") == null);
+        }
     }
 }
