@@ -57,6 +57,8 @@ namespace Game.Tests
 
         static T Get<T>(object o, string field) { return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o); }
 
+        static T Live<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+
         static void Set(object o, string field, object v) { Player.SetField(o, field, v); }
 
         static GameGlobalData Global { get { return TallenorRoot.GetInstance<GameGlobalData>(); } }
@@ -168,7 +170,7 @@ namespace Game.Tests
 
             for (int i = 0; i < 2; i++)
             {
-                var egg = Get<List<GameCakeEggItem>>(Object.FindObjectOfType<GameCakeEggControl>(), "m_EggList")[i];
+                var egg = Get<List<GameCakeEggItem>>(Live<GameCakeEggControl>(), "m_EggList")[i];
                 Drag(Screen(egg.Collider.transform), new[] { new Vector2(6, 0), new Vector2(150, 0), new Vector2(150, 0) });
                 Player.StepSeconds(1f);
                 Assert.Equal(3, egg.m_Index);
@@ -177,7 +179,65 @@ namespace Game.Tests
                 Assert.False(egg.Collider.activeSelf);
             }
             Assert.Equal(new[] { CakeStep.Egg }, done);
-            Assert.True(Get<GameObject>(Object.FindObjectOfType<GameCakeEggControl>(), "m_Plate") == null);
+            Assert.True(Get<GameObject>(Live<GameCakeEggControl>(), "m_Plate") == null);
+        }
+
+        [Fact]
+        public void DragPour_ShortDragGoesBack_PastTheTagPoursSugar_ContainerStays()
+        {
+            var pour = Wire(Prefab<GameCakeDragPourControl>("sugar_pour"));
+            Transform grip = Clips(Get<Animation>(pour, "m_DragAnimation"), 1f, "pour").transform;
+            Obj("Grip", grip).AddComponent<BoxCollider>().transform.localScale = Vector3.one * 0.1f;
+            foreach (var (f, x, y) in new[] { ("m_CameraInit", 0f, 0f), ("m_CameraPlay", 0f, 0f), ("m_DragInit", -0.3f, 0f), ("m_DragStart", -0.2f, 0f), ("m_DragTag", 0.1f, -0.05f) })
+                Get<Transform>(pour, f).localPosition = new Vector3(x, y, f.StartsWith("m_Camera") ? -1f : 0f);
+            Play(Vector3.zero, null, CakeStep.Sugar_Pour);
+            Player.StepSeconds(1.6f);
+            Transform container = Get<Animation>(Live<GameCakeDragPourControl>(), "m_DragAnimation").transform;
+
+            Drag(Screen(container), Repeat(3, new Vector2(20, 0)));
+            Player.StepSeconds(0.4f);
+            Assert.Equal(-0.2f, container.position.x, 3);
+            Drag(Screen(container), new[] { new Vector2(6, 0) }.Concat(Repeat(5, new Vector2(50, -15))));
+            Player.StepSeconds(2f);
+            Assert.Equal(new[] { CakeStep.Sugar_Pour }, done);
+            Assert.Equal(Vector3.zero, container.localPosition);
+            Assert.False(container.GetComponentInChildren<Collider>(true).gameObject.activeSelf);
+            Assert.NotNull(Object.FindObjectOfType<GameCakeDragPourControl>());
+        }
+
+        [Fact]
+        public void WeighSugar_HoldOnTheContainerPoursToForty_ReleaseTiltsBack()
+        {
+            var weigh = Prefab<GameCakeWeighSugar>("sugar_weigh");
+            var frames = Obj("Scale", weigh.transform).AddComponent<CCFrameAniamtion>();
+            Clips(frames, 0.5f, "count");
+            Set(weigh, "m_FrameAnimation", frames);
+            Wire(weigh);
+            Get<Collider>(weigh, "m_Collider").transform.localScale = Vector3.one * 0.1f;
+            Play(new Vector3(-1.65f, 0.63f, -1.9f), null, CakeStep.Sugar_Weight);
+            Player.StepSeconds(2.9f);
+            var live = Live<GameCakeWeighSugar>();
+            Vector2 on = Screen(Get<Collider>(live, "m_Collider").transform);
+
+            Drag(on + new Vector2(200, 0), new Vector2[0], hold: true);
+            Player.Step(10);
+            Release();
+            Assert.Equal(0f, Get<float>(live, "m_CurAngel"));
+            Drag(on, new Vector2[0], hold: true);
+            Player.Step(10);
+            Release();
+            Assert.InRange(Get<float>(live, "m_CurAngel"), -70f, -40f);
+            Player.Step(10);
+            Assert.Equal(0f, Get<float>(live, "m_CurAngel"));
+
+            Drag(on, new Vector2[0], hold: true);
+            Player.StepSeconds(2.5f);
+            Release();
+            Assert.Equal("40", Get<Text>(live, "m_Text").text);
+            Player.StepSeconds(1f);
+            Assert.Equal(new[] { CakeStep.Sugar_Weight }, done);
+            Player.StepSeconds(1f);
+            Assert.True(live == null);
         }
     }
 }
