@@ -239,5 +239,37 @@ namespace Game.Tests
             Player.StepSeconds(1f);
             Assert.True(live == null);
         }
+
+        /// <summary>The flour prefab: the sieve on a drag root, the batter surface and its clips.</summary>
+        static GameCakeFlourControl FlourPrefab()
+        {
+            var flour = Prefab<GameCakeFlourControl>("cake_flour");
+            flour.transform.position = new Vector3(-0.95f, 0.7f, -1.8f);
+            var dragRoot = Obj("Sieve", flour.transform).transform;
+            Set(flour, "m_DragRoot", dragRoot);
+            Set(flour, "m_DragCollider", Obj("Mesh", dragRoot).AddComponent<BoxCollider>());
+            dragRoot.GetChild(0).localScale = Vector3.one * 0.1f;
+            Set(flour, "m_RotateRender", Obj("Batter", Obj("Spin", flour.transform).transform).AddComponent<MeshRenderer>());
+            Wire(flour);
+            Clips(Get<Animation>(flour, "m_Animation_Flour"), 1f, "flour_add", "flour_rotate", "flour_rotate_loop", "flour_end");
+            Clips(Get<Animation>(flour, "m_Animation_Flour"), 1f / 3, "flour_norotate");
+            Clips(Get<Animation>(flour, "m_Animation_Sieve"), 0.5f, "shake", "remove");
+            return flour;
+        }
+
+        [Fact]
+        public void Flour_SieveShakenOverTheBowl_FillsTheBar_AndTheSieveGoes()
+        {
+            FlourPrefab();
+            Play(Vector3.zero, null, CakeStep.Flour_Shake);
+            Player.StepSeconds(1.2f);
+            var flour = Live<GameCakeFlourControl>();
+
+            Drag(Screen(Get<Collider>(flour, "m_DragCollider").transform), new[] { new Vector2(5, 0) }.Concat(Repeat(151, new Vector2(-10, 0), new Vector2(10, 0))));
+            Player.StepSeconds(2f);
+            Assert.Equal(new[] { CakeStep.Flour_Shake }, done);
+            Assert.True(Get<Animation>(flour, "m_Animation_Sieve") == null);
+            Assert.NotNull(Live<GameCakeFlourControl>());
+        }
     }
 }
