@@ -39,8 +39,10 @@ namespace Game.Tests
                     else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && ft.Assembly == typeof(GameObject).Assembly)
                     {
                         GameObject go = Obj(f.Name, c.transform, default, ft == typeof(RectTransform) || typeof(Graphic).IsAssignableFrom(ft));
-                        f.SetValue(c, ft == typeof(GameObject) ? go : ft == typeof(Transform) ? go.transform
-                            : (object)go.AddComponent(ft == typeof(Collider) ? typeof(BoxCollider) : ft == typeof(Renderer) ? typeof(MeshRenderer) : ft));
+                        object v = ft == typeof(GameObject) ? go : ft == typeof(Transform) ? go.transform
+                            : (object)go.AddComponent(ft == typeof(Collider) ? typeof(BoxCollider) : ft == typeof(Renderer) ? typeof(MeshRenderer) : ft);
+                        if (v is Renderer r) r.sharedMaterial = new Material(Shader.Find("Standard"));
+                        f.SetValue(c, v);
                     }
                 }
             return c;
@@ -249,7 +251,9 @@ namespace Game.Tests
             Set(flour, "m_DragRoot", dragRoot);
             Set(flour, "m_DragCollider", Obj("Mesh", dragRoot).AddComponent<BoxCollider>());
             dragRoot.GetChild(0).localScale = Vector3.one * 0.1f;
-            Set(flour, "m_RotateRender", Obj("Batter", Obj("Spin", flour.transform).transform).AddComponent<MeshRenderer>());
+            var batter = Obj("Batter", Obj("Spin", flour.transform).transform).AddComponent<MeshRenderer>();
+            batter.sharedMaterial = new Material(Shader.Find("Standard"));
+            Set(flour, "m_RotateRender", batter);
             Wire(flour);
             Clips(Get<Animation>(flour, "m_Animation_Flour"), 1f, "flour_add", "flour_rotate", "flour_rotate_loop", "flour_end");
             Clips(Get<Animation>(flour, "m_Animation_Flour"), 1f / 3, "flour_norotate");
@@ -270,6 +274,65 @@ namespace Game.Tests
             Assert.Equal(new[] { CakeStep.Flour_Shake }, done);
             Assert.True(Get<Animation>(flour, "m_Animation_Sieve") == null);
             Assert.NotNull(Live<GameCakeFlourControl>());
+        }
+
+        /// <summary>The mixing prefab (machine on a mover, hand whisk) and the mode chooser; the flour as the bowl holds it.</summary>
+        static void StirrerPrefabs()
+        {
+            FlourPrefab();
+            var ui = Prefab<GameCakeStirrerUIControl>("cake_stirrer_ui");
+            ui.gameObject.AddComponent<Canvas>();
+            foreach (string b in new[] { "m_ButtonManual", "m_ButtonElectric" }) Set(ui, b, Obj(b, ui.transform, default, true).AddComponent<CCButton>());
+            var stirrer = Prefab<GameCakeStirrerControl>("cake_stirrer");
+            stirrer.transform.position = new Vector3(-0.95f, 0.7f, -1.8f);
+            var machine = Wire(Obj("Machine", Obj("Mover", stirrer.transform).transform).AddComponent<GameCakeMachineryControl>());
+            Clips(Get<Animation>(machine, "m_Animation"), 0.2f, "show", "end", "rotate", "rotate_loop");
+            var power = Wire(Obj("Power", machine.transform).AddComponent<GameCakeSwitchControl>());
+            Clips(power, 0.2f, "on", "off");
+            Set(machine, "m_SwitchControl", power);
+            var hand = Wire(Obj("Hand", stirrer.transform).AddComponent<GameCakeManuallyControl>());
+            hand.gameObject.SetActive(false);
+            Set(stirrer, "m_MachineryControl", machine);
+            Set(stirrer, "m_ManuallyControl", hand);
+            Wire(stirrer);
+            foreach (string c in new[] { "m_Camera_Ele", "m_Camera_Manual" })
+            {
+                Get<Transform>(stirrer, c).localPosition = new Vector3(0, 0.6f, 0.6f);
+                Get<Transform>(stirrer, c).localEulerAngles = new Vector3(45, 180, 0);
+            }
+        }
+
+        /// <summary>Mixing starts from the chain: the chooser comes up and the named mode is pressed.</summary>
+        void Mix(string button)
+        {
+            StirrerPrefabs();
+            Play(Vector3.zero, null, CakeStep.Flour_Mix);
+            Player.StepSeconds(1.1f);
+            Pointer.Click(Get<CCButton>(Live<GameCakeStirrerUIControl>(), button).gameObject, Vector2.zero);
+            Player.StepSeconds(1f);
+            Assert.Null(Live<GameCakeStirrerUIControl>());
+        }
+
+        void AssertMixed()
+        {
+            var flour = Live<GameCakeFlourControl>();
+            Assert.Equal(new[] { CakeStep.Flour_Mix }, done);
+            Assert.Same(Get<List<Texture>>(flour, "m_BrownTextureList")[4], Get<MeshRenderer>(flour, "m_RotateRender").sharedMaterial.mainTexture);
+            Player.StepSeconds(1f);
+            Assert.Null(Live<GameCakeStirrerControl>());
+        }
+
+        [Fact]
+        public void MixBatter_Electric_SwitchOn_MoveTheMixer_SwitchOff()
+        {
+            Mix("m_ButtonElectric");
+            TapGuide();
+            Player.StepSeconds(0.3f);
+            Drag(new Vector2(500, 400), Repeat(110, new Vector2(10, 0)));
+            Player.StepSeconds(0.5f);
+            TapGuide();
+            Player.StepSeconds(2.3f);
+            AssertMixed();
         }
     }
 }
