@@ -334,5 +334,37 @@ namespace Game.Tests
             Player.StepSeconds(2.3f);
             AssertMixed();
         }
+
+        /// <summary>Stirs round the centre on the screen, 12 degrees a frame.</summary>
+        static void Stir(Vector2 center, int moves, bool hold = false)
+        {
+            Func<int, Vector2> at = i => center + 120f * new Vector2(Mathf.Cos(i * 12f * Mathf.Deg2Rad), Mathf.Sin(i * 12f * Mathf.Deg2Rad));
+            Drag(at(0), Enumerable.Range(1, moves).Select(i => at(i) - at(i - 1)), hold);
+        }
+
+        [Fact]
+        public void MixBatter_ByHand_StirringSpinsTheBatter_ItSlowsWhenLeft_TurnsFillTheBar()
+        {
+            Mix("m_ButtonManual");
+            var hand = Live<GameCakeManuallyControl>();
+            var flour = Live<GameCakeFlourControl>();
+            var bar = Live<CakeStirrerProcess>();
+            Vector2 center = Screen(hand.transform);
+
+            Stir(center, 50);
+            Assert.True(flour.MixInitFinished);
+            Assert.True(flour.RotateSpeed > 400);
+            Player.StepSeconds(2f);
+            Assert.Equal(0f, flour.RotateSpeed);
+            float filled = Get<float>(bar, "m_Persent");
+            Assert.InRange(filled, 0.05f, 0.5f);
+            Player.StepSeconds(1f);
+            Assert.Equal(filled, Get<float>(bar, "m_Persent"));
+
+            Stir(center, 150);
+            Player.StepSeconds(2.1f);
+            Assert.False(flour.InManually);
+            AssertMixed();
+        }
     }
 }
