@@ -366,5 +366,32 @@ namespace Game.Tests
             Assert.False(flour.InManually);
             AssertMixed();
         }
+
+        [Fact]
+        public void HeavyMix_BowlDraggedUnder_SwitchOnUntilMixed_SwitchOff_BowlGoes()
+        {
+            FlourPrefab();
+            var heavy = Prefab<GameCakeStirrerHeavyControl>("cake_stirrer_heavy");
+            var power = Wire(Obj("Switch", heavy.transform).AddComponent<GameCakeSwitchControl>());
+            Clips(power, 0.2f, "on", "off");
+            Set(heavy, "m_Switch", power);
+            Set(heavy, "m_StirrerAnimation", Clips(heavy, 0.2f, "open_up", "close_down", "rotate_start", "rotate_loop", "rotate_end"));
+            Wire(heavy);
+            Play(Vector3.zero, null, CakeStep.Mix_Heavy);
+            Player.StepSeconds(1.2f);
+
+            Drag(new Vector2(300, 300), new[] { new Vector2(6, 0), new Vector2(60, 0), new Vector2(60, 0) });
+            Player.StepSeconds(0.8f);
+            TapGuide();
+            Player.StepSeconds(4.6f);
+            TapGuide();
+            Player.StepSeconds(1.4f);
+            Assert.Equal(new[] { CakeStep.Mix_Heavy }, done);
+            var flour = Live<GameCakeFlourControl>();
+            Assert.Same(Get<List<Texture>>(flour, "m_BrownTextureList")[4], Get<MeshRenderer>(flour, "m_RotateRender").sharedMaterial.mainTexture);
+            Player.StepSeconds(0.6f);
+            Assert.Null(Live<GameCakePlantControl>());
+            Assert.Null(Live<GameCakeStirrerHeavyControl>());
+        }
     }
 }
