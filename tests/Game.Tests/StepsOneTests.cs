@@ -393,5 +393,51 @@ namespace Game.Tests
             Assert.Null(Live<GameCakePlantControl>());
             Assert.Null(Live<GameCakeStirrerHeavyControl>());
         }
+
+        /// <summary>The tin prefab with a one-pour and a three-pour bowl; drags the bowl past the tag 'pours' times.</summary>
+        void PourBatter(int pours)
+        {
+            var pour = Prefab<GameCakePourControl>("cake_pour_round");
+            Set(pour, "m_PlantAnimation", Clips(Obj("TinAnim", Obj("Tin", pour.transform).transform).transform, 0.3f, "fill", "init"));
+            foreach (string b in new[] { "m_PourAnimation_01", "m_PourAnimation_02" })
+            {
+                var bowl = Obj(b, pour.transform);
+                Set(pour, b, Clips(bowl.transform, 0.5f, "step_01", "step_02", "step_03"));
+                Obj("Grip", bowl.transform).AddComponent<BoxCollider>().transform.localScale = Vector3.one * 0.1f;
+                Obj("Flow", bowl.transform).AddComponent<MeshRenderer>().gameObject.AddComponent<GameUVAnimation>();
+                bowl.SetActive(false);
+            }
+            Wire(pour);
+            foreach (var (f, x, y) in new[] { ("m_CameraTrans", 0f, 0f), ("m_CameraPlayTrans", 0f, 0f), ("m_BowlInitTrans", -0.3f, 0f), ("m_BowTrans", -0.2f, 0f), ("m_DragTag", 0.1f, -0.05f) })
+                Get<Transform>(pour, f).localPosition = new Vector3(x, y, f.StartsWith("m_Camera") ? -1f : 0f);
+            Play(Vector3.zero, null, CakeStep.Flour_Pour);
+            Player.StepSeconds(1.8f);
+            var live = Live<GameCakePourControl>();
+            var liveBowl = Get<Animation>(live, pours == 1 ? "m_PourAnimation_01" : "m_PourAnimation_02").transform;
+            Transform tin = Get<Animation>(live, "m_PlantAnimation").transform.parent;
+            for (int i = 0; i < pours; i++)
+            {
+                Assert.Empty(done);
+                Drag(Screen(liveBowl), new[] { new Vector2(6, 0) }.Concat(Repeat(5, new Vector2(50, -15))));
+                Player.StepSeconds(3.2f);
+                if (i < pours - 1) Assert.Equal(i == 0 ? 0.8f : 0.6f, tin.localScale.x, 3);
+            }
+            Assert.Equal(new[] { CakeStep.Flour_Pour }, done);
+            Assert.Same(sc.GetFlourTexture(5), Get<MeshRenderer>(live, "m_Render_01").material.mainTexture);
+            Assert.Null(Live<GameCakePourControl>());
+        }
+
+        [Fact]
+        public void PourBatter_OneLayerCake_OnePourIntoTheTin()
+        {
+            PourBatter(1);
+        }
+
+        [Fact]
+        public void PourBatter_WeddingCakeHasTwoLayers_ThreePours_TinShrinks()
+        {
+            Global.m_CurRecipeItemID = RecipeItemID.ChocolateWeddingCake;
+            PourBatter(3);
+        }
     }
 }
