@@ -439,5 +439,27 @@ namespace Game.Tests
             Global.m_CurRecipeItemID = RecipeItemID.ChocolateWeddingCake;
             PourBatter(3);
         }
+
+        [Fact]
+        public void PipingBag_CupDraggedPastTheTagPours_ThenGoes()
+        {
+            var cup = Prefab<CakeFlourcupPourControl>("cake_pour_flourcup");
+            Obj("Grip", Clips(Obj("Cup", cup.transform).transform, 0.3f, "drag").transform).AddComponent<BoxCollider>().transform.localScale = Vector3.one * 0.1f;
+            Set(cup, "m_DragAnimation", cup.transform.GetChild(0).GetComponent<Animation>());
+            Wire(cup);
+            Clips(Get<Animation>(cup, "m_PlayAnimation"), 0.5f, "play");
+            foreach (var (f, x, y) in new[] { ("m_CameraInit", 0f, 0f), ("m_CameraPlay", 0f, 0f), ("m_DragInit", -0.3f, 0f), ("m_DragStart", -0.2f, 0f), ("m_DragTag", 0.1f, -0.05f) })
+                Get<Transform>(cup, f).localPosition = new Vector3(x, y, f.StartsWith("m_Camera") ? -1f : 0f);
+            Play(Vector3.zero, null, CakeStep.Flour_Pour_PipingBag);
+            Player.StepSeconds(1.6f);
+            var live = Live<CakeFlourcupPourControl>();
+
+            Drag(Screen(Get<Animation>(live, "m_DragAnimation").transform), new[] { new Vector2(6, 0) }.Concat(Repeat(5, new Vector2(50, -15))));
+            Player.StepSeconds(2.5f);
+            Assert.Equal(new[] { CakeStep.Flour_Pour_PipingBag }, done);
+            Assert.Same(sc.GetFlourTexture(5), Get<MeshRenderer>(live, "m_FlourRender").material.mainTexture);
+            Player.StepSeconds(0.6f);
+            Assert.Null(Live<CakeFlourcupPourControl>());
+        }
     }
 }
