@@ -461,5 +461,41 @@ namespace Game.Tests
             Player.StepSeconds(0.6f);
             Assert.Null(Live<CakeFlourcupPourControl>());
         }
+
+        /// <summary>Rubs the fruit or cheese to and fro between the edges 'moves' times, then the step ends.</summary>
+        void Rub<T>(T prefab, CakeStep step, int moves) where T : CCDragGameView
+        {
+            Wire(prefab);
+            Get<Transform>(prefab, "m_EdgeLeft").localPosition = new Vector3(0.1f, 0, 0);
+            Get<Transform>(prefab, "m_EdgeRight").localPosition = new Vector3(-0.1f, 0, 0);
+            prefab.transform.position = new Vector3(-1.65f, 0.55f, -1.95f);
+            Play(Vector3.zero, null, step);
+            Player.StepSeconds(1.6f);
+            var live = Live<T>();
+            Vector2 mid = (Screen(Get<Transform>(live, "m_EdgeLeft")) + Screen(Get<Transform>(live, "m_EdgeRight"))) / 2;
+            Drag(mid, new[] { new Vector2(6, 0) }.Concat(Repeat(moves, new Vector2(-40, 0), new Vector2(40, 0))));
+            Player.StepSeconds(2.5f);
+            Assert.Equal(new[] { step }, done);
+            Player.StepSeconds(1f);
+            Assert.Null(Live<T>());
+        }
+
+        [Fact]
+        public void ZestLemon_RubbedAcross200Times_ThenPutAway()
+        {
+            var lemon = Prefab<GameCakeLemonControl>("lemon_zest");
+            Set(lemon, "mLemonAni", Clips(lemon, 1f, "zest"));
+            Rub(lemon, CakeStep.Lemon_Zest, 205);
+        }
+
+        [Fact]
+        public void GrateCheese_OneFrameEachMove_UntilTheClipEnds()
+        {
+            var cheese = Prefab<GameGrateCheeseControl>("cake_cheese_grate");
+            var frames = Obj("Grater", cheese.transform).AddComponent<CCFrameAniamtion>();
+            Clips(frames, 1f, "grate");
+            Set(cheese, "m_GrateAnimation", frames);
+            Rub(cheese, CakeStep.Cheese_Grate, 30);
+        }
     }
 }
