@@ -13,7 +13,7 @@ using Pointer = UnityEngine.StandIn.Pointer;
 namespace Game.Tests
 {
     /// <summary>Production steps I: each step started by the step chain the way the bakery starts it.</summary>
-    public class StepsOneTests
+    public class StepsOneTests : IDisposable
     {
         readonly List<CakeStep> done = new List<CakeStep>();
         GameCakeStepControl sc;
@@ -46,6 +46,13 @@ namespace Game.Tests
                     }
                 }
             return c;
+        }
+
+        static MeshRenderer Mesh(string name, Transform parent)
+        {
+            var r = Obj(name, parent).AddComponent<MeshRenderer>();
+            r.sharedMaterial = new Material(Shader.Find("Standard"));
+            return r;
         }
 
         static T Prefab<T>(string path) where T : Component { return ResourceStore.NewPrefab(path).AddComponent<T>(); }
@@ -82,6 +89,9 @@ namespace Game.Tests
             scene.m_OvenSwitch = Switch("OvenSwitch");
             TallenorRoot.GetInstance<CakeStepFinishedSingal>().AddListener(done.Add);
         }
+
+        /// <summary>No game message threw.</summary>
+        public void Dispose() { Assert.Empty(Player.Errors.Select(e => e.Message)); }
 
         /// <summary>A step control at 'at' plays the recipe's steps.</summary>
         void Play(Vector3 at, Action<GameCakeStepControl> wire, params CakeStep[] steps)
@@ -251,9 +261,7 @@ namespace Game.Tests
             Set(flour, "m_DragRoot", dragRoot);
             Set(flour, "m_DragCollider", Obj("Mesh", dragRoot).AddComponent<BoxCollider>());
             dragRoot.GetChild(0).localScale = Vector3.one * 0.1f;
-            var batter = Obj("Batter", Obj("Spin", flour.transform).transform).AddComponent<MeshRenderer>();
-            batter.sharedMaterial = new Material(Shader.Find("Standard"));
-            Set(flour, "m_RotateRender", batter);
+            Set(flour, "m_RotateRender", Mesh("Batter", Obj("Spin", flour.transform).transform));
             Wire(flour);
             Clips(Get<Animation>(flour, "m_Animation_Flour"), 1f, "flour_add", "flour_rotate", "flour_rotate_loop", "flour_end");
             Clips(Get<Animation>(flour, "m_Animation_Flour"), 1f / 3, "flour_norotate");
@@ -404,7 +412,7 @@ namespace Game.Tests
                 var bowl = Obj(b, pour.transform);
                 Set(pour, b, Clips(bowl.transform, 0.5f, "step_01", "step_02", "step_03"));
                 Obj("Grip", bowl.transform).AddComponent<BoxCollider>().transform.localScale = Vector3.one * 0.1f;
-                Obj("Flow", bowl.transform).AddComponent<MeshRenderer>().gameObject.AddComponent<GameUVAnimation>();
+                Mesh("Flow", bowl.transform).gameObject.AddComponent<GameUVAnimation>();
                 bowl.SetActive(false);
             }
             Wire(pour);
@@ -496,6 +504,46 @@ namespace Game.Tests
             Clips(frames, 1f, "grate");
             Set(cheese, "m_GrateAnimation", frames);
             Rub(cheese, CakeStep.Cheese_Grate, 30);
+        }
+
+        [Fact]
+        public void MeltButter_StoveOn_StirUntilMelted_StoveOff_Poured()
+        {
+            var melt = Prefab<GameCakeButterMelt>("butter_melt");
+            var pan = Wire(Obj("Pan", melt.transform).AddComponent<GameCakeMeltPanControl>());
+            Clips(pan, 1.2f, "pour", "ready");
+            Set(pan, "m_UVAni", Mesh("Flow", pan.transform).gameObject.AddComponent<GameUVAnimation>());
+            Set(melt, "m_Pan", pan);
+            var items = Enumerable.Range(0, 2).Select(i =>
+            {
+                var item = Obj("Butter" + i, melt.transform, new Vector3(0.02f * i, 0, 0)).AddComponent<GameCakeMeltItem>();
+                Clips(item, 0.5f, "start", "loop");
+                Obj("Touch", item.transform).AddComponent<BoxCollider>();
+                Mesh("Mesh", item.transform);
+                return item;
+            }).ToArray();
+            Set(melt, "m_FirstCakeMelts", items);
+            Wire(melt);
+            Obj("Butter", Get<Animation>(melt, "m_MoveAnimation").transform).AddComponent<SkinnedMeshRenderer>();
+            foreach (string c in new[] { "m_CameraInit", "m_CameraPour", "m_CameraSwitch" })
+            {
+                Get<Transform>(melt, c).localPosition = new Vector3(0, 0.5f, 0.5f);
+                Get<Transform>(melt, c).localEulerAngles = new Vector3(45, 180, 0);
+            }
+            Play(Vector3.zero, null, CakeStep.Butter_Melt);
+            Player.StepSeconds(1.6f);
+            TapGuide();
+            Player.StepSeconds(2.8f);
+
+            Drag(new Vector2(500, 400), Repeat(20, new Vector2(6, 0)));
+            var live = Live<GameCakeButterMelt>();
+            Assert.Empty(Get<List<GameCakeMeltItem>>(live, "m_List"));
+            Player.StepSeconds(4.1f);
+            TapGuide();
+            Assert.True(Player.StepUntil(() => done.Any(), 120));
+            Assert.Equal(new[] { CakeStep.Butter_Melt }, done);
+            Player.StepSeconds(1f);
+            Assert.Null(Live<GameCakeButterMelt>());
         }
     }
 }
