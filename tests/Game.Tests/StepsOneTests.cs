@@ -545,5 +545,65 @@ namespace Game.Tests
             Player.StepSeconds(1f);
             Assert.Null(Live<GameCakeButterMelt>());
         }
+
+        /// <summary>The scene's oven, and the pan prefab its shape and layer name, holding one batter or cookie item.</summary>
+        static GameCakeOvenControl Oven(string pan, bool cookie)
+        {
+            var go = new GameObject("Oven");
+            go.SetActive(false);
+            var oven = Wire(go.AddComponent<GameCakeOvenControl>());
+            Clips(Get<Animation>(oven, "m_Animaiton_Oven"), 0.3f, "open", "close", "end");
+            Clips(Get<Animation>(oven, "m_Animaiton_Oven"), 3.5f, "baking");
+            go.SetActive(true);
+            var tray = Wire(Prefab<GameCakeBakingControl>(pan));
+            Clips(tray, 0.3f, "ready", "oven_in", "out");
+            if (cookie) Wire(Obj("Cookie", tray.transform).AddComponent<GameCookieBakingItem>());
+            else Wire(Obj("Batter", tray.transform).AddComponent<GameCakeBakingItem>());
+            return oven;
+        }
+
+        static void Swipe(float dy) { Drag(new Vector2(500, 400), new[] { new Vector2(0, 6 * Mathf.Sign(dy)), new Vector2(0, dy), new Vector2(0, dy) }); }
+
+        /// <summary>The oven's whole round through the chain; atBaked runs once baked, before the oven opens.</summary>
+        void Bake(string pan, bool cookie, Action<GameCakeOvenControl> atBaked)
+        {
+            var oven = Oven(pan, cookie);
+            Play(Vector3.zero, null, CakeStep.Baking);
+            Player.StepSeconds(1.1f);
+            Swipe(-30);
+            Player.StepSeconds(0.8f);
+            Swipe(30);
+            Player.StepSeconds(0.5f);
+            Swipe(30);
+            Player.StepSeconds(1.3f);
+            TapGuide();
+            Player.StepSeconds(9.2f);
+            atBaked(oven);
+            Swipe(-30);
+            Player.StepSeconds(0.5f);
+            Swipe(-30);
+            Player.StepSeconds(3.5f);
+            Assert.Equal(new[] { CakeStep.Baking }, done);
+            Assert.Null(Live<GameCakeBakingControl>());
+        }
+
+        [Fact]
+        public void Bake_OpenPanInClose_SwitchOn_Baked_OpenPanOut()
+        {
+            Bake("cake_baking_round_1", false, oven =>
+            {
+                var batter = Get<Renderer>(Live<GameCakeBakingItem>(), "m_Render");
+                Assert.Equal("00:00", Get<Text>(oven, "m_TimeText").text);
+                Assert.Equal(1f, batter.transform.localScale.y);
+                Assert.Same(sc.TextureControl.GetBakingTexture(), batter.material.mainTexture);
+            });
+        }
+
+        [Fact]
+        public void Bake_Cookies_TheirBakedLookFadesIn()
+        {
+            Global.m_CurRecipeItemID = RecipeItemID.ClassicCookie;
+            Bake("cake_baking_cookie_1", true, oven => Assert.Equal(1f, Get<Renderer>(Live<GameCookieBakingItem>(), "m_BakeRenderer").material.color.a));
+        }
     }
 }
