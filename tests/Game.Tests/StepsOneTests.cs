@@ -605,5 +605,60 @@ namespace Game.Tests
             Global.m_CurRecipeItemID = RecipeItemID.ClassicCookie;
             Bake("cake_baking_cookie_1", true, oven => Assert.Equal(1f, Get<Renderer>(Live<GameCookieBakingItem>(), "m_BakeRenderer").material.color.a));
         }
+
+        [Fact]
+        public void StirrerSelect_ModelDraggedOntoTheBowl_ReportsTheMixer_PanelSlidesOut()
+        {
+            var select = Prefab<CakeStirrerSelectControl>("stirrer/cake_stirrer_select");
+            select.gameObject.AddComponent<Canvas>();
+            Wire(select);
+            foreach (var (f, type) in new[] { ("m_ManualButton", CakeMakeType.Manual), ("m_MechineryButton", CakeMakeType.Electric) })
+            {
+                var button = Obj(f, Get<GameObject>(select, "m_RightUI").transform, default, true).AddComponent<CakeStirrerDragButton>();
+                button.gameObject.AddComponent<Image>();
+                Set(button, "m_Type", type);
+                Set(select, f, button);
+            }
+            var bowl = Obj("Bowl", null, new Vector3(-0.95f, 0.2f, -0.689f)).transform;
+            GameObject whisk = Obj("Whisk", bowl), mixer = Obj("Mixer", bowl);
+            var live = CakeStirrerSelectControl.Create();
+            live.SetMoveGameobject(whisk, mixer);
+            var chosen = new List<CakeMakeType>();
+            live.onFinished = chosen.Add;
+            Player.StepSeconds(0.9f);
+            Assert.False(Get<GameObject>(live, "m_Mask").activeSelf);
+
+            var manual = Get<CakeStirrerDragButton>(live, "m_ManualButton");
+            Vector2 over = Camera.main.WorldToScreenPoint(bowl.position + new Vector3(0.04f, 0.29f, 0));
+            Pointer.Down(manual.gameObject, over + new Vector2(0, -300));
+            InputState.MoveMouse(over);
+            Pointer.Drag(over);
+            Pointer.Up(over);
+            Assert.Equal(new[] { CakeMakeType.Manual }, chosen);
+            Player.StepSeconds(0.4f);
+            Assert.Equal(new Vector3(0, 0.236f, 0.03f), whisk.transform.localPosition);
+            Assert.Null(Live<CakeStirrerSelectControl>());
+            Assert.True(TallenorMainController.Instance.TouchEnable);
+        }
+
+        [Fact]
+        public void LemonInto_DraggedOntoTheBowl_PlaysAndReportsLemonPut()
+        {
+            var lemon = Prefab<CakeLemonIntoControl>("lemon_pour");
+            var fruit = Obj("Lemon", lemon.transform);
+            Clips(fruit.transform, 0.5f, "into");
+            Set(lemon, "m_ButterObj", fruit);
+            Set(lemon, "m_DragCollider", Obj("Grip", fruit.transform).AddComponent<BoxCollider>());
+            Wire(lemon);
+            foreach (string c in new[] { "m_DragCollider", "m_BowlCollider" }) Get<Collider>(lemon, c).transform.localScale = Vector3.one * 0.1f;
+            var live = CakeLemonIntoControl.Create(Obj("Kitchen", null, new Vector3(-1.02f, 0.5f, -1.95f)).transform);
+            Player.StepSeconds(1.1f);
+
+            Vector2 from = Screen(Get<Collider>(live, "m_DragCollider").transform), to = Screen(Get<Collider>(live, "m_BowlCollider").transform);
+            Drag(from, new[] { new Vector2(6, 0) }.Concat(Repeat(5, (to - from - new Vector2(6, 0)) / 5)));
+            Player.StepSeconds(1.2f);
+            Assert.Equal(new[] { CakeStep.Lemon_Put }, done);
+            Assert.False(Get<Collider>(live, "m_BowlCollider").gameObject.activeSelf);
+        }
     }
 }
