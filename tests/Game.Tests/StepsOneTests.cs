@@ -89,14 +89,12 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Drag-and-pour marks: cameras a unit back, the container from the left, the tag right and low.</summary>
+        /// <summary>Drag-and-pour marks: cameras a unit back, the container in from the left, the tag right and low.</summary>
         static void Place(Component c)
         {
-            var at = new Dictionary<string, Vector3> { ["m_CameraInit"] = new Vector3(0, 0, -1), ["m_CameraPlay"] = new Vector3(0, 0, -1), ["m_CameraTrans"] = new Vector3(0, 0, -1),
-                ["m_CameraPlayTrans"] = new Vector3(0, 0, -1), ["m_DragInit"] = new Vector3(-0.3f, 0, 0), ["m_BowlInitTrans"] = new Vector3(-0.3f, 0, 0),
-                ["m_DragStart"] = new Vector3(-0.2f, 0, 0), ["m_BowTrans"] = new Vector3(-0.2f, 0, 0), ["m_DragTag"] = new Vector3(0.1f, -0.05f, 0) };
-            foreach (var p in at)
-                if (c.GetType().GetField(p.Key, BindingFlags.Instance | BindingFlags.NonPublic) != null) Get<Transform>(c, p.Key).localPosition = p.Value;
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(Transform) && f.GetValue(c) != null))
+                ((Transform)f.GetValue(c)).localPosition = f.Name.StartsWith("m_Camera") ? new Vector3(0, 0, -1) : f.Name.Contains("Init") ? new Vector3(-0.3f, 0, 0)
+                    : f.Name.Contains("Tag") ? new Vector3(0.1f, -0.05f, 0) : new Vector3(-0.2f, 0, 0);
         }
 
         /// <summary>The kitchen: main scene, hint and bar prefabs, the bowl, the stove and oven switches.</summary>
