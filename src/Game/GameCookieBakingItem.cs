@@ -3,23 +3,36 @@ using UnityEngine;
 namespace Game
 {
 	/// <summary>
-	/// A cookie in the oven: SetBakingEnd shows it fully baked (the baked look opaque, the raw one
-	/// hidden).
+	/// A cookie on the oven tray: its baked look, a second renderer over the dough, fades in as it
+	/// bakes.
 	/// </summary>
 	public class GameCookieBakingItem : MonoBehaviour
 	{
 		[SerializeField]
-		Renderer m_RawRenderer;
+		private Renderer m_BakeRenderer;
 		[SerializeField]
-		Renderer m_BakedRenderer;
+		private float m_BakingTime = 3f;
 
-		public bool IsBakingEnd { get; private set; }
+		void Awake()
+		{
+			m_BakeRenderer.material.SetMaterialAlpha(0);
+		}
 
+		public void PlayBaking()
+		{
+			LeanTween.value(gameObject, (float alpha) =>
+			{
+				m_BakeRenderer.material.SetMaterialAlpha(alpha);
+			}, 0f, 1f, m_BakingTime);
+		}
+
+		/// <summary>
+		/// Shows the cookie baked at once.
+		/// </summary>
 		public void SetBakingEnd()
 		{
-			IsBakingEnd = true;
-			if (m_RawRenderer != null) m_RawRenderer.enabled = false;
-			if (m_BakedRenderer != null) CCTool.SetMaterialAlpha(m_BakedRenderer.material, 1f);
+			LeanTween.cancel(gameObject);
+			m_BakeRenderer.material.SetMaterialAlpha(1);
 		}
 	}
 }

@@ -18,7 +18,6 @@ namespace Game.Tests
         void Boot(RecipeItemID recipe)
         {
             GameWorld.NewDataFolder();
-            Scenes.Install();
             Scenes.BuildMain();
             Player.Step(2);
             TallenorRoot.GetInstance<GameGlobalData>().m_CurRecipeItemID = recipe;
@@ -520,6 +519,15 @@ namespace Game.Tests
             return snack;
         }
 
+        static MeshRenderer BakingRenderer(GameObject prefab)
+        {
+            var batter = new GameObject("batter");
+            batter.transform.SetParent(prefab.transform, false);
+            MeshRenderer renderer = batter.AddComponent<MeshRenderer>();
+            renderer.sharedMaterial = new Material((Shader)null);
+            return renderer;
+        }
+
         [Fact]
         public void Snacks_TheBaseIsBuiltForTheRecipeType_FromTheChoicesOfTheSteps()
         {
@@ -529,8 +537,10 @@ namespace Game.Tests
             bakery.m_CupCakeSelectIndex[2] = 3;
             bakery.m_CookieSelectIndex[5] = 6;
             ResourceStore.NewPrefab("cake@juice_cup_04").AddComponent<GameButterPourItem>();
-            ResourceStore.NewPrefab("cake@baking_cupcake_cake_03").AddComponent<GameCakeBakingItem>();
-            ResourceStore.NewPrefab("cake@bake_cookie_006").AddComponent<GameCookieBakingItem>();
+            GameObject cupPrefab = ResourceStore.NewPrefab("cake@baking_cupcake_cake_03");
+            Player.SetField(cupPrefab.AddComponent<GameCakeBakingItem>(), "m_Render", BakingRenderer(cupPrefab));
+            GameObject cookiePrefab = ResourceStore.NewPrefab("cake@bake_cookie_006");
+            Player.SetField(cookiePrefab.AddComponent<GameCookieBakingItem>(), "m_BakeRenderer", BakingRenderer(cookiePrefab));
 
             GameSnacksCollider drink = Snack(RecipeType.RecipeType_Juice, 1);
             GameSnacksCollider cup = Snack(RecipeType.RecipeType_CupCake, 2);
@@ -539,8 +549,8 @@ namespace Game.Tests
             Player.Step(1);
 
             Assert.True(drink.GetComponentInChildren<GameButterPourItem>().IsBakingEnd);
-            Assert.True(cup.GetComponentInChildren<GameCakeBakingItem>().IsBakingEnd);
-            Assert.False(cookie.GetComponentInChildren<GameCookieBakingItem>().IsBakingEnd);
+            Assert.Equal(1f, cup.GetComponentInChildren<MeshRenderer>().transform.localScale.y);
+            Assert.Equal(0f, cookie.GetComponentInChildren<MeshRenderer>().material.color.a);
             Material baked = donut.GetComponent<Renderer>().material;
             Assert.StartsWith("doughnut_chocolate_bake_002", baked.name);
             Assert.Equal(1f, baked.color.a);
