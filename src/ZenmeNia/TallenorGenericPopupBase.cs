@@ -86,7 +86,7 @@ namespace ZenmeNia
 			}
 		}
 
-		public void CloseBtnClick()
+		protected virtual void CloseBtnClick()
 		{
 			ClosePopup();
 		}

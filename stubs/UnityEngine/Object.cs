@@ -189,7 +189,7 @@ namespace UnityEngine
                     }
             }
             Type type = value.GetType();
-            if (!shallow && type.IsClass && type.IsSerializable && !(value is Delegate))
+            if (!shallow && type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !(value is Delegate))
             {
                 object copy = Activator.CreateInstance(type, true);
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
