@@ -48,6 +48,3 @@ namespace strange.extensions.signal.impl
         public void Dispatch(T type1, U type2, V type3, W type4) { Call(l => l(type1, type2, type3, type4)); }
     }
 }
-
-namespace strange.extensions.command.impl { }
-namespace strange.extensions.mediation.impl { }
