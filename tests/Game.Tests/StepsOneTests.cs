@@ -561,7 +561,7 @@ namespace Game.Tests
         [Fact]
         public void Bake_OpenPanInClose_SwitchOn_Baked_OpenPanOut()
         {
-            Bake("cake_baking_round_1", false, oven =>
+            Bake("cake_baking_round_01", false, oven =>
             {
                 var batter = Get<Renderer>(Live<GameCakeBakingItem>(), "m_Render");
                 Assert.Equal("00:00", Get<Text>(oven, "m_TimeText").text);
@@ -574,7 +574,7 @@ namespace Game.Tests
         public void Bake_Cookies_TheirBakedLookFadesIn()
         {
             Global.m_CurRecipeItemID = RecipeItemID.ClassicCookie;
-            Bake("cake_baking_cookie_1", true, oven => Assert.Equal(1f, Get<Renderer>(Live<GameCookieBakingItem>(), "m_BakeRenderer").material.color.a));
+            Bake("cake_baking_cookie_01", true, oven => Assert.Equal(1f, Get<Renderer>(Live<GameCookieBakingItem>(), "m_BakeRenderer").material.color.a));
         }
 
         [Fact]
