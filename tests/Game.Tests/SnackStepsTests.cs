@@ -214,6 +214,17 @@ namespace Game.Tests
             return control.waterControl;
         }
 
+        /// <summary>The bakery starts the step chain (Init) on the recipe cut to this one step; the chain builds the step's control.</summary>
+        static T StartStep<T>(CakeStep step) where T : Component
+        {
+            var global = TallenorRoot.GetInstance<GameGlobalData>();
+            global.GetRecipeItemData(global.m_CurRecipeItemID).m_CakeSteps = new List<CakeStep> { CakeStep.None, step };
+            StepControlWithWater();
+            Object.FindObjectOfType<GameCakeStepControl>().Init();
+            Player.Step(1);
+            return GameObject.Find("GameCakeStepControl").GetComponentInChildren<T>();
+        }
+
         /// <summary>The progress bar, the apple bowl, the milk carton, the juicer and the glass stage.</summary>
         static GameObject JuicePrefabs(string juicerPath)
         {
@@ -365,7 +376,6 @@ namespace Game.Tests
         public void Cookies_RolledByDragging_SixCutWithTheMoulds_SavesTheMouldsAndFinishesFlattenTheCookies()
         {
             Boot(RecipeItemID.ClassicCookie);
-            StepControlWithWater();
             GameObject prefab = RollStage("flatten_the_cookie", out GameFlattenTheCokiesControl control, out GameObject cut, out GameObject plate);
             control.m_CookieTrans = Enumerable.Range(0, 6).Select(i =>
             {
@@ -380,7 +390,7 @@ namespace Game.Tests
             Panel<GameCookieMouleControl, GameCookieMouleButton>("CookiesMould_UI", 1);
             foreach (string path in new[] { "cake@dough_cookie001_shear_01", "cake@dough_cookie001", "cake@dough_cookie001_shear" }) ResourceStore.NewPrefab(path);
 
-            control = GameFlattenTheCokiesControl.Create(GameObject.Find("GameCakeStepControl").transform);
+            control = StartStep<GameFlattenTheCokiesControl>(CakeStep.FlattenTheCookies);
             Player.StepSeconds(1.5f);
             Assert.True(control.transform.Find("Bowl").gameObject.activeSelf);
             Swipe(Rolling);
@@ -403,7 +413,6 @@ namespace Game.Tests
         public void Doughnuts_RolledByDragging_FourRingsCutWithTheCutter_FinishFlattenTheDough()
         {
             Boot(RecipeItemID.ChocolateDonut);
-            StepControlWithWater();
             GameObject prefab = RollStage("flatten_the_dough", out GameFlattenTheDoughControl control, out GameObject cut, out GameObject plate);
             GameObject tools = Child(prefab, "Tools"), tool = Child(tools, "Cutter", new Vector3(0.15f, 0f, -0.1f)), roll = Child(prefab, "Roll");
             Clips(Child(tool, "Blade"), "up", 0.2f, "down", 0.2f);
@@ -421,7 +430,7 @@ namespace Game.Tests
                 "m_DoughShearTrans", Enumerable.Range(0, 4).Select(i => Child(plate, "Ring" + i, new Vector3(0.05f * i, 0f, 0f), false).transform).ToArray(),
                 "m_DoughCurParentObj", cut, "m_PlanTools", tools, "m_DoughtToolParent", tool);
 
-            control = GameFlattenTheDoughControl.Create(GameObject.Find("GameCakeStepControl").transform);
+            control = StartStep<GameFlattenTheDoughControl>(CakeStep.FlattenTheDough);
             Player.StepSeconds(1.5f);
             Swipe(Rolling);
             Player.StepSeconds(2.5f);
@@ -549,8 +558,8 @@ namespace Game.Tests
             Player.Step(1);
 
             Assert.True(drink.GetComponentInChildren<GameButterPourItem>().IsBakingEnd);
-            Assert.Equal(1f, cup.GetComponentInChildren<MeshRenderer>().transform.localScale.y);
-            Assert.Equal(0f, cookie.GetComponentInChildren<MeshRenderer>().material.color.a);
+            Assert.Equal(1f, cup.GetComponentInChildren<GameCakeBakingItem>().transform.Find("batter").localScale.y);
+            Assert.Equal(0f, cookie.GetComponentInChildren<GameCookieBakingItem>().transform.Find("batter").GetComponent<Renderer>().material.color.a);
             Material baked = donut.GetComponent<Renderer>().material;
             Assert.StartsWith("doughnut_chocolate_bake_002", baked.name);
             Assert.Equal(1f, baked.color.a);
