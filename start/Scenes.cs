@@ -20,6 +20,7 @@ public static partial class Scenes
         if (scene is int index && index == 1) BuildMain();
         else if ("Map".Equals(scene)) BuildMap();
         else if ("Contest".Equals(scene)) BuildContest();
+        else if ("Bakery_Common".Equals(scene)) BuildBakery();
     }
 
     /// <summary>Scene 1: the main controller with its cameras and UI canvas.</summary>

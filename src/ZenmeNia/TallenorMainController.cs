@@ -145,6 +145,8 @@ namespace ZenmeNia
 					return new ContestSceneModule();
 				case TallenorSceneID.Map:
 					return new MapSceneModule();
+				case TallenorSceneID.Bakery_Common:
+					return new BakerySceneModule();
 				default:
 					return new TallenorSceneModuleBase();
 			}

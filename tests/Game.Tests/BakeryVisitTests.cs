@@ -342,5 +342,85 @@ namespace Game.Tests
             Assert.True(Player.StepUntil(() => finished, 400));
             Assert.Equal(new[] { 33, 33, 34 }, values.ToArray());
         }
+
+        static GameGlobalData Global { get { return TallenorRoot.GetInstance<GameGlobalData>(); } }
+
+        static GameBakeryCommonData Bakery { get { return TallenorRoot.GetInstance<GameBakeryCommonData>(); } }
+
+        /// <summary>Enters the bakery for the chocolate birthday cake at shop 1, the first visit done but not the guide: the customer asks for nothing, so the order's bonus is 50.</summary>
+        static void EnterBakery(Action set = null)
+        {
+            MainScene();
+            Scenes.Install();
+            Record.guideIndex = 1;
+            Record.totalExpValue = 1000;
+            Global.m_CurBakeryStore = BakeryStore.shop_1;
+            Global.m_CurRecipeItemID = RecipeItemID.ChocolateBirthdayCake;
+            set?.Invoke();
+            TallenorMainController.EnterScene(TallenorSceneID.Bakery_Common);
+            Player.Step(3);
+        }
+
+        static void Click(string name) { Pointer.Click(GameObject.Find(name)); Player.Step(1); }
+
+        static Vector2 OnScreen(Vector3 world) { return TallenorMainController.MainCamera.WorldToScreenPoint(world); }
+
+        static void Drag(Vector2 from, Vector2 to)
+        {
+            InputState.MoveMouse(from);
+            InputState.PressMouse();
+            Player.Step(1);
+            for (int i = 1; i <= 10; i++) { InputState.MoveMouse(Vector2.Lerp(from, to, i / 10f)); Player.Step(1); }
+            InputState.ReleaseMouse();
+            Player.Step(1);
+        }
+
+        [Fact]
+        public void Visit_OrderMakeDecoratePayAndHandOver_ThenBackToTheMap()
+        {
+            EnterBakery(() =>
+            {
+                Record.SetData("RecipeType_BirthdayCake_Cake_Cream_003", 1);
+                // Left from an earlier visit: each visit starts with a new order and record.
+                Bakery.m_CakeFrostingCategory.Add(5);
+                Bakery.m_RequestSubIcons.Add(new CustomerRequestSubIcon(DecorationCategory.Cake_Topper, "topper", 4));
+            });
+            Player.StepSeconds(4f);
+            GameObject customer = GameObject.Find("Customer");
+            Assert.NotNull(customer);
+            Assert.True(GameObject.Find("CustomBubble").transform.Find("Bubble").gameObject.activeSelf);
+            Click("CustomBubble");
+            Player.StepSeconds(3f);
+            Assert.Equal(CakeStep.Egg, UnityEngine.Object.FindObjectOfType<GameCakeStepControl>().m_CurStep);
+
+            Click("Skip");
+            Player.StepSeconds(5f);
+            var ui = UnityEngine.Object.FindObjectOfType<GameCakeDecorationUIControl>();
+            Assert.True(ui.gameObject.activeSelf);
+            var decoration = UnityEngine.Object.FindObjectOfType<GameCakeDecorationControl>();
+            Pointer.Click(ui.transform.Find("CategoryPanel/Categories/Grid/Cake_Cream").gameObject);
+            Player.StepSeconds(2f);
+            GameCakeItemButton cream = ui.m_CurItemButtons.First(b => b.ItemData.index == 3);
+            Vector2 start = Pointer.ScreenPositionOf(cream.gameObject), top = OnScreen(decoration.m_RecipeObject.transform.Find("Top").position) + new Vector2(50, -50);
+            InputState.MoveMouse(start);
+            Pointer.Down(cream.gameObject, start);
+            foreach (Vector2 p in new[] { start + new Vector2(0, 40), top }) { InputState.MoveMouse(p); Pointer.Drag(p); Player.Step(1); }
+            Pointer.Up(top);
+            Player.StepSeconds(5f);
+            Assert.Equal(3, Bakery.m_SingleCategory[DecorationCategory.Cake_Cream]);
+
+            Click("NextBtn");
+            Player.StepSeconds(20f);
+            File.WriteAllText("/tmp/bakery.log", log.ToString());
+            Assert.Equal(120, Record.GlodCount);
+            Assert.Equal(120, Record.curExpValue);
+            GameObject food = GameObject.Find("Custom_Food");
+            Drag(OnScreen(food.transform.position), OnScreen(customer.transform.position + Vector3.up));
+            Assert.True(food.transform.IsChildOf(customer.transform));
+            Assert.True(Player.StepUntil(() => "Map".Equals(Player.SceneRequests.Last()), 300));
+            File.WriteAllText("/tmp/bakery.log", log.ToString());
+            Assert.Equal(1, Global.curCakeCompleteCount);
+            Assert.Empty(Player.Errors);
+        }
     }
 }
