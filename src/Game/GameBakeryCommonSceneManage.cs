@@ -615,6 +615,8 @@ namespace Game
             if (cakeDecorationControl.m_RecipeObject != null)
             {
                 GlobalData.VoteFood = cakeDecorationControl.m_RecipeObject;
+                GlobalData.VoteFood.transform.SetParent(null);
+                DontDestroyOnLoad(GlobalData.VoteFood);
             }
         }
 

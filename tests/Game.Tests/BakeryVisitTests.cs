@@ -354,6 +354,7 @@ namespace Game.Tests
             Scenes.Install();
             Record.guideIndex = 1;
             Record.totalExpValue = 1000;
+            Record.SetData(BoughtCream, 1);
             Global.m_CurBakeryStore = BakeryStore.shop_1;
             Global.m_CurRecipeItemID = RecipeItemID.ChocolateBirthdayCake;
             set?.Invoke();
@@ -375,50 +376,94 @@ namespace Game.Tests
             Player.Step(1);
         }
 
+        const string BoughtCream = "RecipeType_BirthdayCake_Cake_Cream_003";
+
+        /// <summary>Skips production, puts the bought top cream 3 on the cake through the decoration panel, and presses Done.</summary>
+        static void SkipAndDecorate()
+        {
+            Click("Skip");
+            Player.StepSeconds(5f);
+            var ui = UnityEngine.Object.FindObjectOfType<GameCakeDecorationUIControl>();
+            Assert.True(ui.gameObject.activeSelf);
+            Pointer.Click(ui.transform.Find("CategoryPanel/Categories/Grid/Cake_Cream").gameObject);
+            Player.StepSeconds(2f);
+            GameObject cream = ui.m_CurItemButtons.First(b => b.ItemData.index == 3).gameObject;
+            Vector2 from = Pointer.ScreenPositionOf(cream);
+            Vector2 top = OnScreen(UnityEngine.Object.FindObjectOfType<CakeTopTag>().transform.position) + new Vector2(50, -50);
+            InputState.MoveMouse(from);
+            Pointer.Down(cream, from);
+            foreach (Vector2 p in new[] { from + new Vector2(0, 40), top }) { InputState.MoveMouse(p); Pointer.Drag(p); Player.Step(1); }
+            Pointer.Up(top);
+            Player.StepSeconds(5f);
+            Click("NextBtn");
+        }
+
+        static bool Entered(string scene) { return Player.StepUntil(() => scene.Equals(Player.SceneRequests.Last()), 900); }
+
         [Fact]
         public void Visit_OrderMakeDecoratePayAndHandOver_ThenBackToTheMap()
         {
             EnterBakery(() =>
             {
-                Record.SetData("RecipeType_BirthdayCake_Cake_Cream_003", 1);
                 // Left from an earlier visit: each visit starts with a new order and record.
                 Bakery.m_CakeFrostingCategory.Add(5);
                 Bakery.m_RequestSubIcons.Add(new CustomerRequestSubIcon(DecorationCategory.Cake_Topper, "topper", 4));
             });
             Player.StepSeconds(4f);
             GameObject customer = GameObject.Find("Customer");
-            Assert.NotNull(customer);
             Assert.True(GameObject.Find("CustomBubble").transform.Find("Bubble").gameObject.activeSelf);
             Click("CustomBubble");
             Player.StepSeconds(3f);
             Assert.Equal(CakeStep.Egg, UnityEngine.Object.FindObjectOfType<GameCakeStepControl>().m_CurStep);
 
-            Click("Skip");
-            Player.StepSeconds(5f);
-            var ui = UnityEngine.Object.FindObjectOfType<GameCakeDecorationUIControl>();
-            Assert.True(ui.gameObject.activeSelf);
-            var decoration = UnityEngine.Object.FindObjectOfType<GameCakeDecorationControl>();
-            Pointer.Click(ui.transform.Find("CategoryPanel/Categories/Grid/Cake_Cream").gameObject);
-            Player.StepSeconds(2f);
-            GameCakeItemButton cream = ui.m_CurItemButtons.First(b => b.ItemData.index == 3);
-            Vector2 start = Pointer.ScreenPositionOf(cream.gameObject), top = OnScreen(decoration.m_RecipeObject.transform.Find("Top").position) + new Vector2(50, -50);
-            InputState.MoveMouse(start);
-            Pointer.Down(cream.gameObject, start);
-            foreach (Vector2 p in new[] { start + new Vector2(0, 40), top }) { InputState.MoveMouse(p); Pointer.Drag(p); Player.Step(1); }
-            Pointer.Up(top);
-            Player.StepSeconds(5f);
-            Assert.Equal(3, Bakery.m_SingleCategory[DecorationCategory.Cake_Cream]);
-
-            Click("NextBtn");
+            SkipAndDecorate();
             Player.StepSeconds(20f);
-            File.WriteAllText("/tmp/bakery.log", log.ToString());
+            // The chocolate birthday cake's 60 coins, 10 for the cream, 50 for the order met.
             Assert.Equal(120, Record.GlodCount);
             Assert.Equal(120, Record.curExpValue);
             GameObject food = GameObject.Find("Custom_Food");
             Drag(OnScreen(food.transform.position), OnScreen(customer.transform.position + Vector3.up));
             Assert.True(food.transform.IsChildOf(customer.transform));
-            Assert.True(Player.StepUntil(() => "Map".Equals(Player.SceneRequests.Last()), 300));
-            File.WriteAllText("/tmp/bakery.log", log.ToString());
+            Assert.True(Entered("Map"));
+            Assert.Equal(1, Global.curCakeCompleteCount);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Visit_TaskRun_SavesTheDetailsMet_AndMarksTheTaskFinished()
+        {
+            var task = new GameTaskData { isSelect = true, playerIcon = "task_customer", taskDifficulty = 2 };
+            task.decorationIcons.AddRange(new[] { "cream_icon", "topper_icon" });
+            task.randomTaskDetailKeys.AddRange(new[] { DecorationCategory.Cake_Cream, DecorationCategory.Cake_Topper });
+            task.randomTaskDetailValues.AddRange(new[] { 3, 2 });
+            EnterBakery(() =>
+            {
+                Record.AddRecordTaskData(task);
+                Record.isProcessingTask = true;
+            });
+            Player.StepSeconds(2f);
+            SkipAndDecorate();
+
+            Assert.True(Entered("Map"));
+            Assert.Equal(new[] { DecorationCategory.Cake_Cream }, task.completeDetailList);
+            Assert.True(Global.m_TaskFinished);
+            Assert.True(Record.isProcessingTask);
+            Assert.Equal(0, Record.GlodCount);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Visit_ContestRun_HandsTheDecoratedCakeToTheContest()
+        {
+            EnterBakery(() => Global.BackToSceneID = TallenorSceneID.Contest);
+            Player.StepSeconds(2f);
+            SkipAndDecorate();
+
+            Assert.True(Entered("Contest"));
+            Player.Step(3);
+            // The contest found the dish and went on to its vote with it.
+            Assert.Equal(TallenorSceneID.None, Global.BackToSceneID);
+            Assert.NotNull(Global.VoteFood.GetComponentInChildren<CakeTopTag>());
             Assert.Equal(1, Global.curCakeCompleteCount);
             Assert.Empty(Player.Errors);
         }
