@@ -239,6 +239,11 @@ public static partial class Scenes
         foreach (string carry in new[] { "CakeCustomAni", "CakeCustomBoyAni", "DonutAndCookieCustomAni", "DonutAndCookieCustomBoyAni", "CupAndDrinkCustomAni", "CupAndDrinkCustomBoyAni" })
             Child(ResourceStore.NewPrefab(carry), "Box").AddComponent<Animation>().clip = new AnimationClip { name = "carry", length = 1f };
 
+        GameObject doubleCoins = ResourceStore.NewPrefab("DoubleCoinsPopup");
+        doubleCoins.AddComponent<DoubleCoinsPopup>();
+        UIButton(doubleCoins, DoubleCoinsPopup.WatchKey);
+        UIButton(doubleCoins, "Close", TallenorUIButtonID.Popup_Close);
+
         GameObject number = ResourceStore.NewPrefab("Text_FlyPrice");
         number.AddComponent<RectTransform>();
         Player.SetField(number.AddComponent<GameFlyNumberControl>(), "m_text", number.AddComponent<Text>());

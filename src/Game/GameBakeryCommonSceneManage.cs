@@ -754,7 +754,7 @@ namespace Game
             base.OnPopupClose(key);
             // Runs when the double-coins offer popup closes, whether it was accepted or declined.
             // PaymentDouble decides which.
-            if (key == "DoubleCoins")
+            if (key == "DoubleCoinsPopup")
             {
                 ProcessDoubleCoins();
             }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using TabTale;
+using TabTale.Plugins.PSDK;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -426,6 +427,22 @@ namespace Game.Tests
             Assert.True(food.transform.IsChildOf(customer.transform));
             Assert.True(Entered("Map"));
             Assert.Equal(1, Global.curCakeCompleteCount);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Visit_WithAVideoReady_TheDoubleCoinsOfferPaysTheFoodAgainWhenWatched()
+        {
+            EnterBakery(() => PSDKMgr.Instance.GetRewardedAdsService().SetAdReady(true));
+            Player.StepSeconds(9f);
+            SkipAndDecorate();
+            Player.StepSeconds(20f);
+            Assert.Equal(120, Record.GlodCount);
+
+            TallenorRoot.GetInstance<RequestRewardedAdsSignal>().AnswerNextRewarded();
+            Click(DoubleCoinsPopup.WatchKey);
+            Assert.True(Player.StepUntil(() => Record.GlodCount == 240, 300));
+            Assert.True(Player.StepUntil(() => GameGenericSceneBase.Guide.Finger.activeInHierarchy, 300));
             Assert.Empty(Player.Errors);
         }
 
