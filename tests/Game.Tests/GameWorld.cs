@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
 using ZenmeNia;
@@ -14,6 +15,8 @@ namespace Game.Tests
         public static string NewDataFolder()
         {
             Player.Reset();
+            // The game centre keeps the models of the game that first asked for it; each test is a new game.
+            typeof(GameCenterData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Player.DataPath = folder;
             return folder;
