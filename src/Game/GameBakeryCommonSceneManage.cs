@@ -615,6 +615,8 @@ namespace Game
             if (cakeDecorationControl.m_RecipeObject != null)
             {
                 GlobalData.VoteFood = cakeDecorationControl.m_RecipeObject;
+                GlobalData.VoteFood.transform.SetParent(null);
+                DontDestroyOnLoad(GlobalData.VoteFood);
             }
         }
 
@@ -752,7 +754,7 @@ namespace Game
             base.OnPopupClose(key);
             // Runs when the double-coins offer popup closes, whether it was accepted or declined.
             // PaymentDouble decides which.
-            if (key == "DoubleCoins")
+            if (key == "DoubleCoinsPopup")
             {
                 ProcessDoubleCoins();
             }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using TabTale;
+using TabTale.Plugins.PSDK;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -11,7 +12,7 @@ using ZenmeNia;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 10: the bakery visit's coins, coin-star payout, experience and reward burst.</summary>
+    /// <summary>Issue 10: the bakery visit from EnterScene (order, production, decoration, payment, hand-over; task and contest runs), its coins, coin-star payout, experience and reward burst.</summary>
     public class BakeryVisitTests : IDisposable
     {
         readonly StringWriter log = new StringWriter();
@@ -341,6 +342,147 @@ namespace Game.Tests
 
             Assert.True(Player.StepUntil(() => finished, 400));
             Assert.Equal(new[] { 33, 33, 34 }, values.ToArray());
+        }
+
+        static GameGlobalData Global { get { return TallenorRoot.GetInstance<GameGlobalData>(); } }
+
+        static GameBakeryCommonData Bakery { get { return TallenorRoot.GetInstance<GameBakeryCommonData>(); } }
+
+        /// <summary>Enters the bakery for the chocolate birthday cake at shop 1, the first visit done but not the guide: the customer asks for nothing, so the order's bonus is 50.</summary>
+        static void EnterBakery(Action set = null)
+        {
+            MainScene();
+            Scenes.Install();
+            Record.guideIndex = 1;
+            Record.totalExpValue = 1000;
+            Record.SetData(BoughtCream, 1);
+            Global.m_CurBakeryStore = BakeryStore.shop_1;
+            Global.m_CurRecipeItemID = RecipeItemID.ChocolateBirthdayCake;
+            set?.Invoke();
+            TallenorMainController.EnterScene(TallenorSceneID.Bakery_Common);
+            Player.Step(3);
+        }
+
+        static void Click(string name) { Pointer.Click(GameObject.Find(name)); Player.Step(1); }
+
+        static Vector2 OnScreen(Vector3 world) { return TallenorMainController.MainCamera.WorldToScreenPoint(world); }
+
+        static void Drag(Vector2 from, Vector2 to)
+        {
+            InputState.MoveMouse(from);
+            InputState.PressMouse();
+            Player.Step(1);
+            for (int i = 1; i <= 10; i++) { InputState.MoveMouse(Vector2.Lerp(from, to, i / 10f)); Player.Step(1); }
+            InputState.ReleaseMouse();
+            Player.Step(1);
+        }
+
+        const string BoughtCream = "RecipeType_BirthdayCake_Cake_Cream_003";
+
+        /// <summary>Skips production, puts the bought top cream 3 on the cake through the decoration panel, and presses Done.</summary>
+        static void SkipAndDecorate()
+        {
+            Click("Skip");
+            Player.StepSeconds(5f);
+            var ui = UnityEngine.Object.FindObjectOfType<GameCakeDecorationUIControl>();
+            Assert.True(ui.gameObject.activeSelf);
+            Pointer.Click(ui.transform.Find("CategoryPanel/Categories/Grid/Cake_Cream").gameObject);
+            Player.StepSeconds(2f);
+            GameObject cream = ui.m_CurItemButtons.First(b => b.ItemData.index == 3).gameObject;
+            Vector2 from = Pointer.ScreenPositionOf(cream);
+            Vector2 top = OnScreen(UnityEngine.Object.FindObjectOfType<CakeTopTag>().transform.position) + new Vector2(50, -50);
+            InputState.MoveMouse(from);
+            Pointer.Down(cream, from);
+            foreach (Vector2 p in new[] { from + new Vector2(0, 40), top }) { InputState.MoveMouse(p); Pointer.Drag(p); Player.Step(1); }
+            Pointer.Up(top);
+            Player.StepSeconds(5f);
+            Click("NextBtn");
+        }
+
+        static bool Entered(string scene) { return Player.StepUntil(() => scene.Equals(Player.SceneRequests.Last()), 900); }
+
+        [Fact]
+        public void Visit_OrderMakeDecoratePayAndHandOver_ThenBackToTheMap()
+        {
+            EnterBakery(() =>
+            {
+                // Left from an earlier visit: each visit starts with a new order and record.
+                Bakery.m_CakeFrostingCategory.Add(5);
+                Bakery.m_RequestSubIcons.Add(new CustomerRequestSubIcon(DecorationCategory.Cake_Topper, "topper", 4));
+            });
+            Player.StepSeconds(4f);
+            GameObject customer = GameObject.Find("Customer");
+            Assert.True(GameObject.Find("CustomBubble").transform.Find("Bubble").gameObject.activeSelf);
+            Click("CustomBubble");
+            Player.StepSeconds(3f);
+            Assert.Equal(CakeStep.Egg, UnityEngine.Object.FindObjectOfType<GameCakeStepControl>().m_CurStep);
+
+            SkipAndDecorate();
+            Player.StepSeconds(20f);
+            // The chocolate birthday cake's 60 coins, 10 for the cream, 50 for the order met.
+            Assert.Equal(120, Record.GlodCount);
+            Assert.Equal(120, Record.curExpValue);
+            GameObject food = GameObject.Find("Custom_Food");
+            Drag(OnScreen(food.transform.position), OnScreen(customer.transform.position + Vector3.up));
+            Assert.True(food.transform.IsChildOf(customer.transform));
+            Assert.True(Entered("Map"));
+            Assert.Equal(1, Global.curCakeCompleteCount);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Visit_WithAVideoReady_TheDoubleCoinsOfferPaysTheFoodAgainWhenWatched()
+        {
+            EnterBakery(() => PSDKMgr.Instance.GetRewardedAdsService().SetAdReady(true));
+            Player.StepSeconds(9f);
+            SkipAndDecorate();
+            Player.StepSeconds(20f);
+            Assert.Equal(120, Record.GlodCount);
+
+            TallenorRoot.GetInstance<RequestRewardedAdsSignal>().AnswerNextRewarded();
+            Click(DoubleCoinsPopup.WatchKey);
+            Assert.True(Player.StepUntil(() => Record.GlodCount == 240, 300));
+            Assert.True(Player.StepUntil(() => GameGenericSceneBase.Guide.Finger.activeInHierarchy, 300));
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Visit_TaskRun_SavesTheDetailsMet_AndMarksTheTaskFinished()
+        {
+            var task = new GameTaskData { isSelect = true, playerIcon = "task_customer", taskDifficulty = 2 };
+            task.decorationIcons.AddRange(new[] { "cream_icon", "topper_icon" });
+            task.randomTaskDetailKeys.AddRange(new[] { DecorationCategory.Cake_Cream, DecorationCategory.Cake_Topper });
+            task.randomTaskDetailValues.AddRange(new[] { 3, 2 });
+            EnterBakery(() =>
+            {
+                Record.AddRecordTaskData(task);
+                Record.isProcessingTask = true;
+            });
+            Player.StepSeconds(2f);
+            SkipAndDecorate();
+
+            Assert.True(Entered("Map"));
+            Assert.Equal(new[] { DecorationCategory.Cake_Cream }, task.completeDetailList);
+            Assert.True(Global.m_TaskFinished);
+            Assert.True(Record.isProcessingTask);
+            Assert.Equal(0, Record.GlodCount);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Visit_ContestRun_HandsTheDecoratedCakeToTheContest()
+        {
+            EnterBakery(() => Global.BackToSceneID = TallenorSceneID.Contest);
+            Player.StepSeconds(2f);
+            SkipAndDecorate();
+
+            Assert.True(Entered("Contest"));
+            Player.Step(3);
+            // The contest found the dish and went on to its vote with it.
+            Assert.Equal(TallenorSceneID.None, Global.BackToSceneID);
+            Assert.NotNull(Global.VoteFood.GetComponentInChildren<CakeTopTag>());
+            Assert.Equal(1, Global.curCakeCompleteCount);
+            Assert.Empty(Player.Errors);
         }
     }
 }
