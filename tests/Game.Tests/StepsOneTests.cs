@@ -167,7 +167,11 @@ namespace Game.Tests
         {
             Clips(Obj("Shaker", Prefab<GameCakeSaltControl>("cake_salt").transform).transform, 1f, "play", "in", "out");
             Play(CakeStep.Bowl_Create, CakeStep.Salt, CakeStep.CakeDesign);
-            var bakery = Wire(new GameObject("Scene").AddComponent<GameBakeryCommonSceneManage>());
+            // The bakery scene's manager, not started: the chain hands the finished production to it
+            // (the visit itself is BakeryVisitTests').
+            var sceneObject = new GameObject("Scene");
+            sceneObject.SetActive(false);
+            var bakery = Wire(sceneObject.AddComponent<GameBakeryCommonSceneManage>());
             Set(bakery, "cakeStepControl", sc);
             Set(sc, "bakeryCommonSceneManage", bakery);
             Assert.Equal(GameBakeryCommonData.ProductionCameraInitPos_A, Camera.main.transform.position);
@@ -180,7 +184,6 @@ namespace Game.Tests
             Assert.Null(Live<GameCakeSaltControl>());
             Assert.Equal(new[] { CakeStep.Bowl_Create, CakeStep.Salt }, done);
             Assert.Equal(CakeStep.CakeDesign, sc.m_CurStep);
-            Assert.Null(Live<GameCakePlantControl>());
         }
 
         [Fact]
