@@ -337,7 +337,7 @@ namespace Game
 				StartCoroutine (CheckPostStory ());
 
 				// Only real shops are tracked for impression logging; entries with
-				// BakeryStore.Null are skipped.
+				// BakeryStore.None are skipped.
 				GameEnterSceneButton[] pAllBuidlingArray = buildingScroll.GetComponentsInChildren<GameEnterSceneButton>();
 				for (int i = 0; i < pAllBuidlingArray.Length; i++) {
 					if (pAllBuidlingArray [i].bakeryStore != BakeryStore.None) {
