@@ -14,7 +14,6 @@ namespace Game
 	/// </summary>
 	public class GameRequestTaskView : GameView
 	{
-		public const float SlideTime = 0.5f;
 		public const float TaskCustomerStayTime = 2f;
 
 		[SerializeField]
