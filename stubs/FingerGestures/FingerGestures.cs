@@ -29,8 +29,6 @@ public class Finger
     public Vector2 PreviousPosition { get; internal set; }
     public float StarTime { get; internal set; }
     public float StartTime { get { return StarTime; } }
-    public bool IsMoving { get { return Position != PreviousPosition; } }
-    public Vector2 DeltaPosition { get { return Position - PreviousPosition; } }
 }
 
 /// <summary>What lies under a screen position, found through the raycast camera when first asked.</summary>
@@ -78,10 +76,8 @@ public class Gesture : ScreenPick
     public override Vector2 Position { get; internal set; }
     public Vector2 StartPosition { get; internal set; }
     public float StartTime { get; internal set; }
-    public float ElapsedTime { get { return Time.time - StartTime; } }
     public GestureRecognitionState State { get; internal set; }
     public GestureRecognitionState PreviousState { get; internal set; }
-    public object Recognizer { get { return null; } }
     public GameObject StartSelection { get; internal set; }
 }
 
@@ -122,8 +118,6 @@ public static class FingerGestures
     /// <summary>The camera that finds an event's Selection; Camera.main when null.</summary>
     public static Camera RaycastCamera { get; set; }
 
-    public static int MaxFingers { get { return 1; } }
-    public static Finger GetFinger(int index) { return index == 0 ? finger : null; }
 
     /// <summary>Forgets the finger, the drag and the listeners (Player.Reset calls it).</summary>
     internal static void Reset()

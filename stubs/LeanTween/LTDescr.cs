@@ -1,15 +1,15 @@
 // Stand-in for LeanTween's LTDescr: one tween — what it moves, from and to, over how long, with
-// which easing, delay, loops and callbacks. The setters return the tween so calls chain. Its
-// start values are read when it starts (after any delay), as LeanTween does.
+// which easing, loops and callbacks. The setters return the tween so calls chain. Its start
+// values are read when it starts, as LeanTween does.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
 
 public enum TweenAction
 {
-    MOVE, MOVE_LOCAL, MOVE_X, MOVE_Y, MOVE_Z, MOVE_LOCAL_X, MOVE_LOCAL_Y, MOVE_LOCAL_Z,
-    MOVE_CURVED, MOVE_CURVED_LOCAL, SCALE, SCALE_X, SCALE_Y, SCALE_Z,
-    ROTATE, ROTATE_LOCAL, ROTATE_X, ROTATE_Y, ROTATE_Z, ROTATE_AROUND, ROTATE_AROUND_LOCAL,
+    MOVE, MOVE_LOCAL, MOVE_X, MOVE_Y, MOVE_LOCAL_X, MOVE_LOCAL_Y, MOVE_LOCAL_Z,
+    MOVE_CURVED, MOVE_CURVED_LOCAL, SCALE,
+    ROTATE, ROTATE_LOCAL, ROTATE_Y, ROTATE_AROUND,
     VALUE3, TEXT_COLOR, ALPHA, DELAYED_CALL, CALLBACK,
 }
 
@@ -25,7 +25,7 @@ public class LTDescr
     internal Color fromColor, toColor;
     internal Quaternion origRotation;
     internal bool started, finished, reverse;
-    internal float passed, delayLeft;
+    internal float passed;
     internal int loopsLeft = 0;
     internal bool onCompleteOnRepeat;
     internal AnimationCurve curve;
@@ -34,12 +34,10 @@ public class LTDescr
     /// <summary>The id that LeanTween.cancel(gameObject, uniqueId) and cancel(uniqueId) take.</summary>
     public int uniqueId { get { return id; } }
     public float time { get; set; }
-    public float delay { get; set; }
     public LeanTweenType tweenType { get; set; } = LeanTweenType.linear;
     public LeanTweenType loopType { get; set; } = LeanTweenType.once;
     public bool useEstimatedTime { get; set; }
     public bool destroyOnComplete { get; set; }
-    public bool toggle { get; internal set; } = true;
     public float lastVal { get; internal set; }
     public bool isPaused { get; private set; }
 
@@ -48,7 +46,6 @@ public class LTDescr
     public Action<object> onCompleteObject;
     public object onCompleteParam;
     public Action<float> onUpdateFloat;
-    public Action<Vector3> onUpdateVector3;
 
     internal LTDescr() { id = nextId++; }
 
@@ -56,22 +53,16 @@ public class LTDescr
 
     public LTDescr setEase(LeanTweenType easeType) { tweenType = easeType; return this; }
     public LTDescr setEase(AnimationCurve easeCurve) { curve = easeCurve; tweenType = LeanTweenType.animationCurve; return this; }
-    public LTDescr setDelay(float delay) { this.delay = delay; delayLeft = delay; return this; }
-    public LTDescr setTime(float time) { this.time = time; return this; }
     public LTDescr setFrom(Vector3 from) { this.from = from; started = true; return this; }
     public LTDescr setFrom(float from) { this.from = new Vector3(from, 0f, 0f); started = true; return this; }
-    public LTDescr setTo(Vector3 to) { this.to = to; return this; }
     public LTDescr setIgnoreTimeScale(bool useUnScaledTime) { useEstimatedTime = useUnScaledTime; return this; }
-    public LTDescr setUseEstimatedTime(bool useEstimatedTime) { this.useEstimatedTime = useEstimatedTime; return this; }
     public LTDescr setDestroyOnComplete(bool doesDestroy) { destroyOnComplete = doesDestroy; return this; }
 
     public LTDescr setOnComplete(Action onComplete) { this.onComplete = onComplete; return this; }
     public LTDescr setOnComplete(Action<object> onComplete) { onCompleteObject = onComplete; return this; }
     public LTDescr setOnComplete(Action<object> onComplete, object onCompleteParam) { onCompleteObject = onComplete; this.onCompleteParam = onCompleteParam; return this; }
-    public LTDescr setOnCompleteParam(object onCompleteParam) { this.onCompleteParam = onCompleteParam; return this; }
     public LTDescr setOnCompleteOnRepeat(bool isOn) { onCompleteOnRepeat = isOn; return this; }
     public LTDescr setOnUpdate(Action<float> onUpdate) { onUpdateFloat = onUpdate; return this; }
-    public LTDescr setOnUpdateVector3(Action<Vector3> onUpdate) { onUpdateVector3 = onUpdate; return this; }
 
     /// <summary>Plays the tween this many times in all (-1: for ever).</summary>
     public LTDescr setRepeat(int repeat)
@@ -80,13 +71,11 @@ public class LTDescr
         if (loopType == LeanTweenType.once && repeat != 1) loopType = LeanTweenType.clamp;
         return this;
     }
-    public LTDescr setLoopType(LeanTweenType loopType) { this.loopType = loopType; if (loopType != LeanTweenType.once && loopsLeft == 0) loopsLeft = -1; return this; }
     public LTDescr setLoopClamp() { return setLoopClamp(-1); }
     public LTDescr setLoopClamp(int loops) { loopType = LeanTweenType.clamp; loopsLeft = loops < 0 ? -1 : Math.Max(0, loops - 1); return this; }
     /// <summary>Back and forth for ever, or this many round trips.</summary>
     public LTDescr setLoopPingPong() { return setLoopPingPong(-1); }
     public LTDescr setLoopPingPong(int loops) { loopType = LeanTweenType.pingPong; loopsLeft = loops < 0 ? -1 : Math.Max(0, loops * 2 - 1); return this; }
-    public LTDescr setLoopOnce() { loopType = LeanTweenType.once; loopsLeft = 0; return this; }
 
     public LTDescr pause() { isPaused = true; return this; }
     public LTDescr resume() { isPaused = false; return this; }
@@ -102,21 +91,14 @@ public class LTDescr
             case TweenAction.MOVE_LOCAL: from = trans.localPosition; break;
             case TweenAction.MOVE_X: from.x = trans.position.x; break;
             case TweenAction.MOVE_Y: from.x = trans.position.y; break;
-            case TweenAction.MOVE_Z: from.x = trans.position.z; break;
             case TweenAction.MOVE_LOCAL_X: from.x = trans.localPosition.x; break;
             case TweenAction.MOVE_LOCAL_Y: from.x = trans.localPosition.y; break;
             case TweenAction.MOVE_LOCAL_Z: from.x = trans.localPosition.z; break;
             case TweenAction.SCALE: from = trans.localScale; break;
-            case TweenAction.SCALE_X: from.x = trans.localScale.x; break;
-            case TweenAction.SCALE_Y: from.x = trans.localScale.y; break;
-            case TweenAction.SCALE_Z: from.x = trans.localScale.z; break;
             case TweenAction.ROTATE: from = trans.eulerAngles; to = ClosestRotation(from, to); break;
             case TweenAction.ROTATE_LOCAL: from = trans.localEulerAngles; to = ClosestRotation(from, to); break;
-            case TweenAction.ROTATE_X: from.x = trans.eulerAngles.x; to.x = ClosestAngle(from.x, to.x); break;
             case TweenAction.ROTATE_Y: from.x = trans.eulerAngles.y; to.x = ClosestAngle(from.x, to.x); break;
-            case TweenAction.ROTATE_Z: from.x = trans.eulerAngles.z; to.x = ClosestAngle(from.x, to.x); break;
             case TweenAction.ROTATE_AROUND: origRotation = trans.rotation; break;
-            case TweenAction.ROTATE_AROUND_LOCAL: origRotation = trans.localRotation; break;
             case TweenAction.TEXT_COLOR:
                 {
                     Text text = trans.GetComponent<Text>();
@@ -158,23 +140,16 @@ public class LTDescr
                 case TweenAction.MOVE_LOCAL: trans.localPosition = Vector3.LerpUnclamped(from, to, e); break;
                 case TweenAction.MOVE_X: p = trans.position; p.x = v; trans.position = p; break;
                 case TweenAction.MOVE_Y: p = trans.position; p.y = v; trans.position = p; break;
-                case TweenAction.MOVE_Z: p = trans.position; p.z = v; trans.position = p; break;
                 case TweenAction.MOVE_LOCAL_X: p = trans.localPosition; p.x = v; trans.localPosition = p; break;
                 case TweenAction.MOVE_LOCAL_Y: p = trans.localPosition; p.y = v; trans.localPosition = p; break;
                 case TweenAction.MOVE_LOCAL_Z: p = trans.localPosition; p.z = v; trans.localPosition = p; break;
                 case TweenAction.MOVE_CURVED: trans.position = Bezier(e); break;
                 case TweenAction.MOVE_CURVED_LOCAL: trans.localPosition = Bezier(e); break;
                 case TweenAction.SCALE: trans.localScale = Vector3.LerpUnclamped(from, to, e); break;
-                case TweenAction.SCALE_X: p = trans.localScale; p.x = v; trans.localScale = p; break;
-                case TweenAction.SCALE_Y: p = trans.localScale; p.y = v; trans.localScale = p; break;
-                case TweenAction.SCALE_Z: p = trans.localScale; p.z = v; trans.localScale = p; break;
                 case TweenAction.ROTATE: trans.eulerAngles = Vector3.LerpUnclamped(from, to, e); break;
                 case TweenAction.ROTATE_LOCAL: trans.localEulerAngles = Vector3.LerpUnclamped(from, to, e); break;
-                case TweenAction.ROTATE_X: p = trans.eulerAngles; p.x = v; trans.eulerAngles = p; break;
                 case TweenAction.ROTATE_Y: p = trans.eulerAngles; p.y = v; trans.eulerAngles = p; break;
-                case TweenAction.ROTATE_Z: p = trans.eulerAngles; p.z = v; trans.eulerAngles = p; break;
                 case TweenAction.ROTATE_AROUND: trans.rotation = Quaternion.AngleAxis(v, axis) * origRotation; break;
-                case TweenAction.ROTATE_AROUND_LOCAL: trans.localRotation = origRotation * Quaternion.AngleAxis(v, axis); break;
                 case TweenAction.TEXT_COLOR:
                     {
                         Text text = trans.GetComponent<Text>();
@@ -184,7 +159,6 @@ public class LTDescr
             }
         }
         onUpdateFloat?.Invoke(lastVal);
-        onUpdateVector3?.Invoke(type == TweenAction.VALUE3 ? Vector3.LerpUnclamped(from, to, e) : trans != null ? trans.position : Vector3.zero);
     }
 
     /// <summary>LeanTween's paths are groups of four points: start, two control points, end.</summary>

@@ -57,7 +57,6 @@ public static class LeanTween
     }
     public static LTDescr moveX(GameObject gameObject, float to, float time) { return Add(gameObject, TweenAction.MOVE_X, to, time); }
     public static LTDescr moveY(GameObject gameObject, float to, float time) { return Add(gameObject, TweenAction.MOVE_Y, to, time); }
-    public static LTDescr moveZ(GameObject gameObject, float to, float time) { return Add(gameObject, TweenAction.MOVE_Z, to, time); }
     public static LTDescr moveLocal(GameObject gameObject, Vector3 to, float time) { return Add(gameObject, TweenAction.MOVE_LOCAL, to, time); }
     public static LTDescr moveLocal(GameObject gameObject, Vector3[] to, float time)
     {
@@ -72,26 +71,14 @@ public static class LeanTween
     // ---- scale and rotation ----
     public static LTDescr scale(GameObject gameObject, Vector3 to, float time) { return Add(gameObject, TweenAction.SCALE, to, time); }
     public static LTDescr scale(RectTransform rectTrans, Vector3 to, float time) { return scale(rectTrans.gameObject, to, time); }
-    public static LTDescr scaleX(GameObject gameObject, float to, float time) { return Add(gameObject, TweenAction.SCALE_X, to, time); }
-    public static LTDescr scaleY(GameObject gameObject, float to, float time) { return Add(gameObject, TweenAction.SCALE_Y, to, time); }
-    public static LTDescr scaleZ(GameObject gameObject, float to, float time) { return Add(gameObject, TweenAction.SCALE_Z, to, time); }
     /// <summary>To the given world euler angles, each by the shorter way round.</summary>
     public static LTDescr rotate(GameObject gameObject, Vector3 to, float time) { return Add(gameObject, TweenAction.ROTATE, to, time); }
     public static LTDescr rotateLocal(GameObject gameObject, Vector3 to, float time) { return Add(gameObject, TweenAction.ROTATE_LOCAL, to, time); }
-    public static LTDescr rotateX(GameObject gameObject, float to, float time) { return Add(gameObject, TweenAction.ROTATE_X, to, time); }
     public static LTDescr rotateY(GameObject gameObject, float to, float time) { return Add(gameObject, TweenAction.ROTATE_Y, to, time); }
-    public static LTDescr rotateZ(GameObject gameObject, float to, float time) { return Add(gameObject, TweenAction.ROTATE_Z, to, time); }
     /// <summary>Turns by add degrees about a world axis through the object's position.</summary>
     public static LTDescr rotateAround(GameObject gameObject, Vector3 axis, float add, float time)
     {
         LTDescr d = Add(gameObject, TweenAction.ROTATE_AROUND, add, time);
-        d.axis = axis;
-        return d;
-    }
-    /// <summary>Turns by add degrees about an axis in the object's own space.</summary>
-    public static LTDescr rotateAroundLocal(GameObject gameObject, Vector3 axis, float add, float time)
-    {
-        LTDescr d = Add(gameObject, TweenAction.ROTATE_AROUND_LOCAL, add, time);
         d.axis = axis;
         return d;
     }
@@ -154,7 +141,6 @@ public static class LeanTween
     public static bool isTweening(int uniqueId) { return tweens.Any(t => !t.finished && t.uniqueId == uniqueId); }
     public static bool isTweening() { return tweensRunning > 0; }
 
-    public static LTDescr descr(int uniqueId) { return tweens.FirstOrDefault(t => !t.finished && t.uniqueId == uniqueId); }
     public static LTDescr[] descriptions(GameObject gameObject) { return tweens.Where(t => !t.finished && (object)t.owner == gameObject).ToArray(); }
 
     public static void pause(GameObject gameObject) { foreach (LTDescr d in descriptions(gameObject)) d.pause(); }
@@ -205,13 +191,6 @@ public static class LeanTween
             }
             if (d.isPaused) continue;
             float dt = d.useEstimatedTime ? Time.unscaledDeltaTime : Time.deltaTime;
-            if (d.delayLeft > 0f)
-            {
-                d.delayLeft -= dt;
-                if (d.delayLeft > 0f) continue;
-                dt = -d.delayLeft;
-                d.delayLeft = 0f;
-            }
             if (!d.started) d.Begin();
             d.passed += dt;
             bool legDone = d.passed >= d.time - 1e-6f;

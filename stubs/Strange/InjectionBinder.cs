@@ -48,8 +48,6 @@ namespace strange.extensions.injector.impl
             instances.Remove(key);
         }
 
-        public bool IsBound(Type key) { return bindings.ContainsKey(key); }
-
         public T GetInstance<T>() { return (T)GetInstance(typeof(T)); }
         public object GetInstance(Type key)
         {

@@ -18,7 +18,6 @@ namespace TabTale
     public static class IAPCommandResult
     {
         public const IAPPurchaseResult IAP_EXECUTER_RESULT_SUCCESS = IAPPurchaseResult.IAPPurchaseResultSuccess;
-        public const IAPPurchaseResult IAP_EXECUTER_RESULT_FAILED = IAPPurchaseResult.IAPPurchaseResultFailed;
     }
 
     public class PurchaseIAPResult
