@@ -14,10 +14,6 @@ namespace UnityEngine
     public class AnimationEvent
     {
         public float time { get; set; }
-        public string functionName { get; set; }
-        public string stringParameter { get; set; }
-        public float floatParameter { get; set; }
-        public int intParameter { get; set; }
     }
 
     public class AnimationClip : Object
@@ -28,13 +24,10 @@ namespace UnityEngine
 
         /// <summary>The clip's length in seconds (the host part sets it on the clips it builds).</summary>
         public float length { get; set; }
-        public float frameRate { get; set; } = 30f;
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; } = true;
         public bool empty { get { return length <= 0f; } }
         public AnimationEvent[] events { get { return clipEvents.ToArray(); } set { clipEvents.Clear(); if (value != null) clipEvents.AddRange(value); } }
-
-        public void AddEvent(AnimationEvent evt) { clipEvents.Add(evt); }
 
         /// <summary>Stand-in only: the object and time the clip was last sampled at.</summary>
         public GameObject LastSampledObject { get; private set; }
@@ -65,11 +58,6 @@ namespace UnityEngine
         {
             get { return length > 0f ? time / length : (enabled ? 0f : 1f); }
             set { time = value * length; }
-        }
-        public float normalizedSpeed
-        {
-            get { return length > 0f ? speed / length : 0f; }
-            set { speed = value * length; }
         }
 
         internal WrapMode EffectiveWrap
@@ -110,9 +98,7 @@ namespace UnityEngine
 
         static Animation() { StandIn.Player.ResetHooks += playing.Clear; }
 
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
 
         public AnimationClip clip
         {
@@ -201,7 +187,6 @@ namespace UnityEngine
         public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; s.queued = false; } }
         public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
         public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
-        public void Sample() { }
 
         string NameOf(AnimationClip c) { AnimationState s = states.FirstOrDefault(x => x.clip == c); return s != null ? s.name : c.name; }
 

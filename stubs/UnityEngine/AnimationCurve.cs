@@ -37,8 +37,6 @@ namespace UnityEngine
         }
         public int length { get { return keyList.Count; } }
         public Keyframe this[int index] { get { return keyList[index]; } }
-        public WrapMode preWrapMode { get; set; } = WrapMode.ClampForever;
-        public WrapMode postWrapMode { get; set; } = WrapMode.ClampForever;
 
         public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
         public int AddKey(Keyframe key)
@@ -48,8 +46,6 @@ namespace UnityEngine
             keyList = keyList.OrderBy(k => k.time).ToList();
             return keyList.IndexOf(key);
         }
-        public void RemoveKey(int index) { keyList.RemoveAt(index); }
-        public int MoveKey(int index, Keyframe key) { keyList.RemoveAt(index); return AddKey(key); }
 
         public float Evaluate(float time)
         {
@@ -72,11 +68,6 @@ namespace UnityEngine
         {
             float tangent = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
 
         public static AnimationCurve Constant(float timeStart, float timeEnd, float value)

@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine.Animator and RuntimeAnimatorController: the animator keeps its
-// parameters (so Get* reads back what Set* wrote), its speed and controller, and records every
-// state it was told to play and trigger it was set, in order. It animates nothing.
+// Stand-in for UnityEngine.Animator and RuntimeAnimatorController: the animator keeps its bool and
+// float parameters (so GetBool/GetFloat read back what was set), its speed and controller, and
+// records everything it was told (states to play, triggers, parameters), in order. It animates
+// nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,16 +18,12 @@ namespace UnityEngine
         public float normalizedTime { get { return time; } }
         public float length { get { return 0f; } }
         public bool IsName(string name) { return Animator.StringToHash(name) == hash; }
-        public int shortNameHash { get { return hash; } }
-        public int fullPathHash { get { return hash; } }
     }
 
     public class Animator : Behaviour
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly HashSet<string> triggers = new HashSet<string>();
         string currentState = "";
 
         /// <summary>Stand-in only: what the animator was told, in order, e.g. "Play idle", "SetTrigger eat", "SetBool press True".</summary>
@@ -34,23 +31,16 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
         public Avatar avatar { get; set; }
-
-        /// <summary>Stand-in only: the last state played, or "".</summary>
-        public string CurrentState { get { return currentState; } }
 
         public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
 
-        public void SetTrigger(string name) { triggers.Add(name); Told.Add("SetTrigger " + name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); Told.Add("ResetTrigger " + name); }
-        /// <summary>Stand-in only: whether a trigger was set and not reset.</summary>
-        public bool IsTriggerSet(string name) { return triggers.Contains(name); }
+        public void SetTrigger(string name) { Told.Add("SetTrigger " + name); }
+        public void ResetTrigger(string name) { Told.Add("ResetTrigger " + name); }
 
         public void SetBool(string name, bool value) { bools[name] = value; Told.Add("SetBool " + name + " " + value); }
         public bool GetBool(string name) { return bools.TryGetValue(name, out bool b) && b; }
-        public void SetInteger(string name, int value) { ints[name] = value; Told.Add("SetInteger " + name + " " + value); }
-        public int GetInteger(string name) { return ints.TryGetValue(name, out int i) ? i : 0; }
+        public void SetInteger(string name, int value) { Told.Add("SetInteger " + name + " " + value); }
         public void SetFloat(string name, float value) { floats[name] = value; Told.Add("SetFloat " + name + " " + value); }
         public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
         public float GetFloat(string name) { return floats.TryGetValue(name, out float f) ? f : 0f; }

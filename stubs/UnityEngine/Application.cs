@@ -10,13 +10,10 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 
         /// <summary>The platform and language the host part chose (StandIn.Device): a Linux player in English unless set.</summary>
         public static RuntimePlatform platform { get { return StandIn.Device.Platform; } }
         public static SystemLanguage systemLanguage { get { return StandIn.Device.Language; } }
-        public static string version { get { return StandIn.Device.Version; } }
         public static string identifier { get { return StandIn.Device.Identifier; } }
 
         /// <summary>Records the request (StandIn.Device.QuitRequested); the program goes on.</summary>

@@ -24,7 +24,6 @@ namespace UnityEngine
 
         public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
         public void Encapsulate(Bounds bounds) { Encapsulate(bounds.min); Encapsulate(bounds.max); }
-        public void Expand(float amount) { extentsValue += new Vector3(amount, amount, amount) * 0.5f; }
 
         public bool Contains(Vector3 point)
         {

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Input and KeyCode: the mouse position, mouse buttons and keys as the
 // game reads them. The host part sets them through StandIn.InputState; a press or release shows
-// as GetMouseButtonDown/Up and GetKeyDown/Up during the next frame.
+// as GetMouseButtonDown/Up (and a key press as GetKeyDown) during the next frame.
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -22,15 +22,10 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return InputState.MousePosition; } }
         public static bool multiTouchEnabled { get { return InputState.MultiTouchEnabled; } set { InputState.MultiTouchEnabled = value; } }
         public static int touchCount { get { return InputState.TouchCount; } }
-        public static bool touchSupported { get { return false; } }
-        public static bool anyKey { get { return InputState.AnyHeld(); } }
-        public static bool anyKeyDown { get { return InputState.AnyDown(); } }
 
         public static bool GetMouseButton(int button) { return InputState.IsHeld(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return InputState.WentDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return InputState.WentUp(KeyCode.Mouse0 + button); }
-        public static bool GetKey(KeyCode key) { return InputState.IsHeld(key); }
         public static bool GetKeyDown(KeyCode key) { return InputState.WentDown(key); }
-        public static bool GetKeyUp(KeyCode key) { return InputState.WentUp(key); }
     }
 }

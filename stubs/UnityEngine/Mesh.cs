@@ -16,7 +16,6 @@ namespace UnityEngine
             get { return (Vector3[])verticesValue.Clone(); }
             set { verticesValue = value == null ? new Vector3[0] : (Vector3[])value.Clone(); RecalculateBounds(); }
         }
-        public int vertexCount { get { return verticesValue.Length; } }
         public int[] triangles { get; set; } = new int[0];
         public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
@@ -24,8 +23,6 @@ namespace UnityEngine
         public Color[] colors { get; set; } = new Color[0];
         public Vector4[] tangents { get; set; } = new Vector4[0];
         public Bounds bounds { get; set; }
-        public int subMeshCount { get; set; } = 1;
-        public int blendShapeCount { get { return 0; } }
 
         public void Clear() { Clear(true); }
         public void Clear(bool keepVertexLayout)
@@ -61,11 +58,6 @@ namespace UnityEngine
             for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
             normals = n;
         }
-
-        public void RecalculateTangents() { }
-        public void MarkDynamic() { }
-        public int[] GetTriangles(int submesh) { return triangles; }
-        public void SetTriangles(int[] triangles, int submesh) { this.triangles = triangles; }
 
         internal override Object CloneAsset()
         {

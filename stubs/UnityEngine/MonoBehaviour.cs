@@ -42,13 +42,10 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { Player.StopCoroutines(this, c => c.methodName == methodName); }
         public void StopAllCoroutines() { Player.StopCoroutines(this, c => true); }
 
-        public void Invoke(string methodName, float time) { Player.Invoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Player.Invoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { Player.Invoke(this, methodName, time); }
         public void CancelInvoke() { Player.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Player.CancelInvoke(this, methodName); }
         public bool IsInvoking() { return Player.IsInvoking(this, null); }
         public bool IsInvoking(string methodName) { return Player.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

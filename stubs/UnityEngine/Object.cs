@@ -41,7 +41,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Player.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
         public static void DontDestroyOnLoad(Object target) { Player.KeepOnLoad(target); }
 
         internal virtual void DestroyNow() { destroyed = true; }

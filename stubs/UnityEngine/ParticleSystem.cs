@@ -37,16 +37,12 @@ namespace UnityEngine
 
         public bool isPlaying { get { Fresh(); return playingState && !pausedState; } }
         public bool isPaused { get { Fresh(); return pausedState; } }
-        public bool isStopped { get { Fresh(); return !playingState && !pausedState; } }
-        public bool isEmitting { get { return isPlaying; } }
         public float time { get { return playedFor; } set { playedFor = value; } }
-        public int particleCount { get { return isPlaying ? 1 : 0; } }
 
         public float duration { get { return main.duration; } }
         public bool loop { get { return loopValue; } set { loopValue = value; } }
         public bool playOnAwake { get { return playOnAwakeValue; } set { playOnAwakeValue = value; } }
         public MainModule main { get { return new MainModule(this); } }
-        public EmissionModule emission { get { return new EmissionModule(this); } }
 
         /// <summary>Stand-in only: how many times Play was called on this system (starting by playOnAwake is not counted).</summary>
         public int PlayCount { get; private set; }
@@ -88,9 +84,6 @@ namespace UnityEngine
         public void Clear() { Clear(true); }
         public void Clear(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) p.told = true; }
 
-        public void Simulate(float t) { playedFor += t; }
-        public void Emit(int count) { told = true; }
-
         /// <summary>Alive while playing or paused (the stand-in keeps no particles after a stop).</summary>
         public bool IsAlive() { return IsAlive(true); }
         public bool IsAlive(bool withChildren) { return Systems(withChildren).Any(p => p.playingState); }
@@ -113,17 +106,15 @@ namespace UnityEngine
                     if (p.playOnAwakeValue && !p.told) { p.playingState = true; p.pausedState = false; p.playedFor = -Time.deltaTime; }
                 }
                 if (!p.isPlaying) continue;
-                p.playedFor += Time.deltaTime * p.simulationSpeedValue;
+                p.playedFor += Time.deltaTime;
                 if (!p.loopValue && p.playedFor >= p.durationValue) { p.playingState = false; p.playedFor = 0f; }
             }
         }
 
         // The modules' settings live on the system, so Instantiate copies them.
-        float durationValue = 5f, simulationSpeedValue = 1f;
-        bool loopValue = true, playOnAwakeValue = true, emissionEnabled = true;
+        float durationValue = 5f;
+        bool loopValue = true, playOnAwakeValue = true;
         MinMaxGradient startColorValue = new MinMaxGradient(Color.white);
-        MinMaxCurve startSizeValue = new MinMaxCurve(1f), startSpeedValue = new MinMaxCurve(5f), startLifetimeValue = new MinMaxCurve(5f), rateValue = new MinMaxCurve(10f);
-        int maxParticlesValue = 1000;
 
         /// <summary>As in the engine, a view of the system's main settings: `var m = ps.main; m.loop = false;`.</summary>
         public struct MainModule
@@ -133,27 +124,7 @@ namespace UnityEngine
             public float duration { get { return p.durationValue; } set { p.durationValue = value; } }
             public bool loop { get { return p.loopValue; } set { p.loopValue = value; } }
             public bool playOnAwake { get { return p.playOnAwakeValue; } set { p.playOnAwakeValue = value; } }
-            public float simulationSpeed { get { return p.simulationSpeedValue; } set { p.simulationSpeedValue = value; } }
             public MinMaxGradient startColor { get { return p.startColorValue; } set { p.startColorValue = value; } }
-            public MinMaxCurve startSize { get { return p.startSizeValue; } set { p.startSizeValue = value; } }
-            public MinMaxCurve startSpeed { get { return p.startSpeedValue; } set { p.startSpeedValue = value; } }
-            public MinMaxCurve startLifetime { get { return p.startLifetimeValue; } set { p.startLifetimeValue = value; } }
-            public int maxParticles { get { return p.maxParticlesValue; } set { p.maxParticlesValue = value; } }
-        }
-
-        public struct EmissionModule
-        {
-            readonly ParticleSystem p;
-            internal EmissionModule(ParticleSystem p) { this.p = p; }
-            public bool enabled { get { return p.emissionEnabled; } set { p.emissionEnabled = value; } }
-            public MinMaxCurve rateOverTime { get { return p.rateValue; } set { p.rateValue = value; } }
-        }
-
-        public struct MinMaxCurve
-        {
-            public float constant { get; set; }
-            public MinMaxCurve(float constant) { this.constant = constant; }
-            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
         }
 
         public struct MinMaxGradient

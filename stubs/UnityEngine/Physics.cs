@@ -22,10 +22,8 @@ namespace UnityEngine
         /// face of the collider's own (local) box, from 0 to 1 along the face's two other axes.
         /// </summary>
         public Vector2 textureCoord { get; set; }
-        public Vector2 textureCoord2 { get { return textureCoord; } }
         public int triangleIndex { get; set; }
         public Transform transform { get { return hitCollider != null ? hitCollider.transform : null; } }
-        public Rigidbody rigidbody { get { return hitCollider != null ? hitCollider.attachedRigidbody : null; } }
     }
 
     public struct LayerMask
@@ -47,27 +45,12 @@ namespace UnityEngine
             int user = Physics.LayerNames.IndexOf(layerName);
             return user >= 0 ? 8 + user : -1;
         }
-
-        public static string LayerToName(int layer)
-        {
-            if (layer >= 0 && layer < builtIn.Length) return builtIn[layer];
-            int user = layer - 8;
-            return user >= 0 && user < Physics.LayerNames.Count ? Physics.LayerNames[user] : "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 
     public static class Physics
     {
         public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
 
         /// <summary>Stand-in only: the names of the user layers 8, 9, … that LayerMask.NameToLayer knows. The host part may add to it.</summary>
         public static readonly List<string> LayerNames = new List<string>();

@@ -17,14 +17,5 @@ namespace UnityEngine
 
         public static int Range(int min, int max) { return min >= max ? min : generator.Next(min, max); }
         public static float Range(float min, float max) { return min + (max - min) * value; }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0f, Mathf.PI * 2f), r = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
-            }
-        }
     }
 }

@@ -35,15 +35,7 @@ namespace UnityEngine
         public Vector3 normal { get { return normalValue; } set { normalValue = value; } }
         public float distance { get { return distanceValue; } set { distanceValue = value; } }
 
-        public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint)
-        {
-            normalValue = inNormal.normalized;
-            distanceValue = -Vector3.Dot(normalValue, inPoint);
-        }
-
         public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(normalValue, point) + distanceValue; }
-        public bool GetSide(Vector3 point) { return GetDistanceToPoint(point) > 0f; }
-        public Vector3 ClosestPointOnPlane(Vector3 point) { return point - normalValue * GetDistanceToPoint(point); }
 
         /// <summary>As in the engine: false when the ray is parallel or points away; enter is then 0 or negative.</summary>
         public bool Raycast(Ray ray, out float enter)

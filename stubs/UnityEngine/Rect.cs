@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Rect: an axis-aligned 2D rectangle with real containment and overlap.
+// Stand-in for UnityEngine.Rect: an axis-aligned 2D rectangle with real containment.
 using System;
 
 namespace UnityEngine
@@ -14,7 +14,6 @@ namespace UnityEngine
         public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
 
         public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) { return new Rect(xmin, ymin, xmax - xmin, ymax - ymin); }
 
         public float x { get { return xMinValue; } set { xMinValue = value; } }
         public float y { get { return yMinValue; } set { yMinValue = value; } }
@@ -36,7 +35,6 @@ namespace UnityEngine
 
         public bool Contains(Vector2 point) { return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax; }
         public bool Contains(Vector3 point) { return Contains((Vector2)point); }
-        public bool Overlaps(Rect other) { return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax; }
 
         public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
         public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Renderer and its kinds (MeshRenderer, SkinnedMeshRenderer,
-// SpriteRenderer, LineRenderer): a renderer holds its materials and draws nothing. As in the engine,
+// SpriteRenderer): a renderer holds its materials and draws nothing. As in the engine,
 // `material`/`materials` give this renderer's own copies of the shared materials, made on first
 // access, while `sharedMaterial(s)` are the shared ones.
 using System.Linq;
@@ -14,11 +14,8 @@ namespace UnityEngine
         int instancedBy; // a clone made by Instantiate shares the materials but owns no copies yet
 
         public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
-        public bool isVisible { get { return isEnabled && gameObject.activeInHierarchy; } }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
-        public bool receiveShadows { get; set; } = true;
 
         public Material sharedMaterial
         {
@@ -109,17 +106,9 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        readonly System.Collections.Generic.Dictionary<int, float> blendShapeWeights = new System.Collections.Generic.Dictionary<int, float>();
-
         public Mesh sharedMesh { get; set; }
-        public Transform rootBone { get; set; }
         public Transform[] bones { get; set; } = new Transform[0];
         public Bounds localBounds { get; set; }
-        public bool updateWhenOffscreen { get; set; }
-
-        public float GetBlendShapeWeight(int index) { return blendShapeWeights.TryGetValue(index, out float w) ? w : 0f; }
-        public void SetBlendShapeWeight(int index, float value) { blendShapeWeights[index] = value; }
-        public void BakeMesh(Mesh mesh) { if (sharedMesh != null) mesh.vertices = sharedMesh.vertices; }
 
         internal override Bounds LocalBounds { get { return sharedMesh != null ? sharedMesh.bounds : localBounds; } }
     }
@@ -128,25 +117,7 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
 
         internal override Bounds LocalBounds { get { return sprite != null ? sprite.bounds : base.LocalBounds; } }
-    }
-
-    public class LineRenderer : Renderer
-    {
-        Vector3[] points = new Vector3[0];
-
-        public int positionCount { get { return points.Length; } set { System.Array.Resize(ref points, value); } }
-        public bool useWorldSpace { get; set; } = true;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-
-        public void SetPosition(int index, Vector3 position) { points[index] = position; }
-        public Vector3 GetPosition(int index) { return points[index]; }
-        public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.TextGenerator and TextGenerationSettings: text is measured roughly,
-// half the font size a character wide and the font size times line spacing a line high.
+// half the font size a character wide.
 namespace UnityEngine
 {
     public struct TextGenerationSettings
@@ -7,7 +7,6 @@ namespace UnityEngine
         public Font font;
         public Color color;
         public int fontSize;
-        public float lineSpacing;
         public bool richText;
         public float scaleFactor;
         public FontStyle fontStyle;
@@ -29,13 +28,6 @@ namespace UnityEngine
             int longest = 0;
             foreach (string line in (str ?? "").Split('\n')) longest = Mathf.Max(longest, line.Length);
             return longest * settings.fontSize * 0.5f * (settings.scaleFactor > 0f ? settings.scaleFactor : 1f);
-        }
-
-        public float GetPreferredHeight(string str, TextGenerationSettings settings)
-        {
-            if (string.IsNullOrEmpty(str)) return 0f;
-            float spacing = settings.lineSpacing > 0f ? settings.lineSpacing : 1f;
-            return str.Split('\n').Length * settings.fontSize * spacing * (settings.scaleFactor > 0f ? settings.scaleFactor : 1f);
         }
     }
 }

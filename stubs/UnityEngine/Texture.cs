@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14 }
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum FilterMode { Point, Bilinear, Trilinear }
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7 }
 
     public class Texture : Object
@@ -15,8 +14,6 @@ namespace UnityEngine
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public int anisoLevel { get; set; } = 1;
     }
 
     public class Texture2D : Texture
@@ -37,7 +34,6 @@ namespace UnityEngine
 
         /// <summary>A new 4x4 white texture each time, as the engine's built-in one.</summary>
         public static Texture2D whiteTexture { get { return Filled(Color.white, "UnityWhite"); } }
-        public static Texture2D blackTexture { get { return Filled(Color.black, "UnityBlack"); } }
 
         static Texture2D Filled(Color c, string name)
         {
@@ -74,11 +70,6 @@ namespace UnityEngine
         {
             if (x < 0 || y < 0 || x >= w || y >= h) return;
             pixels[y * w + x] = color;
-        }
-
-        public Color GetPixelBilinear(float u, float v)
-        {
-            return GetPixel(Mathf.FloorToInt(u * w), Mathf.FloorToInt(v * h));
         }
 
         public Color[] GetPixels() { return GetPixels(0, 0, w, h); }
@@ -178,8 +169,5 @@ namespace UnityEngine
 
         public bool Create() { return true; }
         public void Release() { }
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) { return new RenderTexture(width, height, depthBuffer); }
-        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 }

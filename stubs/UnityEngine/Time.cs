@@ -9,7 +9,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float time { get { return (float)now; } }
         public static float unscaledTime { get { return (float)unscaledNow; } }
-        public static float timeSinceLevelLoad { get { return (float)now; } }
         public static float realtimeSinceStartup { get { return (float)unscaledNow; } }
         public static float deltaTime { get { return FrameLength * timeScale; } }
         public static float unscaledDeltaTime { get { return FrameLength; } }

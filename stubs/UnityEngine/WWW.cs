@@ -49,8 +49,6 @@ namespace UnityEngine
         }
         public Texture2D textureNonReadable { get { return texture; } }
 
-        public void LoadImageIntoTexture(Texture2D tex) { if (data != null) tex.LoadImage(data); }
-
         public void Dispose() { }
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine.EventSystems
     public class UIBehaviour : MonoBehaviour
     {
         public bool IsActive() { return isActiveAndEnabled; }
-        public bool IsDestroyed() { return this == null; }
     }
 
     public class EventSystem : UIBehaviour
@@ -28,10 +27,7 @@ namespace UnityEngine.EventSystems
         }
 
         public int pixelDragThreshold { get; set; } = 10;
-        public bool sendNavigationEvents { get; set; } = true;
-        public GameObject firstSelectedGameObject { get; set; }
         public GameObject currentSelectedGameObject { get; private set; }
-        public bool alreadySelecting { get { return false; } }
 
         public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { currentSelectedGameObject = selected; }
@@ -54,8 +50,6 @@ namespace UnityEngine.EventSystems
                 return existing.Count == 0 || existing.Any(e => e.isActiveAndEnabled);
             }
         }
-
-        internal int DragThreshold { get { return pixelDragThreshold; } }
     }
 
     public abstract class AbstractEventData
@@ -72,7 +66,6 @@ namespace UnityEngine.EventSystems
 
         internal EventSystem eventSystem;
         public object currentInputModule { get; private set; }
-        public GameObject selectedObject { get; set; }
     }
 
     public struct RaycastResult
@@ -80,9 +73,7 @@ namespace UnityEngine.EventSystems
         public GameObject gameObject { get; set; }
         public float distance;
         public Vector3 worldPosition;
-        public Vector3 worldNormal;
         public Vector2 screenPosition;
-        public bool isValid { get { return gameObject != null; } }
     }
 
     public class PointerEventData : BaseEventData
@@ -99,7 +90,6 @@ namespace UnityEngine.EventSystems
         public GameObject pointerDrag { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
-        public List<GameObject> hovered = new List<GameObject>();
         public bool eligibleForClick { get; set; }
         public int pointerId { get; set; }
         public Vector2 position { get; set; }
@@ -107,7 +97,6 @@ namespace UnityEngine.EventSystems
         public Vector2 pressPosition { get; set; }
         public float clickTime { get; set; }
         public int clickCount { get; set; }
-        public Vector2 scrollDelta { get; set; }
         public bool useDragThreshold { get; set; } = true;
         public bool dragging { get; set; }
         public InputButton button { get; set; }
@@ -115,12 +104,9 @@ namespace UnityEngine.EventSystems
         public Camera pressEventCamera { get; set; }
 
         public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
-        public bool IsScrolling() { return scrollDelta.sqrMagnitude > 0f; }
     }
 
     public interface IEventSystemHandler { }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
@@ -129,9 +115,6 @@ namespace UnityEngine.EventSystems
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
     public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
-    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
-    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
-    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
 
     public static class ExecuteEvents
     {
@@ -139,8 +122,6 @@ namespace UnityEngine.EventSystems
 
         static T Pointer<T>(BaseEventData data) where T : class { return data as T; }
 
-        public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get { return (h, d) => h.OnPointerEnter(Pointer<PointerEventData>(d)); } }
-        public static EventFunction<IPointerExitHandler> pointerExitHandler { get { return (h, d) => h.OnPointerExit(Pointer<PointerEventData>(d)); } }
         public static EventFunction<IPointerDownHandler> pointerDownHandler { get { return (h, d) => h.OnPointerDown(Pointer<PointerEventData>(d)); } }
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get { return (h, d) => h.OnPointerUp(Pointer<PointerEventData>(d)); } }
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get { return (h, d) => h.OnPointerClick(Pointer<PointerEventData>(d)); } }
@@ -149,9 +130,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IDragHandler> dragHandler { get { return (h, d) => h.OnDrag(Pointer<PointerEventData>(d)); } }
         public static EventFunction<IEndDragHandler> endDragHandler { get { return (h, d) => h.OnEndDrag(Pointer<PointerEventData>(d)); } }
         public static EventFunction<IDropHandler> dropHandler { get { return (h, d) => h.OnDrop(Pointer<PointerEventData>(d)); } }
-        public static EventFunction<IScrollHandler> scrollHandler { get { return (h, d) => h.OnScroll(Pointer<PointerEventData>(d)); } }
-        public static EventFunction<ISelectHandler> selectHandler { get { return (h, d) => h.OnSelect(d); } }
-        public static EventFunction<IDeselectHandler> deselectHandler { get { return (h, d) => h.OnDeselect(d); } }
 
         /// <summary>The active and enabled components of the object that handle T.</summary>
         static List<T> Handlers<T>(GameObject target) where T : class, IEventSystemHandler

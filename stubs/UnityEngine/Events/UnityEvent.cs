@@ -14,7 +14,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal abstract UnityEventBase Copy();
-        public int GetPersistentEventCount() { return 0; }
         public abstract void RemoveAllListeners();
         /// <summary>Stand-in only: how many listeners were added and not removed.</summary>
         public abstract int ListenerCount { get; }

@@ -11,7 +11,6 @@ namespace UnityEngine.StandIn
 
         public static RuntimePlatform Platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage Language { get; set; } = SystemLanguage.English;
-        public static string Version { get; set; } = "1.0";
         public static string Identifier { get; set; } = "com.standin.game";
 
         /// <summary>Set when the game called Application.Quit.</summary>

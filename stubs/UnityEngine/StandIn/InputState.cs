@@ -1,5 +1,5 @@
-// Stand-in-only counterpart of UnityEngine.Input and UnityEngine.Screen: the host part (the start,
-// a test) moves the mouse, presses and releases mouse buttons and keys, and sizes the screen here.
+// Stand-in-only counterpart of UnityEngine.Input: the host part (the start, a test) moves the
+// mouse and presses and releases mouse buttons and keys here.
 // What was pressed or released between two frames shows as "down"/"up" for the whole next frame.
 using System.Collections.Generic;
 using System.Linq;
@@ -36,14 +36,6 @@ namespace UnityEngine.StandIn
         public static void PressKey(KeyCode key) { Press(key); }
         public static void ReleaseKey(KeyCode key) { Release(key); }
 
-        /// <summary>Sizes the screen that Screen, Camera and the UI read.</summary>
-        public static void SetScreen(int width, int height, float dpi = 160f)
-        {
-            Screen.width = width;
-            Screen.height = height;
-            Screen.dpi = dpi;
-        }
-
         static void Press(KeyCode key)
         {
             if (!held.Add(key)) return;
@@ -72,8 +64,6 @@ namespace UnityEngine.StandIn
         internal static bool IsHeld(KeyCode key) { return held.Contains(key); }
         internal static bool WentDown(KeyCode key) { Sync(); return down.Contains(key); }
         internal static bool WentUp(KeyCode key) { Sync(); return up.Contains(key); }
-        internal static bool AnyHeld() { return held.Count > 0; }
-        internal static bool AnyDown() { Sync(); return down.Count > 0; }
 
         static void Clear()
         {

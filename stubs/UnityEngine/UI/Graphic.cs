@@ -36,7 +36,6 @@ namespace UnityEngine.UI
             }
             set { assignedMaterial = value; }
         }
-        public bool raycastTarget { get; set; } = true;
 
         public RectTransform rectTransform
         {
@@ -51,43 +50,20 @@ namespace UnityEngine.UI
         public virtual Texture mainTexture { get { return null; } }
 
         public virtual void SetNativeSize() { }
-        public virtual void SetAllDirty() { }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetMaterialDirty() { }
-
-        /// <summary>Fades at once: the stand-in sets the end colour's alpha straight away.</summary>
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            Color c = color;
-            c.a = alpha;
-            color = c;
-        }
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-        {
-            color = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, color.a);
-        }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        public bool maskable { get; set; } = true;
-    }
+    public abstract class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
         float fill = 1f;
 
         public Sprite sprite { get; set; }
         public Sprite overrideSprite { get; set; }
         public Type type { get; set; }
-        public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
-        public int fillOrigin { get; set; }
-        public bool fillClockwise { get; set; } = true;
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
-        public bool preserveAspect { get; set; }
         public override Texture mainTexture { get { Sprite s = overrideSprite ?? sprite; return s != null ? s.texture : null; } }
 
         public override void SetNativeSize()
@@ -124,7 +100,6 @@ namespace UnityEngine.UI
         public TextAnchor alignment { get; set; }
         public bool supportRichText { get; set; } = true;
         public bool resizeTextForBestFit { get; set; }
-        public float lineSpacing { get; set; } = 1f;
         public HorizontalWrapMode horizontalOverflow { get; set; }
         public VerticalWrapMode verticalOverflow { get; set; }
 
@@ -132,30 +107,13 @@ namespace UnityEngine.UI
         {
             return new TextGenerationSettings
             {
-                font = font, color = color, fontSize = fontSize, lineSpacing = lineSpacing, richText = supportRichText,
+                font = font, color = color, fontSize = fontSize, richText = supportRichText,
                 scaleFactor = 1f, fontStyle = fontStyle, textAnchor = alignment, resizeTextForBestFit = resizeTextForBestFit,
                 horizontalOverflow = horizontalOverflow, verticalOverflow = verticalOverflow, generationExtents = extents,
                 pivot = rectTransform.pivot,
             };
         }
-
-        /// <summary>Roughly half the font size a character on one line.</summary>
-        public float preferredWidth { get { return value.Length * fontSize * 0.5f; } }
-        public float preferredHeight { get { return value.Length == 0 ? 0f : fontSize * lineSpacing * (value.Split('\n').Length); } }
-    }
-
-    public class Mask : UIBehaviour
-    {
-        public bool showMaskGraphic { get; set; } = true;
     }
 
     public class RectMask2D : UIBehaviour { }
-
-    public class Shadow : UIBehaviour
-    {
-        public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
-        public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
-    }
-
-    public class Outline : Shadow { }
 }

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.UI's controls: Selectable, Button (onClick called by a pointer click
-// delivered through StandIn.Pointer, when interactable), and ScrollRect (content, normalized
-// position and onValueChanged; it does not scroll by itself).
+// delivered through StandIn.Pointer, when interactable), and ScrollRect (content moved by a drag,
+// and onValueChanged; it does not scroll by itself).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -47,45 +47,21 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
-
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         OwnedEvent<ScrollRectEvent> changed;
-        Vector2 normalized;
 
         public RectTransform content { get; set; }
         public RectTransform viewport { get; set; }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
-        public MovementType movementType { get; set; } = MovementType.Elastic;
-        public bool inertia { get; set; } = true;
-        public float decelerationRate { get; set; } = 0.135f;
-        public float scrollSensitivity { get; set; } = 1f;
-        public Vector2 velocity { get; set; }
 
         public ScrollRectEvent onValueChanged { get { return changed.Get(this); } set { changed.Set(this, value); } }
 
-        /// <summary>Setting it moves nothing but tells the listeners, as a scroll would.</summary>
-        public Vector2 normalizedPosition
-        {
-            get { return normalized; }
-            set
-            {
-                if (normalized == value) return;
-                normalized = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-        public float horizontalNormalizedPosition { get { return normalized.x; } set { normalizedPosition = new Vector2(value, normalized.y); } }
-        public float verticalNormalizedPosition { get { return normalized.y; } set { normalizedPosition = new Vector2(normalized.x, value); } }
-
-        public void StopMovement() { velocity = Vector2.zero; }
-
         public virtual void OnBeginDrag(PointerEventData eventData) { }
 
-        /// <summary>A drag moves the content by the pointer's movement along the allowed axes, and tells the listeners.</summary>
+        /// <summary>A drag moves the content by the pointer's movement along the allowed axes, and tells the listeners (the stand-in keeps no normalized position: they get zero).</summary>
         public virtual void OnDrag(PointerEventData eventData)
         {
             if (!IsActive() || content == null) return;
@@ -93,7 +69,7 @@ namespace UnityEngine.UI
             if (!horizontal) d.x = 0f;
             if (!vertical) d.y = 0f;
             content.anchoredPosition += d;
-            onValueChanged.Invoke(normalized);
+            onValueChanged.Invoke(Vector2.zero);
         }
 
         public virtual void OnEndDrag(PointerEventData eventData) { }
