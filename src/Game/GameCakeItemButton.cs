@@ -92,7 +92,22 @@ namespace Game
 			}
 		}
 
-		public void SetSelectStatus(bool select)
+		/// <summary>
+		/// A locked item runs its unlock flow and ends the drag at once instead of starting it;
+		/// tells whether it did.
+		/// </summary>
+		protected bool UnlockInsteadOfDrag()
+		{
+			if (m_StateControl == null || m_StateControl.IsPurchased)
+			{
+				return false;
+			}
+			m_StateControl.Work();
+			base.OnCCDragEnd(null);
+			return true;
+		}
+
+				public void SetSelectStatus(bool select)
 		{
 			if (m_SelectObj != null)
 			{

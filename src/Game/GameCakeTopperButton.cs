@@ -29,10 +29,8 @@ namespace Game
 
 		protected override void OnStartDarg()
 		{
-			if (m_StateControl != null && !m_StateControl.IsPurchased)
+			if (UnlockInsteadOfDrag())
 			{
-				m_StateControl.Work();
-				base.OnCCDragEnd(null);
 				return;
 			}
 			base.OnStartDarg();
