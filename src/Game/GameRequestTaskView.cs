@@ -38,17 +38,7 @@ namespace Game
 		/// </summary>
 		public void Init()
 		{
-			List<CustomerRequestSubIcon> requests = bakeryCommonData.m_RequestSubIcons;
-			for (int i = 0; i < m_SubIcons.Length; i++)
-			{
-				bool used = i < requests.Count;
-				m_SubIcons[i].gameObject.SetActive(used);
-				m_SubIconChecks[i].SetActive(false);
-				if (used)
-				{
-					m_SubIcons[i].sprite = Resources.Load<Sprite>(requests[i].m_IconPath);
-				}
-			}
+			CustomerRequestSubIcon.ShowIcons(bakeryCommonData.m_RequestSubIcons, m_SubIcons, m_SubIconChecks);
 			m_Panel.SetActive(false);
 			StartCoroutine(LoadPlayerIcon(bakeryCommonData.m_PlayerIconPath));
 		}
