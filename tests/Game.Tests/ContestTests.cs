@@ -26,11 +26,7 @@ namespace Game.Tests
         /// <summary>A fresh game: scene 1 up, the map entered, the map tutorial over.</summary>
         static void MainScene()
         {
-            GameWorld.NewDataFolder();
-            Scenes.Install();
-            Scenes.BuildMain();
-            Player.Step(2);
-            typeof(GameCenterData).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            GameWorld.BootMain(true);
             Record.guideIndex = 8;
         }
 

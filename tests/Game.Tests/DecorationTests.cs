@@ -109,10 +109,7 @@ namespace Game.Tests
 
         void Build(Action<GameGlobalData> tweak = null)
         {
-            GameWorld.NewDataFolder();
-            Scenes.Install();
-            Scenes.BuildMain();
-            Player.Step(2);
+            GameWorld.BootMain(true);
             global = TallenorRoot.GetInstance<GameGlobalData>();
             bakery = TallenorRoot.GetInstance<GameBakeryCommonData>();
             tweak?.Invoke(global);

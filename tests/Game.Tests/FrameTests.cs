@@ -11,17 +11,10 @@ namespace Game.Tests
 {
     public class FrameTests
     {
-        static void BootMain()
-        {
-            GameWorld.NewDataFolder();
-            Scenes.BuildMain();
-            Player.Step(2);
-        }
-
         [Fact]
         public void EnteringAScene_SwitchesModulesAndSceneIds()
         {
-            BootMain();
+            GameWorld.BootMain();
             var global = TallenorRoot.GetInstance<GameGlobalData>();
             Assert.Equal(TallenorSceneID.Map, global.CurSceneID);
 
@@ -43,7 +36,7 @@ namespace Game.Tests
         [Fact]
         public void EnterScene_IsIgnoredWhileASwitchIsRunning()
         {
-            BootMain();
+            GameWorld.BootMain();
             TallenorMainController.EnterScene(TallenorSceneID.Contest);
             TallenorMainController.EnterScene(TallenorSceneID.Bakery_Common);
             Player.Step(2);
@@ -63,7 +56,7 @@ namespace Game.Tests
         [Fact]
         public void Popup_ShownByKey_ButtonsReportKeys_CloseReportsThePopupKey()
         {
-            BootMain();
+            GameWorld.BootMain();
             MakePopupPrefab("RatePopup");
             var closed = new List<string>();
             var clicked = new List<string>();
@@ -87,7 +80,7 @@ namespace Game.Tests
         [Fact]
         public void BackKey_ClosesOnlyThePopupOnTop()
         {
-            BootMain();
+            GameWorld.BootMain();
             MakePopupPrefab("First");
             MakePopupPrefab("Second");
             var closed = new List<string>();

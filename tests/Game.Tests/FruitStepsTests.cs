@@ -22,10 +22,7 @@ namespace Game.Tests
 
         static List<CakeStep> Boot()
         {
-            GameWorld.NewDataFolder();
-            Scenes.Install();
-            Scenes.BuildMain();
-            Player.Step(2);
+            GameWorld.BootMain(true);
             GameObject guide = ResourceStore.NewPrefab("cake_guide");
             guide.AddComponent<RectTransform>();
             CakeGuide g = guide.AddComponent<CakeGuide>();

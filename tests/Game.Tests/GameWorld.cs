@@ -28,6 +28,15 @@ namespace Game.Tests
             MakeRoot();
         }
 
+        /// <summary>A fresh engine with scene 1 built and started; with scenes, the scenes the game enters are built too.</summary>
+        public static void BootMain(bool withScenes = false)
+        {
+            NewDataFolder();
+            if (withScenes) Scenes.Install();
+            Scenes.BuildMain();
+            Player.Step(2);
+        }
+
         public static void MakeRoot()
         {
             new GameObject("TallenorRoot").AddComponent<TallenorRoot>();

@@ -17,13 +17,6 @@ namespace Game.Tests
             protected override void OnDrag(DragGesture pDragGesture) { Phases.Add(pDragGesture.Phase); }
         }
 
-        static void BootMain()
-        {
-            GameWorld.NewDataFolder();
-            Scenes.BuildMain();
-            Player.Step(2);
-        }
-
         static T UIObject<T>(string name) where T : Component
         {
             var go = new GameObject(name, typeof(RectTransform));
@@ -69,7 +62,7 @@ namespace Game.Tests
         [Fact]
         public void Drag_ReachesAListeningStep_AndNothingWhileTouchIsOff()
         {
-            BootMain();
+            GameWorld.BootMain();
             var (probe, heard) = ListenToFingers();
 
             Swipe(new Vector2(100, 100), new Vector2(150, 100), new Vector2(200, 100));
@@ -85,7 +78,7 @@ namespace Game.Tests
         [Fact]
         public void FingerControl_ForceEnable_HandsEventsOnWhileTouchIsOff()
         {
-            BootMain();
+            GameWorld.BootMain();
             var (probe, heard) = ListenToFingers();
             TallenorMainController.Instance.TouchEnable = false;
             TallenorMainController.FingerControl.ForceEnable = true;
@@ -102,7 +95,7 @@ namespace Game.Tests
         [Fact]
         public void CCButton_PressScalesAndReports_ClickReports_DisabledDoesNothing()
         {
-            BootMain();
+            GameWorld.BootMain();
             var button = UIObject<CCButton>("Manual");
             var pressed = new List<bool>();
             int clicks = 0;
@@ -125,7 +118,7 @@ namespace Game.Tests
         [Fact]
         public void CCDragButton_FollowsTheFingerWithTouchOff_AndGlidesBack()
         {
-            BootMain();
+            GameWorld.BootMain();
             var button = UIObject<CCDragButton>("Stirrer");
             button.transform.localPosition = new Vector3(100, 100, 0);
             Player.Step(1);
@@ -158,7 +151,7 @@ namespace Game.Tests
         [Fact]
         public void ScrollDragButton_PulledAcrossLeavesTheStrip_AlongScrollsIt()
         {
-            BootMain();
+            GameWorld.BootMain();
             var (strip, button) = Strip();
             Player.Step(1);
 
@@ -190,7 +183,7 @@ namespace Game.Tests
         [Fact]
         public void ProgressBar_SlidesIn_FillsByAddPersent_AndReportsFinishedOnce()
         {
-            BootMain();
+            GameWorld.BootMain();
             CakeStirrerProcess bar = MakeBar();
             var mask = (RectTransform)bar.transform.Find("Mask");
             int finished = 0;
@@ -210,7 +203,7 @@ namespace Game.Tests
         [Fact]
         public void ProgressBar_SetPercentReportsEachFullCall_HideRemovesIt()
         {
-            BootMain();
+            GameWorld.BootMain();
             CakeStirrerProcess bar = MakeBar();
             var scores = new List<float>();
             int finished = 0;
@@ -230,7 +223,7 @@ namespace Game.Tests
         [Fact]
         public void FrameAnimation_StepsTheClipAFrameACall_AndReportsFinished()
         {
-            BootMain();
+            GameWorld.BootMain();
             var go = new GameObject("Sieve");
             Animation anim = Clips(go, ("shake", 2f));
             var frames = go.AddComponent<CCFrameAniamtion>();
@@ -261,7 +254,7 @@ namespace Game.Tests
         [Fact]
         public void CakeGuide_DragArrowSlidesDown_AndStops()
         {
-            BootMain();
+            GameWorld.BootMain();
             CakeGuide guide = MakeGuide();
             Transform arrow = guide.transform.Find("m_DragGuide");
             guide.ShowDragGuide(new Vector3(300, 300, 0), GuideArrowType.Down);
@@ -279,7 +272,7 @@ namespace Game.Tests
         [Fact]
         public void CakeGuide_RotateHintDimsWhilePressed_AndComesBackAfterFiveIdleSeconds()
         {
-            BootMain();
+            GameWorld.BootMain();
             CakeGuide guide = MakeGuide();
             Image rotate = guide.transform.Find("m_RotateGuide").GetComponent<Image>();
             guide.ShowRotateGuide(new Vector3(200, 200, 0));
@@ -303,7 +296,7 @@ namespace Game.Tests
         [Fact]
         public void CakeGuide_ShakeHintBlinks_AndStopsAfterTwentyOneFrames()
         {
-            BootMain();
+            GameWorld.BootMain();
             CakeGuide guide = MakeGuide();
             Image shake = guide.transform.Find("m_ShakeGuide").GetComponent<Image>();
             guide.ShowShakeDragGuide(new Vector3(100, 100, 0), Vector3.right, Vector3.up);
@@ -321,7 +314,7 @@ namespace Game.Tests
         [Fact]
         public void CakeRotateGuide_SlidesItsFingerFromStartToEnd()
         {
-            BootMain();
+            GameWorld.BootMain();
             var root = new GameObject("CakeRotateGuide");
             root.SetActive(false);
             var rotateGuide = root.AddComponent<CakeRotateGuide>();
@@ -350,7 +343,7 @@ namespace Game.Tests
         [Fact]
         public void SceneGuide_TapAreaRunsItsCallback_AndANewGuideFollowsADestroyedOne()
         {
-            BootMain();
+            GameWorld.BootMain();
             CCGuideManager guide = Game.GameGenericSceneBase.Guide;
             Assert.Same(TallenorMainController.Canvas_UI.transform, guide.transform.parent);
             int taps = 0;
@@ -378,7 +371,7 @@ namespace Game.Tests
         [Fact]
         public void StoveSwitch_PlaysItsClip_AndFadesTheLightInAndOut()
         {
-            BootMain();
+            GameWorld.BootMain();
             var go = new GameObject("StoveSwitch");
             var control = go.AddComponent<GameSwitchControl>();
             Animation anim = Clips(go, ("on", 0.5f), ("off", 0.5f));
@@ -402,7 +395,7 @@ namespace Game.Tests
         [Fact]
         public void MixerSwitch_TurnsOnAndOffAfterItsClip_AndRunsItsCallbacks()
         {
-            BootMain();
+            GameWorld.BootMain();
             var go = new GameObject("MixerSwitch");
             go.SetActive(false);
             Clips(go, ("on", 0.5f), ("off", 0.5f));
@@ -434,7 +427,7 @@ namespace Game.Tests
         [Fact]
         public void Effects_DestroyThemselves_WhenTheirTimeOrParticlesAreOver()
         {
-            BootMain();
+            GameWorld.BootMain();
             var timed = new GameObject("Smoke").AddComponent<AutoDelayDestory>();
             var burst = new GameObject("Burst");
             var particles = burst.AddComponent<ParticleSystem>();
@@ -455,7 +448,7 @@ namespace Game.Tests
         [Fact]
         public void UVAnimation_ScrollsTheTextureWhileShown()
         {
-            BootMain();
+            GameWorld.BootMain();
             var go = new GameObject("Milk");
             go.AddComponent<MeshRenderer>().material = new Material((Shader)null);
             var uv = go.AddComponent<GameUVAnimation>();
@@ -479,7 +472,7 @@ namespace Game.Tests
         [Fact]
         public void AnimationTest_KeyPReplaysItsClip()
         {
-            BootMain();
+            GameWorld.BootMain();
             var go = new GameObject("Model");
             go.SetActive(false);
             Animation anim = Clips(go, ("idle", 1f));

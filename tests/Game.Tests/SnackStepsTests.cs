@@ -17,9 +17,7 @@ namespace Game.Tests
 
         void Boot(RecipeItemID recipe)
         {
-            GameWorld.NewDataFolder();
-            Scenes.BuildMain();
-            Player.Step(2);
+            GameWorld.BootMain();
             TallenorRoot.GetInstance<GameGlobalData>().m_CurRecipeItemID = recipe;
             TallenorRoot.GetInstance<CakeStepFinishedSingal>().AddListener(finished.Add);
             GameObject guide = ResourceStore.NewPrefab("cake_guide");

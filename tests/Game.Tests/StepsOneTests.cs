@@ -100,9 +100,7 @@ namespace Game.Tests
         /// <summary>The kitchen: main scene, hint and bar prefabs, the bowl, the stove and oven switches.</summary>
         public StepsOneTests()
         {
-            GameWorld.NewDataFolder();
-            Scenes.BuildMain();
-            Player.Step(2);
+            GameWorld.BootMain();
             Wire(Prefab<CakeGuide>("cake_guide"));
             Wire(Prefab<CakeStirrerProcess>("cake_stirrer_bar")).gameObject.AddComponent<RectTransform>();
             Wire(Prefab<GameCakeColorTextureControl>("CakeTextureControl"));
