@@ -2,8 +2,7 @@
 // objects the scene holds, with the serialized fields wired as the scene would, and the prefabs the
 // bakery loads from Resources (the shop, the roles, the bowl, the cake and its decoration buttons,
 // the finish cameras, the food boxes and hand-over animations, the coin and experience pickups).
-// Kept plain: the production steps' own prefabs are the step tests' business; the visit passes
-// production by the scene's Skip button.
+// The production steps' kits are in StepKits.cs and SnackKits.cs.
 using CameraTransitions;
 using Game;
 using UnityEngine;
@@ -42,6 +41,7 @@ public static partial class Scenes
         UIButton(canvasGo, "Skip");
 
         var steps = Child(root, "CakeStepControl").AddComponent<GameCakeStepControl>();
+        SnackScene(root, steps);
         GameCakeDecorationControl decoration = DecorationStage(root, canvasGo, out GameCakeDecorationUIControl decorationUI);
 
         var sm = Child(root, "GameBakeryCommonSceneManage").AddComponent<GameBakeryCommonSceneManage>();
@@ -209,7 +209,8 @@ public static partial class Scenes
     /// <summary>The prefabs the bakery loads.</summary>
     static void PutBakeryAssets()
     {
-        for (int shop = 1; shop <= 12; shop++) ResourceStore.NewPrefab(string.Format("BakeryScene_{0:D3}", shop));
+        PutStepKits();
+        PutSnackKits();
         foreach (string role in new[] { "tallenor", "customer_girl", "customer_boy" })
         {
             GameObject model = Child(ResourceStore.NewPrefab("role/" + role), "model");
