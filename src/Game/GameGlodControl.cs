@@ -44,6 +44,9 @@ namespace Game
 		[Inject]
 		public TallenorStoreUpdateStateSignal storeUpdateStateSignal{ get; set; }
 
+		[Inject]
+		public GameGlobalData globalData{ get; set; }
+
 		protected override void Start ()
 		{
 			base.Start ();
@@ -56,14 +59,24 @@ namespace Game
 			base.AddListeners ();
 			storeUpdateStateSignal.AddListener (OnStoreUpdateState);
             glodBuyItemSignal.AddListener(RemoveGlod);
+            globalData.updateGoldAndExpSignal.AddListener(OnGoldAndExpUpdated);
 		}
 
 		protected override void RemoveListeners ()
 		{
             storeUpdateStateSignal.RemoveListener (OnStoreUpdateState);
             glodBuyItemSignal.RemoveListener(RemoveGlod);
+            globalData.updateGoldAndExpSignal.RemoveListener(OnGoldAndExpUpdated);
 			base.RemoveListeners ();
 		}
+
+        /// <summary>
+        /// Coins added straight to the saved total (an achievement's reward) show at once.
+        /// </summary>
+        void OnGoldAndExpUpdated(int addGold)
+        {
+            ForceUpdateGold();
+        }
 
         /// <summary>
         /// Stops any coin animation, snaps the shown value to the saved total and turns touch back

@@ -75,6 +75,8 @@ namespace Game
 			goldControl.AddGoldToDB (-curBuildingData.needCoin);
 			GameFlurry.Instance.SentCoinSpentFlurry ("Map_" + curBuildingData.targetStore + "_Unlock");
 			recordStateModel.curUserLevel = curBuildingData.userLevel;
+			// One shop a level: the level is the number of open shops.
+			GameCenterData.Instance.SetOpenBakeryStoreAchievements (recordStateModel.curUserLevel);
 			MapBuildingData pNextData = mapData.GetBuildingDataByLevel (curBuildingData.userLevel + 1);
 			if (pNextData != null) {
 				recordStateModel.totalExpValue = pNextData.totalExp;

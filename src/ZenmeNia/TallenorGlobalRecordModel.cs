@@ -3,8 +3,8 @@ using TabTale;
 namespace ZenmeNia
 {
 	/// <summary>
-	/// The app-wide record kept across sessions: play time, session count, the funnel's scene count
-	/// and whether the first-time flow is over. Every setter saves at once.
+	/// The app-wide record kept across sessions: play time in seconds, session count, the funnel's
+	/// scene count and whether the first-time flow is over. Every setter saves at once.
 	/// </summary>
 	public class TallenorGlobalRecordModel : StateModel<TallenorGlobalRecordModel.RecordData>
 	{

@@ -8,8 +8,8 @@ namespace ZenmeNia
 	/// <summary>
 	/// The lock of one item button. An RV item stays locked until a rewarded video is watched to
 	/// the end (a temporary unlock), an IAP item until the item or the all-items pack is bought;
-	/// a Currency item and a Non item are never locked. The label over the button shows the lock,
-	/// the price or nothing, as GetLabelState says.
+	/// a Currency item and a Non item are never locked. The lock label shows while the item is
+	/// locked (with the get-free label for an RV item); the price label as GetLabelState says.
 	/// </summary>
 	public class TallenorLockableStateControl : GameView, ITallenorLockableStateControl
 	{
@@ -136,11 +136,11 @@ namespace ZenmeNia
 			m_LabelState = GetLabelState();
 			if (m_LockLabel != null)
 			{
-				m_LockLabel.SetActive(m_LabelState == LabelState.Lock);
+				m_LockLabel.SetActive(IsLocked);
 			}
 			if (m_GetFreeLabel != null)
 			{
-				m_GetFreeLabel.SetActive(m_LabelState == LabelState.Lock && m_StateData.lockType == TallenorLockType.RV);
+				m_GetFreeLabel.SetActive(IsLocked && m_StateData.lockType == TallenorLockType.RV);
 			}
 			if (m_PriceLabel != null)
 			{

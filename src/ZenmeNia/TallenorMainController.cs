@@ -54,6 +54,7 @@ namespace ZenmeNia
 		readonly List<AppModalView> m_OpenPopupViews = new List<AppModalView>();
 		TallenorSceneModuleBase m_CurModule;
 		GameGenericSceneBase m_CurScene;
+		float m_PlaySeconds;
 
 		void Awake()
 		{
@@ -71,7 +72,22 @@ namespace ZenmeNia
 
 		void Start()
 		{
+			// Each start of the game is one session.
+			TallenorRoot.GetInstance<TallenorGlobalRecordModel>().SessionNumber++;
 			EnterScene(m_FirstScene);
+		}
+
+		/// <summary>
+		/// Adds the play time to the record in whole seconds, the unit the analytics events report.
+		/// </summary>
+		void Update()
+		{
+			m_PlaySeconds += Time.unscaledDeltaTime;
+			if (m_PlaySeconds >= 1f)
+			{
+				m_PlaySeconds -= 1f;
+				TallenorRoot.GetInstance<TallenorGlobalRecordModel>().GameDuration++;
+			}
 		}
 
 		void OnDestroy()
