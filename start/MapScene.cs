@@ -1,6 +1,6 @@
 // The host part's map scene (TallenorSceneID.Map, loaded by name "Map"): the objects the scene
 // holds, with the serialized fields wired as the scene would, and the prefabs the map loads from
-// Resources (its popups, the talk bubble, the portrait phone, the roles, the cars).
+// Resources (its popups, the talk bubble, the portrait phone, the roles, the cars, the reward icons).
 using Game;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -246,11 +246,20 @@ public static partial class Scenes
         carControl.firstWheelTrans = Child(car, "Wheel1").transform;
         carControl.secondWheelTrans = Child(car, "Wheel2").transform;
 
-        GameObject flyNumber = ResourceStore.NewPrefab("Text_FlyPrice");
-        Player.SetField(flyNumber.AddComponent<GameFlyNumberControl>(), "m_text", Label(flyNumber, "Number"));
+        PutRewardIcons();
 
         GameObject rateUs = ResourceStore.NewPrefab("Panel_RateUSPop");
         rateUs.AddComponent<TallenorGenericPopupBase>();
         CloseButton(rateUs);
+    }
+
+    /// <summary>The flying number (its text on its RectTransform root) and the coin and star icons that rewards fly.</summary>
+    static void PutRewardIcons()
+    {
+        GameObject flyNumber = ResourceStore.NewPrefab("Text_FlyPrice");
+        flyNumber.AddComponent<RectTransform>();
+        Player.SetField(flyNumber.AddComponent<GameFlyNumberControl>(), "m_text", flyNumber.AddComponent<Text>());
+        foreach (string icon in new[] { "Gold_Prefab", "Star_Prefab" })
+            ResourceStore.NewPrefab(icon).AddComponent<CommonIconEvent>();
     }
 }

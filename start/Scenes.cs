@@ -23,9 +23,10 @@ public static partial class Scenes
         else if ("Bakery_Common".Equals(scene)) BuildBakery();
     }
 
-    /// <summary>Scene 1: the main controller with its cameras and UI canvas.</summary>
+    /// <summary>Scene 1: the main controller with its cameras and UI canvas (seen by the orthographic, pixel-sized UI camera), and the popups any scene opens.</summary>
     public static TallenorMainController BuildMain()
     {
+        PutPopups();
         var root = new GameObject("TallenorMainController");
         root.SetActive(false);
 
@@ -40,17 +41,23 @@ public static partial class Scenes
 
         var controller = root.AddComponent<TallenorMainController>();
         Player.SetField(controller, "m_MainCamera", mainCamera.AddComponent<Camera>());
-        Player.SetField(controller, "m_UICamera", uiCamera.AddComponent<Camera>());
-        Player.SetField(controller, "m_CanvasUI", canvas.AddComponent<Canvas>());
+        var uiCam = uiCamera.AddComponent<Camera>();
+        uiCam.orthographic = true;
+        uiCam.orthographicSize = Screen.height / 2f;
+        Player.SetField(controller, "m_UICamera", uiCam);
+        var canvasUI = canvas.AddComponent<Canvas>();
+        canvasUI.worldCamera = uiCam;
+        Player.SetField(controller, "m_CanvasUI", canvasUI);
         root.SetActive(true);
         return controller;
     }
 
     /// <summary>The contest scene: its manager with the talk bubble, the skip button, the vote step
     /// (title, VS badge, two vote buttons with their shares, six round ticks, two plates) and three
-    /// result podiums, the countdown and an event system.</summary>
+    /// result podiums, the countdown and an event system; and the popups it opens.</summary>
     public static ContestSceneManager BuildContest()
     {
+        PutContestPopups();
         var root = new GameObject("ContestScene");
         root.SetActive(false);
         ContestChild(root, "EventSystem").AddComponent<EventSystem>();

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Object: the base of engine objects, with the engine's null check for
 // destroyed objects, deferred Destroy, Instantiate (a clone of the whole hierarchy whose inner
-// references point at the clones) and FindObjectOfType.
+// references and event listeners point at the clones) and FindObjectOfType.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -167,12 +167,19 @@ namespace UnityEngine
             return f.IsPublic || f.IsDefined(typeof(SerializeField));
         }
 
+        /// <summary>A listener whose target lies inside the clone calls the clone's copy.</summary>
+        static Delegate Repoint(Delegate d, Dictionary<Object, Object> map)
+        {
+            return d.Target is Object t && map.TryGetValue(t, out Object mapped) ? Delegate.CreateDelegate(d.GetType(), mapped, d.Method) : d;
+        }
+
         static object CopyValue(object value, Dictionary<Object, Object> map, bool shallow)
         {
             switch (value)
             {
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out Object mapped) ? mapped : o;
+                case Events.IRepointed e: return e.Repointed(d => Repoint(d, map));
                 case string _: return value;
                 case Array array:
                     {

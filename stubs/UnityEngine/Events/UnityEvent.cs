@@ -1,8 +1,10 @@
 // Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent with up to two arguments,
 // whose listeners are called in the order they were added. As in the engine, a clone made by
-// Instantiate has its own event with the same listeners (see UI.Button.onClick).
+// Instantiate has its own event with the same listeners (see UI.Button.onClick); a listener whose
+// target lies inside the cloned object points at the clone's copy, as a persistent listener does.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -13,7 +15,8 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        internal abstract UnityEventBase Copy();
+        /// <summary>A copy with the same listeners, each passed through repoint when given.</summary>
+        internal abstract UnityEventBase Copy(Func<Delegate, Delegate> repoint = null);
         public abstract void RemoveAllListeners();
         /// <summary>Stand-in only: how many listeners were added and not removed.</summary>
         public abstract int ListenerCount { get; }
@@ -30,10 +33,10 @@ namespace UnityEngine.Events
         public override int ListenerCount { get { return listeners.Count; } }
         public void Invoke() { foreach (UnityAction l in listeners.ToArray()) l(); }
 
-        internal override UnityEventBase Copy()
+        internal override UnityEventBase Copy(Func<Delegate, Delegate> repoint = null)
         {
             var copy = (UnityEvent)MemberwiseClone();
-            copy.listeners = new List<UnityAction>(listeners);
+            copy.listeners = listeners.Select(l => repoint == null ? l : (UnityAction)repoint(l)).ToList();
             return copy;
         }
     }
@@ -49,10 +52,10 @@ namespace UnityEngine.Events
         public override int ListenerCount { get { return listeners.Count; } }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> l in listeners.ToArray()) l(arg0); }
 
-        internal override UnityEventBase Copy()
+        internal override UnityEventBase Copy(Func<Delegate, Delegate> repoint = null)
         {
             var copy = (UnityEvent<T0>)MemberwiseClone();
-            copy.listeners = new List<UnityAction<T0>>(listeners);
+            copy.listeners = listeners.Select(l => repoint == null ? l : (UnityAction<T0>)repoint(l)).ToList();
             return copy;
         }
     }
@@ -68,27 +71,39 @@ namespace UnityEngine.Events
         public override int ListenerCount { get { return listeners.Count; } }
         public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> l in listeners.ToArray()) l(arg0, arg1); }
 
-        internal override UnityEventBase Copy()
+        internal override UnityEventBase Copy(Func<Delegate, Delegate> repoint = null)
         {
             var copy = (UnityEvent<T0, T1>)MemberwiseClone();
-            copy.listeners = new List<UnityAction<T0, T1>>(listeners);
+            copy.listeners = listeners.Select(l => repoint == null ? l : (UnityAction<T0, T1>)repoint(l)).ToList();
             return copy;
         }
     }
 
+    /// <summary>What Instantiate copies with the clone's listeners re-pointed.</summary>
+    internal interface IRepointed
+    {
+        object Repointed(Func<Delegate, Delegate> repoint);
+    }
+
     /// <summary>Holds a component's event so that an Instantiate clone gets its own copy.</summary>
-    internal struct OwnedEvent<T> where T : UnityEventBase, new()
+    internal struct OwnedEvent<T> : IRepointed where T : UnityEventBase, new()
     {
         T value;
         int owner;
 
         public T Get(Object component)
         {
-            if (value == null) { value = new T(); owner = component.GetInstanceID(); }
+            if (value == null || owner == 0) { value = value ?? new T(); owner = component.GetInstanceID(); }
             else if (owner != component.GetInstanceID()) { value = (T)value.Copy(); owner = component.GetInstanceID(); }
             return value;
         }
 
         public void Set(Object component, T e) { value = e; owner = component.GetInstanceID(); }
+
+        /// <summary>The clone's own copy, owned by the first component that reads it.</summary>
+        public object Repointed(Func<Delegate, Delegate> repoint)
+        {
+            return new OwnedEvent<T> { value = value == null ? null : (T)value.Copy(repoint) };
+        }
     }
 }
