@@ -167,10 +167,17 @@ namespace UnityEngine
             return f.IsPublic || f.IsDefined(typeof(SerializeField));
         }
 
-        /// <summary>A listener whose target lies inside the clone calls the clone's copy.</summary>
+        /// <summary>A listener whose target lies inside the clone calls the clone's copy (a lambda, with what it captures from inside the clone).</summary>
         static Delegate Repoint(Delegate d, Dictionary<Object, Object> map)
         {
-            return d.Target is Object t && map.TryGetValue(t, out Object mapped) ? Delegate.CreateDelegate(d.GetType(), mapped, d.Method) : d;
+            object target = d.Target;
+            if (target is Object t) return map.TryGetValue(t, out Object mapped) ? Delegate.CreateDelegate(d.GetType(), mapped, d.Method) : d;
+            if (target == null || !target.GetType().IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false)) return d;
+            FieldInfo[] inner = target.GetType().GetFields(FieldFlags).Where(f => f.GetValue(target) is Object o && map.ContainsKey(o)).ToArray();
+            if (inner.Length == 0) return d;
+            object closure = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, null);
+            foreach (FieldInfo f in inner) f.SetValue(closure, map[(Object)f.GetValue(target)]);
+            return Delegate.CreateDelegate(d.GetType(), closure, d.Method);
         }
 
         static object CopyValue(object value, Dictionary<Object, Object> map, bool shallow)

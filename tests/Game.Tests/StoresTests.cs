@@ -20,17 +20,8 @@ namespace Game.Tests
 
         public void Dispose() { Console.SetOut(console); }
 
-        /// <summary>Scene 1 with a pixel-sized orthographic UI camera behind the canvas, the first scene entered.</summary>
-        static void MainScene()
-        {
-            GameWorld.NewDataFolder();
-            Scenes.BuildMain();
-            Camera ui = TallenorMainController.UICamera;
-            ui.orthographic = true;
-            ui.orthographicSize = Screen.height / 2f;
-            TallenorMainController.Canvas_UI.worldCamera = ui;
-            Player.Step(2);
-        }
+        /// <summary>Scene 1 as the start builds it, the first scene entered.</summary>
+        static void MainScene() { GameWorld.BootMain(); }
 
         static T Button<T>(Transform parent, string key, TallenorUIButtonID id = TallenorUIButtonID.None) where T : TallenorUINormalButton
         {
@@ -49,17 +40,6 @@ namespace Game.Tests
             return go;
         }
 
-        /// <summary>The store prefab: content with a product button, the mini store's buy button and a close button.</summary>
-        static void PutStore<T>(string path) where T : Component
-        {
-            GameObject prefab = ResourceStore.NewPrefab(path);
-            GameObject content = Child(prefab.transform, "Content");
-            Player.SetField(prefab.AddComponent<T>(), "m_Content", content);
-            Button<TallenorUINormalButton>(content.transform, "NoAds");
-            Button<TallenorUINormalButton>(content.transform, "Buy");
-            Button<TallenorUINormalButton>(content.transform, "Close", TallenorUIButtonID.Popup_Close);
-        }
-
         static void Click(string name)
         {
             Pointer.Click(GameObject.Find(name));
@@ -70,7 +50,6 @@ namespace Game.Tests
         public void MainStore_OpensFromItsButtonLogsClicksAndAnUnpaidPurchaseUnlocksNothing()
         {
             MainScene();
-            PutStore<GameMainStorePopManager>(TallenorMainController.MainStorePopupName);
             int updates = 0;
             TallenorRoot.GetInstance<TallenorStoreUpdateStateSignal>().AddListener(() => updates++);
 
@@ -96,7 +75,6 @@ namespace Game.Tests
         public void MiniStore_OpensForItsProductAndAnUnpaidBuyLeavesItLockedAndOpen()
         {
             MainScene();
-            PutStore<GameMiniStorePopManager>(TallenorMainController.MiniStorePopupName);
 
             TallenorMainController.Instance.ShowMiniStorePopup(TallenorStoreID.Makers, TallenorMiniStoreOpenType.ItemClickMiniStore);
             Player.StepSeconds(0.5f);
@@ -113,7 +91,6 @@ namespace Game.Tests
         public void Store_APaidAnswerIsKeptInTheStoreLoggedAsAPurchaseAndClosesTheMiniStore()
         {
             MainScene();
-            PutStore<GameMiniStorePopManager>(TallenorMainController.MiniStorePopupName);
             TallenorMainController.Instance.ShowMiniStorePopup(TallenorStoreID.Coins, TallenorMiniStoreOpenType.ItemClickMiniStore);
             Player.StepSeconds(0.5f);
 
@@ -139,8 +116,6 @@ namespace Game.Tests
         public void Store_OnlyOneStoreOpensAtATime()
         {
             MainScene();
-            PutStore<GameMainStorePopManager>(TallenorMainController.MainStorePopupName);
-            PutStore<GameMiniStorePopManager>(TallenorMainController.MiniStorePopupName);
 
             TallenorMainController.Instance.ShowMainStorePopup(Vector3.zero);
             TallenorMainController.Instance.ShowMiniStorePopup(TallenorStoreID.Coins, TallenorMiniStoreOpenType.ItemClickMiniStore);
@@ -172,28 +147,9 @@ namespace Game.Tests
             Assert.Equal(1f, item.transform.localScale.x, 2);
         }
 
-        /// <summary>The age gate popup as its prefab holds it: ages 1..99 on the wheel, the drag handle, arrows, OK and skip.</summary>
+        /// <summary>The age gate opened from its path.</summary>
         static GameAgeGateManagerView OpenAgeGate()
         {
-            GameObject item = ResourceStore.NewPrefab("GameAgeGateItem");
-            item.AddComponent<RectTransform>();
-            Player.SetField(item.AddComponent<GameAgeGateDragView>(), "m_AgeText", Child(item.transform, "Text").AddComponent<Text>());
-
-            GameObject prefab = ResourceStore.NewPrefab("GameAgeGatePopup");
-            var view = prefab.AddComponent<GameAgeGateManagerView>();
-            view.minAge = 1;
-            view.scrollRect = Child(prefab.transform, "Scroll");
-            view.dragRolerTrans = Child(view.scrollRect.transform, "Roler").transform;
-            view.disableOkButton = Child(prefab.transform, "OkDisabled");
-            GameObject handle = Child(prefab.transform, "Handle");
-            handle.AddComponent<Image>();
-            view.m_DragView = handle.AddComponent<GameAgeGateDragView>();
-            view.m_UIOkButton = Button<TallenorUITweenScaleButton>(prefab.transform, "AgeGateOK");
-            view.m_UIOkButton.gameObject.SetActive(false);
-            Button<TallenorUINormalButton>(prefab.transform, "AgeGateUp");
-            Button<TallenorUINormalButton>(prefab.transform, "AgeGateDown");
-            Button<TallenorUINormalButton>(prefab.transform, "age_skip");
-
             TallenorMainController.ShowPopup("GameAgeGatePopup");
             Player.StepSeconds(0.5f);
             return TallenorMainController.Canvas_UI.GetComponentInChildren<GameAgeGateManagerView>();
@@ -262,12 +218,6 @@ namespace Game.Tests
 
         static GameDebugSkipRVPopup OpenSkipRVPopup()
         {
-            GameObject prefab = ResourceStore.NewPrefab("DebugSkipRVPopup");
-            var popup = prefab.AddComponent<GameDebugSkipRVPopup>();
-            GameObject entity = Child(prefab.transform, "Entity");
-            Player.SetField(popup, "m_Entity", entity.AddComponent<TallenorTweenShowOrHide>());
-            Player.SetField(popup, "m_YesButton", Child(entity.transform, "Yes").AddComponent<Button>());
-            Player.SetField(popup, "m_NoButton", Child(entity.transform, "No").AddComponent<Button>());
             TallenorMainController.ShowPopup("DebugSkipRVPopup");
             return TallenorMainController.Canvas_UI.GetComponentInChildren<GameDebugSkipRVPopup>(true);
         }
