@@ -30,87 +30,8 @@ namespace Game.Tests
             Record.guideIndex = 8;
         }
 
-        static GameObject Child(Transform parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            return go;
-        }
-
-        static T Button<T>(Transform parent, string key, TallenorUIButtonID id = TallenorUIButtonID.None) where T : TallenorUINormalButton
-        {
-            var button = Child(parent, key).AddComponent<T>();
-            Player.SetField(button, "m_ButtonKey", key);
-            Player.SetField(button, "m_ButtonID", id);
-            return button;
-        }
-
-        /// <summary>The challenge popup: three time-locked slots, one purchase/video-locked slot, a back button.</summary>
-        static void PutSpecialPopup()
-        {
-            GameObject prefab = ResourceStore.NewPrefab("ContestSpecialPopup");
-            prefab.AddComponent<CanvasGroup>();
-            GameObject scale = Child(prefab.transform, "Scale");
-            prefab.AddComponent<ContestSpecialPopup>().scaleParent = scale;
-            for (int i = 0; i < 4; i++)
-            {
-                var slot = Button<ContestSpecialPopupEventButton>(scale.transform, "SelectContestBtn");
-                slot.name = "Slot" + i;
-                slot.btnIndex = i;
-                slot.useTimeLock = i < 3;
-                slot.timeText = Child(Child(slot.transform, "Time").transform, "TimeText").AddComponent<Text>();
-                slot.contentImage = Child(slot.transform, "Content").AddComponent<Image>();
-                slot.eventNameText = Child(slot.transform, "Name").AddComponent<Text>();
-                slot.expValueText = Child(slot.transform, "Exp").AddComponent<Text>();
-                slot.goldValueText = Child(slot.transform, "Gold").AddComponent<Text>();
-                slot.lockUi = Child(slot.transform, "Lock");
-                slot.getfreeUi = Child(slot.transform, "GetFree");
-            }
-            Button<TallenorUINormalButton>(scale.transform, "ContestBackToMapBtn");
-        }
-
-        /// <summary>The result popup with its coin and experience counters, and the icons they fly.</summary>
-        static void PutResultPopup()
-        {
-            foreach (string icon in new[] { "Gold_Prefab", "Star_Prefab" })
-                ResourceStore.NewPrefab(icon).AddComponent<CommonIconEvent>();
-            GameObject fly = ResourceStore.NewPrefab("Text_FlyPrice");
-            var flyText = fly.AddComponent<Text>();
-            _ = flyText.rectTransform;
-            Player.SetField(fly.AddComponent<GameFlyNumberControl>(), "m_text", flyText);
-
-            GameObject prefab = ResourceStore.NewPrefab("ContestResultPopup");
-            var popup = prefab.AddComponent<ContestResultPopup>();
-            Transform scale = Child(prefab.transform, "Scale").transform;
-            Player.SetField(popup, "m_ScaleParent", scale.gameObject);
-            GameObject coins = Child(scale, "Coins");
-            popup.glodControl = coins.AddComponent<GameGlodControl>();
-            Player.SetField(popup.glodControl, "m_GlodText", Child(coins.transform, "Text").AddComponent<Text>());
-            Player.SetField(popup.glodControl, "m_GlodIcon", Child(coins.transform, "Icon"));
-            Player.SetField(popup.glodControl, "m_IconParticle", Child(coins.transform, "Particle").AddComponent<ParticleSystem>());
-            Player.SetField(popup.glodControl, "m_FlyNumberParent", coins.transform);
-            GameObject exp = Child(scale, "Exp");
-            popup.expService = exp.AddComponent<GameExpService>();
-            popup.expService.fillImage = Child(exp.transform, "Fill").AddComponent<Image>();
-            popup.expService.iconUi = Child(exp.transform, "Icon");
-            popup.expService.iconParticle = Child(exp.transform, "Particle").AddComponent<ParticleSystem>();
-            popup.expService.flyTextParentTrans = exp.transform;
-            popup.expService.expText = Child(exp.transform, "Text").AddComponent<Text>();
-            _ = popup.expService.expText.rectTransform;
-            popup.goldText = Child(scale, "GoldText").AddComponent<Text>();
-            popup.expText = Child(scale, "ExpText").AddComponent<Text>();
-            popup.titleText = Child(scale, "Title").AddComponent<Text>();
-            popup.lightUis = Child(scale, "Lights");
-            popup.cupUiImage = Child(scale, "Cup").AddComponent<Image>();
-            popup.cupParticle = Child(scale, "CupParticle");
-            popup.okBtnParent = Child(scale, "Ok");
-            Button<TallenorUINormalButton>(popup.okBtnParent.transform, "ContestResultOk", TallenorUIButtonID.Popup_Close);
-            popup.okBtnParent.SetActive(false);
-        }
-
         static ContestSpecialPopup EnterForChallenge()
         {
-            PutSpecialPopup();
             TallenorMainController.EnterScene(TallenorSceneID.Contest);
             Assert.True(Player.StepUntil(() => TallenorMainController.Canvas_UI.GetComponentInChildren<ContestSpecialPopup>() != null));
             Player.StepSeconds(0.5f);
@@ -126,7 +47,6 @@ namespace Game.Tests
         /// <summary>What the bakery hands back after a contest dish (its PlayEnd and price step), then the contest entered.</summary>
         static ContestSceneManager BackFromBakery(int rvUses, int decorationTypes)
         {
-            PutResultPopup();
             ContestBtnData slot = Record.GetContestBtnByIndex(2);
             slot.recipeItemID = RecipeItemID.StrawberryBirthdayCake;
             ContestData.curContestType = RecipeType.RecipeType_BirthdayCake;
@@ -165,6 +85,24 @@ namespace Game.Tests
             Assert.Equal(Global.GetBakeryStoreById(chosen), Global.m_CurBakeryStore);
             Assert.Equal(Global.GetRecipeItemData(chosen).m_RecipeType, ContestData.curContestType);
             Assert.True(Record.GetContestBtnByIndex(0).recordTimeLock > DateTime.Now.AddMinutes(700));
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Contest_ChooseBakeVoteResultThenTheMap()
+        {
+            MainScene();
+            EnterForChallenge();
+            Click("Slot0");
+            Assert.True(Player.StepUntil(() => "Bakery_Common".Equals(LastScene)));
+            Player.Step(2);
+            // The bakery's kits for every contest recipe are not all in start/: its hand-back is set by hand.
+            ContestSceneManager manager = BackFromBakery(0, 0);
+            Assert.True(Player.StepUntil(() => manager.voteStepManager.GetComponent<CanvasGroup>().blocksRaycasts));
+            Click("ContestNext");
+            Assert.True(Player.StepUntil(() => GameObject.Find("Ok") != null && GameObject.Find("Ok").activeSelf));
+            Click("ContestResultOk");
+            Assert.True(Player.StepUntil(() => "Map".Equals(LastScene)));
             Assert.Empty(Player.Errors);
         }
 
