@@ -80,6 +80,13 @@ namespace Game.Tests
             EnterMap();
             Click("MapStore");
             Assert.NotNull(Find("MainStorePopup(Clone)"));
+            Player.StepSeconds(0.5f);
+            Click("NoAds");
+            Assert.False(TallenorRoot.GetInstance<TallenorStoreControl>().IsPurchased(TallenorStoreID.NoAds));
+            Click("Close");
+            Player.StepSeconds(0.5f);
+            Assert.Null(Find("MainStorePopup(Clone)"));
+            Assert.False(TallenorMainController.isPopupShowing);
             Click("MapPhone");
             Assert.NotNull(Find("Tasks_popup(Clone)"));
             Click("MapTrophy");
@@ -204,6 +211,15 @@ namespace Game.Tests
             Assert.Equal("350", needCoin.GetComponent<MapNeedCoinPopup>().coinText.text);
             Assert.Equal(2, Record.curUserLevel);
             Assert.Equal(100, Record.GlodCount);
+
+            TextWriter console = System.Console.Out;
+            var log = new StringWriter();
+            System.Console.SetOut(log);
+            Player.StepSeconds(0.5f);
+            Click("GetNow");
+            System.Console.SetOut(console);
+            Assert.Contains("analytics: Not_Enough_Coins_PopUp_GetNow", log.ToString());
+            Assert.Empty(Player.Errors);
         }
 
         [Fact]
@@ -249,6 +265,8 @@ namespace Game.Tests
             Assert.True(Record.isMapRecipePurchased("shop_7_FunfettiDonut"));
             Assert.Equal("Map", Player.SceneRequests.Last());
             Assert.False(donut.priceText.transform.parent.gameObject.activeSelf);
+            Assert.Null(Find("Text_FlyPrice(Clone)"));
+            Assert.Empty(Player.Errors);
 
             Pointer.Click(donut.gameObject);
             Player.Step(2);
