@@ -98,7 +98,7 @@ namespace Game.Tests
             Click("Buy");
             Player.StepSeconds(0.5f);
 
-            Assert.Contains("analytics: On_Purchase {Session_Number=0, Game_Duration=0, SceneName=Map_MiniStore_ButtonStore}", log.ToString());
+            Assert.Contains("analytics: On_Purchase {Session_Number=1, Game_Duration=0, SceneName=Map_MiniStore_ButtonStore}", log.ToString());
             Assert.False(TallenorMainController.isPopupShowing);
             var reread = new TallenorStoreControl();
             strange.extensions.injector.impl.InjectionBinder.Instance.Inject(reread);
