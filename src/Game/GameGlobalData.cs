@@ -144,7 +144,9 @@ namespace Game
 		}
 
 		#region recipes
-		static readonly CakeStep[] CakeBatter = { CakeStep.Egg, CakeStep.Sugar_Weight, CakeStep.Sugar_Pour, CakeStep.Butter_Melt, CakeStep.Butter_Pour, CakeStep.Flour_Shake };
+		// The batter is mixed (Flour_Mix) after the flour and the flavour; dough is kneaded (Mix_Heavy).
+		static readonly CakeStep[] CakeBatter = { CakeStep.Egg, CakeStep.Milk, CakeStep.Sugar_Weight, CakeStep.Sugar_Pour, CakeStep.Butter_Melt, CakeStep.Butter_Pour,
+			CakeStep.BakingPowder_Weight, CakeStep.BakingPowder_Pour, CakeStep.Flour_Shake };
 
 		void InitRecipeItemDatas()
 		{
@@ -161,26 +163,24 @@ namespace Game
 			AddCake(RecipeItemID.PrincessCake, RecipeType.RecipeType_PrincessCake, 100, CakeColorType.Pink, CakeFrostingType.FrostingType_Princess,
 				CakeStep.Lemon_Zest, CakeStep.Lemon_Put);
 
-			Add(RecipeItemID.StrawberryVanillaCupCake, RecipeType.RecipeType_CupCake, FirstStepArea.StepArea_A, 50, CakeShapeType.CupCake, CakeColorType.Pink,
-				CakeStep.Egg, CakeStep.Butter_Melt, CakeStep.Butter_Pour, CakeStep.Flour_Shake, CakeStep.StrawBerry_Cut, CakeStep.StrawBerry_Bowl,
-				CakeStep.Mix_Heavy, CakeStep.FillTheCups, CakeStep.Baking, CakeStep.CakeDesign);
-			Add(RecipeItemID.BananaChocolateCupCake, RecipeType.RecipeType_CupCake, FirstStepArea.StepArea_A, 55, CakeShapeType.CupCake, CakeColorType.Brown,
-				CakeStep.Egg, CakeStep.Butter_Melt, CakeStep.Butter_Pour, CakeStep.Flour_Shake, CakeStep.Banana_Peel, CakeStep.Banana_Bowl,
-				CakeStep.Mix_Heavy, CakeStep.FillTheCups, CakeStep.Baking, CakeStep.CakeDesign);
+			AddCupCake(RecipeItemID.StrawberryVanillaCupCake, 50, CakeColorType.Pink,
+				CakeStep.FragranceBottle, CakeStep.Flour_Shake, CakeStep.StrawBerry_Cut, CakeStep.StrawBerry_Bowl);
+			AddCupCake(RecipeItemID.BananaChocolateCupCake, 55, CakeColorType.Brown,
+				CakeStep.Flour_Shake, CakeStep.Banana_Peel, CakeStep.Banana_Bowl);
 
 			Add(RecipeItemID.StrawberryBananaSmoothie, RecipeType.RecipeType_Juice, FirstStepArea.StepArea_C, 40, CakeShapeType.Drink1, CakeColorType.Pink,
 				CakeStep.StrawBerry_Cut, CakeStep.Banana_Peel, CakeStep.Mix_Fruit, CakeStep.CakeDesign)
 				.m_AddJuiceTypes = new List<CakeJuiceType>() { CakeJuiceType.StawBerry, CakeJuiceType.Banana, CakeJuiceType.Milk };
 			Add(RecipeItemID.AppleYogurtSmoothie, RecipeType.RecipeType_Juice, FirstStepArea.StepArea_C, 40, CakeShapeType.Drink2, CakeColorType.Greend,
-				CakeStep.Apple_Peel, CakeStep.Apple_Cut, CakeStep.Mix_Fruit, CakeStep.CakeDesign)
-				.m_AddJuiceTypes = new List<CakeJuiceType>() { CakeJuiceType.Apple, CakeJuiceType.Milk };
+				CakeStep.Apple_Peel, CakeStep.Apple_Cut, CakeStep.Kiwi_Peel, CakeStep.Mix_Fruit, CakeStep.CakeDesign)
+				.m_AddJuiceTypes = new List<CakeJuiceType>() { CakeJuiceType.Apple, CakeJuiceType.Kiwi, CakeJuiceType.Milk };
 			Add(RecipeItemID.MangoBananaSmoothie, RecipeType.RecipeType_Juice, FirstStepArea.StepArea_C, 45, CakeShapeType.Drink3, CakeColorType.Yellow,
 				CakeStep.Mango_Peel, CakeStep.Banana_Peel, CakeStep.Mix_Fruit, CakeStep.CakeDesign)
 				.m_AddJuiceTypes = new List<CakeJuiceType>() { CakeJuiceType.Mango, CakeJuiceType.Banana, CakeJuiceType.Ice };
 
-			AddDonut(RecipeItemID.RainbowDonut, 50, CakeColorType.Rainbow);
+			AddDonut(RecipeItemID.RainbowDonut, 50, CakeColorType.Rainbow, CakeStep.RainbowFoodColors_Pour);
 			AddDonut(RecipeItemID.ChocolateDonut, 50, CakeColorType.Brown);
-			AddDonut(RecipeItemID.FunfettiDonut, 55, CakeColorType.Funfetti);
+			AddDonut(RecipeItemID.FunfettiDonut, 55, CakeColorType.Funfetti, CakeStep.RainbowSprinkles_Pour);
 			AddDonut(RecipeItemID.BananaDonut, 55, CakeColorType.Yellow);
 
 			AddCookie(RecipeItemID.ClassicCookie, 40, CakeColorType.White);
@@ -192,23 +192,36 @@ namespace Game
 		{
 			var steps = new List<CakeStep>(CakeBatter);
 			steps.AddRange(flavourSteps);
-			steps.AddRange(new[] { CakeStep.Mix_Heavy, CakeStep.Flour_Pour, CakeStep.Baking, CakeStep.CakeDesign });
+			steps.AddRange(new[] { CakeStep.Flour_Mix, CakeStep.Flour_Pour, CakeStep.Baking, CakeStep.CakeDesign });
 			GameRecipeItemData data = Add(id, type, FirstStepArea.StepArea_A, coin, CakeShapeType.Round, color, steps.ToArray());
 			data.m_CakeFrostingType = frosting;
 			data.m_RecipeLayer = type == RecipeType.RecipeType_WeddingCake ? 2 : 1;
 			data.m_FrostingUsePaintKit = type == RecipeType.RecipeType_BirthdayCake;
 		}
 
-		void AddDonut(RecipeItemID id, int coin, CakeColorType color)
+		/// <summary>
+		/// A cupcake: its batter in a new bowl, mixed; the bowl goes and the batter comes in the cup
+		/// that fills the piping bag, which fills the cups.
+		/// </summary>
+		void AddCupCake(RecipeItemID id, int coin, CakeColorType color, params CakeStep[] flavourSteps)
 		{
-			Add(id, RecipeType.RecipeType_Donuts, FirstStepArea.StepArea_B, coin, CakeShapeType.Round, color,
-				CakeStep.Egg, CakeStep.Sugar_Weight, CakeStep.Sugar_Pour, CakeStep.Flour_Shake, CakeStep.Mix_Heavy,
-				CakeStep.FlattenTheDough, CakeStep.FriedDough, CakeStep.CakeDesign);
+			var steps = new List<CakeStep>() { CakeStep.Bowl_Create, CakeStep.Egg, CakeStep.Butter_Melt, CakeStep.Butter_Pour };
+			steps.AddRange(flavourSteps);
+			steps.AddRange(new[] { CakeStep.Flour_Mix, CakeStep.Bowl_Destory, CakeStep.Flour_Pour_PipingBag, CakeStep.FillTheCups, CakeStep.Baking, CakeStep.CakeDesign });
+			Add(id, RecipeType.RecipeType_CupCake, FirstStepArea.StepArea_A, coin, CakeShapeType.CupCake, color, steps.ToArray());
+		}
+
+		void AddDonut(RecipeItemID id, int coin, CakeColorType color, params CakeStep[] extraSteps)
+		{
+			var steps = new List<CakeStep>() { CakeStep.Egg, CakeStep.Sugar_Weight, CakeStep.Sugar_Pour, CakeStep.Flour_Shake };
+			steps.AddRange(extraSteps);
+			steps.AddRange(new[] { CakeStep.Mix_Heavy, CakeStep.FlattenTheDough, CakeStep.FriedDough, CakeStep.CakeDesign });
+			Add(id, RecipeType.RecipeType_Donuts, FirstStepArea.StepArea_B, coin, CakeShapeType.Round, color, steps.ToArray());
 		}
 
 		void AddCookie(RecipeItemID id, int coin, CakeColorType color, params CakeStep[] extraSteps)
 		{
-			var steps = new List<CakeStep>() { CakeStep.Egg, CakeStep.Butter_Melt, CakeStep.Butter_Pour, CakeStep.Sugar_Weight, CakeStep.Sugar_Pour, CakeStep.Flour_Shake };
+			var steps = new List<CakeStep>() { CakeStep.Egg, CakeStep.Butter_Melt, CakeStep.Butter_Pour, CakeStep.Sugar_Weight, CakeStep.Sugar_Pour, CakeStep.Salt, CakeStep.Flour_Shake };
 			steps.AddRange(extraSteps);
 			steps.AddRange(new[] { CakeStep.Mix_Heavy, CakeStep.FlattenTheCookies, CakeStep.Baking, CakeStep.CakeDesign });
 			Add(id, RecipeType.RecipeType_Cookie, FirstStepArea.StepArea_B, coin, CakeShapeType.Cookie, color, steps.ToArray());
