@@ -24,14 +24,6 @@ namespace Game.Tests
             return go.AddComponent<T>();
         }
 
-        static Image Part(Component parent, string name)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent.transform, false);
-            go.SetActive(false);
-            return go.AddComponent<Image>();
-        }
-
         static Animation Clips(GameObject go, params (string name, float length)[] clips)
         {
             var anim = go.AddComponent<Animation>();
@@ -172,11 +164,7 @@ namespace Game.Tests
 
         static CakeStirrerProcess MakeBar()
         {
-            GameObject prefab = ResourceStore.NewPrefab("cake_stirrer_bar");
-            prefab.AddComponent<RectTransform>();
-            var mask = new GameObject("Mask", typeof(RectTransform));
-            mask.transform.SetParent(prefab.transform, false);
-            Player.SetField(prefab.AddComponent<CakeStirrerProcess>(), "m_ProcessMask", mask.transform);
+            Scenes.PutBakeryKits();
             return CakeStirrerProcess.Create();
         }
 
@@ -185,7 +173,7 @@ namespace Game.Tests
         {
             GameWorld.BootMain();
             CakeStirrerProcess bar = MakeBar();
-            var mask = (RectTransform)bar.transform.Find("Mask");
+            var mask = (RectTransform)bar.transform.Find("m_ProcessMask");
             int finished = 0;
             bar.onFinished += () => finished++;
             Assert.Equal(450f, bar.transform.localPosition.y, 3);
@@ -243,11 +231,7 @@ namespace Game.Tests
 
         static CakeGuide MakeGuide()
         {
-            GameObject prefab = ResourceStore.NewPrefab("cake_guide");
-            prefab.AddComponent<RectTransform>();
-            CakeGuide guide = prefab.AddComponent<CakeGuide>();
-            foreach (string field in new[] { "m_DragGuide", "m_RotateGuide", "m_LayRotateGuide", "m_ShakeGuide" })
-                Player.SetField(guide, field, Part(guide, field));
+            Scenes.PutBakeryKits();
             return CakeGuide.Create();
         }
 
