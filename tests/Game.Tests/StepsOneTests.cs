@@ -41,13 +41,13 @@ namespace Game.Tests
         void Play(params CakeStep[] steps)
         {
             Global.GetRecipeItemData(Global.m_CurRecipeItemID).m_CakeSteps = new[] { CakeStep.None }.Concat(steps).ToList();
-            OrderInBakery();
+            TallenorMainController.EnterScene(TallenorSceneID.Bakery_Common);
+            TapOrder();
         }
 
-        /// <summary>Enters the bakery, waits for the customer's bubble and taps it: the step chain starts.</summary>
-        internal static void OrderInBakery()
+        /// <summary>In the bakery being entered, waits for the customer's bubble and taps it: the step chain starts.</summary>
+        internal static void TapOrder()
         {
-            TallenorMainController.EnterScene(TallenorSceneID.Bakery_Common);
             Player.StepSeconds(4f);
             Pointer.Click(GameObject.Find("CustomBubble"));
             Assert.True(Player.StepUntil(() => Sc.m_CurStep != CakeStep.None, 300));

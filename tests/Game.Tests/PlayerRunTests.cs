@@ -1,0 +1,57 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+using ZenmeNia;
+using static Game.Tests.StepsOneTests;
+
+namespace Game.Tests
+{
+    /// <summary>A player's run from the start's own scenes: map, shop, recipe, bakery, every step by mouse.</summary>
+    public class PlayerRunTests
+    {
+        /// <summary>Plays the step the chain has started, by mouse.</summary>
+        static void PlayStep(CakeStep step)
+        {
+            switch (step)
+            {
+                case CakeStep.Egg: Eggs(); break;
+                case CakeStep.Sugar_Weight:
+                case CakeStep.Cocoa_Weight:
+                case CakeStep.BakingPowder_Weight: Weigh(step); break;
+                case CakeStep.Butter_Melt: Melt(step); break;
+                case CakeStep.Flour_Shake: Flour(); break;
+                case CakeStep.Flour_Mix: MixElectric(); break;
+                case CakeStep.Flour_Pour: PourBatter(1); break;
+                case CakeStep.Baking: Bake(); break;
+                default: DragPour(step); break;
+            }
+        }
+
+        [Fact]
+        public void ChocolateBirthdayCake_MapShopRecipeOrderEveryStep_UpToTheDecoration()
+        {
+            GameWorld.NewDataFolder();
+            Scenes.Install();
+            Scenes.BuildMain();
+            GameMapData.needCheckUnlockBuilding = false;
+            GameMapData.storyTimeCount = 1e6f;
+            TallenorRoot.GetInstance<GameRecordStateModel>().guideIndex = 7;
+            Player.StepSeconds(2.5f);
+            Pointer.Click(GameObject.Find("Shop_1"));
+            Player.StepSeconds(1.2f);
+            var map = Object.FindObjectOfType<GameMapSceneManage>();
+            Pointer.Click(map.uiBuildingPanel.recipeButtons.First(b => b.parentUi.activeSelf && b.curRecipeItemId == RecipeItemID.ChocolateBirthdayCake).gameObject);
+            Player.Step(2);
+            Assert.Equal("Bakery_Common", Player.SceneRequests.Last());
+
+            TapOrder();
+            var global = TallenorRoot.GetInstance<GameGlobalData>();
+            var steps = global.GetRecipeItemData(global.m_CurRecipeItemID).m_CakeSteps;
+            foreach (CakeStep step in steps.Skip(1).TakeWhile(s => s != CakeStep.CakeDesign)) PlayStep(step);
+            Assert.Equal(CakeStep.CakeDesign, Sc.m_CurStep);
+            Assert.True(Player.StepUntil(() => Live<GameCakeDecorationUIControl>() != null && Live<GameCakeDecorationUIControl>().gameObject.activeInHierarchy, 600));
+            Assert.Empty(Player.Errors.Select(e => e.Message));
+        }
+    }
+}
