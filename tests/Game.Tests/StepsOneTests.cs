@@ -200,16 +200,20 @@ namespace Game.Tests
 
         static void Swipe(float dy) { Flick(new Vector2(500, 400), new Vector2(0, dy), 2); }
 
-        /// <summary>The oven opened, the pan in, closed, switched on; once baked (atBaked) opened and the pan out.</summary>
-        internal static void Bake(Action<GameCakeOvenControl> atBaked = null)
+        /// <summary>The oven opened, each layer's pan in, closed, switched on; once baked (atBaked) opened and the pans out.</summary>
+        internal static void Bake(int layers = 1, Action<GameCakeOvenControl> atBaked = null)
         {
             Begin(CakeStep.Baking);
             Player.StepSeconds(1.1f);
-            foreach (var (dy, wait) in new[] { (-60f, 0.8f), (60f, 0.5f), (60f, 1.3f) }) { Swipe(dy); Player.StepSeconds(wait); }
+            Swipe(-60f);
+            Player.StepSeconds(0.8f);
+            for (int i = 0; i < layers; i++) { Swipe(60f); Player.StepSeconds(0.8f); }
+            Swipe(60f);
+            Player.StepSeconds(1.3f);
             TapGuide();
             Player.StepSeconds(9.2f);
             atBaked?.Invoke(Live<GameCakeOvenControl>());
-            foreach (var (dy, wait) in new[] { (-60f, 0.5f), (-60f, 0.5f) }) { Swipe(dy); Player.StepSeconds(wait); }
+            for (int i = 0; i <= layers; i++) { Swipe(-60f); Player.StepSeconds(0.5f); }
             Ended(CakeStep.Baking);
         }
 
@@ -455,7 +459,7 @@ namespace Game.Tests
         public void Bake_OpenPanInClose_SwitchOn_Baked_OpenPanOut()
         {
             Play(CakeStep.Baking);
-            Bake(oven =>
+            Bake(1, oven =>
             {
                 var batter = Get<Renderer>(Live<GameCakeBakingItem>(), "m_Render");
                 Assert.Equal("00:00", Get<Text>(oven, "m_TimeText").text);
@@ -472,7 +476,7 @@ namespace Game.Tests
         {
             Global.m_CurRecipeItemID = RecipeItemID.ClassicCookie;
             Play(CakeStep.Baking);
-            Bake(oven => Assert.Equal(1f, Get<Renderer>(Live<GameCookieBakingItem>(), "m_BakeRenderer").material.color.a));
+            Bake(1, oven => Assert.Equal(1f, Get<Renderer>(Live<GameCookieBakingItem>(), "m_BakeRenderer").material.color.a));
             Assert.Equal(new[] { CakeStep.Baking }, done);
         }
 
