@@ -53,6 +53,12 @@ public static partial class Scenes
             Wire(scale);
         }
         foreach (string melt in new[] { "butter_melt", "chocolate_melt" }) MeltKit(melt);
+        foreach (string bubble in new[] { "butter_bubble", "chocolate_bubble" })
+        {
+            GameObject go = ResourceStore.NewPrefab(bubble);
+            go.AddComponent<Animation>().clip = new AnimationClip { name = "bubble", length = 0.5f };
+            go.AddComponent<GameCakeMeltBubble>();
+        }
 
         FlourKit();
         StirrerKits();
