@@ -12,17 +12,39 @@ namespace Game.Tests
     /// The fruit steps, each built as its prefab would hold it, in the kitchen corner the step
     /// cameras look at, and run the way the step control starts it (its Create).
     /// </summary>
+    /// <summary>
+    /// The fruit steps from the start's bakery: the recipe cut to the one step, the order bubble
+    /// tapped, and the step chain starting the step, played by mouse.
+    /// </summary>
     public class FruitStepsTests
     {
-        static readonly Vector3 Kitchen = V(-1.65f, 0.583f, -1.736f), O = Vector3.zero;
-
-        static Vector3 V(float x, float y, float z) { return new Vector3(x, y, z); }
-
         static void Wait(float seconds) { Player.StepSeconds(seconds); }
 
-        static List<CakeStep> Boot()
+        /// <summary>
+        /// Enters the start's bakery for the recipe with its step list cut to the one step, taps the
+        /// order bubble and steps until the chain has started that step; returns the finished steps.
+        /// </summary>
+        internal static List<CakeStep> EnterStep(RecipeItemID recipe, CakeStep step)
         {
             GameWorld.BootMain(true);
+            var global = TallenorRoot.GetInstance<GameGlobalData>();
+            TallenorRoot.GetInstance<GameRecordStateModel>().guideIndex = 1;
+            global.m_CurBakeryStore = BakeryStore.shop_1;
+            global.m_CurRecipeItemID = recipe;
+            global.GetRecipeItemData(recipe).m_CakeSteps = new List<CakeStep> { CakeStep.None, step };
+            PutGuideAndBar();
+            TallenorMainController.EnterScene(TallenorSceneID.Bakery_Common);
+            Player.StepSeconds(4f);
+            var done = new List<CakeStep>();
+            TallenorRoot.GetInstance<CakeStepFinishedSingal>().AddListener(done.Add);
+            Pointer.Click(GameObject.Find("CustomBubble"));
+            Assert.True(Player.StepUntil(() => Object.FindObjectOfType<GameCakeStepControl>().m_CurStep == step, 300));
+            return done;
+        }
+
+        // until StepKits: the guide and the progress bar that start/StepKits.cs puts.
+        static void PutGuideAndBar()
+        {
             GameObject guide = ResourceStore.NewPrefab("cake_guide");
             guide.AddComponent<RectTransform>();
             CakeGuide g = guide.AddComponent<CakeGuide>();
@@ -33,64 +55,11 @@ namespace Game.Tests
                 part.SetActive(false);
                 Player.SetField(g, f, part.AddComponent<Image>());
             }
-            var done = new List<CakeStep>();
-            TallenorRoot.GetInstance<CakeStepFinishedSingal>().AddListener(done.Add);
-            return done;
-        }
-
-        static GameObject Obj(GameObject parent, string name, Vector3 local, bool active = true)
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent.transform, false);
-            go.transform.localPosition = local;
-            go.SetActive(active);
-            return go;
-        }
-
-        static Transform Mark(GameObject parent, string name, Vector3 world, Vector3 euler = default(Vector3))
-        {
-            Transform t = Obj(parent, name, O).transform;
-            t.position = world;
-            t.eulerAngles = euler;
-            return t;
-        }
-
-        static void Wire(Component c, params object[] pairs)
-        {
-            for (int i = 0; i < pairs.Length; i += 2) Player.SetField(c, (string)pairs[i], pairs[i + 1]);
-        }
-
-        static Mesh Box(Vector3 h)
-        {
-            var m = new Mesh();
-            m.vertices = Enumerable.Range(0, 8).Select(i => V((i & 1) != 0 ? h.x : -h.x, (i & 2) != 0 ? h.y : -h.y, (i & 4) != 0 ? h.z : -h.z)).ToArray();
-            m.triangles = new[] { 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6, 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5 };
-            return m;
-        }
-
-        static ShatterTool Fruit(GameObject parent, string name, Vector3 local, Vector3 half)
-        {
-            GameObject go = Obj(parent, name, local);
-            Mesh mesh = Box(half);
-            go.AddComponent<MeshFilter>().sharedMesh = mesh;
-            go.AddComponent<MeshRenderer>();
-            go.AddComponent<MeshCollider>().sharedMesh = mesh;
-            go.AddComponent<Rigidbody>().isKinematic = true;
-            return go.AddComponent<ShatterTool>();
-        }
-
-        static Animation Clips(GameObject go, float length, params string[] names)
-        {
-            var anim = go.AddComponent<Animation>();
-            foreach (string n in names) anim.AddClip(new AnimationClip { name = n, length = length }, n);
-            return anim;
-        }
-
-        static T Put<T>(string path, Vector3 at, out GameObject root) where T : Component
-        {
-            root = ResourceStore.NewPrefab(path);
-            root.transform.position = at;
-            return root.AddComponent<T>();
+            GameObject bar = ResourceStore.NewPrefab("cake_stirrer_bar");
+            bar.AddComponent<RectTransform>();
+            var mask = new GameObject("Mask", typeof(RectTransform));
+            mask.transform.SetParent(bar.transform, false);
+            Player.SetField(bar.AddComponent<CakeStirrerProcess>(), "m_ProcessMask", mask.transform);
         }
 
         static Vector2 OnScreen(Vector3 world) { Vector3 s = Camera.main.WorldToScreenPoint(world); return new Vector2(s.x, s.y); }
@@ -109,26 +78,8 @@ namespace Game.Tests
 
         static int Pieces(GameObject root) { return root.GetComponentsInChildren<ShatterTool>().Count(t => t != null); }
 
-        /// <summary>The board a push part tilts and sweeps, with its marks, pusher and bowl.</summary>
-        class Board { public GameObject Root, Holder, Pusher; public Transform Left, Finish; }
-
-        static Board MakeBoard(Component push, GameObject knife)
-        {
-            var b = new Board { Root = push.gameObject };
-            GameObject chopping = Obj(b.Root, "ChoppingBoard", O);
-            GameObject board = Obj(chopping, "Board", O);
-            b.Holder = Obj(board, "RotateRoot", O);
-            GameObject touch = Obj(board, "TouchBoard", O);
-            touch.AddComponent<BoxCollider>().size = V(0.3f, 0.02f, 0.3f);
-            b.Pusher = Obj(b.Root, "Pusher", O, false);
-            Vector3 p = b.Root.transform.position;
-            b.Left = Mark(b.Root, "Left", p + V(0.2f, 0.15f, 0f));
-            b.Finish = Mark(b.Root, "Finish", p + V(0f, -0.25f, 0f));
-            Wire(push, "m_PushObj", b.Pusher, "m_Board", board, "m_TouchBoard", touch, "m_Left", b.Left, "m_Right", Mark(b.Root, "Right", p + V(-0.1f, 0.15f, 0f)),
-                "m_Knife", knife, "m_FinishTrans", b.Finish, "m_Bowl", Obj(b.Root, "Bowl", O).AddComponent<GameCakeCutBowlControl>(), "m_PushInit", Mark(b.Root, "PushInit", p + V(-0.1f, 0.16f, 0f)),
-                "m_PushReady", Mark(b.Root, "PushReady", p + V(-0.1f, 0.3f, 0f)), "m_PushGuideTrans", Mark(b.Root, "PushGuide", p + V(0f, 0.15f, 0f)), "m_ChoppingBoard", chopping);
-            return b;
-        }
+        /// <summary>The board a push part tilts and sweeps, with its marks and pusher.</summary>
+        class Board { public GameObject Root, Pusher; public Transform Left, Finish; }
 
         static Vector2 Touch(Board b) { return OnScreen(b.Root.transform.Find("ChoppingBoard/Board/TouchBoard").position); }
 
@@ -151,48 +102,13 @@ namespace Game.Tests
                 piece.transform.position = b.Finish.position + Vector3.down * 0.1f;
         }
 
-        static ParticleSystem Particle(GameObject root) { return Obj(root, "Complete", O).AddComponent<ParticleSystem>(); }
-
         // ---------------------------------------------------------------- banana
-
-        static void BananaPrefabs()
-        {
-            var peel = Put<GameCakeBananaPeel>("cake_banana_peel", V(-1.65f, 0.8f, -1.65f), out GameObject root);
-            GameObject skin = Obj(root, "Banana", O);
-            Clips(skin, 0.2f, "step_01", "step_02", "step_03", "step_04");
-            BoxCollider banana = skin.AddComponent<BoxCollider>();
-            banana.size = V(0.15f, 0.05f, 0.05f);
-            Wire(peel, "m_GuidePos", skin.transform, "m_Collider", banana,
-                "m_CameraInit", Mark(root, "CameraInit", V(-1.65f, 1.0f, -1.35f), V(30f, 180f, 0f)));
-
-            var cutControl = Put<GameCakeBananaCutControl>("cake_banana_cut", V(-1.65f, 0.45f, -1.74f), out GameObject cutRoot);
-            GameObject chopping = Obj(cutRoot, "Cutting", O);
-            var cut = chopping.AddComponent<GameCakeBananaCut>();
-            var push = chopping.AddComponent<GameCakeBananaPush>();
-            GameObject knife = Obj(chopping, "Knife", O, false);
-            Board b = MakeBoard(push, knife);
-            ShatterTool fruit = Fruit(b.Holder, "BananaBody", O, V(0.06f, 0.012f, 0.012f));
-            // Cut marks along the banana where InitBanana lays it, facing back so slices come off in front.
-            Vector3 at = V(-1.615f, 0.654f, -1.6685f);
-            Quaternion turn = Quaternion.Euler(2.8594f, -78.72623f, 65.43277f);
-            var points = new List<Transform>();
-            foreach (float x in new[] { -0.02f, 0f, 0.02f })
-            {
-                Transform mark = Mark(cutRoot, "Cut", at + turn * V(x, 0f, 0f));
-                mark.rotation = turn * Quaternion.Euler(0f, 180f, 0f);
-                points.Add(mark);
-            }
-            Wire(cut, "m_ShatterTool", fruit, "m_Knife", knife, "m_GuideTrans", points[0], "m_PointList", points);
-            Wire(push, "m_CameraPush", Mark(cutRoot, "CameraPush", V(-1.509f, 1.16f, -1.261f), V(43.56f, 180f, 0f)));
-            Wire(cutControl, "m_Cut", cut, "m_Push", push, "m_CompleteParticle", Particle(cutRoot));
-        }
 
         [Fact]
         public void Banana_PeeledInFourSwipes_SlicedThreeTimes_PushedIntoTheBowl()
         {
-            List<CakeStep> done = Boot();
-            BananaPrefabs();
-            GameCakeBananaPeel peel = GameCakeBananaPeel.Create();
+            List<CakeStep> done = EnterStep(RecipeItemID.StrawberryBananaSmoothie, CakeStep.Banana_Peel);
+            var peel = Object.FindObjectOfType<GameCakeBananaPeel>();
             Wait(1.7f);
             Collider banana = peel.GetComponentInChildren<Collider>();
             Swipe(new Vector2(60, 60), new Vector2(0, -160), 4);
@@ -223,21 +139,6 @@ namespace Game.Tests
 
         // ---------------------------------------------------------------- apple
 
-        static GameCakeApplePeelControl ApplePeel()
-        {
-            var peel = Put<GameCakeApplePeelControl>("cake_apple_peel", V(-1.65f, 0.825f, -1.65f), out GameObject root);
-            CCFrameAniamtion tool = Obj(root, "Peeler", O).AddComponent<CCFrameAniamtion>();
-            CCFrameAniamtion apple = Obj(root, "Apple", O).AddComponent<CCFrameAniamtion>();
-            Clips(tool.gameObject, 0.2f, "play", "end");
-            Clips(apple.gameObject, 0.2f, "play", "end");
-            Wire(peel, "m_Animation_Tool", tool, "m_Animation_Apple", apple, "m_DragCollider", apple.transform, "m_RotateTrans", root.transform,
-                "m_GuideTrans", root.transform, "m_CompleteParticle", Particle(root),
-                "m_CameraInit", Mark(root, "CameraInit", V(-1.65f, 1.0f, -1.35f), V(30f, 180f, 0f)));
-            peel = GameCakeApplePeelControl.Create();
-            Wait(1.1f);
-            return peel;
-        }
-
         /// <summary>Circles the finger round the apple, clockwise on screen when step is negative.</summary>
         static void Circle(Component around, float step, int moves)
         {
@@ -254,8 +155,9 @@ namespace Game.Tests
         [Fact]
         public void ApplePeel_ClockwiseCirclesPeel_AnticlockwiseOnlyTurnThePeeler()
         {
-            List<CakeStep> done = Boot();
-            GameCakeApplePeelControl peel = ApplePeel();
+            List<CakeStep> done = EnterStep(RecipeItemID.AppleYogurtSmoothie, CakeStep.Apple_Peel);
+            var peel = Object.FindObjectOfType<GameCakeApplePeelControl>();
+            Wait(1.1f);
             Circle(peel, 30f, 14);
             Assert.Equal(0f, peel.transform.Find("Peeler").GetComponent<CCFrameAniamtion>().GetPercent());
             Circle(peel, -30f, 14);
@@ -266,37 +168,13 @@ namespace Game.Tests
             Assert.True(peel == null);
         }
 
-        static GameCakeKnifeControl Knife(GameObject root)
-        {
-            GameObject holder = Obj(root, "KnifeControl", O);
-            var knife = holder.AddComponent<GameCakeKnifeControl>();
-            Wire(knife, "m_Knife", Obj(holder, "Blade", O), "m_GuideTrans", holder.transform);
-            return knife;
-        }
-
-        /// <summary>A cut prefab: knife, cut plane, and the board with the fruit on it.</summary>
-        static GameObject CutPrefab<T>(string path, Vector3 fruitAt) where T : Component
-        {
-            T cut = Put<T>(path, Kitchen, out GameObject root);
-            GameCakeKnifeControl knife = Knife(root);
-            Board b = MakeBoard(Obj(root, "Cutting", O).AddComponent<GameCakeKiwiPushControl>(), Obj(root, "PushKnife", O, false));
-            Fruit(b.Holder, "Fruit", fruitAt, Vector3.one * 0.03f);
-            Wire(cut, "m_Push", b.Root.GetComponent<GameCakeKiwiPushControl>(), "m_CutPlane", Mark(root, "CutPlane", Kitchen + V(0f, 0.034f, 0f)),
-                "m_RotateRoot", b.Holder, "m_CompleteParticle", Particle(root));
-            if (!(cut is GameCakeAppleCutControl)) Wire(cut, "m_KnifeControl", knife);
-            return root;
-        }
-
         static void KnifeCut() { Swipe(new Vector2(500, 500), new Vector2(0, -240), 6); }
 
         [Fact]
         public void AppleCut_FourCutsWithTurns_ThenThePiecesArePushedIn()
         {
-            List<CakeStep> done = Boot();
-            GameObject root = CutPrefab<GameCakeAppleCutControl>("cake_apple_cut", V(0f, 0.034f, 0f));
-            Wire(root.GetComponent<GameCakeAppleCutControl>(), "m_CutPos_01", Mark(root, "CutPos1", Kitchen + V(0.005f, 0.2f, 0.015f)),
-                "m_CutPos_02", Mark(root, "CutPos2", Kitchen + V(0.005f, 0.2f, -0.015f)));
-            GameCakeAppleCutControl cut = GameCakeAppleCutControl.Create();
+            List<CakeStep> done = EnterStep(RecipeItemID.AppleYogurtSmoothie, CakeStep.Apple_Cut);
+            var cut = Object.FindObjectOfType<GameCakeAppleCutControl>();
             KnifeCut();
             Assert.Equal(1, Pieces(cut.gameObject));
             Wait(1.1f);
@@ -314,17 +192,6 @@ namespace Game.Tests
         }
 
         // ---------------------------------------------------------------- kiwi and mango
-
-        static GameObject PeelPrefab<T>(string path, out GameObject fruit) where T : Component
-        {
-            T peel = Put<T>(path, V(-1.65f, 0.93f, -1.79f), out GameObject root);
-            fruit = Obj(root, "Fruit", O);
-            GameObject tool = Obj(root, "Peeler", V(0f, 0f, 0.045f), false);
-            var peeler = tool.AddComponent<GameCakeKiwiTool>();
-            Wire(peeler, "m_CutTrans", tool.transform, "m_LookTrans", fruit.transform);
-            Wire(peel, "m_Tool", peeler, "m_Rotate", fruit, "m_GuideTrans", root.transform);
-            return root;
-        }
 
         static void Peel(Vector3 spot)
         {
@@ -350,22 +217,8 @@ namespace Game.Tests
         [Fact]
         public void Kiwi_EightSegmentsPeeledFaceByFace_ThenSlicedAndPushedIn()
         {
-            List<CakeStep> done = Boot();
-            GameObject root = PeelPrefab<GameCakeKiwiControl>("cake_kiwi_peel", out GameObject fruit);
-            Wire(root.GetComponent<GameCakeKiwiControl>(), "m_PeelRoot", Obj(root, "PeelRoot", O));
-            float[] faces = { 0f, 124f, -142f, -46f };
-            for (int n = 1; n <= 8; n++)
-            {
-                Quaternion back = Quaternion.Inverse(Quaternion.Euler(0f, faces[(n - 1) / 2], 0f));
-                GameObject seg = Obj(fruit, "Segment" + n, back * V(n % 2 == 1 ? -0.006f : 0.006f, 0f, 0.03f));
-                seg.transform.localRotation = back;
-                Clips(seg, 0.1f, "peel");
-                seg.AddComponent<GameCakeKiwiAnimation>().index = n;
-                seg.AddComponent<GameCakeKiwiCollider>().index = n;
-                seg.AddComponent<BoxCollider>().size = V(0.01f, 0.08f, 0.004f);
-            }
-            CutPrefab<GameCakeKiwiCutControl>("cake_kiwi_cut", O);
-            GameCakeKiwiControl peel = GameCakeKiwiControl.Create();
+            List<CakeStep> done = EnterStep(RecipeItemID.AppleYogurtSmoothie, CakeStep.Kiwi_Peel);
+            var peel = Object.FindObjectOfType<GameCakeKiwiControl>();
             Wait(1.6f);
 
             var segments = peel.GetComponentsInChildren<GameCakeKiwiAnimation>().OrderBy(a => a.index).ToList();
@@ -383,20 +236,14 @@ namespace Game.Tests
         [Fact]
         public void Mango_FiveFacesPeeled_ThenSlicedAndPushedIn()
         {
-            List<CakeStep> done = Boot();
-            GameObject root = PeelPrefab<GameCakeMangoControl>("cake_mango_peel", out GameObject fruit);
-            Clips(fruit, 0.1f, "cut_01", "cut_02", "cut_03", "cut_04", "cut_05");
-            BoxCollider body = Obj(root, "Body", O).AddComponent<BoxCollider>();
-            body.size = V(0.06f, 0.08f, 0.06f);
-            Wire(root.GetComponent<GameCakeMangoControl>(), "m_Collider", body);
-            CutPrefab<GameCakeMangoCutControl>("cake_mango_cut", O);
-            GameCakeMangoControl peel = GameCakeMangoControl.Create();
+            List<CakeStep> done = EnterStep(RecipeItemID.MangoBananaSmoothie, CakeStep.Mango_Peel);
+            var peel = Object.FindObjectOfType<GameCakeMangoControl>();
             Wait(1.6f);
 
-            Transform mango = peel.transform.Find("Fruit");
+            Transform mango = peel.transform.Find("Fruit"), body = peel.transform.Find("Body");
             for (int n = 1; n <= 5; n++)
             {
-                Peel(body.transform.position);
+                Peel(body.position);
                 if (n < 5) Assert.Equal(new[] { 0f, 60f, 110f, 166f, 230f }[n], mango.localEulerAngles.y, 1);
             }
             Assert.True(peel == null);
@@ -408,14 +255,8 @@ namespace Game.Tests
         [Fact]
         public void Strawberries_FiveCutInTurn_ThenTheStepEnds()
         {
-            List<CakeStep> done = Boot();
-            var cut = Put<GameCakeStrawberryControl>("cake_strawberry_cut", Kitchen, out GameObject root);
-            var berries = Enumerable.Range(0, 5).Select(i => Fruit(root, "Berry", V(0.1f * i, 0f, 0.2f), Vector3.one * 0.015f)).ToList();
-            Transform at = Mark(root, "CutPos", Kitchen + V(0f, 0.03f, 0f));
-            Wire(cut, "m_Knife", Obj(root, "Knife", O), "m_CutPos", at, "m_StrawberryParent", root.transform, "m_TransformInit", at, "m_GuideTrans", at,
-                "m_StrawBerryList", berries, "m_CompleteParticle", Particle(root), "m_CameraReady", at,
-                "m_CameraInit", Mark(root, "CameraInit", V(-1.65f, 0.957f, -1.441f), V(49f, 180f, 0f)));
-            cut = GameCakeStrawberryControl.Create();
+            List<CakeStep> done = EnterStep(RecipeItemID.StrawberryBirthdayCake, CakeStep.StrawBerry_Cut);
+            var cut = Object.FindObjectOfType<GameCakeStrawberryControl>();
             Wait(2.1f);
             Swipe(new Vector2(500, 500), new Vector2(0, -60), 3);
             Wait(0.3f);
@@ -434,25 +275,11 @@ namespace Game.Tests
         [Fact]
         public void FruitBowl_DraggedToTheMixingBowlAndTipped_LeavesTheFruitThere()
         {
-            List<CakeStep> done = Boot();
-            Vector3 f = V(-1f, 0.8f, -1.2f);
-            var bowl = Put<GameCakeFourFruitControl>("cake_banana_bowl", O, out GameObject root);
-            Transform cam = Mark(root, "Camera", V(-1f, 1.1f, -0.8f), V(30f, 180f, 0f));
-            GameObject holder = Obj(root, "Holder", f);
-            GameObject fruit = Obj(holder, "Fruit", O);
-            Obj(fruit, "Banana", O).AddComponent<Rigidbody>().isKinematic = true;
-            Wire(bowl, "m_MoveObj", holder, "m_Bowl", Obj(holder, "Bowl", O), "m_PourRoot", fruit, "m_DragCollider", holder.AddComponent<BoxCollider>(),
-                "m_GuideObj", Obj(root, "Guide", f), "m_DragPlayTrans", Mark(root, "Play", f + V(0.1f, -0.05f, 0f)),
-                "m_CameraInit", cam, "m_CameraPlay", cam,
-                "m_DragInit", Mark(root, "DragInit", f + V(-0.3f, 0.05f, 0f)), "m_DragStart", Mark(root, "DragStart", f + V(-0.1f, 0.05f, 0f)),
-                "m_DragTag", Mark(root, "DragTag", f + V(0.05f, 0f, 0f)));
-            holder.GetComponent<BoxCollider>().size = Vector3.one * 0.08f;
-            GameObject plant = new GameObject("Plant");
-            Transform batter = Obj(plant, "RotateRoot", O).transform;
-            bowl = GameCakeFourFruitControl.Create(CakeStep.Banana_Bowl, CakeJuiceType.Banana, plant.transform);
-            bowl.SetPlaneRoot(batter);
-            holder = bowl.transform.Find("Holder").gameObject;
-            fruit = holder.transform.Find("Fruit").gameObject;
+            List<CakeStep> done = EnterStep(RecipeItemID.BananaChocolateCupCake, CakeStep.Banana_Bowl);
+            var bowl = Object.FindObjectOfType<GameCakeFourFruitControl>();
+            Transform batter = Object.FindObjectOfType<GameCakePlantControl>().RotateRoot;
+            GameObject holder = bowl.transform.Find("Holder").gameObject;
+            GameObject fruit = holder.transform.Find("Fruit").gameObject;
             Wait(1.6f);
             Vector3 start = holder.transform.position;
             Swipe(OnScreen(start), new Vector2(0, 80), 3, false);
@@ -461,7 +288,8 @@ namespace Game.Tests
             Wait(0.4f);
             Assert.Equal(start, holder.transform.position);
 
-            Swipe(OnScreen(start), OnScreen(f + V(0.13f, -0.08f, 0.04f)) - OnScreen(start), 6);
+            Vector3 tip = bowl.transform.Find("DragTag").position + new Vector3(0.08f, -0.08f, 0.04f);
+            Swipe(OnScreen(start), OnScreen(tip) - OnScreen(start), 6);
             Wait(3.2f);
             Assert.Equal(new[] { CakeStep.Banana_Bowl }, done);
             Assert.Same(batter, fruit.transform.parent);
