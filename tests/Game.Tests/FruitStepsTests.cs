@@ -20,21 +20,28 @@ namespace Game.Tests
     {
         static void Wait(float seconds) { Player.StepSeconds(seconds); }
 
-        /// <summary>
-        /// Enters the start's bakery for the recipe with its step list cut to the one step, taps the
-        /// order bubble and steps until the chain has started that step; returns the finished steps.
-        /// </summary>
-        internal static List<CakeStep> EnterStep(RecipeItemID recipe, CakeStep step)
+        /// <summary>Enters the start's bakery at shop 1 for the recipe, its step list cut to the given steps.</summary>
+        internal static void EnterBakery(RecipeItemID recipe, params CakeStep[] steps)
         {
             GameWorld.BootMain(true);
             var global = TallenorRoot.GetInstance<GameGlobalData>();
             TallenorRoot.GetInstance<GameRecordStateModel>().guideIndex = 1;
             global.m_CurBakeryStore = BakeryStore.shop_1;
             global.m_CurRecipeItemID = recipe;
-            global.GetRecipeItemData(recipe).m_CakeSteps = new List<CakeStep> { CakeStep.None, step };
+            global.GetRecipeItemData(recipe).m_CakeSteps = new[] { CakeStep.None }.Concat(steps).ToList();
             PutGuideAndBar();
             TallenorMainController.EnterScene(TallenorSceneID.Bakery_Common);
             Player.StepSeconds(4f);
+        }
+
+        /// <summary>
+        /// Enters the bakery for the recipe cut to the one step, taps the order bubble and steps
+        /// until the step chain has started that step; returns the steps finished from then on.
+        /// </summary>
+        internal static List<CakeStep> EnterStep(RecipeItemID recipe, CakeStep step, System.Action inScene = null)
+        {
+            EnterBakery(recipe, step);
+            inScene?.Invoke();
             var done = new List<CakeStep>();
             TallenorRoot.GetInstance<CakeStepFinishedSingal>().AddListener(done.Add);
             Pointer.Click(GameObject.Find("CustomBubble"));

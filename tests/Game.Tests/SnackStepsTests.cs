@@ -8,28 +8,21 @@ using ZenmeNia;
 namespace Game.Tests
 {
     /// <summary>
-    /// The drink, cupcake, doughnut and cookie steps, each from the Create that the step chain calls,
-    /// with their prefabs built in code as the game's prefabs hold them.
+    /// The drink, cupcake, doughnut and cookie steps from the start's bakery: the recipe cut to the
+    /// one step, the order bubble tapped, the step chain starting the step, played by mouse.
     /// </summary>
     public class SnackStepsTests
     {
-        readonly List<CakeStep> finished = new List<CakeStep>();
+        List<CakeStep> finished;
 
-        void Boot(RecipeItemID recipe)
+        void Enter(RecipeItemID recipe, CakeStep step, System.Action inScene = null)
         {
-            GameWorld.BootMain();
-            TallenorRoot.GetInstance<GameGlobalData>().m_CurRecipeItemID = recipe;
-            TallenorRoot.GetInstance<CakeStepFinishedSingal>().AddListener(finished.Add);
-            GameObject guide = ResourceStore.NewPrefab("cake_guide");
-            guide.AddComponent<RectTransform>();
-            CakeGuide cakeGuide = guide.AddComponent<CakeGuide>();
-            foreach (string field in new[] { "m_DragGuide", "m_RotateGuide", "m_LayRotateGuide", "m_ShakeGuide" })
-                Set(cakeGuide, field, Child(guide, field).AddComponent<UnityEngine.UI.Image>());
+            finished = FruitStepsTests.EnterStep(recipe, step, inScene);
         }
 
         static GameObject Child(GameObject parent, string name, Vector3 pos = default(Vector3), bool active = true)
         {
-            var go = parent.GetComponent<RectTransform>() != null ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+            var go = new GameObject(name);
             go.transform.SetParent(parent.transform, false);
             go.transform.localPosition = pos;
             go.SetActive(active);
@@ -39,22 +32,6 @@ namespace Game.Tests
         static void Set(object target, params object[] fields)
         {
             for (int i = 0; i < fields.Length; i += 2) Player.SetField(target, (string)fields[i], fields[i + 1]);
-        }
-
-        /// <summary>An Animation with the named clips and lengths; the first is the default.</summary>
-        static Animation Clips(GameObject go, params object[] clips)
-        {
-            var anim = go.AddComponent<Animation>();
-            for (int i = 0; i < clips.Length; i += 2)
-                anim.AddClip(new AnimationClip { name = (string)clips[i], length = (float)clips[i + 1] }, (string)clips[i]);
-            return anim;
-        }
-
-        static BoxCollider Box(GameObject go, float size)
-        {
-            var box = go.AddComponent<BoxCollider>();
-            box.size = Vector3.one * size;
-            return box;
         }
 
         static T Rend<T>(GameObject go) where T : Renderer
@@ -72,30 +49,10 @@ namespace Game.Tests
 
         static string[] Names(Transform parent) { return parent.Cast<Transform>().Select(t => t.name.Replace("(Clone)", "")).ToArray(); }
 
-        /// <summary>A cup prefab whose filling clip runs half a second.</summary>
-        static void CupPrefab(string path)
+        /// <summary>Pulls the panel's button of the choice out, drops it where the scene point is seen, waits for it to be back.</summary>
+        static void DragOnto(int choice, Vector3 world, float settle = 0f)
         {
-            GameObject fill = Child(ResourceStore.NewPrefab(path), "Fill");
-            Clips(fill, "fill", 0.5f);
-            Set(fill.AddComponent<GameButterPourItem>(), "m_CompleteEffect", fill.AddComponent<ParticleSystem>());
-        }
-
-        /// <summary>A side panel with one drag button, as the cup and mould panels are.</summary>
-        static void Panel<TControl, TButton>(string path, int index) where TControl : Component where TButton : Component
-        {
-            GameObject ui = ResourceStore.NewPrefab(path);
-            ui.AddComponent<RectTransform>();
-            ui.AddComponent<Canvas>();
-            GameObject right = Child(ui, "RightUI");
-            GameObject first = Child(right, "Button", new Vector3(500f, 250f, 10f));
-            Set(first.AddComponent<TButton>(), "m_Icon", Child(first, "Icon"), "m_Index", index);
-            Set(ui.AddComponent<TControl>(), "m_RightUI", right, "mFirstButton", first);
-        }
-
-        /// <summary>Pulls the panel's button out, drops it where the scene point is seen, waits for it to be back.</summary>
-        static void DragOnto(Vector3 world, float settle = 0f)
-        {
-            GameObject button = Object.FindObjectsOfType<TallenorScrollDragButton>().First().gameObject;
+            GameObject button = Object.FindObjectsOfType<TallenorScrollDragButton>().First(b => b.name == "Button" + choice).gameObject;
             Vector2 target = ScreenOf(world);
             Vector3 home = button.transform.localPosition;
             Pointer.Down(button, new Vector2(900, 100));
@@ -139,49 +96,13 @@ namespace Game.Tests
             Player.Step(2);
         }
 
-        /// <summary>The camera's place for a step, looking down at the work spot at the origin.</summary>
-        static Transform CameraSpot(GameObject root, float height)
-        {
-            GameObject cam = Child(root, "Camera", new Vector3(0f, height + 0.7f, -0.6f));
-            cam.transform.eulerAngles = new Vector3(50f, 0f, 0f);
-            return cam.transform;
-        }
-
-        static readonly Vector3[] CupSpots =
-        {
-            new Vector3(-0.30f, 0.55f, -1.95f), new Vector3(-0.22f, 0.55f, -1.90f),
-            new Vector3(-0.30f, 0.55f, -1.85f), new Vector3(-0.38f, 0.55f, -1.90f),
-        };
-
-        static T[] Slots<T>(GameObject over) where T : Component
-        {
-            return CupSpots.Select((p, i) =>
-            {
-                GameObject slot = Child(over, "Slot" + i, p);
-                Box(slot, 0.05f);
-                T item = slot.AddComponent<T>();
-                Set(item, "m_Index", i);
-                return item;
-            }).ToArray();
-        }
-
         [Fact]
         public void Cupcake_FourCupsPlacedAndPipedWhileHeld_SavesTheCupsAndFinishesFillTheCups()
         {
-            Boot(RecipeItemID.StrawberryVanillaCupCake);
-            GameObject over = ResourceStore.NewPrefab("cupcake_over");
-            var control = over.AddComponent<GameCupCakeOverControl>();
-            control.m_CupCakePourItems = Slots<GameCupCakePourItem>(over);
-            GameObject bag = Child(over, "Bag", active: false);
-            var extrude = bag.AddComponent<GameCakeCupcakeBatterExtrudeItem>();
-            Set(extrude, "m_AnimationBatter", Clips(bag, "cupcake_batter_extrude", 0.5f, "cupcake_batter_extrude0", 0.2f));
-            Set(control, "m_BatterExtrude", extrude, "mBatterExtrudeCollider", Box(bag, 0.03f), "guideTrans", bag.transform);
-            Panel<GameCupCakeItemUIControl, GameCupCakePourItemButton>("CupCakePourItem_UI", 3);
-            CupPrefab("CupCake_PourItem_003");
-
-            GameCupCakeOverControl stage = GameCupCakeOverControl.Create();
+            Enter(RecipeItemID.StrawberryVanillaCupCake, CakeStep.FillTheCups);
+            var stage = Object.FindObjectOfType<GameCupCakeOverControl>();
             Player.StepSeconds(2.5f);
-            foreach (Vector3 spot in CupSpots) DragOnto(spot);
+            foreach (Vector3 spot in Scenes.CupSpots) DragOnto(3, spot);
             Assert.Equal(new[] { 3, 3, 3, 3 }, TallenorRoot.GetInstance<GameBakeryCommonData>().m_CupCakeSelectIndex);
             Assert.All(stage.m_CupCakePourItems, s => Assert.NotNull(s.GetComponentInChildren<GameButterPourItem>()));
 
@@ -199,83 +120,21 @@ namespace Game.Tests
             Assert.Empty(Player.Errors);
         }
 
-        /// <summary>The step chain's control with the shared juice water, as the bakery scene holds it.</summary>
-        static GameCakeJuiceWaterControl StepControlWithWater()
+        /// <summary>The fruit mix: the camera moves to the juicer corner, then the choice is tapped.</summary>
+        GameCakeJuiceWaterControl Juicer(string choice)
         {
-            var sc = new GameObject("GameCakeStepControl");
-            sc.SetActive(false);
-            GameObject water = Child(sc, "Water", active: false);
-            Clips(water, "rotate_start", 0.2f, "rotate_loop", 1f, "rotate_end", 0.2f, "manual", 0.5f);
-            var control = sc.AddComponent<GameCakeStepControl>();
-            control.waterControl = water.AddComponent<GameCakeJuiceWaterControl>();
-            sc.SetActive(true);
-            return control.waterControl;
-        }
-
-        /// <summary>The bakery starts the step chain (Init) on the recipe cut to this one step; the chain builds the step's control.</summary>
-        static T StartStep<T>(CakeStep step) where T : Component
-        {
-            var global = TallenorRoot.GetInstance<GameGlobalData>();
-            global.GetRecipeItemData(global.m_CurRecipeItemID).m_CakeSteps = new List<CakeStep> { CakeStep.None, step };
-            StepControlWithWater();
-            Object.FindObjectOfType<GameCakeStepControl>().Init();
+            Enter(RecipeItemID.AppleYogurtSmoothie, CakeStep.Mix_Fruit);
+            Player.StepSeconds(1.2f);
+            Pointer.Click(GameObject.Find(choice));
             Player.Step(1);
-            return GameObject.Find("GameCakeStepControl").GetComponentInChildren<T>();
-        }
-
-        /// <summary>The progress bar, the apple bowl, the milk carton, the juicer and the glass stage.</summary>
-        static GameObject JuicePrefabs(string juicerPath)
-        {
-            GameObject bar = ResourceStore.NewPrefab("cake_stirrer_bar");
-            bar.AddComponent<RectTransform>();
-            Set(bar.AddComponent<CakeStirrerProcess>(), "m_ProcessMask", Child(bar, "Mask").transform);
-            GameObject bowl = ResourceStore.NewPrefab("cake_juice_apple");
-            GameObject move = Child(bowl, "Move"), pour = Child(move, "Pour");
-            Child(pour, "Apple").AddComponent<Rigidbody>();
-            Set(bowl.AddComponent<GameCakeJuiceBowl>(), "m_MoveObj", move, "m_Bowl", Child(move, "Bowl"), "m_PourRoot", pour);
-            GameObject milk = ResourceStore.NewPrefab("cake_juice_milk");
-            Clips(milk, "pour", 1.5f);
-            GameObject flow = Child(milk, "Flow");
-            Rend<MeshRenderer>(flow);
-            var uv = flow.AddComponent<GameUVAnimation>();
-            Set(uv, "m_EndValue", 1f, "m_Time", 0.5f);
-            Set(milk.AddComponent<GameCakeJuiceMilk>(), "m_Box", Child(milk, "Box"), "m_UVAni", uv);
-            DrinkStagePrefab();
-
-            GameObject root = ResourceStore.NewPrefab(juicerPath);
-            GameObject switchObj = Child(root, "Switch", new Vector3(0f, 0.8f, -0.5f)), juicer = Child(root, "Juicer");
-            Clips(switchObj, "on", 0.2f, "off", 0.2f);
-            var switchControl = switchObj.AddComponent<GameCakeSwitchControl>();
-            Set(switchControl, "m_MeshRender", Rend<MeshRenderer>(switchObj));
-            Set(root.AddComponent<GameCakeJuiceControl>(), "m_Juicer", Clips(juicer, "open_01", 0.3f, "close", 0.3f, "rotate_start", 0.2f, "rotate_loop", 1f, "rotate_end", 0.2f),
-                "m_RotateFruitRoot", Child(root, "Fruit"), "m_SwitchTrans", switchObj.transform, "m_SwitchControl", switchControl,
-                "m_CompleteParticle", juicer.AddComponent<ParticleSystem>());
-            return root;
-        }
-
-        static void DrinkStagePrefab()
-        {
-            GameObject over = ResourceStore.NewPrefab("drink_over");
-            var control = over.AddComponent<GameDrinkOverControl>();
-            control.m_DrinkPourItems = Slots<GameDrinkPourItem>(over);
-            GameObject juicer = Child(over, "Juicer", active: false);
-            var extrude = juicer.AddComponent<GameDrinkJuicerExtrudeItem>();
-            object[] cups = new[] { "", "0", "1", "2" }.SelectMany(n => new object[] { "manual_juicer_cup" + n, 0.4f }).ToArray();
-            object[] juices = new[] { "", "0", "1", "2" }.SelectMany(n => new object[] { "juice_into" + n, 0.4f }).ToArray();
-            Set(extrude, "m_AnimationJuicesExtrude", Clips(Child(juicer, "Extrude"), cups), "m_AnimationJuices", Clips(Child(juicer, "Juice"), juices));
-            Set(control, "m_BatterExtrude", extrude, "mBatterExtrudeCollider", Box(juicer, 0.03f), "guideTrans", juicer.transform,
-                "m_JuiceMeshRenderer", Rend<SkinnedMeshRenderer>(over), "m_ButterRenderer", Rend<SkinnedMeshRenderer>(Child(over, "Butter")));
-            Panel<GameDrinkItemUIControl, GameDrinkPourItemButton>("JuiceGlass_UI", 2);
-            CupPrefab("cake@juice_cup_02");
+            return Object.FindObjectOfType<GameCakeStepControl>().waterControl;
         }
 
         [Fact]
-        public void Juice_Electric_FruitAndMilkGoIn_TwoSwitchTapsBlend_ThenTheGlassesComeIn()
+        public void FruitMix_Electric_FruitAndMilkIn_TwoSwitchTapsBlend_FourGlassesPoured_FinishesMixFruit()
         {
-            Boot(RecipeItemID.AppleYogurtSmoothie);
-            GameCakeJuiceWaterControl water = StepControlWithWater();
-            JuicePrefabs("cake_juice_electric");
-            GameCakeJuiceControl juicer = GameCakeJuiceControl.CreateElectric();
+            GameCakeJuiceWaterControl water = Juicer("Electric");
+            GameCakeJuiceControl juicer = Object.FindObjectOfType<GameCakeJuiceControl>();
             Transform fruit = juicer.transform.Find("Fruit");
 
             Player.StepSeconds(8f);
@@ -289,20 +148,34 @@ namespace Game.Tests
             Assert.Null(Object.FindObjectOfType<GameDrinkOverControl>());
             Pointer.Click(GameGenericSceneBase.Guide.Touch);
             Player.StepSeconds(4.5f);
-            Assert.NotNull(Object.FindObjectOfType<GameDrinkOverControl>());
+            var stage = Object.FindObjectOfType<GameDrinkOverControl>();
             Assert.True(juicer == null);
             Assert.False(water.gameObject.activeSelf);
+
+            Player.StepSeconds(2f);
+            foreach (Vector3 spot in Scenes.CupSpots) DragOnto(2, spot);
+            Assert.Equal(new[] { 2, 2, 2, 2 }, TallenorRoot.GetInstance<GameBakeryCommonData>().m_DrinkSelectIndex);
+            Assert.StartsWith("juice_002_green", stage.transform.Find("Butter").GetComponent<Renderer>().sharedMaterial.name);
+            Transform jug = stage.transform.Find("Juicer");
+            for (int i = 0; i < 4; i++)
+            {
+                Player.StepSeconds(1f);
+                Assert.Empty(finished);
+                Hold(jug.position, 0.1f);
+                Player.StepSeconds(0.5f);
+            }
+            Player.StepSeconds(1.2f);
+            Assert.Equal(new[] { CakeStep.Mix_Fruit }, finished);
+            Assert.True(stage == null);
+            Assert.Null(Object.FindObjectOfType<GameDrinkItemUIControl>());
             Assert.Empty(Player.Errors);
         }
 
         [Fact]
-        public void Juice_Manual_ClockwiseCrankTurnsFillTheBar_AnticlockwiseDoNot()
+        public void FruitMix_Manual_ClockwiseCrankTurnsFillTheBar_AnticlockwiseDoNot()
         {
-            Boot(RecipeItemID.AppleYogurtSmoothie);
-            GameCakeJuiceWaterControl water = StepControlWithWater();
-            GameObject crank = Child(JuicePrefabs("cake_juice_manual"), "Crank", new Vector3(0f, 0.8f, -0.5f));
-            Set(crank.AddComponent<GameJuiceManaualControl>(), "m_RotateTrans", crank.transform);
-            GameCakeJuiceControl juicer = GameCakeJuiceControl.CreateManual();
+            GameCakeJuiceWaterControl water = Juicer("Manual");
+            GameCakeJuiceControl juicer = Object.FindObjectOfType<GameCakeJuiceControl>();
             Player.StepSeconds(8f);
             Vector2 centre = ScreenOf(juicer.transform.Find("Crank").position);
 
@@ -326,80 +199,24 @@ namespace Game.Tests
                 .Select(a => centre + new Vector2(Mathf.Cos(a), Mathf.Sin(a)) * 80f).ToArray());
         }
 
-        [Fact]
-        public void Drink_FourGlassesPlacedAndPouredOnTap_SavesTheGlassesAndFinishesMixFruit()
-        {
-            Boot(RecipeItemID.AppleYogurtSmoothie);
-            DrinkStagePrefab();
-            GameDrinkOverControl stage = GameDrinkOverControl.Create();
-            Player.StepSeconds(2f);
-            foreach (Vector3 spot in CupSpots) DragOnto(spot);
-            Assert.Equal(new[] { 2, 2, 2, 2 }, TallenorRoot.GetInstance<GameBakeryCommonData>().m_DrinkSelectIndex);
-            Assert.StartsWith("juice_002_green", stage.transform.Find("Butter").GetComponent<Renderer>().sharedMaterial.name);
-
-            Transform juicer = stage.transform.Find("Juicer");
-            for (int i = 0; i < 4; i++)
-            {
-                Player.StepSeconds(1f);
-                Assert.Empty(finished);
-                Hold(juicer.position, 0.1f);
-                Player.StepSeconds(0.5f);
-            }
-            Player.StepSeconds(1.2f);
-            Assert.Equal(new[] { CakeStep.Mix_Fruit }, finished);
-            Assert.True(stage == null);
-            Assert.Null(Object.FindObjectOfType<GameDrinkItemUIControl>());
-            Assert.Empty(Player.Errors);
-        }
-
-        static Vector3 Spot(int i) { return new Vector3(-0.15f + 0.06f * i, 0f, 0f); }
-
-        /// <summary>The parts that the cookie and doughnut dough prefabs share; their fields by the names both use.</summary>
-        static GameObject RollStage<T>(string path, out T control, out GameObject cut, out GameObject plate) where T : Component
-        {
-            GameObject prefab = ResourceStore.NewPrefab(path);
-            control = prefab.AddComponent<T>();
-            Transform cam = CameraSpot(prefab, 0f);
-            GameObject bowl = Child(prefab, "Bowl", active: false);
-            cut = Child(prefab, "Cut", active: false);
-            plate = Child(prefab, "Plate", new Vector3(0.1f, 0f, 0.15f));
-            Set(control, "m_CameraInitPos", cam, "m_CameraPlanPos", cam, "m_Bowl", bowl, "m_GuideTrans", cam, "m_EdgeLeft", cam, "m_EdgeRight", cam,
-                "m_DoughCompleteParticle", bowl.AddComponent<ParticleSystem>(), "m_PlateObj", plate, "m_CompleteParticle", plate.AddComponent<ParticleSystem>());
-            return prefab;
-        }
-
         static readonly Vector2[] Rolling = Line(new Vector2(400, 300), new Vector2(600, 300), 20);
 
         [Fact]
         public void Cookies_RolledByDragging_SixCutWithTheMoulds_SavesTheMouldsAndFinishesFlattenTheCookies()
         {
-            Boot(RecipeItemID.ClassicCookie);
-            GameObject prefab = RollStage("flatten_the_cookie", out GameFlattenTheCokiesControl control, out GameObject cut, out GameObject plate);
-            control.m_CookieTrans = Enumerable.Range(0, 6).Select(i =>
-            {
-                GameObject spot = Child(cut, "Spot" + i, Spot(i));
-                Box(spot, 0.05f);
-                spot.AddComponent<GameCookieDoughColliderTag>().m_Index = i;
-                Child(spot, "Dough");
-                return spot.transform;
-            }).ToArray();
-            Set(control, "m_CookieAnimation", Clips(Child(prefab, "Roll"), "in", 0.3f, "loop", 0.5f, "out", 0.3f), "m_CutCookieParentObj", cut,
-                "m_CookiePlateTrans", Enumerable.Range(0, 6).Select(i => Child(plate, "Place" + i).transform).ToArray());
-            Panel<GameCookieMouleControl, GameCookieMouleButton>("CookiesMould_UI", 1);
-            foreach (string path in new[] { "cake@dough_cookie001_shear_01", "cake@dough_cookie001", "cake@dough_cookie001_shear" }) ResourceStore.NewPrefab(path);
-
-            control = StartStep<GameFlattenTheCokiesControl>(CakeStep.FlattenTheCookies);
+            Enter(RecipeItemID.ClassicCookie, CakeStep.FlattenTheCookies);
+            var control = Object.FindObjectOfType<GameFlattenTheCokiesControl>();
             Player.StepSeconds(1.5f);
             Assert.True(control.transform.Find("Bowl").gameObject.activeSelf);
             Swipe(Rolling);
             Player.StepSeconds(2.5f);
             Assert.Null(control.transform.Find("Roll"));
-            foreach (Transform spot in control.m_CookieTrans) DragOnto(spot.position, 1.5f);
+            foreach (Transform spot in control.m_CookieTrans) DragOnto(1, spot.position, 1.5f);
             Player.StepUntil(() => finished.Count > 0);
 
             Assert.Equal(new[] { CakeStep.FlattenTheCookies }, finished);
             Assert.Equal(Enumerable.Repeat(1, 6), TallenorRoot.GetInstance<GameBakeryCommonData>().m_CookieSelectIndex);
-            Assert.All(control.m_CookieTrans, t => Assert.Equal(new[] { "cake@dough_cookie001" }, Names(t)));
+            Assert.All(control.m_CookieTrans, t => Assert.Contains("cake@dough_cookie001", Names(t)));
             Assert.All(control.transform.Find("Plate").Cast<Transform>(), t => Assert.Equal(1, t.childCount));
             Assert.Null(Object.FindObjectOfType<GameCookieMouleControl>());
             Player.StepSeconds(1.2f);
@@ -410,25 +227,8 @@ namespace Game.Tests
         [Fact]
         public void Doughnuts_RolledByDragging_FourRingsCutWithTheCutter_FinishFlattenTheDough()
         {
-            Boot(RecipeItemID.ChocolateDonut);
-            GameObject prefab = RollStage("flatten_the_dough", out GameFlattenTheDoughControl control, out GameObject cut, out GameObject plate);
-            GameObject tools = Child(prefab, "Tools"), tool = Child(tools, "Cutter", new Vector3(0.15f, 0f, -0.1f)), roll = Child(prefab, "Roll");
-            Clips(Child(tool, "Blade"), "up", 0.2f, "down", 0.2f);
-            Transform[] pieces = Enumerable.Range(0, 4).Select(i =>
-            {
-                GameObject piece = Child(cut, "Piece" + i, Spot(i));
-                Box(piece, 0.05f);
-                var snack = piece.AddComponent<GameSnacksCollider>();
-                Set(snack, "m_Index", i, "m_RecipeType", RecipeType.RecipeType_Donuts, "m_DoughRenderer", Rend<MeshRenderer>(piece));
-                return piece.transform;
-            }).ToArray();
-            Set(control, "m_FlattenDoughRenderer", Rend<MeshRenderer>(roll), "m_DoughRenderer", Rend<MeshRenderer>(prefab.transform.Find("Bowl").gameObject),
-                "m_SubDoughRenderer", pieces.Select(p => p.GetComponent<Renderer>()).ToArray(), "m_DoughnutAnimation", Clips(roll, "in", 0.3f, "loop", 0.5f, "out", 0.3f),
-                "m_DragCollider", Box(tool, 0.06f), "m_LimitTran", Child(prefab, "Limit", Vector3.down).transform, "m_DoughTrans", pieces,
-                "m_DoughShearTrans", Enumerable.Range(0, 4).Select(i => Child(plate, "Ring" + i, new Vector3(0.05f * i, 0f, 0f), false).transform).ToArray(),
-                "m_DoughCurParentObj", cut, "m_PlanTools", tools, "m_DoughtToolParent", tool);
-
-            control = StartStep<GameFlattenTheDoughControl>(CakeStep.FlattenTheDough);
+            Enter(RecipeItemID.ChocolateDonut, CakeStep.FlattenTheDough);
+            var control = Object.FindObjectOfType<GameFlattenTheDoughControl>();
             Player.StepSeconds(1.5f);
             Swipe(Rolling);
             Player.StepSeconds(2.5f);
@@ -449,39 +249,21 @@ namespace Game.Tests
             Assert.Empty(Player.Errors);
         }
 
+        // until StepKits: the shop scene's stove switch that start/StepKits.cs puts in BakeryScene_NNN.
+        static void Stove()
+        {
+            GameObject stove = new GameObject("Stove");
+            var anim = stove.AddComponent<Animation>();
+            foreach (string clip in new[] { "on", "off" }) anim.AddClip(new AnimationClip { name = clip, length = 0.2f }, clip);
+            Set(stove.AddComponent<GameSwitchControl>(), "m_Switch", anim);
+            new GameObject("BakeryScene").AddComponent<GameBakerySceneControl>().m_StoveSwitch = stove.transform;
+        }
+
         [Fact]
         public void FriedDoughnuts_StoveOn_FourRingsFriedThenPlated_StoveOff_FinishesFriedDough()
         {
-            Boot(RecipeItemID.BananaDonut);
-            GameObject stove = new GameObject("Stove");
-            Set(stove.AddComponent<GameSwitchControl>(), "m_Switch", Clips(stove, "on", 0.2f, "off", 0.2f));
-            new GameObject("BakeryScene").AddComponent<GameBakerySceneControl>().m_StoveSwitch = stove.transform;
-            GameObject prefab = ResourceStore.NewPrefab("fried_donuts");
-            var control = prefab.AddComponent<GameFriedDoughControl>();
-            Transform cam = CameraSpot(prefab, 0.79f);
-            GameObject oil = Child(prefab, "Oil", new Vector3(0.12f, 0.79f, 0f), false), plan = Child(prefab, "Plan", new Vector3(-0.1f, 0.79f, 0f), false);
-            Transform[] places = Enumerable.Range(0, 4).Select(i => Child(plan, "Place" + i, new Vector3(0.03f * (i - 1.5f), 0f, 0f)).transform).ToArray();
-            Collider[] rings = places.Select((p, i) =>
-            {
-                GameObject ring = Child(p.gameObject, "Ring");
-                ring.AddComponent<GameDoughColliderTag>().m_Index = i;
-                Clips(ring, "fry", 0.5f);
-                Set(ring.AddComponent<GameDoughnutTorusControl>(), "m_TorusRenderer", Rend<MeshRenderer>(ring));
-                ring.AddComponent<ParticleSystem>();
-                return (Collider)Box(ring, 0.04f);
-            }).ToArray();
-            Set(control, "m_CameraOliPos", cam, "m_CameraPlanPos", cam, "m_CameraInitPos", cam, "m_DoughOil", Clips(oil, "dough_oil", 0.5f),
-                "m_DoughRenderer", new Renderer[0], "m_DoughBakeRenderer", new Renderer[0], "m_OilParticle", oil.AddComponent<ParticleSystem>(),
-                "m_DoughCollider", rings, "m_PlateCollider", Box(plan, 0.2f), "m_LimitTrans", Child(prefab, "Limit", Vector3.down).transform,
-                "m_DoughOilParent", oil, "m_PlanObj", plan, "m_PlanDoughPos", places, "m_PutOilComplete", plan.AddComponent<ParticleSystem>(),
-                "m_OilDoughPos", Enumerable.Range(0, 4).Select(i =>
-                {
-                    GameObject slot = Child(oil, "Slot" + i, new Vector3(0.06f * (i - 1.5f), 0f, 0f));
-                    Box(slot, 0.05f);
-                    slot.AddComponent<GameOilColliderTag>().m_Index = i;
-                    return slot.transform;
-                }).ToArray());
-            control = GameFriedDoughControl.Create(null);
+            Enter(RecipeItemID.BananaDonut, CakeStep.FriedDough, Stove);
+            var control = Object.FindObjectOfType<GameFriedDoughControl>();
             Player.StepSeconds(2f);
             Pointer.Click(GameGenericSceneBase.Guide.Touch);
             Player.StepSeconds(4f);
@@ -526,28 +308,21 @@ namespace Game.Tests
             return snack;
         }
 
-        static MeshRenderer BakingRenderer(GameObject prefab)
+        /// <summary>A fresh game making the recipe, with no scene but scene 1.</summary>
+        static void Boot(RecipeItemID recipe)
         {
-            var batter = new GameObject("batter");
-            batter.transform.SetParent(prefab.transform, false);
-            MeshRenderer renderer = batter.AddComponent<MeshRenderer>();
-            renderer.sharedMaterial = new Material((Shader)null);
-            return renderer;
+            GameWorld.BootMain();
+            TallenorRoot.GetInstance<GameGlobalData>().m_CurRecipeItemID = recipe;
         }
 
         [Fact]
         public void Snacks_TheBaseIsBuiltForTheRecipeType_FromTheChoicesOfTheSteps()
         {
-            Boot(RecipeItemID.ChocolateDonut);
+            FruitStepsTests.EnterBakery(RecipeItemID.ChocolateDonut);
             var bakery = TallenorRoot.GetInstance<GameBakeryCommonData>();
             bakery.m_DrinkSelectIndex[1] = 4;
             bakery.m_CupCakeSelectIndex[2] = 3;
             bakery.m_CookieSelectIndex[5] = 6;
-            ResourceStore.NewPrefab("cake@juice_cup_04").AddComponent<GameButterPourItem>();
-            GameObject cupPrefab = ResourceStore.NewPrefab("cake@baking_cupcake_cake_03");
-            Player.SetField(cupPrefab.AddComponent<GameCakeBakingItem>(), "m_Render", BakingRenderer(cupPrefab));
-            GameObject cookiePrefab = ResourceStore.NewPrefab("cake@bake_cookie_006");
-            Player.SetField(cookiePrefab.AddComponent<GameCookieBakingItem>(), "m_BakeRenderer", BakingRenderer(cookiePrefab));
 
             GameSnacksCollider drink = Snack(RecipeType.RecipeType_Juice, 1);
             GameSnacksCollider cup = Snack(RecipeType.RecipeType_CupCake, 2);
