@@ -453,7 +453,9 @@ public static partial class Scenes
         {
             Cup(string.Format("CupCake_PourItem_{0:D3}", i));
             GameObject cake = ResourceStore.NewPrefab(string.Format("cake@baking_cupcake_cake_{0:D2}", i));
-            Player.SetField(cake.AddComponent<GameCakeBakingItem>(), "m_Render", SnackRend<MeshRenderer>(SnackObj(cake, "batter", Vector3.zero)));
+            var baking = cake.AddComponent<GameCakeBakingItem>();
+            Player.SetField(baking, "m_Render", SnackRend<MeshRenderer>(SnackObj(cake, "batter", Vector3.zero)));
+            Player.SetField(baking, "m_EndEffect", cake.AddComponent<ParticleSystem>());
         }
     }
 

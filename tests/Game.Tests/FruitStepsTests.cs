@@ -173,6 +173,7 @@ namespace Game.Tests
             Assert.Equal(new[] { CakeStep.Apple_Peel }, done);
             Wait(0.6f);
             Assert.True(peel == null);
+            Assert.Empty(Player.Errors);
         }
 
         static void KnifeCut() { Swipe(new Vector2(500, 500), new Vector2(0, -240), 6); }
@@ -277,6 +278,7 @@ namespace Game.Tests
             Assert.Equal(0, Pieces(cut.gameObject));
             Wait(1f);
             Assert.Equal(new[] { CakeStep.StrawBerry_Cut }, done);
+            Assert.Empty(Player.Errors);
         }
 
         [Fact]
@@ -302,6 +304,7 @@ namespace Game.Tests
             Assert.Same(batter, fruit.transform.parent);
             Assert.True(fruit.GetComponentInChildren<Rigidbody>().isKinematic);
             Assert.True(bowl == null && fruit != null);
+            Assert.Empty(Player.Errors);
         }
     }
 }
