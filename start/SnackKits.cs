@@ -12,7 +12,7 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     /// <summary>Where the fruit cut kits stand: the kitchen corner the cut cameras look at.</summary>
-    static readonly Vector3 Kitchen = new Vector3(-1.65f, 0.583f, -1.736f);
+    static readonly Vector3 FruitCorner = new Vector3(-1.65f, 0.583f, -1.736f);
 
     /// <summary>The four glass and paper-cup slots of the drink and cupcake stages.</summary>
     public static readonly Vector3[] CupSpots =
@@ -21,8 +21,8 @@ public static partial class Scenes
         new Vector3(-0.30f, 0.55f, -1.85f), new Vector3(-0.38f, 0.55f, -1.90f),
     };
 
-    /// <summary>The choices of each drag panel: glasses, paper cups and cookie cutters 1 to N.</summary>
-    const int Glasses = 4, PaperCups = 4, Cutters = 6;
+    /// <summary>The choices of each drag panel (glasses, paper cups, cookie cutters), numbered from 1.</summary>
+    const int GlassChoices = 4, PaperCupChoices = 4, CutterChoices = 6;
 
     /// <summary>Puts each fruit and snack step's prefab under its Resources path.</summary>
     static void PutSnackKits()
@@ -113,7 +113,7 @@ public static partial class Scenes
     }
 
     /// <summary>A cuttable fruit: mesh, renderer, mesh collider, kinematic body and shatter tool.</summary>
-    static ShatterTool Fruit(GameObject parent, string name, Vector3 local, Vector3 half)
+    static ShatterTool CutFruit(GameObject parent, string name, Vector3 local, Vector3 half)
     {
         GameObject go = SnackObj(parent, name, local);
         Mesh mesh = FruitMesh(half);
@@ -126,7 +126,7 @@ public static partial class Scenes
 
     /// <summary>The chopping board that a push part tilts and sweeps into its bowl: "Cutting", with
     /// the board's holder (RotateRoot), its touch area, the pusher and the push marks.</summary>
-    static GameObject Board(Component push, GameObject knife)
+    static GameObject ChoppingBoard(Component push, GameObject knife)
     {
         GameObject root = push.gameObject;
         GameObject chopping = SnackObj(root, "ChoppingBoard", Vector3.zero);
@@ -171,7 +171,7 @@ public static partial class Scenes
         var cut = chopping.AddComponent<GameCakeBananaCut>();
         var push = chopping.AddComponent<GameCakeBananaPush>();
         GameObject knife = SnackObj(chopping, "Knife", Vector3.zero, false);
-        ShatterTool fruit = Fruit(Board(push, knife), "BananaBody", Vector3.zero, new Vector3(0.06f, 0.012f, 0.012f));
+        ShatterTool fruit = CutFruit(ChoppingBoard(push, knife), "BananaBody", Vector3.zero, new Vector3(0.06f, 0.012f, 0.012f));
         // Cut marks along the banana where InitBanana lays it, facing back so slices come off in front.
         Vector3 at = new Vector3(-1.615f, 0.654f, -1.6685f);
         Quaternion turn = Quaternion.Euler(2.8594f, -78.72623f, 65.43277f);
@@ -195,17 +195,17 @@ public static partial class Scenes
     /// <summary>A cut kit: the knife, the cut plane and the board with the fruit on it.</summary>
     static GameObject CutKit<T>(string path, Vector3 fruitAt) where T : Component
     {
-        T cut = SnackPrefab<T>(path, Kitchen);
+        T cut = SnackPrefab<T>(path, FruitCorner);
         GameObject root = cut.gameObject;
         GameObject holder = SnackObj(root, "KnifeControl", Vector3.zero);
         var knife = holder.AddComponent<GameCakeKnifeControl>();
         Player.SetField(knife, "m_Knife", SnackObj(holder, "Blade", Vector3.zero));
         Player.SetField(knife, "m_GuideTrans", holder.transform);
         var push = SnackObj(root, "Cutting", Vector3.zero).AddComponent<GameCakeKiwiPushControl>();
-        GameObject board = Board(push, SnackObj(root, "PushKnife", Vector3.zero, false));
-        Fruit(board, "Fruit", fruitAt, Vector3.one * 0.03f);
+        GameObject board = ChoppingBoard(push, SnackObj(root, "PushKnife", Vector3.zero, false));
+        CutFruit(board, "Fruit", fruitAt, Vector3.one * 0.03f);
         Player.SetField(cut, "m_Push", push);
-        Player.SetField(cut, "m_CutPlane", SnackMark(root, "CutPlane", Kitchen + new Vector3(0f, 0.034f, 0f)));
+        Player.SetField(cut, "m_CutPlane", SnackMark(root, "CutPlane", FruitCorner + new Vector3(0f, 0.034f, 0f)));
         Player.SetField(cut, "m_RotateRoot", board);
         Player.SetField(cut, "m_CompleteParticle", SnackParticle(root));
         if (!(cut is GameCakeAppleCutControl)) Player.SetField(cut, "m_KnifeControl", knife);
@@ -230,8 +230,8 @@ public static partial class Scenes
         Player.SetField(peel, "m_CameraInit", SnackMark(root, "CameraInit", new Vector3(-1.65f, 1.0f, -1.35f), PeelCamera));
 
         GameObject cut = CutKit<GameCakeAppleCutControl>("cake_apple_cut", new Vector3(0f, 0.034f, 0f));
-        Player.SetField(cut.GetComponent<GameCakeAppleCutControl>(), "m_CutPos_01", SnackMark(cut, "CutPos1", Kitchen + new Vector3(0.005f, 0.2f, 0.015f)));
-        Player.SetField(cut.GetComponent<GameCakeAppleCutControl>(), "m_CutPos_02", SnackMark(cut, "CutPos2", Kitchen + new Vector3(0.005f, 0.2f, -0.015f)));
+        Player.SetField(cut.GetComponent<GameCakeAppleCutControl>(), "m_CutPos_01", SnackMark(cut, "CutPos1", FruitCorner + new Vector3(0.005f, 0.2f, 0.015f)));
+        Player.SetField(cut.GetComponent<GameCakeAppleCutControl>(), "m_CutPos_02", SnackMark(cut, "CutPos2", FruitCorner + new Vector3(0.005f, 0.2f, -0.015f)));
     }
 
     /// <summary>A peel kit (kiwi, mango): the fruit that turns and the peeler that follows it.</summary>
@@ -281,10 +281,10 @@ public static partial class Scenes
     /// <summary>Five strawberries in a row, cut one by one at the knife's place.</summary>
     static void StrawberryKit()
     {
-        var cut = SnackPrefab<GameCakeStrawberryControl>("cake_strawberry_cut", Kitchen);
+        var cut = SnackPrefab<GameCakeStrawberryControl>("cake_strawberry_cut", FruitCorner);
         GameObject root = cut.gameObject;
-        Transform at = SnackMark(root, "CutPos", Kitchen + new Vector3(0f, 0.03f, 0f));
-        Player.SetField(cut, "m_StrawBerryList", Enumerable.Range(0, 5).Select(i => Fruit(root, "Berry", new Vector3(0.1f * i, 0f, 0.2f), Vector3.one * 0.015f)).ToList());
+        Transform at = SnackMark(root, "CutPos", FruitCorner + new Vector3(0f, 0.03f, 0f));
+        Player.SetField(cut, "m_StrawBerryList", Enumerable.Range(0, 5).Select(i => CutFruit(root, "Berry", new Vector3(0.1f * i, 0f, 0.2f), Vector3.one * 0.015f)).ToList());
         Player.SetField(cut, "m_Knife", SnackObj(root, "Knife", Vector3.zero));
         foreach (string mark in new[] { "m_CutPos", "m_TransformInit", "m_GuideTrans", "m_CameraReady" }) Player.SetField(cut, mark, at);
         Player.SetField(cut, "m_StrawberryParent", root.transform);
@@ -348,13 +348,13 @@ public static partial class Scenes
         Player.SetField(milk.AddComponent<GameCakeJuiceMilk>(), "m_Box", SnackObj(milk, "Box", Vector3.zero));
         Player.SetField(milk.GetComponent<GameCakeJuiceMilk>(), "m_UVAni", uv);
 
-        Juicer("cake_juice_electric");
-        GameObject crank = SnackObj(Juicer("cake_juice_manual"), "Crank", new Vector3(0f, 0.8f, -0.5f));
+        JuicerKit("cake_juice_electric");
+        GameObject crank = SnackObj(JuicerKit("cake_juice_manual"), "Crank", new Vector3(0f, 0.8f, -0.5f));
         Player.SetField(crank.AddComponent<GameJuiceManaualControl>(), "m_RotateTrans", crank.transform);
     }
 
     /// <summary>A juicer: the jug with its open, close and blend clips, the fruit root, the switch.</summary>
-    static GameObject Juicer(string path)
+    static GameObject JuicerKit(string path)
     {
         GameObject root = ResourceStore.NewPrefab(path);
         GameObject switchObj = SnackObj(root, "Switch", new Vector3(0f, 0.8f, -0.5f)), jug = SnackObj(root, "Juicer", Vector3.zero);
@@ -406,7 +406,7 @@ public static partial class Scenes
     }
 
     /// <summary>A glass or paper cup that fills in half a second, with its fill effect.</summary>
-    static void Cup(string path)
+    static void FillingCup(string path)
     {
         GameObject fill = SnackObj(ResourceStore.NewPrefab(path), "Fill", Vector3.zero);
         SnackClips(fill, 0.5f, "fill");
@@ -429,8 +429,8 @@ public static partial class Scenes
         Player.SetField(control, "guideTrans", juicer.transform);
         Player.SetField(control, "m_JuiceMeshRenderer", SnackRend<SkinnedMeshRenderer>(over));
         Player.SetField(control, "m_ButterRenderer", SnackRend<SkinnedMeshRenderer>(SnackObj(over, "Butter", Vector3.zero)));
-        DragPanel<GameDrinkItemUIControl, GameDrinkPourItemButton>("JuiceGlass_UI", Glasses);
-        for (int i = 1; i <= Glasses; i++) Cup(string.Format("cake@juice_cup_{0:D2}", i));
+        DragPanel<GameDrinkItemUIControl, GameDrinkPourItemButton>("JuiceGlass_UI", GlassChoices);
+        for (int i = 1; i <= GlassChoices; i++) FillingCup(string.Format("cake@juice_cup_{0:D2}", i));
     }
 
     // ---------------------------------------------------------------- cupcakes
@@ -448,10 +448,10 @@ public static partial class Scenes
         Player.SetField(control, "m_BatterExtrude", extrude);
         Player.SetField(control, "mBatterExtrudeCollider", SnackBox(bag, Vector3.one * 0.03f));
         Player.SetField(control, "guideTrans", bag.transform);
-        DragPanel<GameCupCakeItemUIControl, GameCupCakePourItemButton>("CupCakePourItem_UI", PaperCups);
-        for (int i = 1; i <= PaperCups; i++)
+        DragPanel<GameCupCakeItemUIControl, GameCupCakePourItemButton>("CupCakePourItem_UI", PaperCupChoices);
+        for (int i = 1; i <= PaperCupChoices; i++)
         {
-            Cup(string.Format("CupCake_PourItem_{0:D3}", i));
+            FillingCup(string.Format("CupCake_PourItem_{0:D3}", i));
             GameObject cake = ResourceStore.NewPrefab(string.Format("cake@baking_cupcake_cake_{0:D2}", i));
             var baking = cake.AddComponent<GameCakeBakingItem>();
             Player.SetField(baking, "m_Render", SnackRend<MeshRenderer>(SnackObj(cake, "batter", Vector3.zero)));
@@ -463,7 +463,7 @@ public static partial class Scenes
 
     /// <summary>The parts the cookie and doughnut dough stages share, by the field names both use:
     /// camera marks, the dough bowl, the cut parent ("Cut") and the plate.</summary>
-    static T RollStage<T>(string path, out GameObject cut, out GameObject plate) where T : Component
+    static T DoughStage<T>(string path, out GameObject cut, out GameObject plate) where T : Component
     {
         GameObject prefab = ResourceStore.NewPrefab(path);
         T control = prefab.AddComponent<T>();
@@ -483,9 +483,9 @@ public static partial class Scenes
     }
 
     /// <summary>Where the dough pieces lie on the rolled dough.</summary>
-    public static Vector3 DoughSpot(int i) { return new Vector3(-0.15f + 0.06f * i, 0f, 0f); }
+    static Vector3 DoughSpot(int i) { return new Vector3(-0.15f + 0.06f * i, 0f, 0f); }
 
-    static GameObject RollClips(GameObject prefab)
+    static GameObject RollingPin(GameObject prefab)
     {
         GameObject roll = SnackObj(prefab, "Roll", Vector3.zero);
         SnackClips(roll, 0.3f, "in", "out");
@@ -497,7 +497,7 @@ public static partial class Scenes
     /// cutter with its cut dough and cut-out, and each baked cookie.</summary>
     static void CookieKits()
     {
-        var control = RollStage<GameFlattenTheCokiesControl>("flatten_the_cookie", out GameObject cut, out GameObject plate);
+        var control = DoughStage<GameFlattenTheCokiesControl>("flatten_the_cookie", out GameObject cut, out GameObject plate);
         control.m_CookieTrans = Enumerable.Range(0, 6).Select(i =>
         {
             GameObject spot = SnackObj(cut, "Spot" + i, DoughSpot(i));
@@ -508,11 +508,11 @@ public static partial class Scenes
         }).ToArray();
         Player.SetField(control, "m_CookieDoughRenderers", control.m_CookieTrans.Select(t => t.GetChild(0).GetComponent<Renderer>()).ToArray());
         Player.SetField(control, "m_CookieBakeRenderers", control.m_CookieTrans.Select(t => t.GetChild(0).GetComponent<Renderer>()).ToArray());
-        Player.SetField(control, "m_CookieAnimation", RollClips(control.gameObject).GetComponent<Animation>());
+        Player.SetField(control, "m_CookieAnimation", RollingPin(control.gameObject).GetComponent<Animation>());
         Player.SetField(control, "m_CutCookieParentObj", cut);
         Player.SetField(control, "m_CookiePlateTrans", Enumerable.Range(0, 6).Select(i => SnackObj(plate, "Place" + i, Vector3.zero).transform).ToArray());
-        DragPanel<GameCookieMouleControl, GameCookieMouleButton>("CookiesMould_UI", Cutters);
-        for (int i = 1; i <= Cutters; i++)
+        DragPanel<GameCookieMouleControl, GameCookieMouleButton>("CookiesMould_UI", CutterChoices);
+        for (int i = 1; i <= CutterChoices; i++)
         {
             foreach (string piece in new[] { "cake@dough_cookie{0:D3}", "cake@dough_cookie{0:D3}_shear", "cake@dough_cookie{0:D3}_shear_01" })
                 SnackRend<MeshRenderer>(ResourceStore.NewPrefab(string.Format(piece, i)));
@@ -525,7 +525,7 @@ public static partial class Scenes
     /// frying stage (oil with four slots, the plate with four rings).</summary>
     static void DoughnutKits()
     {
-        var control = RollStage<GameFlattenTheDoughControl>("flatten_the_dough", out GameObject cut, out GameObject plate);
+        var control = DoughStage<GameFlattenTheDoughControl>("flatten_the_dough", out GameObject cut, out GameObject plate);
         GameObject prefab = control.gameObject;
         GameObject tools = SnackObj(prefab, "Tools", Vector3.zero), tool = SnackObj(tools, "Cutter", new Vector3(0.15f, 0f, -0.1f));
         SnackClips(SnackObj(tool, "Blade", Vector3.zero), 0.2f, "up", "down");
@@ -540,7 +540,7 @@ public static partial class Scenes
             return piece.transform;
         }).ToArray();
         Player.SetField(control, "m_SubDoughRenderer", pieces.Select(p => p.GetComponent<Renderer>()).ToArray());
-        Player.SetField(control, "m_DoughnutAnimation", RollClips(prefab).GetComponent<Animation>());
+        Player.SetField(control, "m_DoughnutAnimation", RollingPin(prefab).GetComponent<Animation>());
         Player.SetField(control, "m_DragCollider", SnackBox(tool, Vector3.one * 0.06f));
         Player.SetField(control, "m_LimitTran", SnackObj(prefab, "Limit", Vector3.down).transform);
         Player.SetField(control, "m_DoughTrans", pieces);
