@@ -9,10 +9,6 @@ using ZenmeNia;
 namespace Game.Tests
 {
     /// <summary>
-    /// The fruit steps, each built as its prefab would hold it, in the kitchen corner the step
-    /// cameras look at, and run the way the step control starts it (its Create).
-    /// </summary>
-    /// <summary>
     /// The fruit steps from the start's bakery: the recipe cut to the one step, the order bubble
     /// tapped, and the step chain starting the step, played by mouse.
     /// </summary>
@@ -25,7 +21,7 @@ namespace Game.Tests
         {
             GameWorld.BootMain(true);
             var global = TallenorRoot.GetInstance<GameGlobalData>();
-            TallenorRoot.GetInstance<GameRecordStateModel>().guideIndex = 1;
+            TallenorRoot.GetInstance<GameRecordStateModel>().guideIndex = 1; // past the first visit's guide
             global.m_CurBakeryStore = BakeryStore.shop_1;
             global.m_CurRecipeItemID = recipe;
             global.GetRecipeItemData(recipe).m_CakeSteps = new[] { CakeStep.None }.Concat(steps).ToList();
