@@ -100,9 +100,9 @@ public static partial class Scenes
     {
         GameObject shop = ResourceStore.NewPrefab(path);
         var scene = shop.AddComponent<GameBakerySceneControl>();
-        scene.m_StoveSwitch = StepSwitch<GameSwitchControl>(StepObj("StoveSwitch", shop.transform).transform).transform;
-        scene.m_OvenSwitch = StepSwitch<GameSwitchControl>(StepObj("OvenSwitch", shop.transform).transform).transform;
-        var oven = Wire(StepObj("Oven", shop.transform).AddComponent<GameCakeOvenControl>());
+        scene.m_StoveSwitch = StepSwitch<GameSwitchControl>(StepObj("StoveSwitch", shop.transform, new Vector3(-3f, 0f, 0f)).transform).transform;
+        scene.m_OvenSwitch = StepSwitch<GameSwitchControl>(StepObj("OvenSwitch", shop.transform, new Vector3(3f, 1f, 0f)).transform).transform;
+        var oven = Wire(StepObj("Oven", shop.transform, new Vector3(3f, 0f, 0f)).AddComponent<GameCakeOvenControl>());
         StepClips(StepField<Animation>(oven, "m_Animaiton_Oven"), 0.3f, "open", "close", "end");
         StepClips(StepField<Animation>(oven, "m_Animaiton_Oven"), 3.5f, "baking");
     }

@@ -173,7 +173,7 @@ namespace Game
 				.m_AddJuiceTypes = new List<CakeJuiceType>() { CakeJuiceType.StawBerry, CakeJuiceType.Banana, CakeJuiceType.Milk };
 			Add(RecipeItemID.AppleYogurtSmoothie, RecipeType.RecipeType_Juice, FirstStepArea.StepArea_C, 40, CakeShapeType.Drink2, CakeColorType.Greend,
 				CakeStep.Apple_Peel, CakeStep.Apple_Cut, CakeStep.Kiwi_Peel, CakeStep.Mix_Fruit, CakeStep.CakeDesign)
-				.m_AddJuiceTypes = new List<CakeJuiceType>() { CakeJuiceType.Apple, CakeJuiceType.Milk };
+				.m_AddJuiceTypes = new List<CakeJuiceType>() { CakeJuiceType.Apple, CakeJuiceType.Kiwi, CakeJuiceType.Milk };
 			Add(RecipeItemID.MangoBananaSmoothie, RecipeType.RecipeType_Juice, FirstStepArea.StepArea_C, 45, CakeShapeType.Drink3, CakeColorType.Yellow,
 				CakeStep.Mango_Peel, CakeStep.Banana_Peel, CakeStep.Mix_Fruit, CakeStep.CakeDesign)
 				.m_AddJuiceTypes = new List<CakeJuiceType>() { CakeJuiceType.Mango, CakeJuiceType.Banana, CakeJuiceType.Ice };

@@ -25,7 +25,6 @@ namespace Game.Tests
             global.m_CurBakeryStore = BakeryStore.shop_1;
             global.m_CurRecipeItemID = recipe;
             global.GetRecipeItemData(recipe).m_CakeSteps = new[] { CakeStep.None }.Concat(steps).ToList();
-            PutGuideAndBar();
             TallenorMainController.EnterScene(TallenorSceneID.Bakery_Common);
             Player.StepSeconds(4f);
         }
@@ -43,26 +42,6 @@ namespace Game.Tests
             Pointer.Click(GameObject.Find("CustomBubble"));
             Assert.True(Player.StepUntil(() => Object.FindObjectOfType<GameCakeStepControl>().m_CurStep == step, 300));
             return done;
-        }
-
-        // until StepKits: the guide and the progress bar that start/StepKits.cs puts.
-        static void PutGuideAndBar()
-        {
-            GameObject guide = ResourceStore.NewPrefab("cake_guide");
-            guide.AddComponent<RectTransform>();
-            CakeGuide g = guide.AddComponent<CakeGuide>();
-            foreach (string f in new[] { "m_DragGuide", "m_RotateGuide", "m_LayRotateGuide", "m_ShakeGuide" })
-            {
-                var part = new GameObject(f, typeof(RectTransform));
-                part.transform.SetParent(guide.transform, false);
-                part.SetActive(false);
-                Player.SetField(g, f, part.AddComponent<Image>());
-            }
-            GameObject bar = ResourceStore.NewPrefab("cake_stirrer_bar");
-            bar.AddComponent<RectTransform>();
-            var mask = new GameObject("Mask", typeof(RectTransform));
-            mask.transform.SetParent(bar.transform, false);
-            Player.SetField(bar.AddComponent<CakeStirrerProcess>(), "m_ProcessMask", mask.transform);
         }
 
         static Vector2 OnScreen(Vector3 world) { Vector3 s = Camera.main.WorldToScreenPoint(world); return new Vector2(s.x, s.y); }

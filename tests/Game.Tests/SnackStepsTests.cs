@@ -137,8 +137,8 @@ namespace Game.Tests
             GameCakeJuiceControl juicer = Object.FindObjectOfType<GameCakeJuiceControl>();
             Transform fruit = juicer.transform.Find("Fruit");
 
-            Player.StepSeconds(8f);
-            Assert.Equal(new[] { "Pour", "cake_juice_milk" }, Names(fruit));
+            Player.StepSeconds(11f);
+            Assert.Equal(new[] { "Pour", "Pour", "cake_juice_milk" }, Names(fruit));
             Assert.False(water.gameObject.activeSelf);
             Pointer.Click(GameGenericSceneBase.Guide.Touch);
             Player.StepSeconds(1f);
@@ -176,7 +176,7 @@ namespace Game.Tests
         {
             GameCakeJuiceWaterControl water = Juicer("Manual");
             GameCakeJuiceControl juicer = Object.FindObjectOfType<GameCakeJuiceControl>();
-            Player.StepSeconds(8f);
+            Player.StepSeconds(11f);
             Vector2 centre = ScreenOf(juicer.transform.Find("Crank").position);
 
             Turn(centre, -1, 10);
@@ -249,20 +249,10 @@ namespace Game.Tests
             Assert.Empty(Player.Errors);
         }
 
-        // until StepKits: the shop scene's stove switch that start/StepKits.cs puts in BakeryScene_NNN.
-        static void Stove()
-        {
-            GameObject stove = new GameObject("Stove");
-            var anim = stove.AddComponent<Animation>();
-            foreach (string clip in new[] { "on", "off" }) anim.AddClip(new AnimationClip { name = clip, length = 0.2f }, clip);
-            Set(stove.AddComponent<GameSwitchControl>(), "m_Switch", anim);
-            new GameObject("BakeryScene").AddComponent<GameBakerySceneControl>().m_StoveSwitch = stove.transform;
-        }
-
         [Fact]
         public void FriedDoughnuts_StoveOn_FourRingsFriedThenPlated_StoveOff_FinishesFriedDough()
         {
-            Enter(RecipeItemID.BananaDonut, CakeStep.FriedDough, Stove);
+            Enter(RecipeItemID.BananaDonut, CakeStep.FriedDough);
             var control = Object.FindObjectOfType<GameFriedDoughControl>();
             Player.StepSeconds(2f);
             Pointer.Click(GameGenericSceneBase.Guide.Touch);
