@@ -1,8 +1,8 @@
 // The host part's bakery scene (TallenorSceneID.Bakery_Common, loaded by name "Bakery_Common"): the
 // objects the scene holds, with the serialized fields wired as the scene would, and the prefabs the
-// bakery loads from Resources (the shop, the roles, the bowl, the cake and its decoration buttons,
-// the finish cameras, the food boxes and hand-over animations, the coin and experience pickups).
-// The production steps' kits are in StepKits.cs and SnackKits.cs.
+// bakery loads from Resources (the shop, the roles, the bowl, the finish cameras, the food boxes and
+// hand-over animations, the coin and experience pickups). The production steps' kits are in
+// StepKits.cs and SnackKits.cs, the recipes and decoration items in DecorationKits.cs.
 using CameraTransitions;
 using Game;
 using UnityEngine;
@@ -15,6 +15,9 @@ public static partial class Scenes
 {
     /// <summary>Where the decorated cake stands on the decoration stage.</summary>
     public static readonly Vector3 BakeryCakePos = new Vector3(-0.076f, 0.85f, 0f);
+
+    /// <summary>Where the snacks stand on the decoration stage, in view of the snack cameras.</summary>
+    public static readonly Vector3 SnackPos = new Vector3(-0.03f, 0.8f, 0.18f);
 
     /// <summary>The bakery: its scene manager with the kitchen parents and cameras, the step and
     /// decoration controls, and its canvas (back and skip buttons, coin and experience counters,
@@ -177,12 +180,15 @@ public static partial class Scenes
         Player.SetField(ui, "m_StatusBarObj", Child(uiGo, "StatusBar"));
         GameObject photo = Child(uiGo, "PhotoCamera");
         photo.SetActive(false);
+        foreach (string key in new[] { "Photo_Back", "Photo_Camera", "Photo_SwitchCamera" }) UIButton(photo, key);
 
         var spin = rotator.AddComponent<CCRotate>();
         Player.SetField(control, "m_RecipeParent", recipeParent);
         Player.SetField(control, "m_CakeRotate", spin);
         Player.SetField(control, "m_CakeParentShadow", Child(deco, "Shadow"));
-        Player.SetField(control, "m_DoughnutParent", Child(deco, "Doughnut"));
+        GameObject snacks = Child(deco, "Doughnut");
+        snacks.transform.position = SnackPos;
+        Player.SetField(control, "m_DoughnutParent", snacks);
         Player.SetField(control, "m_CakeRotateGuide", Child(uiGo, "RotateGuide"));
         Player.SetField(control, "m_CameraRotateGuide", Child(uiGo, "CameraGuide"));
         foreach (string mark in new[] { "m_CakeRotatePos", "m_CakeCameraRotatePos", "m_DoughRotatePos", "m_DoughCameraRotatePos", "m_CameratRototate" })
@@ -225,7 +231,7 @@ public static partial class Scenes
         bowl.m_BowCollider.gameObject.AddComponent<Animation>();
         Player.SetField(bowl, "m_CompleteParticle", Child(plant, "Particle").AddComponent<ParticleSystem>());
 
-        PutCake();
+        PutDecorationKits();
         foreach (string camera in new[] { "camera@birthday", "camera@doughnut_cookie", "camera@wedding_princess" })
         {
             GameObject go = ResourceStore.NewPrefab(camera);
@@ -257,77 +263,6 @@ public static partial class Scenes
             var move = star.AddComponent<GameMoveStar>();
             Player.SetField(move, "m_DownParticle", star.AddComponent<ParticleSystem>());
             Player.SetField(move, "m_IsCoin", pickup == "GoldAddStar");
-        }
-    }
-
-    /// <summary>A birthday cake with one paintable layer, a pattern layer, a top and a piece; its
-    /// textures, the top creams and the buttons of each cake decoration category.</summary>
-    static void PutCake()
-    {
-        GameObject cake = ResourceStore.NewPrefab("recipe/ChocolateBirthdayCake");
-        cake.AddComponent<CakeColorManager>();
-        cake.AddComponent<CakePattenControl>();
-        cake.AddComponent<Cake3DControl>();
-        Player.SetField(CakePart<CakeColorControl>(cake, "Frosting1", Vector3.zero, new Vector3(0.3f, 0.1f, 0.3f)), "m_LayerNumber", 1);
-        CakePart<CakePattenItem>(cake, "Patten1", Vector3.zero, new Vector3(0.3f, 0.1f, 0.3f)).m_layer = 1;
-        CakePart<CakeTopTag>(cake, "Top", new Vector3(0f, 0.06f, 0f), new Vector3(0.3f, 0.02f, 0.3f));
-        CakePart<CakePiectTag>(cake, "Piece", new Vector3(0.5f, 0f, 0f), new Vector3(0.05f, 0.05f, 0.05f));
-        ResourceStore.Put("brush/brush_cream_001_1", Filled(8));
-        ResourceStore.Put("birthday_cake_001", Filled(8));
-        ResourceStore.Put("birthday_decoration_2d_001", Filled(256));
-        ResourceStore.Put("birthday_decoration_2d_001_nm", Filled(256));
-        for (int i = 1; i <= 4; i++) ResourceStore.NewPrefab(string.Format("cake_topcream/birthday_topcream_{0:D3}", i));
-        GameObject categoryButton = ResourceStore.NewPrefab(GameDecorationCategoryButton.PrefabPath);
-        categoryButton.AddComponent<RectTransform>();
-        categoryButton.AddComponent<GameDecorationCategoryButton>();
-        ItemButton<GameCakeFrostingButton>(PlayerKey.CakeDecoration_Frosting_Item);
-        ItemButton<GameCakePattenButton>(PlayerKey.CakeDecoration_Patten_Item);
-        ItemButton<GameCakeCreamButton>(PlayerKey.CakeDecoration_Cream_Item);
-        ItemButton<GameCakeRibbonButton>(PlayerKey.CakeDecoration_Ribbon_Item);
-        ItemButton<GameCakeTopperButton>(PlayerKey.CakeDecoration_Topper_Item);
-        ItemButton<GameCakeDecoration3DButton>(PlayerKey.CakeDecoration_Decoration3d_Item);
-    }
-
-    static Texture2D Filled(int size)
-    {
-        var texture = new Texture2D(size, size);
-        texture.SetPixels(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat(Color.white, size * size)));
-        return texture;
-    }
-
-    static T CakePart<T>(GameObject cake, string name, Vector3 local, Vector3 size) where T : Component
-    {
-        GameObject go = Child(cake, name);
-        go.transform.localPosition = local;
-        go.AddComponent<BoxCollider>().size = size;
-        go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { name = name };
-        return go.AddComponent<T>();
-    }
-
-    /// <summary>An item button: icon, selection mark and the stock/price/lock state labels.</summary>
-    static void ItemButton<T>(string path) where T : GameCakeItemButton
-    {
-        GameObject p = ResourceStore.NewPrefab(path);
-        p.AddComponent<RectTransform>();
-        Image icon = Child(p, "Icon").AddComponent<Image>();
-        GameObject state = Child(p, "State");
-        GameObject count = Child(state, "Count");
-        GameObject price = Child(state, "Price");
-        Child(price, "Text").AddComponent<Text>();
-        var status = state.AddComponent<GameCakeDecorationButtonStatusControl>();
-        Player.SetField(status, "countLabel", count);
-        Player.SetField(status, "m_CountText", count.AddComponent<Text>());
-        Player.SetField(status, "m_PriceLabel", price);
-        Player.SetField(status, "m_LockLabel", Child(state, "Lock"));
-        Player.SetField(status, "m_GetFreeLabel", Child(state, "Free"));
-        var button = p.AddComponent<T>();
-        Player.SetField(button, "m_Icon", icon);
-        Player.SetField(button, "m_SelectObj", Child(p, "Select"));
-        Player.SetField(button, "m_StateControl", status);
-        if (button is GameCakeFrostingButton)
-        {
-            Player.SetField(button, "m_HandTran", Child(p, "Hand").transform);
-            Player.SetField(button, "m_DrawTran", Child(icon.gameObject, "Draw").transform);
         }
     }
 }

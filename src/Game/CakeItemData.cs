@@ -48,6 +48,15 @@ namespace Game
 					return GameCakeRibbonButton.CreateButton(parent, this);
 				case DecorationCategory.Cake_Patten:
 					return GameCakePattenButton.CreateButton(parent, this);
+				case DecorationCategory.CupCake_Frosting:
+				case DecorationCategory.CupCake_Topper:
+				case DecorationCategory.CupCake_Decoration3D:
+				case DecorationCategory.Dough_Frosting:
+				case DecorationCategory.Dough_Decoration3D:
+				case DecorationCategory.Cookie_Frosting:
+				case DecorationCategory.Cookie_Decoration3D:
+				case DecorationCategory.Drink_Straw:
+					return GameCakeSnackButton.CreateButton(parent, this);
 				default:
 					return GameCakeItemButton.CreateButton(parent, this);
 			}

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Collider and its kinds (BoxCollider, SphereCollider, CapsuleCollider,
 // MeshCollider) and Rigidbody. A collider's shape is used by its world bounds: the stand-in's
-// raycasts (Physics, Collider.Raycast) hit those boxes. No physics is simulated; a Rigidbody only
+// raycasts (Physics, Collider.Raycast) hit those boxes; a MeshCollider with no mesh of its own takes
+// its object's MeshFilter mesh, as the engine does. No physics is simulated; a Rigidbody only
 // keeps what it is told.
 using System;
 
@@ -80,7 +81,13 @@ namespace UnityEngine
 
     public class MeshCollider : Collider
     {
-        public Mesh sharedMesh { get; set; }
+        Mesh mesh;
+
+        public Mesh sharedMesh
+        {
+            get { return mesh ?? GetComponent<MeshFilter>()?.sharedMesh; }
+            set { mesh = value; }
+        }
         public bool convex { get; set; }
         internal override Bounds LocalBounds { get { return sharedMesh != null ? sharedMesh.bounds : base.LocalBounds; } }
     }

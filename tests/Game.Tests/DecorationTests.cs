@@ -10,151 +10,40 @@ using ZenmeNia;
 namespace Game.Tests
 {
     /// <summary>
-    /// The decoration stage as the bakery scene holds it: the decoration control with its cake
-    /// rotator, the UI panel with its category and item strips, a birthday cake prefab with two
-    /// paintable layers, a top and a piece, and the item button prefabs of each category.
+    /// The decoration stage of the start's bakery, reached by skipping the chocolate birthday
+    /// cake's production: its category and item strips and the cake on the stage.
     /// </summary>
     public class DecorationTests
     {
-        static readonly Vector3 CakePos = new Vector3(-0.076f, 0.85f, 0f);
         GameCakeDecorationControl control;
         GameCakeDecorationUIControl ui;
         GameObject recipeParent;
-        TallenorScrollControl items, categories;
+        TallenorScrollControl categories;
         GameSceneNextButton next;
         GameBakeryCommonData bakery;
         GameGlobalData global;
-
-        static GameObject Node(string name, Transform parent, bool rect = false)
-        {
-            var go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
-            go.transform.SetParent(parent, false);
-            return go;
-        }
-
-        static void Set(object target, params object[] pairs)
-        {
-            for (int i = 0; i < pairs.Length; i += 2) Player.SetField(target, (string)pairs[i], pairs[i + 1]);
-        }
-
-        static Texture2D Filled(int size, Color color)
-        {
-            var t = new Texture2D(size, size);
-            t.SetPixels(Enumerable.Repeat(color, size * size).ToArray());
-            return t;
-        }
-
-        static T Box<T>(GameObject parent, string name, Vector3 local, Vector3 size) where T : Component
-        {
-            var go = Node(name, parent.transform);
-            go.transform.localPosition = local;
-            go.AddComponent<BoxCollider>().size = size;
-            go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { name = name };
-            return go.AddComponent<T>();
-        }
-
-        static void MakeCake()
-        {
-            GameObject cake = ResourceStore.NewPrefab("recipe/ChocolateBirthdayCake");
-            cake.AddComponent<CakeColorManager>();
-            cake.AddComponent<CakePattenControl>();
-            cake.AddComponent<Cake3DControl>();
-            Set(Box<CakeColorControl>(cake, "Frosting1", Vector3.zero, new Vector3(0.3f, 0.1f, 0.3f)), "m_LayerNumber", 1);
-            Box<CakePattenItem>(cake, "Patten1", Vector3.zero, new Vector3(0.3f, 0.1f, 0.3f)).m_layer = 1;
-            Box<CakeTopTag>(cake, "Top", new Vector3(0f, 0.06f, 0f), new Vector3(0.3f, 0.02f, 0.3f));
-            Box<CakePiectTag>(cake, "Piece", new Vector3(0.5f, 0f, 0f), new Vector3(0.05f, 0.05f, 0.05f));
-            ResourceStore.Put("brush/brush_cream_001_1", Filled(8, Color.white));
-            ResourceStore.Put("birthday_cake_001", Filled(8, Color.red));
-            ResourceStore.Put("birthday_decoration_2d_001", Filled(256, Color.blue));
-            ResourceStore.Put("birthday_decoration_2d_001_nm", Filled(256, Color.green));
-            GameObject tool = ResourceStore.NewPrefab("caketool_patten");
-            tool.AddComponent<Animator>();
-            Node("Tip", tool.transform).AddComponent<CakePattenPointTag>();
-            ResourceStore.NewPrefab("cake_top/birthday_decoration_topper_001").AddComponent<CakePhotoTopperView>();
-            ResourceStore.NewPrefab("cake_topcream/birthday_topcream_002");
-            ResourceStore.NewPrefab("cake_top/birthday_decoration_topper_002");
-            ResourceStore.NewPrefab("ribbon_000_002_001").AddComponent<BoxCollider>().gameObject.AddComponent<CakeRibbonTag>();
-            ResourceStore.NewPrefab("ribbon_000_001_001").AddComponent<BoxCollider>().gameObject.AddComponent<CakeRibbonTag>();
-            Node("Mesh", ResourceStore.NewPrefab("cake_3d/birthday_decoration_3d_001").transform).AddComponent<MeshRenderer>();
-            ResourceStore.NewPrefab(GameDecorationCategoryButton.PrefabPath).AddComponent<RectTransform>().gameObject.AddComponent<GameDecorationCategoryButton>();
-        }
-
-        static void MakeItemButton<T>(string path) where T : GameCakeItemButton
-        {
-            GameObject p = ResourceStore.NewPrefab(path);
-            p.AddComponent<RectTransform>();
-            var icon = Node("Icon", p.transform, true).AddComponent<Image>();
-            GameObject state = Node("State", p.transform, true);
-            GameObject count = Node("Count", state.transform, true);
-            GameObject price = Node("Price", state.transform, true);
-            Node("Text", price.transform, true).AddComponent<Text>();
-            var sc = state.AddComponent<GameCakeDecorationButtonStatusControl>();
-            Set(sc, "countLabel", count, "m_CountText", count.AddComponent<Text>(), "m_PriceLabel", price,
-                "m_LockLabel", Node("Lock", state.transform, true), "m_GetFreeLabel", Node("Free", state.transform, true));
-            var b = p.AddComponent<T>();
-            Set(b, "m_Icon", icon, "m_SelectObj", Node("Select", p.transform, true), "m_StateControl", sc);
-            if (b is GameCakeFrostingButton)
-                Set(b, "m_HandTran", Node("Hand", p.transform, true).transform, "m_DrawTran", Node("Draw", icon.transform, true).transform);
-        }
-
-        static TallenorScrollControl Scroll(string name, Transform parent)
-        {
-            GameObject go = Node(name, parent, true);
-            var rect = go.AddComponent<ScrollRect>();
-            var grid = Node("Grid", go.transform, true).AddComponent<TallenorGridGroup>();
-            var scroll = go.AddComponent<TallenorScrollControl>();
-            Set(scroll, "m_ScrollRect", rect, "m_GridGroup", grid);
-            return scroll;
-        }
 
         void Build(Action<GameGlobalData> tweak = null)
         {
             GameWorld.BootMain(true);
             global = TallenorRoot.GetInstance<GameGlobalData>();
-            bakery = TallenorRoot.GetInstance<GameBakeryCommonData>();
+            TallenorRoot.GetInstance<GameRecordStateModel>().guideIndex = 1;
+            global.m_CurRecipeItemID = RecipeItemID.ChocolateBirthdayCake;
             tweak?.Invoke(global);
-            MakeCake();
-            MakeItemButton<GameCakeFrostingButton>(PlayerKey.CakeDecoration_Frosting_Item);
-            MakeItemButton<GameCakePattenButton>(PlayerKey.CakeDecoration_Patten_Item);
-            MakeItemButton<GameCakeCreamButton>(PlayerKey.CakeDecoration_Cream_Item);
-            MakeItemButton<GameCakeRibbonButton>(PlayerKey.CakeDecoration_Ribbon_Item);
-            MakeItemButton<GameCakeTopperButton>(PlayerKey.CakeDecoration_Topper_Item);
-            MakeItemButton<GameCakeDecoration3DButton>(PlayerKey.CakeDecoration_Decoration3d_Item);
-
-            var deco = new GameObject("Decoration");
-            deco.SetActive(false);
-            recipeParent = Node("RecipeParent", deco.transform);
-            recipeParent.transform.position = CakePos;
-            GameObject rotator = Node("CakeRotate", recipeParent.transform);
-            control = deco.AddComponent<GameCakeDecorationControl>();
-            GameObject uiGo = Node("DecorationUI", TallenorMainController.Canvas_UI.transform, true);
-            uiGo.SetActive(false);
-            ui = uiGo.AddComponent<GameCakeDecorationUIControl>();
-            items = Scroll("Items", uiGo.transform);
-            categories = Scroll("Categories", Node("CategoryPanel", uiGo.transform, true).transform);
-            next = Node("Next", uiGo.transform, true).AddComponent<GameSceneNextButton>();
-            Set(ui, "m_CategoryScroll", items, "m_DecorationCategoryScroll", categories, "m_CakeDecorationControl", control,
-                "m_PreButton", Node("Pre", uiGo.transform, true), "m_NextButton", next,
-                "mDecorationCategoryParentObj", Node("CategoryParent", uiGo.transform, true), "m_StatusBarObj", Node("StatusBar", uiGo.transform, true));
-            GameObject photo = Node("PhotoCamera", uiGo.transform, true);
-            photo.SetActive(false);
-            var spin = rotator.AddComponent<CCRotate>();
+            TallenorMainController.EnterScene(TallenorSceneID.Bakery_Common);
+            Player.StepSeconds(4f);
+            Pointer.Click(GameObject.Find("CustomBubble"));
+            Player.StepSeconds(3f);
+            Pointer.Click(GameObject.Find("Skip"));
+            Player.StepSeconds(5f);
+            bakery = TallenorRoot.GetInstance<GameBakeryCommonData>();
+            control = UnityEngine.Object.FindObjectOfType<GameCakeDecorationControl>();
+            ui = UnityEngine.Object.FindObjectOfType<GameCakeDecorationUIControl>();
+            categories = ui.transform.Find("CategoryPanel/Categories").GetComponent<TallenorScrollControl>();
+            next = ui.transform.Find("NextBtn").GetComponent<GameSceneNextButton>();
+            recipeParent = control.transform.Find("RecipeParent").gameObject;
             // The rotator stands still here, so two strokes at one point meet on the cake.
-            Set(spin, "m_Speed", Vector3.zero);
-            Set(control, "m_RecipeParent", recipeParent, "m_CakeRotate", spin,
-                "m_CakeParentShadow", Node("Shadow", deco.transform), "m_DoughnutParent", Node("Doughnut", deco.transform),
-                "m_CakeRotateGuide", Node("RotateGuide", uiGo.transform, true), "m_CameraRotateGuide", Node("CameraGuide", uiGo.transform, true),
-                "m_CakeRotatePos", recipeParent.transform, "m_CakeCameraRotatePos", recipeParent.transform,
-                "m_DoughRotatePos", recipeParent.transform, "m_DoughCameraRotatePos", recipeParent.transform,
-                "m_CameratRototate", recipeParent.transform, "mCameraControl", photo.AddComponent<PhotoCameraControl>(),
-                "m_CakeDecorationUIControl", ui, "m_RibbonIcon", Node("RibbonIcon", uiGo.transform, true).AddComponent<Image>());
-            deco.SetActive(true);
-            uiGo.SetActive(true);
-            // As the bakery scene starts the decoration.
-            control.Init();
-            control.AddEventListeners();
-            ui.Init(global.GetRecipeItemData(global.m_CurRecipeItemID));
-            Player.StepSeconds(2f);
+            Player.SetField(recipeParent.GetComponentInChildren<CCRotate>(), "m_Speed", Vector3.zero);
         }
 
         void ChooseCategory(DecorationCategory category)
