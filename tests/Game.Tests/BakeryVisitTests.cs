@@ -388,15 +388,21 @@ namespace Game.Tests
             Assert.True(ui.gameObject.activeSelf);
             Pointer.Click(ui.transform.Find("CategoryPanel/Categories/Grid/Cake_Cream").gameObject);
             Player.StepSeconds(2f);
-            GameObject cream = ui.m_CurItemButtons.First(b => b.ItemData.index == 3).gameObject;
-            Vector2 from = Pointer.ScreenPositionOf(cream);
-            Vector2 top = OnScreen(UnityEngine.Object.FindObjectOfType<CakeTopTag>().transform.position) + new Vector2(50, -50);
-            InputState.MoveMouse(from);
-            Pointer.Down(cream, from);
-            foreach (Vector2 p in new[] { from + new Vector2(0, 40), top }) { InputState.MoveMouse(p); Pointer.Drag(p); Player.Step(1); }
-            Pointer.Up(top);
-            Player.StepSeconds(5f);
+            DragItem(ui, 3, OnScreen(UnityEngine.Object.FindObjectOfType<CakeTopTag>().transform.position) + new Vector2(50, -50));
             Click("NextBtn");
+        }
+
+        /// <summary>Pulls the item of the index out of the decoration strip and drops it at the point.</summary>
+        static void DragItem(GameCakeDecorationUIControl ui, int index, Vector2 to)
+        {
+            GameObject item = ui.m_CurItemButtons.First(b => b.ItemData.index == index).gameObject;
+            Vector2 from = Pointer.ScreenPositionOf(item);
+            InputState.MoveMouse(from);
+            Pointer.Down(item, from);
+            foreach (Vector2 p in new[] { from + new Vector2(0, 40), to }) { InputState.MoveMouse(p); Pointer.Drag(p); Player.Step(1); }
+            Pointer.Up(to);
+            // The item glides back to the strip.
+            Player.StepSeconds(30f);
         }
 
         static bool Entered(string scene) { return Player.StepUntil(() => scene.Equals(Player.SceneRequests.Last()), 900); }
@@ -482,6 +488,44 @@ namespace Game.Tests
             Assert.Equal(TallenorSceneID.None, Global.BackToSceneID);
             Assert.NotNull(Global.VoteFood.GetComponentInChildren<CakeTopTag>());
             Assert.Equal(1, Global.curCakeCompleteCount);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Visit_SnackContestRun_FrostedAndToppedByDragThenNext_ReachesTheVote()
+        {
+            EnterBakery(() =>
+            {
+                Global.BackToSceneID = TallenorSceneID.Contest;
+                Global.m_CurRecipeItemID = RecipeItemID.ChocolateDonut;
+            });
+            Player.StepSeconds(2f);
+            Click("Skip");
+            Player.StepSeconds(5f);
+            var ui = UnityEngine.Object.FindObjectOfType<GameCakeDecorationUIControl>();
+            GameSnacksCollider[] snacks = UnityEngine.Object.FindObjectsOfType<GameSnacksCollider>();
+            Assert.Equal(4, snacks.Length);
+            for (int i = 0; i < snacks.Length; i++)
+            {
+                DragItem(ui, 1, OnScreen(snacks[i].transform.position));
+                Assert.True(snacks[i].IsFrosting());
+                // Next shows once every snack is frosted.
+                Assert.Equal(i == snacks.Length - 1, GameObject.Find("NextBtn") != null);
+            }
+            DragItem(ui, 2, new Vector2(20, 700));
+            Assert.Equal(new[] { 1, 1, 1, 1 }, Bakery.m_DoughFrostingCategory);
+
+            Pointer.Click(ui.transform.Find("CategoryPanel/Categories/Grid/Dough_Decoration3D").gameObject);
+            Player.StepSeconds(2f);
+            TallenorRoot.GetInstance<RequestRewardedAdsSignal>().AnswerNextRewarded();
+            DragItem(ui, 3, OnScreen(snacks[0].transform.position));
+            DragItem(ui, 3, OnScreen(snacks[0].transform.position));
+            Click("NextBtn");
+
+            Assert.True(Entered("Contest"));
+            Player.Step(3);
+            Assert.Equal(4, Global.VoteFood.GetComponentsInChildren<GameDoughnutFrostingControl>().Length);
+            Assert.Equal("donuts_particles_003(Clone)", Global.VoteFood.GetComponentInChildren<GameDrainObject>().transform.parent.name);
             Assert.Empty(Player.Errors);
         }
     }

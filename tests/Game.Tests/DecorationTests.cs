@@ -175,7 +175,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Decoration3D_StaysWhereDroppedOnTheCake_AndIsDroppedElsewhereWithoutARecord()
+        public void Decoration3D_StaysWhereDroppedOnTheCake_IsTakenBackWhenPulledOff_AndIsDroppedElsewhereWithoutARecord()
         {
             Build(g => g.GetRecipeItemData(g.m_CurRecipeItemID).m_DecorationCategorys
                 .First(c => c.m_DecorationCategory == DecorationCategory.Cake_Decoration3D).m_LockType = TallenorLockType.Non);
@@ -193,6 +193,12 @@ namespace Game.Tests
             Assert.Equal(1, cake3D.Count);
             Assert.Single(UnityEngine.Object.FindObjectsOfType<CakeDecorationCollider>());
             Assert.Equal(new[] { 1 }, bakery.m_CakeDecoration3DCategory);
+
+            // Pulled off the cake, the placed one is taken back from the order.
+            Swipe(Screen(placed.transform.position), new Vector2(20, 700));
+            Player.Step(1);
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<CakeDecorationCollider>());
+            Assert.Empty(bakery.m_CakeDecoration3DCategory);
             Assert.Empty(Player.Errors);
         }
 
@@ -230,8 +236,6 @@ namespace Game.Tests
             DragItem(cream, top + new Vector2(50, -50));
             Assert.Equal(10, paid);
             Assert.Null(control.m_RecipeObject.transform.Find("birthday_topcream_003(Clone)"));
-            // The coin counter's fly animation ends.
-            TallenorRoot.GetInstance<GoldReleaseLockSignal>().Dispatch();
             Assert.Equal(1, state.Count);
             Assert.True(state.IsPurchased);
             Assert.False(state.PriceLabel.activeSelf);
@@ -240,6 +244,8 @@ namespace Game.Tests
             Assert.Equal(0, state.Count);
             Assert.Equal(3, bakery.m_SingleCategory[DecorationCategory.Cake_Cream]);
             Assert.True(state.PriceLabel.activeSelf);
+            Assert.Equal(90, record.GlodCount);
+            Assert.Empty(Player.Errors);
         }
 
         [Fact]
