@@ -162,7 +162,8 @@ namespace Game.Tests
             top = Screen(control.m_RecipeObject.transform.Find("Top").position);
             DragItem(Item<GameCakeTopperButton>(1), top + new Vector2(50, -50));
             Player.Step(2);
-            control.ClickPhotoCameraButton();
+            Pointer.Click(ui.transform.Find("PhotoCamera/Photo_Camera").gameObject);
+            Player.Step(1);
             var photo = control.m_RecipeObject.GetComponentInChildren<CakePhotoTopperView>();
             Assert.Equal(800, photo.Photo.width);
             Assert.Equal(1, bakery.m_SingleCategory[DecorationCategory.Cake_Topper]);
