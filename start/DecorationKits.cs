@@ -38,14 +38,15 @@ public static partial class Scenes
         ItemButton<GameCakeDecoration3DButton>(PlayerKey.CakeDecoration_Decoration3d_Item);
         ItemButton<GameCakeSnackButton>(GameCakeSnackButton.PrefabPath);
 
-        // Frosting colours and brush, the pattern sets (colour and relief) and the pattern tool.
+        // The frosting colours (wedding cakes take theirs from the colour alone) and brush, the
+        // pattern sets (colour and relief), the toppers and 3D decorations of each kind of cake.
         Texture2D frosting = Filled(8, Color.red);
         ResourceStore.Put("brush/brush_cream_001_1", Filled(8, Color.white));
         Texture2D patten = Filled(256, Color.blue), relief = Filled(256, Color.green);
         foreach (string kind in new[] { "birthday", "princesscake", "wedding" })
             for (int i = 1; i <= DecorationItems; i++)
             {
-                ResourceStore.Put(string.Format("{0}_cake_{1:D3}", kind, i), frosting);
+                if (kind != "wedding") ResourceStore.Put(string.Format("{0}_cake_{1:D3}", kind, i), frosting);
                 ResourceStore.Put(string.Format("{0}_decoration_2d_{1:D3}", kind, i), patten);
                 ResourceStore.Put(string.Format("{0}_decoration_2d_{1:D3}_nm", kind, i), relief);
                 Child(ResourceStore.NewPrefab(string.Format("cake_top/{0}_decoration_topper_{1:D3}", kind, i)), "Topper").AddComponent<MeshRenderer>();
