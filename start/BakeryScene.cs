@@ -181,6 +181,8 @@ public static partial class Scenes
         GameObject photo = Child(uiGo, "PhotoCamera");
         photo.SetActive(false);
         foreach (string key in new[] { "Photo_Back", "Photo_Camera", "Photo_SwitchCamera" }) UIButton(photo, key);
+        var photoControl = photo.AddComponent<PhotoCameraControl>();
+        Player.SetField(photoControl, "m_Preview", Child(photo, "Preview").AddComponent<RawImage>());
 
         var spin = rotator.AddComponent<CCRotate>();
         Player.SetField(control, "m_RecipeParent", recipeParent);
@@ -193,7 +195,7 @@ public static partial class Scenes
         Player.SetField(control, "m_CameraRotateGuide", Child(uiGo, "CameraGuide"));
         foreach (string mark in new[] { "m_CakeRotatePos", "m_CakeCameraRotatePos", "m_DoughRotatePos", "m_DoughCameraRotatePos", "m_CameratRototate" })
             Player.SetField(control, mark, recipeParent.transform);
-        Player.SetField(control, "mCameraControl", photo.AddComponent<PhotoCameraControl>());
+        Player.SetField(control, "mCameraControl", photoControl);
         Player.SetField(control, "m_CakeDecorationUIControl", ui);
         Player.SetField(control, "m_RibbonIcon", Child(uiGo, "RibbonIcon").AddComponent<Image>());
         return control;
@@ -228,7 +230,8 @@ public static partial class Scenes
         var bowl = plant.AddComponent<GameCakePlantControl>();
         Player.SetField(bowl, "m_RotateRoot", Child(plant, "RotateRoot").transform);
         bowl.m_BowCollider = Child(plant, "Bowl").AddComponent<BoxCollider>();
-        bowl.m_BowCollider.gameObject.AddComponent<Animation>();
+        Animation stir = bowl.m_BowCollider.gameObject.AddComponent<Animation>();
+        foreach (string clip in new[] { "loop", "end" }) stir.AddClip(new AnimationClip { name = clip, length = 1f }, clip);
         Player.SetField(bowl, "m_CompleteParticle", Child(plant, "Particle").AddComponent<ParticleSystem>());
 
         PutDecorationKits();
@@ -251,10 +254,7 @@ public static partial class Scenes
         UIButton(doubleCoins, DoubleCoinsPopup.WatchKey);
         UIButton(doubleCoins, "Close", TallenorUIButtonID.Popup_Close);
 
-        GameObject number = ResourceStore.NewPrefab("Text_FlyPrice");
-        number.AddComponent<RectTransform>();
-        Player.SetField(number.AddComponent<GameFlyNumberControl>(), "m_text", number.AddComponent<Text>());
-        ResourceStore.NewPrefab("Gold_Prefab").AddComponent<CommonIconEvent>();
+        PutRewardIcons();
         foreach (string pickup in new[] { "GoldAddStar", "Star_AddStar" })
         {
             GameObject star = Child(ResourceStore.NewPrefab(pickup), "Star");
