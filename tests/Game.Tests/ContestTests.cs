@@ -95,9 +95,13 @@ namespace Game.Tests
             EnterForChallenge();
             Click("Slot0");
             Assert.True(Player.StepUntil(() => "Bakery_Common".Equals(LastScene)));
-            Player.Step(2);
-            // The bakery's kits for every contest recipe are not all in start/: its hand-back is set by hand.
-            ContestSceneManager manager = BackFromBakery(0, 0);
+            Player.StepSeconds(2f);
+            Click("Skip");
+            Player.StepSeconds(5f);
+            Click("NextBtn");
+            Assert.True(Player.StepUntil(() => "Contest".Equals(LastScene), 600));
+            Player.Step(3);
+            var manager = UnityEngine.Object.FindObjectOfType<ContestSceneManager>();
             Assert.True(Player.StepUntil(() => manager.voteStepManager.GetComponent<CanvasGroup>().blocksRaycasts));
             Click("ContestNext");
             Assert.True(Player.StepUntil(() => GameObject.Find("Ok") != null && GameObject.Find("Ok").activeSelf));
