@@ -363,11 +363,11 @@ namespace Game.Tests
             Player.Step(3);
         }
 
-        static void Click(string name) { Pointer.Click(GameObject.Find(name)); Player.Step(1); }
+        internal static void Click(string name) { Pointer.Click(GameObject.Find(name)); Player.Step(1); }
 
-        static Vector2 OnScreen(Vector3 world) { return TallenorMainController.MainCamera.WorldToScreenPoint(world); }
+        internal static Vector2 OnScreen(Vector3 world) { return TallenorMainController.MainCamera.WorldToScreenPoint(world); }
 
-        static void Drag(Vector2 from, Vector2 to)
+        internal static void Drag(Vector2 from, Vector2 to)
         {
             InputState.MoveMouse(from);
             InputState.PressMouse();
@@ -393,7 +393,7 @@ namespace Game.Tests
         }
 
         /// <summary>Pulls the item of the index out of the decoration strip and drops it at the point.</summary>
-        static void DragItem(GameCakeDecorationUIControl ui, int index, Vector2 to)
+        internal static void DragItem(GameCakeDecorationUIControl ui, int index, Vector2 to)
         {
             GameObject item = ui.m_CurItemButtons.First(b => b.ItemData.index == index).gameObject;
             Vector2 from = Pointer.ScreenPositionOf(item);
@@ -405,7 +405,7 @@ namespace Game.Tests
             Player.StepSeconds(30f);
         }
 
-        static bool Entered(string scene) { return Player.StepUntil(() => scene.Equals(Player.SceneRequests.Last()), 900); }
+        internal static bool Entered(string scene) { return Player.StepUntil(() => scene.Equals(Player.SceneRequests.Last()), 900); }
 
         [Fact]
         public void Visit_OrderMakeDecoratePayAndHandOver_ThenBackToTheMap()

@@ -4,10 +4,11 @@ using UnityEngine.StandIn;
 using Xunit;
 using ZenmeNia;
 using static Game.Tests.StepsOneTests;
+using static Game.Tests.BakeryVisitTests;
 
 namespace Game.Tests
 {
-    /// <summary>A player's run from the start's own scenes: map, shop, recipe, bakery, every step by mouse.</summary>
+    /// <summary>A player's run from the start's own scenes: map, shop, recipe, bakery, every step by mouse, decoration, payment, back to the map.</summary>
     public class PlayerRunTests
     {
         /// <summary>Plays the step the chain has started, by mouse.</summary>
@@ -29,7 +30,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ChocolateBirthdayCake_MapShopRecipeOrderEveryStep_UpToTheDecoration()
+        public void ChocolateBirthdayCake_MapShopRecipeOrderEveryStep_DecoratePayAndBackToTheMap()
         {
             GameWorld.NewDataFolder();
             Scenes.Install();
@@ -51,6 +52,23 @@ namespace Game.Tests
             foreach (CakeStep step in steps.Skip(1).TakeWhile(s => s != CakeStep.CakeDesign)) PlayStep(step);
             Assert.Equal(CakeStep.CakeDesign, Sc.m_CurStep);
             Assert.True(Player.StepUntil(() => Live<GameCakeDecorationUIControl>() != null && Live<GameCakeDecorationUIControl>().gameObject.activeInHierarchy, 600));
+            Player.StepSeconds(2f);
+
+            // The first frosting dragged over the cake, then Next: the customer pays the recipe's price.
+            var record = TallenorRoot.GetInstance<GameRecordStateModel>();
+            record.totalExpValue = 100000;
+            int coins = record.GlodCount, exp = record.curExpValue;
+            DragItem(Live<GameCakeDecorationUIControl>(), 1, OnScreen(Live<GameCakeDecorationControl>().m_RecipeObject.transform.position));
+            Assert.Equal(new[] { 1 }, TallenorRoot.GetInstance<GameBakeryCommonData>().m_CakeFrostingCategory);
+            Click("NextBtn");
+            Assert.True(Player.StepUntil(() => record.GlodCount > coins, 900));
+            Assert.True(global.MakerFoodCoins >= global.GetRecipeItemData(global.m_CurRecipeItemID).m_Coin);
+            Assert.Equal(coins + global.MakerFoodCoins, record.GlodCount);
+            Assert.Equal(exp + global.MakerFoodXP, record.curExpValue);
+            Player.StepSeconds(20f);
+            GameObject food = GameObject.Find("Custom_Food");
+            Drag(OnScreen(food.transform.position), OnScreen(GameObject.Find("Customer").transform.position + Vector3.up));
+            Assert.True(Entered("Map"));
             Assert.Empty(Player.Errors.Select(e => e.Message));
         }
     }
