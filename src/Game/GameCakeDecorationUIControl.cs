@@ -127,8 +127,10 @@ namespace Game
 			case DecorationCategory.CupCake_Frosting:
 				{
 					// Frosting categories collect the snack colliders here because CheckCategory
-					// reads them to decide whether Next may show.
+					// reads them to decide whether Next may show; as there, Next shows only once
+					// every snack is frosted.
 					m_CurSnackColliders = m_CakeDecorationControl.GetComponentsInChildren<GameSnacksCollider> ();
+					m_NextButton.gameObject.SetActive (System.Array.TrueForAll (m_CurSnackColliders, s => s.IsFrosting ()));
 					break;
 				}
 			}

@@ -505,6 +505,7 @@ namespace Game.Tests
             var ui = UnityEngine.Object.FindObjectOfType<GameCakeDecorationUIControl>();
             GameSnacksCollider[] snacks = UnityEngine.Object.FindObjectsOfType<GameSnacksCollider>();
             Assert.Equal(4, snacks.Length);
+            Assert.Null(GameObject.Find("NextBtn"));
             for (int i = 0; i < snacks.Length; i++)
             {
                 DragItem(ui, 1, OnScreen(snacks[i].transform.position));
