@@ -98,6 +98,10 @@ namespace Game.Tests
             Player.StepSeconds(2f);
             Click("Skip");
             Player.StepSeconds(5f);
+            // A snack dish is frosted first: Next waits for it.
+            var ui = UnityEngine.Object.FindObjectOfType<GameCakeDecorationUIControl>();
+            foreach (GameSnacksCollider snack in UnityEngine.Object.FindObjectsOfType<GameSnacksCollider>())
+                BakeryVisitTests.DragItem(ui, 1, BakeryVisitTests.OnScreen(snack.transform.position));
             Click("NextBtn");
             Assert.True(Player.StepUntil(() => "Contest".Equals(LastScene), 600));
             Player.Step(3);
