@@ -137,6 +137,7 @@ public static partial class Scenes
             return item;
         }).ToArray());
         StepObj("Piece", StepField<Animation>(Wire(melt), "m_MoveAnimation").transform).AddComponent<SkinnedMeshRenderer>();
+        StepClips(StepField<Animation>(melt, "m_MoveAnimation"), 0.5f, "melt_11", "melt_12");
         StepLook(melt, "m_CameraInit", "m_CameraPour", "m_CameraSwitch");
     }
 
