@@ -24,73 +24,12 @@ namespace Game.Tests
 
         static GameRecordStateModel Record { get { return TallenorRoot.GetInstance<GameRecordStateModel>(); } }
 
-        /// <summary>Scene 1 with a pixel-sized orthographic UI camera behind the canvas.</summary>
-        static void MainScene()
+        /// <summary>Enters the bakery with the records set (see EnterBakery), waits for its customer, and returns the bakery's own coin counter.</summary>
+        static GameGlodControl BakeryCoins(Action set = null)
         {
-            GameWorld.NewDataFolder();
-            Scenes.BuildMain();
-            Camera ui = TallenorMainController.UICamera;
-            ui.orthographic = true;
-            ui.orthographicSize = Screen.height / 2f;
-            TallenorMainController.Canvas_UI.worldCamera = ui;
-            Player.Step(2);
-            GameMapData.needCheckUnlockBuilding = false;
-        }
-
-        static GameObject Child(Transform parent, string name, Vector3 localPos = default(Vector3))
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            go.transform.localPosition = localPos;
-            return go;
-        }
-
-        static Text Label(Transform parent, string name)
-        {
-            GameObject go = Child(parent, name);
-            go.AddComponent<RectTransform>();
-            return go.AddComponent<Text>();
-        }
-
-        /// <summary>The prefabs the coin and experience views load: the fly number, a coin, and the two falling pickups.</summary>
-        static void PutPrefabs()
-        {
-            GameObject number = ResourceStore.NewPrefab("Text_FlyPrice");
-            number.AddComponent<RectTransform>();
-            Player.SetField(number.AddComponent<GameFlyNumberControl>(), "m_text", number.AddComponent<Text>());
-            ResourceStore.NewPrefab("Gold_Prefab").AddComponent<CommonIconEvent>();
-            PutPickup("GoldAddStar", true);
-            PutPickup("Star_AddStar", false);
-        }
-
-        static void PutPickup(string path, bool coin)
-        {
-            GameObject root = ResourceStore.NewPrefab(path);
-            GameObject star = Child(root.transform, "Star");
-            star.AddComponent<Animation>();
-            star.AddComponent<BoxCollider>().size = new Vector3(60f, 60f, 60f);
-            var move = star.AddComponent<GameMoveStar>();
-            Player.SetField(move, "m_DownParticle", star.AddComponent<ParticleSystem>());
-            Player.SetField(move, "m_IsCoin", coin);
-        }
-
-        /// <summary>The coin counter as the bakery's HUD holds it, with the star spawner on the same object.</summary>
-        static GameGlodControl CoinCounter(out GameObject starRoot)
-        {
-            GameObject hud = Child(TallenorMainController.Canvas_UI.transform, "GoldHud", new Vector3(-300f, 200f, 0f));
-            hud.SetActive(false);
-            var counter = hud.AddComponent<GameGlodControl>();
-            Player.SetField(counter, "m_GlodText", Label(hud.transform, "GoldText"));
-            Player.SetField(counter, "m_GlodIcon", Child(hud.transform, "GoldIcon"));
-            Player.SetField(counter, "m_IconParticle", hud.AddComponent<ParticleSystem>());
-            Player.SetField(counter, "m_FlyNumberParent", Child(hud.transform, "FlyNumbers").transform);
-            var stars = hud.AddComponent<GoldAddStarControl>();
-            starRoot = Child(TallenorMainController.Canvas_UI.transform, "StarRoot");
-            Player.SetField(stars, "StarParentRoot", starRoot);
-            Player.SetField(stars, "StarEndObj", Child(hud.transform, "StarEnd"));
-            hud.SetActive(true);
-            Player.Step(2);
-            return counter;
+            EnterBakery(set);
+            Player.StepSeconds(4f);
+            return UnityEngine.Object.FindObjectOfType<GameGlodControl>();
         }
 
         static string GoldText(GameGlodControl counter) { return counter.transform.Find("GoldText").GetComponent<Text>().text; }
@@ -98,16 +37,12 @@ namespace Game.Tests
         [Fact]
         public void Coins_CounterShowsTheSavedGold_AndABuySpendsItCoinByCoinWithTouchOff()
         {
-            MainScene();
-            PutPrefabs();
-            Record.GlodCount = 500;
-            GameGlodControl counter = CoinCounter(out _);
+            GameGlodControl counter = BakeryCoins(() => Record.GlodCount = 500);
             Assert.Equal("500", GoldText(counter));
 
             bool released = false;
             TallenorRoot.GetInstance<GoldReleaseLockSignal>().AddListener(() => released = true);
-            GameObject item = Child(TallenorMainController.Canvas_UI.transform, "Item", new Vector3(200f, -100f, 0f));
-            TallenorRoot.GetInstance<GoldBuyItemSignal>().Dispatch(120, item.transform);
+            TallenorRoot.GetInstance<GoldBuyItemSignal>().Dispatch(120, GameObject.Find("Skip").transform);
             Player.Step(1);
 
             Assert.Equal(380, Record.GlodCount);
@@ -122,10 +57,7 @@ namespace Game.Tests
         [Fact]
         public void Coins_AFreeBuyReleasesAtOnceAndSpendsNothing()
         {
-            MainScene();
-            PutPrefabs();
-            Record.GlodCount = 50;
-            GameGlodControl counter = CoinCounter(out _);
+            GameGlodControl counter = BakeryCoins(() => Record.GlodCount = 50);
             bool released = false;
             TallenorRoot.GetInstance<GoldReleaseLockSignal>().AddListener(() => released = true);
 
@@ -139,10 +71,7 @@ namespace Game.Tests
         [Fact]
         public void Coins_TheOwnedCoinsPackPinsTheTotalAndShowsUnlimited()
         {
-            MainScene();
-            PutPrefabs();
-            Record.GlodCount = 50;
-            GameGlodControl counter = CoinCounter(out _);
+            GameGlodControl counter = BakeryCoins(() => Record.GlodCount = 50);
 
             ((InAppPurchaseService)TallenorRoot.GetInstance<IInAppPurchaseService>()).AnswerNextPaid();
             TallenorRoot.GetInstance<TallenorStoreControl>().Purchase(TallenorStoreID.Coins);
@@ -155,12 +84,12 @@ namespace Game.Tests
         [Fact]
         public void Coins_CrossingTheCoinTargetWithFullExperienceRaisesTheUnlockFlagOnce()
         {
-            MainScene();
-            PutPrefabs();
-            Record.needCoinValue = 100;
-            Record.totalExpValue = 10;
-            Record.curExpValue = 10;
-            GameGlodControl counter = CoinCounter(out _);
+            GameGlodControl counter = BakeryCoins(() =>
+            {
+                Record.needCoinValue = 100;
+                Record.totalExpValue = 10;
+                Record.curExpValue = 10;
+            });
 
             counter.AddGoldToDB(60);
             Assert.False(GameMapData.needCheckUnlockBuilding);
@@ -173,20 +102,17 @@ namespace Game.Tests
             Assert.Equal(180, Record.GlodCount);
         }
 
-        /// <summary>The customer's hand in the bakery, in front of the main camera.</summary>
+        /// <summary>The bakery's customer's hand, where the payment's stars start.</summary>
         static void CustomerHand()
         {
-            Transform cam = TallenorMainController.MainCamera.transform;
-            GoldAddStarControl.m_FlowTrans = new GameObject("Bip001 L Hand").transform;
-            GoldAddStarControl.m_FlowTrans.position = cam.position + new Vector3(0.5f, 0f, 5f);
+            GoldAddStarControl.m_FlowTrans = GameObject.Find("Customer").GetComponentsInChildren<Transform>().First(t => t.name == "Bip001 L Hand");
         }
 
         [Fact]
         public void CoinStars_SixStarsFlyFromTheHandToTheCounterAddingTheWholePayment()
         {
-            MainScene();
-            PutPrefabs();
-            GameGlodControl counter = CoinCounter(out GameObject starRoot);
+            GameGlodControl counter = BakeryCoins();
+            Transform starRoot = GameObject.Find("StarRoot").transform;
             CustomerHand();
 
             // As the bakery pays: the total goes to the record, the stars bring it to the label.
@@ -194,7 +120,7 @@ namespace Game.Tests
             counter.AddGoldToDB(100);
             counter.goldAddSignal.Dispatch(6, 100, 0.4f, v => { values.Add(v); counter.AddGoldForEffect(v); });
             Player.StepSeconds(0.5f);
-            Assert.Equal(6, starRoot.transform.childCount);
+            Assert.Equal(6, starRoot.childCount);
             Assert.Equal("0", GoldText(counter));
 
             Assert.True(Player.StepUntil(() => values.Count == 6, 400));
@@ -202,16 +128,15 @@ namespace Game.Tests
             Assert.Equal("100", GoldText(counter));
             Assert.Equal(100, Record.GlodCount);
             Player.Step(1);
-            Assert.Equal(0, starRoot.transform.childCount);
+            Assert.Equal(0, starRoot.childCount);
             Assert.Empty(Player.Errors);
         }
 
         [Fact]
         public void CoinStars_DraggingOverAFallenStarCollectsItBeforeItsWait()
         {
-            MainScene();
-            PutPrefabs();
-            GameGlodControl counter = CoinCounter(out GameObject starRoot);
+            GameGlodControl counter = BakeryCoins();
+            Transform starRoot = GameObject.Find("StarRoot").transform;
             CustomerHand();
             var values = new List<int>();
             counter.goldAddSignal.Dispatch(1, 30, 0.1f, v => values.Add(v));
@@ -228,31 +153,20 @@ namespace Game.Tests
             Assert.Equal(new[] { 30 }, values.ToArray());
         }
 
-        /// <summary>The experience bar as the HUD holds it.</summary>
+        /// <summary>The bakery's own experience bar, at 40 of 100.</summary>
         static GameExpService ExpBar()
         {
-            GameObject bar = Child(TallenorMainController.Canvas_UI.transform, "ExpBar", new Vector3(300f, 200f, 0f));
-            bar.SetActive(false);
-            var exp = bar.AddComponent<GameExpService>();
-            exp.fillImage = Child(bar.transform, "Fill").AddComponent<Image>();
-            exp.fallIconsParent = Child(TallenorMainController.Canvas_UI.transform, "FallStars").transform;
-            exp.endPosTrans = Child(bar.transform, "StarEnd").transform;
-            exp.iconUi = Child(bar.transform, "StarIcon");
-            exp.iconParticle = bar.AddComponent<ParticleSystem>();
-            exp.flyTextParentTrans = Child(bar.transform, "FlyNumbers").transform;
-            exp.expText = Label(bar.transform, "ExpText");
-            bar.SetActive(true);
-            Player.Step(2);
-            return exp;
+            BakeryCoins(() =>
+            {
+                Record.totalExpValue = 100;
+                Record.curExpValue = 40;
+            });
+            return UnityEngine.Object.FindObjectOfType<GameExpService>();
         }
 
         [Fact]
         public void Experience_TheBarFillsAsTheStarsLand_AndAFullBarRaisesTheUnlockFlag()
         {
-            MainScene();
-            PutPrefabs();
-            Record.totalExpValue = 100;
-            Record.curExpValue = 40;
             GameExpService exp = ExpBar();
             Assert.Equal("40/100", exp.expText.text);
             Assert.Equal(0.4f, exp.fillImage.fillAmount, 3);
@@ -271,10 +185,6 @@ namespace Game.Tests
         [Fact]
         public void Experience_BelowTheTargetLeavesTheFlag_AndTheRecordStopsAtTheTotal()
         {
-            MainScene();
-            PutPrefabs();
-            Record.totalExpValue = 100;
-            Record.curExpValue = 40;
             GameExpService exp = ExpBar();
 
             exp.AddExpToDB(30);
@@ -303,9 +213,7 @@ namespace Game.Tests
         [Fact]
         public void RewardBurst_IconsFallThenFlyToTheCounterReportingEachAndTheLast()
         {
-            MainScene();
-            PutPrefabs();
-            GameObject target = Child(TallenorMainController.Canvas_UI.transform, "GoldIcon", new Vector3(-300f, 200f, 0f));
+            GameObject target = BakeryCoins().transform.Find("GoldIcon").gameObject;
             var values = new List<int>();
             bool fell = false, finished = false;
             CommonIconAnimControl burst = Burst(target, 1f, values, () => finished = true);
@@ -322,9 +230,7 @@ namespace Game.Tests
         [Fact]
         public void RewardBurst_ATouchedIconFliesAtOnce_ButNotWhileFallingNorTwice()
         {
-            MainScene();
-            PutPrefabs();
-            GameObject target = Child(TallenorMainController.Canvas_UI.transform, "GoldIcon");
+            GameObject target = BakeryCoins().transform.Find("GoldIcon").gameObject;
             var values = new List<int>();
             bool finished = false;
             CommonIconAnimControl burst = Burst(target, 5f, values, () => finished = true);
@@ -351,8 +257,8 @@ namespace Game.Tests
         /// <summary>Enters the bakery for the chocolate birthday cake at shop 1, the first visit done but not the guide: the customer asks for nothing, so the order's bonus is 50.</summary>
         static void EnterBakery(Action set = null)
         {
-            MainScene();
-            Scenes.Install();
+            GameWorld.BootMain(true);
+            GameMapData.needCheckUnlockBuilding = false;
             Record.guideIndex = 1;
             Record.totalExpValue = 1000;
             Record.SetData(BoughtCream, 1);
