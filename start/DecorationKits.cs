@@ -68,9 +68,19 @@ public static partial class Scenes
         picture.sharedMaterial = new Material(Shader.Find("Standard")) { name = "photo_topper" };
         Player.SetField(photo.AddComponent<CakePhotoTopperView>(), "m_PhotoRenderer", picture);
 
-        // The snacks' frostings (the doughnut's is made by the item button) and toppings.
+        // The snacks' frostings (the doughnut's is made by the item button) and toppings; the
+        // cupcake and drink frostings in rows of six, each a collider on the layer the cupcake
+        // toppers are cast down onto; the cupcake toppers and the drink straws.
+        if (!Physics.LayerNames.Contains("SnackCollider")) Physics.LayerNames.Add("SnackCollider");
         for (int i = 1; i <= DecorationItems; i++)
         {
+            GameObject cream = ResourceStore.NewPrefab(string.Format("papercup_cream_{0:D3}_{1:D3}", (i - 1) / 6 + 1, (i - 1) % 6 + 1));
+            cream.layer = LayerMask.NameToLayer("SnackCollider");
+            var creamBox = cream.AddComponent<BoxCollider>();
+            creamBox.center = new Vector3(0f, 0.02f, 0f);
+            creamBox.size = new Vector3(0.05f, 0.04f, 0.05f);
+            Child(ResourceStore.NewPrefab(string.Format("Papercup_decoration_{0:D3}", i)), "Topper").AddComponent<MeshRenderer>();
+            Child(ResourceStore.NewPrefab(string.Format("drink_straw_{0:D3}", i)), "Straw").AddComponent<MeshRenderer>();
             ResourceStore.NewPrefab(string.Format("donuts_frosting_{0:D3}", i)).AddComponent<GameDoughnutFrostingControl>();
             GameObject icing = ResourceStore.NewPrefab(string.Format("biscuit_decoration_{0:D3}", i));
             icing.AddComponent<GameCookieFrostingControl>();

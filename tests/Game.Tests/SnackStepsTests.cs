@@ -20,12 +20,10 @@ namespace Game.Tests
             finished = FruitStepsTests.EnterStep(recipe, step, inScene);
         }
 
-        static GameObject Child(GameObject parent, string name, Vector3 pos = default(Vector3), bool active = true)
+        static GameObject Child(GameObject parent, string name)
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent.transform, false);
-            go.transform.localPosition = pos;
-            go.SetActive(active);
             return go;
         }
 
@@ -287,17 +285,6 @@ namespace Game.Tests
             Assert.Empty(Player.Errors);
         }
 
-        static GameSnacksCollider Snack(RecipeType type, int index, bool decoration = true)
-        {
-            var go = new GameObject("Snack" + index);
-            go.SetActive(false);
-            var snack = go.AddComponent<GameSnacksCollider>();
-            Set(snack, "m_Index", index, "m_RecipeType", type, "m_IsDecoration", decoration, "m_DecorationParent", Child(go, "Top").transform,
-                "m_DoughBakeRenderer", Rend<MeshRenderer>(go));
-            go.SetActive(true);
-            return snack;
-        }
-
         /// <summary>A fresh game making the recipe, with no scene but scene 1.</summary>
         static void Boot(RecipeItemID recipe)
         {
@@ -305,46 +292,46 @@ namespace Game.Tests
             TallenorRoot.GetInstance<GameGlobalData>().m_CurRecipeItemID = recipe;
         }
 
+        /// <summary>The start's bakery for the recipe, the steps' choices made, the order taken and production skipped: the decoration stage's snacks.</summary>
+        static GameSnacksCollider[] Decorated(RecipeItemID recipe, System.Action<GameBakeryCommonData> choose = null)
+        {
+            FruitStepsTests.EnterBakery(recipe);
+            choose?.Invoke(TallenorRoot.GetInstance<GameBakeryCommonData>());
+            Pointer.Click(GameObject.Find("CustomBubble"));
+            Player.StepSeconds(3f);
+            Pointer.Click(GameObject.Find("Skip"));
+            Player.StepSeconds(5f);
+            Assert.Empty(Player.Errors);
+            return Object.FindObjectOfType<GameCakeDecorationControl>().GetComponentsInChildren<GameSnacksCollider>();
+        }
+
         [Fact]
         public void Snacks_TheBaseIsBuiltForTheRecipeType_FromTheChoicesOfTheSteps()
         {
-            FruitStepsTests.EnterBakery(RecipeItemID.ChocolateDonut);
-            var bakery = TallenorRoot.GetInstance<GameBakeryCommonData>();
-            bakery.m_DrinkSelectIndex[1] = 4;
-            bakery.m_CupCakeSelectIndex[2] = 3;
-            bakery.m_CookieSelectIndex[5] = 6;
-
-            GameSnacksCollider drink = Snack(RecipeType.RecipeType_Juice, 1);
-            GameSnacksCollider cup = Snack(RecipeType.RecipeType_CupCake, 2);
-            GameSnacksCollider cookie = Snack(RecipeType.RecipeType_Cookie, 5, false);
-            GameSnacksCollider donut = Snack(RecipeType.RecipeType_Donuts, 2);
-            Player.Step(1);
-
+            GameSnacksCollider drink = Decorated(RecipeItemID.AppleYogurtSmoothie, b => b.m_DrinkSelectIndex[1] = 4)[1];
+            Assert.Contains("cake@juice_cup_04", Names(drink.transform));
             Assert.True(drink.GetComponentInChildren<GameButterPourItem>().IsBakingEnd);
+            Assert.False(drink.IsFrosting());
+
+            GameSnacksCollider cup = Decorated(RecipeItemID.StrawberryVanillaCupCake, b => b.m_CupCakeSelectIndex[2] = 3)[2];
+            Assert.Contains("cake@baking_cupcake_cake_03", Names(cup.transform));
             Assert.Equal(1f, cup.GetComponentInChildren<GameCakeBakingItem>().transform.Find("batter").localScale.y);
-            Assert.Equal(0f, cookie.GetComponentInChildren<GameCookieBakingItem>().transform.Find("batter").GetComponent<Renderer>().material.color.a);
-            Material baked = donut.GetComponent<Renderer>().material;
+
+            GameSnacksCollider cookie = Decorated(RecipeItemID.ClassicCookie, b => b.m_CookieSelectIndex[2] = 6)[2];
+            Assert.Contains("cake@bake_cookie_006", Names(cookie.transform));
+            Assert.Equal(1f, cookie.GetComponentInChildren<GameCookieBakingItem>().transform.Find("batter").GetComponent<Renderer>().material.color.a);
+
+            Material baked = Decorated(RecipeItemID.ChocolateDonut)[2].GetComponent<Renderer>().material;
             Assert.StartsWith("doughnut_chocolate_bake_002", baked.name);
             Assert.Equal(1f, baked.color.a);
-            Assert.False(drink.IsFrosting());
-            Assert.Empty(Player.Errors);
         }
 
         [Fact]
         public void Snacks_FrostingThenToppingDropIn_ANewFrostingRebuildsTheTopping_TheSameOneIsRefused()
         {
-            Boot(RecipeItemID.ChocolateDonut);
-            var deco = new GameObject("Decoration");
-            deco.SetActive(false);
-            Set(deco.AddComponent<GameCakeDecorationControl>(), "m_CakeDecorationUIControl", Child(deco, "UI", active: false).AddComponent<GameCakeDecorationUIControl>());
-            deco.SetActive(true);
-            GameObject sprinkles = ResourceStore.NewPrefab("donuts_particles_003");
-            Child(sprinkles, "Bit", new Vector3(0f, 0.02f, 0f)).AddComponent<GameDrainObject>();
-            GameSnacksCollider donut = Snack(RecipeType.RecipeType_Donuts, 0);
-            Player.Step(1);
-
-            GameObject Frosting() { return new GameObject("Frosting").AddComponent<GameDoughnutFrostingControl>().gameObject; }
-            GameObject first = Frosting();
+            GameSnacksCollider donut = Decorated(RecipeItemID.ChocolateDonut)[0];
+            GameObject Frosting(int i) { return TallenorLoad.Instantiate(string.Format("donuts_frosting_{0:D3}", i)); }
+            GameObject first = Frosting(1);
             donut.SetDoughnutFrosting(first, 1);
             Assert.Same(donut.transform, first.transform.parent);
             Assert.True(donut.IsFrosting());
@@ -352,31 +339,31 @@ namespace Game.Tests
             donut.SetDoughnutDecoration3d("donuts_particles", 3);
             Transform bit = donut.GetComponentInChildren<GameDrainObject>().transform;
             Assert.False(TallenorMainController.Instance.TouchEnable);
-            Assert.Equal(0.12f, bit.localPosition.y, 3);
+            Assert.Equal(0.1f, bit.localPosition.y, 3);
             Player.StepSeconds(0.6f);
             Assert.True(TallenorMainController.Instance.TouchEnable);
-            Assert.Equal(0.02f, bit.localPosition.y, 3);
+            Assert.Equal(0f, bit.localPosition.y, 3);
 
-            GameObject again = Frosting();
+            GameObject again = Frosting(1);
             donut.SetDoughnutFrosting(again, 1);
             Player.Step(1);
             Assert.True(again == null);
-            donut.SetDoughnutFrosting(Frosting(), 2);
+            donut.SetDoughnutFrosting(Frosting(2), 2);
             Player.Step(1);
             Assert.True(first == null);
             Assert.Empty(donut.GetComponentsInChildren<GameDrainObject>());
             Player.StepSeconds(0.7f);
             Assert.Single(donut.GetComponentsInChildren<GameDrainObject>());
 
-            GameSnacksCollider cup = Snack(RecipeType.RecipeType_CupCake, 0, false);
-            ResourceStore.NewPrefab("papercup_cream_002_002");
-            ResourceStore.NewPrefab("Papercup_decoration_005");
-            Player.Step(1);
+            GameSnacksCollider cup = Decorated(RecipeItemID.StrawberryVanillaCupCake)[0];
             cup.SetCupCakeFrosting("papercup_cream", 8);
+            Player.Step(1);
             cup.SetCupCakeTopper("Papercup_decoration", 5);
             Transform top = cup.transform.Find("Top");
             Assert.Equal(new[] { "papercup_cream_002_002", "Papercup_decoration_005" }, Names(top));
-            Assert.Equal(GameSnacksCollider.getTopLocalPos(2, 5), top.GetChild(1).localPosition);
+            // Placed at the frosting row's spot, then dropped onto the frosting's top.
+            Vector3 spot = GameSnacksCollider.getTopLocalPos(2, 5);
+            Assert.True(new Vector3(spot.x, 0.04f, spot.z) == top.GetChild(1).localPosition);
             Assert.Empty(Player.Errors);
         }
 
