@@ -43,50 +43,38 @@ namespace Game.Tests
             Assert.Equal(TallenorSceneID.Contest, TallenorRoot.GetInstance<GameGlobalData>().CurSceneID);
         }
 
-        static GameObject MakePopupPrefab(string key)
-        {
-            GameObject prefab = ResourceStore.NewPrefab(key);
-            prefab.AddComponent<TallenorGenericPopupBase>();
-            var close = new GameObject("CloseBtn");
-            close.transform.SetParent(prefab.transform, false);
-            Player.SetField(close.AddComponent<TallenorUINormalButton>(), "m_ButtonID", TallenorUIButtonID.Popup_Close);
-            return prefab;
-        }
-
         [Fact]
         public void Popup_ShownByKey_ButtonsReportKeys_CloseReportsThePopupKey()
         {
             GameWorld.BootMain();
-            MakePopupPrefab("RatePopup");
+            const string key = TallenorMainController.MainStorePopupName;
             var closed = new List<string>();
             var clicked = new List<string>();
             TallenorRoot.GetInstance<TallenorPopupClosedSignal>().AddListener(closed.Add);
             TallenorRoot.GetInstance<TallenorUIButtonClickSignal>().AddListener(b => clicked.Add(b.ButtonKey));
 
-            TallenorMainController.ShowPopup("RatePopup");
+            TallenorMainController.ShowPopup(key);
             Player.Step(1);
-            Transform popup = TallenorMainController.Canvas_UI.transform.Find("RatePopup(Clone)");
+            Transform popup = TallenorMainController.Canvas_UI.transform.Find(key + "(Clone)");
             Assert.NotNull(popup);
             Assert.True(TallenorMainController.isPopupShowing);
 
-            Pointer.Click(popup.Find("CloseBtn").gameObject);
+            Pointer.Click(popup.Find("Content/Close").gameObject);
             Player.StepSeconds(1f);
-            Assert.Equal(new[] { "CloseBtn" }, clicked);
-            Assert.Equal(new[] { "RatePopup" }, closed);
+            Assert.Equal(new[] { "Close" }, clicked);
+            Assert.Equal(new[] { key }, closed);
             Assert.False(TallenorMainController.isPopupShowing);
-            Assert.Null(TallenorMainController.Canvas_UI.transform.Find("RatePopup(Clone)"));
+            Assert.Null(TallenorMainController.Canvas_UI.transform.Find(key + "(Clone)"));
         }
 
         [Fact]
         public void BackKey_ClosesOnlyThePopupOnTop()
         {
             GameWorld.BootMain();
-            MakePopupPrefab("First");
-            MakePopupPrefab("Second");
             var closed = new List<string>();
             TallenorRoot.GetInstance<TallenorPopupClosedSignal>().AddListener(closed.Add);
-            TallenorMainController.ShowPopup("First");
-            TallenorMainController.ShowPopup("Second");
+            TallenorMainController.ShowPopup(TallenorMainController.MainStorePopupName);
+            TallenorMainController.ShowPopup(TallenorMainController.MiniStorePopupName);
             Player.Step(1);
 
             InputState.PressKey(KeyCode.Escape);
@@ -94,7 +82,7 @@ namespace Game.Tests
             InputState.ReleaseKey(KeyCode.Escape);
             Player.StepSeconds(1f);
 
-            Assert.Equal(new[] { "Second" }, closed);
+            Assert.Equal(new[] { TallenorMainController.MiniStorePopupName }, closed);
             Assert.True(TallenorMainController.isPopupShowing);
         }
 
