@@ -125,27 +125,33 @@ public static partial class Scenes
     }
 
     /// <summary>The chopping board that a push part tilts and sweeps into its bowl: "Cutting", with
-    /// the board's holder (RotateRoot), its touch area, the pusher and the push marks.</summary>
-    static GameObject ChoppingBoard(Component push, GameObject knife)
+    /// the board's holder (RotateRoot, on its top face, the board standing at the given height), its
+    /// floor (TouchBoard, reaching downhill of the fruit), the pusher's blade, the push marks and the
+    /// bowl's floor below the finish mark, beyond the board's lower edge.</summary>
+    static GameObject ChoppingBoard(Component push, GameObject knife, float height)
     {
         GameObject root = push.gameObject;
         GameObject chopping = SnackObj(root, "ChoppingBoard", Vector3.zero);
-        GameObject board = SnackObj(chopping, "Board", Vector3.zero);
+        GameObject board = SnackObj(chopping, "Board", new Vector3(0f, height, 0f));
         GameObject holder = SnackObj(board, "RotateRoot", Vector3.zero);
         GameObject touch = SnackObj(board, "TouchBoard", Vector3.zero);
-        SnackBox(touch, new Vector3(0.3f, 0.02f, 0.3f));
-        Vector3 p = root.transform.position;
-        Player.SetField(push, "m_PushObj", SnackObj(root, "Pusher", Vector3.zero, false));
+        SnackBox(touch, new Vector3(0.4f, 0.02f, 0.4f)).center = new Vector3(0.1f, -0.01f, 0f);
+        Vector3 p = root.transform.position, up = new Vector3(0f, height, 0f);
+        GameObject pusher = SnackObj(root, "Pusher", up + new Vector3(-0.1f, 0.16f, 0f), false);
+        SnackBox(pusher, new Vector3(0.06f, 0.3f, 0.5f));
+        GameObject bowl = SnackObj(root, "Bowl", new Vector3(0.45f, -0.35f, 0f));
+        SnackBox(bowl, new Vector3(0.5f, 0.04f, 0.5f));
+        Player.SetField(push, "m_PushObj", pusher);
         Player.SetField(push, "m_Board", board);
         Player.SetField(push, "m_TouchBoard", touch);
-        Player.SetField(push, "m_Left", SnackMark(root, "Left", p + new Vector3(0.2f, 0.15f, 0f)));
-        Player.SetField(push, "m_Right", SnackMark(root, "Right", p + new Vector3(-0.1f, 0.15f, 0f)));
+        Player.SetField(push, "m_Left", SnackMark(root, "Left", p + up + new Vector3(0.42f, 0.15f, 0f)));
+        Player.SetField(push, "m_Right", SnackMark(root, "Right", p + up + new Vector3(-0.1f, 0.15f, 0f)));
         Player.SetField(push, "m_Knife", knife);
         Player.SetField(push, "m_FinishTrans", SnackMark(root, "Finish", p + new Vector3(0f, -0.25f, 0f)));
-        Player.SetField(push, "m_Bowl", SnackObj(root, "Bowl", Vector3.zero).AddComponent<GameCakeCutBowlControl>());
-        Player.SetField(push, "m_PushInit", SnackMark(root, "PushInit", p + new Vector3(-0.1f, 0.16f, 0f)));
-        Player.SetField(push, "m_PushReady", SnackMark(root, "PushReady", p + new Vector3(-0.1f, 0.3f, 0f)));
-        Player.SetField(push, "m_PushGuideTrans", SnackMark(root, "PushGuide", p + new Vector3(0f, 0.15f, 0f)));
+        Player.SetField(push, "m_Bowl", bowl.AddComponent<GameCakeCutBowlControl>());
+        Player.SetField(push, "m_PushInit", SnackMark(root, "PushInit", p + up + new Vector3(-0.1f, 0.16f, 0f)));
+        Player.SetField(push, "m_PushReady", SnackMark(root, "PushReady", p + up + new Vector3(-0.1f, 0.3f, 0f)));
+        Player.SetField(push, "m_PushGuideTrans", SnackMark(root, "PushGuide", p + up + new Vector3(0f, 0.15f, 0f)));
         Player.SetField(push, "m_ChoppingBoard", chopping);
         return holder;
     }
@@ -171,15 +177,16 @@ public static partial class Scenes
         var cut = chopping.AddComponent<GameCakeBananaCut>();
         var push = chopping.AddComponent<GameCakeBananaPush>();
         GameObject knife = SnackObj(chopping, "Knife", Vector3.zero, false);
-        ShatterTool fruit = CutFruit(ChoppingBoard(push, knife), "BananaBody", Vector3.zero, new Vector3(0.06f, 0.012f, 0.012f));
-        // Cut marks along the banana where InitBanana lays it, facing back so slices come off in front.
+        // The board's top is where InitBanana lays the banana (along its own z), and the cut marks
+        // run along it, facing back so slices come off in front.
+        ShatterTool fruit = CutFruit(ChoppingBoard(push, knife, 0.185f), "BananaBody", Vector3.zero, new Vector3(0.012f, 0.012f, 0.06f));
         Vector3 at = new Vector3(-1.615f, 0.654f, -1.6685f);
         Quaternion turn = Quaternion.Euler(2.8594f, -78.72623f, 65.43277f);
         var points = new List<Transform>();
-        foreach (float x in new[] { -0.02f, 0f, 0.02f })
+        foreach (float z in new[] { -0.02f, 0f, 0.02f })
         {
-            Transform mark = SnackMark(cutRoot, "Cut", at + turn * new Vector3(x, 0f, 0f));
-            mark.rotation = turn * Quaternion.Euler(0f, 180f, 0f);
+            Transform mark = SnackMark(cutRoot, "Cut", at + turn * new Vector3(0f, 0f, z));
+            mark.rotation = turn * Quaternion.Euler(0f, 90f, 0f);
             points.Add(mark);
         }
         Player.SetField(cut, "m_ShatterTool", fruit);
@@ -202,7 +209,7 @@ public static partial class Scenes
         Player.SetField(knife, "m_Knife", SnackObj(holder, "Blade", Vector3.zero));
         Player.SetField(knife, "m_GuideTrans", holder.transform);
         var push = SnackObj(root, "Cutting", Vector3.zero).AddComponent<GameCakeKiwiPushControl>();
-        GameObject board = ChoppingBoard(push, SnackObj(root, "PushKnife", Vector3.zero, false));
+        GameObject board = ChoppingBoard(push, SnackObj(root, "PushKnife", Vector3.zero, false), 0f);
         CutFruit(board, "Fruit", fruitAt, Vector3.one * 0.03f);
         Player.SetField(cut, "m_Push", push);
         Player.SetField(cut, "m_CutPlane", SnackMark(root, "CutPlane", FruitCorner + new Vector3(0f, 0.034f, 0f)));
@@ -278,7 +285,7 @@ public static partial class Scenes
         CutKit<GameCakeMangoCutControl>("cake_mango_cut", Vector3.zero);
     }
 
-    /// <summary>Five strawberries in a row, cut one by one at the knife's place.</summary>
+    /// <summary>Five strawberries in a row, cut one by one at the knife's place on the board.</summary>
     static void StrawberryKit()
     {
         var cut = SnackPrefab<GameCakeStrawberryControl>("cake_strawberry_cut", FruitCorner);
@@ -287,6 +294,7 @@ public static partial class Scenes
         Player.SetField(cut, "m_StrawBerryList", Enumerable.Range(0, 5).Select(i => CutFruit(root, "Berry", new Vector3(0.1f * i, 0f, 0.2f), Vector3.one * 0.015f)).ToList());
         Player.SetField(cut, "m_Knife", SnackObj(root, "Knife", Vector3.zero));
         foreach (string mark in new[] { "m_CutPos", "m_TransformInit", "m_GuideTrans", "m_CameraReady" }) Player.SetField(cut, mark, at);
+        SnackBox(SnackObj(root, "Board", new Vector3(0f, 0.005f, 0f)), new Vector3(0.3f, 0.02f, 0.3f));
         Player.SetField(cut, "m_StrawberryParent", root.transform);
         Player.SetField(cut, "m_CompleteParticle", SnackParticle(root));
         Player.SetField(cut, "m_CameraInit", SnackMark(root, "CameraInit", new Vector3(-1.65f, 0.957f, -1.441f), new Vector3(49f, 180f, 0f)));
@@ -332,7 +340,7 @@ public static partial class Scenes
             if (type == CakeJuiceType.Milk) continue;
             var bowl = ResourceStore.NewPrefab(type.GetJuicePrefabsName()).AddComponent<GameCakeJuiceBowl>();
             GameObject move = SnackObj(bowl.gameObject, "Move", Vector3.zero), pour = SnackObj(move, "Pour", Vector3.zero);
-            SnackObj(pour, "Fruit", Vector3.zero).AddComponent<Rigidbody>();
+            SnackObj(pour, "Fruit", Vector3.zero).AddComponent<Rigidbody>().isKinematic = true;
             Player.SetField(bowl, "m_MoveObj", move);
             Player.SetField(bowl, "m_Bowl", SnackObj(move, "Bowl", Vector3.zero));
             Player.SetField(bowl, "m_PourRoot", pour);
@@ -353,7 +361,7 @@ public static partial class Scenes
         Player.SetField(crank.AddComponent<GameJuiceManaualControl>(), "m_RotateTrans", crank.transform);
     }
 
-    /// <summary>A juicer: the jug with its open, close and blend clips, the fruit root, the switch.</summary>
+    /// <summary>A juicer: the jug (its floor, its open, close and blend clips), the fruit root, the switch.</summary>
     static GameObject JuicerKit(string path)
     {
         GameObject root = ResourceStore.NewPrefab(path);
@@ -363,6 +371,7 @@ public static partial class Scenes
         Player.SetField(switchControl, "m_MeshRender", SnackRend<MeshRenderer>(switchObj));
         Wire(switchControl);
         var juicer = root.AddComponent<GameCakeJuiceControl>();
+        SnackBox(jug, new Vector3(0.2f, 0.02f, 0.2f));
         SnackClips(jug, 0.3f, "open_01", "close");
         SnackClips(jug, 0.2f, "rotate_start", "rotate_end");
         Player.SetField(juicer, "m_Juicer", SnackClips(jug, 1f, "rotate_loop"));

@@ -1,9 +1,7 @@
 // Stand-in for UnityEngine.Collider and its kinds (BoxCollider, SphereCollider, CapsuleCollider,
-// MeshCollider) and Rigidbody. A collider's shape is used by its world bounds: the stand-in's
-// raycasts (Physics, Collider.Raycast) hit those boxes; a MeshCollider with no mesh of its own takes
-// its object's MeshFilter mesh, as the engine does. No physics is simulated; a Rigidbody only
-// keeps what it is told.
-using System;
+// MeshCollider). A collider's shape is used by its world bounds: the stand-in's raycasts (Physics,
+// Collider.Raycast) and rigid bodies (Rigidbody) meet those boxes; a MeshCollider with no mesh of
+// its own takes its object's MeshFilter mesh, as the engine does.
 
 namespace UnityEngine
 {
@@ -94,36 +92,5 @@ namespace UnityEngine
 
     public class PhysicMaterial : Object
     {
-    }
-
-    [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0,
-        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126,
-    }
-
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-
-    public class Rigidbody : Component
-    {
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public Vector3 velocity { get; set; }
-        public RigidbodyConstraints constraints { get; set; }
-
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            if (isKinematic) return;
-            velocity += mode == ForceMode.Impulse ? force / mass : mode == ForceMode.VelocityChange ? force : force * Time.fixedDeltaTime / (mode == ForceMode.Force ? mass : 1f);
-        }
     }
 }

@@ -71,17 +71,12 @@ namespace Game.Tests
             return new Board { Root = t.gameObject, Pusher = t.Find("Pusher").gameObject, Left = t.Find("Left"), Finish = t.Find("Finish") };
         }
 
-        /// <summary>
-        /// Sweeps the pieces with a leftward drag on the board. No physics runs in the stand-in
-        /// engine: where the engine would let the swept pieces tumble off the tilted board into the
-        /// bowl, this drops them there, and only once the pusher has reached the board's edge.
-        /// </summary>
+        /// <summary>Sweeps the pieces off the board into the bowl with a leftward drag on the board.</summary>
         static void Sweep(Board b, Vector2 delta)
         {
+            Assert.All(b.Root.GetComponentsInChildren<ShatterTool>(), p => Assert.True(p.transform.position.y > b.Finish.position.y));
             Swipe(Touch(b), delta, 3);
             Assert.True(Player.StepUntil(() => b.Pusher.transform.position == b.Left.position, 60));
-            foreach (ShatterTool piece in b.Root.GetComponentsInChildren<ShatterTool>())
-                piece.transform.position = b.Finish.position + Vector3.down * 0.1f;
         }
 
         // ---------------------------------------------------------------- banana
@@ -169,7 +164,7 @@ namespace Game.Tests
             Wait(1.2f);
             Assert.NotEqual(b.Left.position, b.Pusher.transform.position);
             Sweep(b, new Vector2(-120, 0));
-            Wait(1.6f);
+            Wait(2f);
             Assert.Equal(new[] { CakeStep.Apple_Cut }, done);
             Assert.Empty(Player.Errors);
         }
@@ -190,7 +185,7 @@ namespace Game.Tests
             Assert.Equal(10, Pieces(cut.gameObject));
             Wait(1.5f);
             Sweep(FindBoard(cut), new Vector2(-120, 0));
-            Wait(1.6f);
+            Wait(2f);
             Assert.Equal(new[] { step }, done);
             Wait(1.1f);
             Assert.True(cut == null);

@@ -1,7 +1,7 @@
 // Stand-in-only wiring: when the stand-in is loaded, the parts that work frame by frame are hooked
 // to the host part's frame start, in this order — the input's down/up state, the FingerGestures
-// recognition, the legacy animations, the particle systems, the LeanTween tweens — and to its
-// Reset.
+// recognition, the legacy animations, the particle systems, the LeanTween tweens, the rigid
+// bodies' physics — and to its Reset.
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine.StandIn
@@ -18,8 +18,10 @@ namespace UnityEngine.StandIn
             Player.FrameStarted += Animation.Tick;
             Player.FrameStarted += ParticleSystem.Tick;
             Player.FrameStarted += LeanTween.Update;
+            Player.FrameStarted += Rigidbody.Tick;
             Player.ResetHooks += FingerGestures.Reset;
             Player.ResetHooks += LeanTween.Reset;
+            Player.ResetHooks += Rigidbody.Reset;
         }
     }
 }
