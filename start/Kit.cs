@@ -17,6 +17,16 @@ public static partial class Scenes
         return Wire(ResourceStore.NewPrefab(path).AddComponent<T>());
     }
 
+    /// <summary>Adds the named clips of one length to the object's Animation (made when missing).</summary>
+    static Animation Clips(GameObject go, float length, params string[] names)
+    {
+        Animation anim = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
+        foreach (string n in names) anim.AddClip(new AnimationClip { name = n, length = length }, n);
+        return anim;
+    }
+
+    static Animation Clips(Component on, float length, params string[] names) { return Clips(on.gameObject, length, names); }
+
     /// <summary>Fills each unset serialized engine field (and texture) with a new child named after it.</summary>
     public static T Wire<T>(T c) where T : Component
     {

@@ -60,42 +60,42 @@ public static partial class Scenes
         PutContestPopups();
         var root = new GameObject("ContestScene");
         root.SetActive(false);
-        ContestChild(root, "EventSystem").AddComponent<EventSystem>();
-        GameObject ui = ContestChild(root, "Canvas");
+        Child(root, "EventSystem").AddComponent<EventSystem>();
+        GameObject ui = Child(root, "Canvas");
         ui.AddComponent<Canvas>();
 
-        GameObject talk = ContestChild(ui, "TalkUi");
-        ContestChild(talk, "TalkText").AddComponent<Text>();
-        ContestChild(talk, "TalkButton").AddComponent<Button>();
-        GameObject next = ContestChild(ui, "ContestNext");
+        GameObject talk = Child(ui, "TalkUi");
+        Child(talk, "TalkText").AddComponent<Text>();
+        Child(talk, "TalkButton").AddComponent<Button>();
+        GameObject next = Child(ui, "ContestNext");
         next.AddComponent<TallenorUINormalButton>();
 
-        GameObject voteUi = ContestChild(ui, "VoteStep");
+        GameObject voteUi = Child(ui, "VoteStep");
         voteUi.AddComponent<CanvasGroup>();
         var vote = voteUi.AddComponent<ContestVoteStepManager>();
         Player.SetField(vote, "selfCanvas", voteUi.AddComponent<Canvas>());
-        Player.SetField(vote, "voteTitleUi", ContestChild(voteUi, "VoteTitle"));
+        Player.SetField(vote, "voteTitleUi", Child(voteUi, "VoteTitle"));
         Player.SetField(vote, "nextButton", next);
-        Player.SetField(vote, "voteVsUi", ContestChild(voteUi, "VoteVs"));
-        Player.SetField(vote, "voteBottomUi", ContestChild(voteUi, "VoteBottom"));
+        Player.SetField(vote, "voteVsUi", Child(voteUi, "VoteVs"));
+        Player.SetField(vote, "voteBottomUi", Child(voteUi, "VoteBottom"));
         foreach (string side in new[] { "Left", "Right" })
         {
-            GameObject group = ContestChild(voteUi, "Vote" + side);
-            GameObject button = ContestChild(ContestChild(group, "Vote" + side + "BtnParent"), "Vote" + side + "Btn");
-            ContestChild(ContestChild(group, "Vote" + side + "Num"), "Vote" + side + "Text").AddComponent<Text>();
+            GameObject group = Child(voteUi, "Vote" + side);
+            GameObject button = Child(Child(group, "Vote" + side + "BtnParent"), "Vote" + side + "Btn");
+            Child(Child(group, "Vote" + side + "Num"), "Vote" + side + "Text").AddComponent<Text>();
             Player.SetField(vote, "vote" + side + "Btn", button.AddComponent<Button>());
-            Player.SetField(vote, "vote" + side + "Area", ContestChild(voteUi, "Vote" + side + "Area").AddComponent<Button>());
-            Player.SetField(vote, "vote" + side + "Particle", ContestChild(group, "Particle").AddComponent<ParticleSystem>());
-            Player.SetField(vote, "voteFood" + side + "Particle", ContestChild(group, "FoodParticle").AddComponent<ParticleSystem>());
-            GameObject plate = ContestChild(root, side.ToLower() + "Plate");
-            ContestChild(plate, "Shadow");
+            Player.SetField(vote, "vote" + side + "Area", Child(voteUi, "Vote" + side + "Area").AddComponent<Button>());
+            Player.SetField(vote, "vote" + side + "Particle", Child(group, "Particle").AddComponent<ParticleSystem>());
+            Player.SetField(vote, "voteFood" + side + "Particle", Child(group, "FoodParticle").AddComponent<ParticleSystem>());
+            GameObject plate = Child(root, side.ToLower() + "Plate");
+            Child(plate, "Shadow");
             Player.SetField(vote, side.ToLower() + "Plate", plate);
         }
         var ticks = new GameObject[6];
         for (int i = 0; i < ticks.Length; i++)
         {
-            ticks[i] = ContestChild(voteUi, "VoteComplete" + i);
-            ContestChild(ticks[i], "Particle").AddComponent<ParticleSystem>();
+            ticks[i] = Child(voteUi, "VoteComplete" + i);
+            Child(ticks[i], "Particle").AddComponent<ParticleSystem>();
         }
         Player.SetField(vote, "voteCompleteUis", ticks);
         Player.SetField(vote, "voteBtnScaleCurve", AnimationCurve.Linear(0f, 1f, 1f, 1f));
@@ -103,41 +103,34 @@ public static partial class Scenes
         var plates = new ContestResultModel[3];
         for (int i = 0; i < plates.Length; i++)
         {
-            GameObject podium = ContestChild(root, "ResultPlate" + i);
+            GameObject podium = Child(root, "ResultPlate" + i);
             podium.transform.localPosition = new Vector3(i - 1f, 0.4f, 0f);
-            ContestChild(podium, "Top").transform.localPosition = Vector3.up * 0.5f;
-            ContestChild(podium, "Particle").AddComponent<ParticleSystem>();
+            Child(podium, "Top").transform.localPosition = Vector3.up * 0.5f;
+            Child(podium, "Particle").AddComponent<ParticleSystem>();
             podium.AddComponent<MeshRenderer>().materials = new[] { new Material((Shader)null), new Material((Shader)null) };
             plates[i] = podium.AddComponent<ContestResultModel>();
             var ranks = new GameObject[3];
-            for (int r = 0; r < ranks.Length; r++) ranks[r] = ContestChild(podium, "Rank" + r);
+            for (int r = 0; r < ranks.Length; r++) ranks[r] = Child(podium, "Rank" + r);
             plates[i].scoreModels = ranks;
         }
 
-        GameObject count = ContestChild(ui, "CountDown");
+        GameObject count = Child(ui, "CountDown");
         var sprites = new Sprite[3];
         for (int i = 0; i < sprites.Length; i++) sprites[i] = Sprite.Create(null, new Rect(0f, 0f, 100f, 100f), Vector2.zero);
 
         var manager = root.AddComponent<ContestSceneManager>();
         manager.talkUiParent = talk;
         manager.nextButtonUi = next;
-        manager.handTip = ContestChild(ui, "HandTip");
+        manager.handTip = Child(ui, "HandTip");
         manager.voteStepManager = vote;
-        manager.resultStepUiParent = ContestChild(ui, "ResultStep");
+        manager.resultStepUiParent = Child(ui, "ResultStep");
         manager.resultPlates = plates;
-        manager.contestTable = ContestChild(root, "ContestTable");
-        manager.resultGrayBg = ContestChild(ui, "ResultGrayBg");
+        manager.contestTable = Child(root, "ContestTable");
+        manager.resultGrayBg = Child(ui, "ResultGrayBg");
         manager.countDownImage = count.AddComponent<Image>();
         manager.countDownSprites = sprites;
-        manager.resultParticle = ContestChild(root, "ResultParticle").AddComponent<ParticleSystem>();
+        manager.resultParticle = Child(root, "ResultParticle").AddComponent<ParticleSystem>();
         root.SetActive(true);
         return manager;
-    }
-
-    static GameObject ContestChild(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
     }
 }

@@ -45,9 +45,9 @@ public static partial class Scenes
     static void SnackScene(GameObject root, GameCakeStepControl steps)
     {
         GameObject water = SnackObj(steps.gameObject, "JuiceWater", Vector3.zero, false);
-        SnackClips(water, 0.2f, "rotate_start", "rotate_end");
-        SnackClips(water, 1f, "rotate_loop");
-        SnackClips(water, 0.5f, "manual");
+        Clips(water, 0.2f, "rotate_start", "rotate_end");
+        Clips(water, 1f, "rotate_loop");
+        Clips(water, 0.5f, "manual");
         steps.waterControl = water.AddComponent<GameCakeJuiceWaterControl>();
         Player.SetField(steps.waterControl, "m_WaterRenderer", SnackRend<MeshRenderer>(water));
     }
@@ -70,14 +70,6 @@ public static partial class Scenes
         t.position = world;
         t.eulerAngles = euler;
         return t;
-    }
-
-    /// <summary>Adds the named clips of one length to the object's Animation (made when missing).</summary>
-    static Animation SnackClips(GameObject go, float length, params string[] names)
-    {
-        Animation anim = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
-        foreach (string n in names) anim.AddClip(new AnimationClip { name = n, length = length }, n);
-        return anim;
     }
 
     static BoxCollider SnackBox(GameObject go, Vector3 size)
@@ -166,7 +158,7 @@ public static partial class Scenes
         var peel = SnackPrefab<GameCakeBananaPeel>("cake_banana_peel", new Vector3(-1.65f, 0.8f, -1.65f));
         GameObject root = peel.gameObject;
         GameObject skin = SnackObj(root, "Banana", Vector3.zero);
-        SnackClips(skin, 0.2f, "step_01", "step_02", "step_03", "step_04");
+        Clips(skin, 0.2f, "step_01", "step_02", "step_03", "step_04");
         Player.SetField(peel, "m_GuidePos", skin.transform);
         Player.SetField(peel, "m_Collider", SnackBox(skin, new Vector3(0.15f, 0.05f, 0.05f)));
         Player.SetField(peel, "m_CameraInit", SnackMark(root, "CameraInit", new Vector3(-1.65f, 1.0f, -1.35f), PeelCamera));
@@ -226,8 +218,8 @@ public static partial class Scenes
         GameObject root = peel.gameObject;
         CCFrameAniamtion tool = SnackObj(root, "Peeler", Vector3.zero).AddComponent<CCFrameAniamtion>();
         CCFrameAniamtion apple = SnackObj(root, "Apple", Vector3.zero).AddComponent<CCFrameAniamtion>();
-        SnackClips(tool.gameObject, 0.2f, "play", "end");
-        SnackClips(apple.gameObject, 0.2f, "play", "end");
+        Clips(tool.gameObject, 0.2f, "play", "end");
+        Clips(apple.gameObject, 0.2f, "play", "end");
         Player.SetField(peel, "m_Animation_Tool", tool);
         Player.SetField(peel, "m_Animation_Apple", apple);
         Player.SetField(peel, "m_DragCollider", apple.transform);
@@ -268,7 +260,7 @@ public static partial class Scenes
             Quaternion back = Quaternion.Inverse(Quaternion.Euler(0f, faces[(n - 1) / 2], 0f));
             GameObject seg = SnackObj(fruit, "Segment" + n, back * new Vector3(n % 2 == 1 ? -0.006f : 0.006f, 0f, 0.03f));
             seg.transform.localRotation = back;
-            SnackClips(seg, 0.1f, "peel");
+            Clips(seg, 0.1f, "peel");
             seg.AddComponent<GameCakeKiwiAnimation>().index = n;
             seg.AddComponent<GameCakeKiwiCollider>().index = n;
             SnackBox(seg, new Vector3(0.01f, 0.08f, 0.004f));
@@ -280,7 +272,7 @@ public static partial class Scenes
     static void MangoKits()
     {
         var peel = PeelKit<GameCakeMangoControl>("cake_mango_peel", out GameObject fruit);
-        SnackClips(fruit, 0.1f, "cut_01", "cut_02", "cut_03", "cut_04", "cut_05");
+        Clips(fruit, 0.1f, "cut_01", "cut_02", "cut_03", "cut_04", "cut_05");
         Player.SetField(peel, "m_Collider", SnackBox(SnackObj(peel.gameObject, "Body", Vector3.zero), new Vector3(0.06f, 0.08f, 0.06f)));
         CutKit<GameCakeMangoCutControl>("cake_mango_cut", Vector3.zero);
     }
@@ -347,7 +339,7 @@ public static partial class Scenes
         }
 
         GameObject milk = ResourceStore.NewPrefab(CakeJuiceType.Milk.GetJuicePrefabsName());
-        SnackClips(milk, 1.5f, "pour");
+        Clips(milk, 1.5f, "pour");
         GameObject flow = SnackObj(milk, "Flow", Vector3.zero);
         SnackRend<MeshRenderer>(flow);
         var uv = flow.AddComponent<GameUVAnimation>();
@@ -366,15 +358,15 @@ public static partial class Scenes
     {
         GameObject root = ResourceStore.NewPrefab(path);
         GameObject switchObj = SnackObj(root, "Switch", new Vector3(0f, 0.8f, -0.5f)), jug = SnackObj(root, "Juicer", Vector3.zero);
-        SnackClips(switchObj, 0.2f, "on", "off");
+        Clips(switchObj, 0.2f, "on", "off");
         var switchControl = switchObj.AddComponent<GameCakeSwitchControl>();
         Player.SetField(switchControl, "m_MeshRender", SnackRend<MeshRenderer>(switchObj));
         Wire(switchControl);
         var juicer = root.AddComponent<GameCakeJuiceControl>();
         SnackBox(jug, new Vector3(0.2f, 0.02f, 0.2f));
-        SnackClips(jug, 0.3f, "open_01", "close");
-        SnackClips(jug, 0.2f, "rotate_start", "rotate_end");
-        Player.SetField(juicer, "m_Juicer", SnackClips(jug, 1f, "rotate_loop"));
+        Clips(jug, 0.3f, "open_01", "close");
+        Clips(jug, 0.2f, "rotate_start", "rotate_end");
+        Player.SetField(juicer, "m_Juicer", Clips(jug, 1f, "rotate_loop"));
         Player.SetField(juicer, "m_RotateFruitRoot", SnackObj(root, "Fruit", Vector3.zero));
         Player.SetField(juicer, "m_SwitchTrans", switchObj.transform);
         Player.SetField(juicer, "m_SwitchControl", switchControl);
@@ -418,7 +410,7 @@ public static partial class Scenes
     static void FillingCup(string path)
     {
         GameObject fill = SnackObj(ResourceStore.NewPrefab(path), "Fill", Vector3.zero);
-        SnackClips(fill, 0.5f, "fill");
+        Clips(fill, 0.5f, "fill");
         Player.SetField(fill.AddComponent<GameButterPourItem>(), "m_CompleteEffect", fill.AddComponent<ParticleSystem>());
     }
 
@@ -431,8 +423,8 @@ public static partial class Scenes
         GameObject juicer = SnackObj(over, "Juicer", Vector3.zero, false);
         var extrude = juicer.AddComponent<GameDrinkJuicerExtrudeItem>();
         string[] turns = { "", "0", "1", "2" };
-        Player.SetField(extrude, "m_AnimationJuicesExtrude", SnackClips(SnackObj(juicer, "Extrude", Vector3.zero), 0.4f, turns.Select(n => "manual_juicer_cup" + n).ToArray()));
-        Player.SetField(extrude, "m_AnimationJuices", SnackClips(SnackObj(juicer, "Juice", Vector3.zero), 0.4f, turns.Select(n => "juice_into" + n).ToArray()));
+        Player.SetField(extrude, "m_AnimationJuicesExtrude", Clips(SnackObj(juicer, "Extrude", Vector3.zero), 0.4f, turns.Select(n => "manual_juicer_cup" + n).ToArray()));
+        Player.SetField(extrude, "m_AnimationJuices", Clips(SnackObj(juicer, "Juice", Vector3.zero), 0.4f, turns.Select(n => "juice_into" + n).ToArray()));
         Player.SetField(control, "m_BatterExtrude", extrude);
         Player.SetField(control, "mBatterExtrudeCollider", SnackBox(juicer, Vector3.one * 0.03f));
         Player.SetField(control, "guideTrans", juicer.transform);
@@ -452,8 +444,8 @@ public static partial class Scenes
         control.m_CupCakePourItems = CupSlots<GameCupCakePourItem>(over);
         GameObject bag = SnackObj(over, "Bag", Vector3.zero, false);
         var extrude = bag.AddComponent<GameCakeCupcakeBatterExtrudeItem>();
-        SnackClips(bag, 0.5f, "cupcake_batter_extrude");
-        Player.SetField(extrude, "m_AnimationBatter", SnackClips(bag, 0.2f, "cupcake_batter_extrude0"));
+        Clips(bag, 0.5f, "cupcake_batter_extrude");
+        Player.SetField(extrude, "m_AnimationBatter", Clips(bag, 0.2f, "cupcake_batter_extrude0"));
         Player.SetField(control, "m_BatterExtrude", extrude);
         Player.SetField(control, "mBatterExtrudeCollider", SnackBox(bag, Vector3.one * 0.03f));
         Player.SetField(control, "guideTrans", bag.transform);
@@ -497,8 +489,8 @@ public static partial class Scenes
     static GameObject RollingPin(GameObject prefab)
     {
         GameObject roll = SnackObj(prefab, "Roll", Vector3.zero);
-        SnackClips(roll, 0.3f, "in", "out");
-        SnackClips(roll, 0.5f, "loop");
+        Clips(roll, 0.3f, "in", "out");
+        Clips(roll, 0.5f, "loop");
         return roll;
     }
 
@@ -537,7 +529,7 @@ public static partial class Scenes
         var control = DoughStage<GameFlattenTheDoughControl>("flatten_the_dough", out GameObject cut, out GameObject plate);
         GameObject prefab = control.gameObject;
         GameObject tools = SnackObj(prefab, "Tools", Vector3.zero), tool = SnackObj(tools, "Cutter", new Vector3(0.15f, 0f, -0.1f));
-        SnackClips(SnackObj(tool, "Blade", Vector3.zero), 0.2f, "up", "down");
+        Clips(SnackObj(tool, "Blade", Vector3.zero), 0.2f, "up", "down");
         Transform[] pieces = Enumerable.Range(0, 4).Select(i =>
         {
             GameObject piece = SnackObj(cut, "Piece" + i, DoughSpot(i));
@@ -568,14 +560,14 @@ public static partial class Scenes
         {
             GameObject ring = SnackObj(p.gameObject, "Ring", Vector3.zero);
             ring.AddComponent<GameDoughColliderTag>().m_Index = i;
-            SnackClips(ring, 0.5f, "fry");
+            Clips(ring, 0.5f, "fry");
             Player.SetField(ring.AddComponent<GameDoughnutTorusControl>(), "m_TorusRenderer", SnackRend<MeshRenderer>(ring));
             ring.AddComponent<ParticleSystem>();
             SnackBox(ring, Vector3.one * 0.04f);
             return ring;
         }).ToArray();
         foreach (string mark in new[] { "m_CameraOliPos", "m_CameraPlanPos", "m_CameraInitPos" }) Player.SetField(fry, mark, cam);
-        Player.SetField(fry, "m_DoughOil", SnackClips(oil, 0.5f, "dough_oil"));
+        Player.SetField(fry, "m_DoughOil", Clips(oil, 0.5f, "dough_oil"));
         Player.SetField(fry, "m_DoughRenderer", rings.Select(r => r.GetComponent<Renderer>()).ToArray());
         Player.SetField(fry, "m_DoughBakeRenderer", rings.Select(r => r.GetComponent<Renderer>()).ToArray());
         Player.SetField(fry, "m_OilParticle", oil.AddComponent<ParticleSystem>());

@@ -31,7 +31,7 @@ public static partial class Scenes
         {
             var egg = StepObj("Egg" + i, StepField<Transform>(eggs, "m_EggRoot")).AddComponent<GameCakeEggItem>();
             Player.SetField(egg, "m_Collider", StepGrip(egg.transform));
-            StepClips(Wire(egg), 0.3f, "hit_03", "pour");
+            Clips(Wire(egg), 0.3f, "hit_03", "pour");
             return egg;
         }).ToList());
 
@@ -39,7 +39,7 @@ public static partial class Scenes
             "cheese_pour", "cake_milk", "baker_pour", "rainbow_sprinkles_pour", "chocolatechip_pour", "rainbow_juice_pour" })
         {
             var cup = Kit<GameCakeDragPourControl>(pour);
-            StepGrip(StepClips(StepField<Animation>(cup, "m_DragAnimation"), 1f, "pour").transform);
+            StepGrip(Clips(StepField<Animation>(cup, "m_DragAnimation"), 1f, "pour").transform);
             StepPlace(cup);
         }
         foreach (string weigh in new[] { "sugar_weigh", "cocoa_weigh", "bakery_weigh" })
@@ -47,7 +47,7 @@ public static partial class Scenes
             var scale = ResourceStore.NewPrefab(weigh).AddComponent<GameCakeWeighSugar>();
             scale.transform.position = new Vector3(-1.65f, 0.63f, -1.9f);
             var frames = StepObj("Scale", scale.transform).AddComponent<CCFrameAniamtion>();
-            StepClips(frames, 0.5f, "count");
+            Clips(frames, 0.5f, "count");
             Player.SetField(scale, "m_FrameAnimation", frames);
             Player.SetField(scale, "m_Collider", StepGrip(scale.transform));
             Wire(scale);
@@ -64,29 +64,29 @@ public static partial class Scenes
         StirrerKits();
         var heavy = ResourceStore.NewPrefab("cake_stirrer_heavy").AddComponent<GameCakeStirrerHeavyControl>();
         Player.SetField(heavy, "m_Switch", StepSwitch<GameCakeSwitchControl>(heavy.transform));
-        Player.SetField(heavy, "m_StirrerAnimation", StepClips(heavy, 0.2f, "open_up", "close_down", "rotate_start", "rotate_loop", "rotate_end"));
+        Player.SetField(heavy, "m_StirrerAnimation", Clips(heavy, 0.2f, "open_up", "close_down", "rotate_start", "rotate_loop", "rotate_end"));
         Wire(heavy);
 
         foreach (CakeShapeType shape in new[] { CakeShapeType.Round, CakeShapeType.Heart, CakeShapeType.Ball }) PourTin(shape.GetPourPrefabsName());
         var flourCup = ResourceStore.NewPrefab("cake_pour_flourcup").AddComponent<CakeFlourcupPourControl>();
-        var bag = StepClips(StepObj("Cup", flourCup.transform).transform, 0.3f, "drag");
+        var bag = Clips(StepObj("Cup", flourCup.transform).transform, 0.3f, "drag");
         StepGrip(bag.transform);
         Player.SetField(flourCup, "m_DragAnimation", bag);
-        StepClips(StepField<Animation>(Wire(flourCup), "m_PlayAnimation"), 0.5f, "play");
+        Clips(StepField<Animation>(Wire(flourCup), "m_PlayAnimation"), 0.5f, "play");
         StepPlace(flourCup);
 
         var lemon = ResourceStore.NewPrefab("lemon_zest").AddComponent<GameCakeLemonControl>();
-        Player.SetField(lemon, "mLemonAni", StepClips(lemon, 1f, "zest"));
+        Player.SetField(lemon, "mLemonAni", Clips(lemon, 1f, "zest"));
         RubKit(lemon);
         var carrot = ResourceStore.NewPrefab("Carrot_zest").AddComponent<GameCakeLemonControl>();
-        Player.SetField(carrot, "mLemonAni", StepClips(carrot, 1f, "zest"));
+        Player.SetField(carrot, "mLemonAni", Clips(carrot, 1f, "zest"));
         RubKit(carrot);
         var cheese = ResourceStore.NewPrefab("cake_cheese_grate").AddComponent<GameGrateCheeseControl>();
         var grater = StepObj("Grater", cheese.transform).AddComponent<CCFrameAniamtion>();
-        StepClips(grater, 1f, "grate");
+        Clips(grater, 1f, "grate");
         Player.SetField(cheese, "m_GrateAnimation", grater);
         RubKit(cheese);
-        StepClips(StepObj("Shaker", ResourceStore.NewPrefab("cake_salt").AddComponent<GameCakeSaltControl>().transform).transform, 1f, "play", "in", "out");
+        Clips(StepObj("Shaker", ResourceStore.NewPrefab("cake_salt").AddComponent<GameCakeSaltControl>().transform).transform, 1f, "play", "in", "out");
 
         BakingPan(CakeShapeType.Round.GetBakingPrefabsName(1), 1);
         BakingPan(CakeShapeType.Round.GetBakingPrefabsName(2), 1);
@@ -103,15 +103,15 @@ public static partial class Scenes
         scene.m_StoveSwitch = StepSwitch<GameSwitchControl>(StepObj("StoveSwitch", shop.transform, new Vector3(-3f, 0f, 0f)).transform).transform;
         scene.m_OvenSwitch = StepSwitch<GameSwitchControl>(StepObj("OvenSwitch", shop.transform, new Vector3(3f, 1f, 0f)).transform).transform;
         var oven = Wire(StepObj("Oven", shop.transform, new Vector3(3f, 0f, 0f)).AddComponent<GameCakeOvenControl>());
-        StepClips(StepField<Animation>(oven, "m_Animaiton_Oven"), 0.3f, "open", "close", "end");
-        StepClips(StepField<Animation>(oven, "m_Animaiton_Oven"), 3.5f, "baking");
+        Clips(StepField<Animation>(oven, "m_Animaiton_Oven"), 0.3f, "open", "close", "end");
+        Clips(StepField<Animation>(oven, "m_Animaiton_Oven"), 3.5f, "baking");
     }
 
     /// <summary>An oven pan with its clips; cups of batter when cups &gt; 0.</summary>
     static GameCakeBakingControl BakingPan(string path, int cups)
     {
         var pan = Wire(ResourceStore.NewPrefab(path).AddComponent<GameCakeBakingControl>());
-        StepClips(pan, 0.3f, "ready", "oven_in", "out");
+        Clips(pan, 0.3f, "ready", "oven_in", "out");
         for (int i = 0; i < cups; i++)
         {
             var batter = Wire(StepObj("Batter" + i, pan.transform, new Vector3(0.05f * i, 0f, 0f)).AddComponent<GameCakeBakingItem>());
@@ -125,19 +125,19 @@ public static partial class Scenes
     {
         var melt = ResourceStore.NewPrefab(path).AddComponent<GameCakeButterMelt>();
         var pan = Wire(StepObj("Pan", melt.transform).AddComponent<GameCakeMeltPanControl>());
-        StepClips(pan, 1.2f, "pour", "ready");
+        Clips(pan, 1.2f, "pour", "ready");
         Player.SetField(pan, "m_UVAni", StepMesh(pan.transform).gameObject.AddComponent<GameUVAnimation>());
         Player.SetField(melt, "m_Pan", pan);
         Player.SetField(melt, "m_FirstCakeMelts", Enumerable.Range(0, 2).Select(i =>
         {
             var item = StepObj("Piece" + i, melt.transform, new Vector3(0.02f * i, 0, 0)).AddComponent<GameCakeMeltItem>();
-            StepClips(item, 0.5f, "start", "loop");
+            Clips(item, 0.5f, "start", "loop");
             StepGrip(item.transform);
             StepMesh(item.transform);
             return item;
         }).ToArray());
         StepObj("Piece", StepField<Animation>(Wire(melt), "m_MoveAnimation").transform).AddComponent<SkinnedMeshRenderer>();
-        StepClips(StepField<Animation>(melt, "m_MoveAnimation"), 0.5f, "melt_11", "melt_12");
+        Clips(StepField<Animation>(melt, "m_MoveAnimation"), 0.5f, "melt_11", "melt_12");
         StepLook(melt, "m_CameraInit", "m_CameraPour", "m_CameraSwitch");
     }
 
@@ -151,9 +151,9 @@ public static partial class Scenes
         Player.SetField(flour, "m_DragCollider", StepGrip(sieve));
         Player.SetField(flour, "m_RotateRender", StepMesh(StepObj("Spin", flour.transform).transform));
         Wire(flour);
-        StepClips(StepField<Animation>(flour, "m_Animation_Flour"), 1f, "flour_add", "flour_rotate", "flour_rotate_loop", "flour_end");
-        StepClips(StepField<Animation>(flour, "m_Animation_Flour"), 1f / 3, "flour_norotate");
-        StepClips(StepField<Animation>(flour, "m_Animation_Sieve"), 0.5f, "shake", "remove");
+        Clips(StepField<Animation>(flour, "m_Animation_Flour"), 1f, "flour_add", "flour_rotate", "flour_rotate_loop", "flour_end");
+        Clips(StepField<Animation>(flour, "m_Animation_Flour"), 1f / 3, "flour_norotate");
+        Clips(StepField<Animation>(flour, "m_Animation_Sieve"), 0.5f, "shake", "remove");
     }
 
     /// <summary>The mixers' chooser, the stirrer (machine on a mover, hand whisk) and the drag chooser.</summary>
@@ -165,7 +165,7 @@ public static partial class Scenes
         var stirrer = ResourceStore.NewPrefab("cake_stirrer").AddComponent<GameCakeStirrerControl>();
         stirrer.transform.position = new Vector3(-0.95f, 0.7f, -1.8f);
         var machine = Wire(StepObj("Machine", StepObj("Mover", stirrer.transform).transform).AddComponent<GameCakeMachineryControl>());
-        StepClips(StepField<Animation>(machine, "m_Animation"), 0.2f, "show", "end", "rotate", "rotate_loop");
+        Clips(StepField<Animation>(machine, "m_Animation"), 0.2f, "show", "end", "rotate", "rotate_loop");
         Player.SetField(machine, "m_SwitchControl", StepSwitch<GameCakeSwitchControl>(machine.transform));
         var hand = Wire(StepObj("Hand", stirrer.transform).AddComponent<GameCakeManuallyControl>());
         hand.gameObject.SetActive(false);
@@ -188,11 +188,11 @@ public static partial class Scenes
     static void PourTin(string path)
     {
         var pour = ResourceStore.NewPrefab(path).AddComponent<GameCakePourControl>();
-        Player.SetField(pour, "m_PlantAnimation", StepClips(StepObj("TinAnim", StepObj("Tin", pour.transform).transform).transform, 0.3f, "fill", "init"));
+        Player.SetField(pour, "m_PlantAnimation", Clips(StepObj("TinAnim", StepObj("Tin", pour.transform).transform).transform, 0.3f, "fill", "init"));
         foreach (string b in new[] { "m_PourAnimation_01", "m_PourAnimation_02" })
         {
             var bowl = StepObj(b, pour.transform);
-            Player.SetField(pour, b, StepClips(bowl.transform, 0.5f, "step_01", "step_02", "step_03"));
+            Player.SetField(pour, b, Clips(bowl.transform, 0.5f, "step_01", "step_02", "step_03"));
             StepGrip(bowl.transform);
             StepMesh(bowl.transform).gameObject.AddComponent<GameUVAnimation>();
             bowl.SetActive(false);
@@ -231,13 +231,6 @@ public static partial class Scenes
         return c;
     }
 
-    static Animation StepClips(Component on, float length, params string[] names)
-    {
-        Animation a = on.GetComponent<Animation>() ?? on.gameObject.AddComponent<Animation>();
-        foreach (string n in names) a.AddClip(new AnimationClip { name = n, length = length }, n);
-        return a;
-    }
-
     static T StepField<T>(object o, string field)
     {
         return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
@@ -247,7 +240,7 @@ public static partial class Scenes
     static T StepSwitch<T>(Transform parent) where T : Component
     {
         var s = Wire(StepObj("Switch", parent).AddComponent<T>());
-        StepClips(s, 0.2f, "on", "off");
+        Clips(s, 0.2f, "on", "off");
         if (s is GameSwitchControl) Player.SetField(s, "m_Switch", s.GetComponent<Animation>());
         return s;
     }
