@@ -44,7 +44,6 @@ namespace Game.Tests
             return done;
         }
 
-        static Vector2 OnScreen(Vector3 world) { Vector3 s = Camera.main.WorldToScreenPoint(world); return new Vector2(s.x, s.y); }
 
         /// <summary>Presses at from, moves by delta in equal steps a frame apart, and releases.</summary>
         static void Swipe(Vector2 from, Vector2 delta, int moves, bool release = true)
@@ -63,7 +62,7 @@ namespace Game.Tests
         /// <summary>The board a push part tilts and sweeps, with its marks and pusher.</summary>
         class Board { public GameObject Root, Pusher; public Transform Left, Finish; }
 
-        static Vector2 Touch(Board b) { return OnScreen(b.Root.transform.Find("ChoppingBoard/Board/TouchBoard").position); }
+        static Vector2 Touch(Board b) { return BakeryVisitTests.OnScreen(b.Root.transform.Find("ChoppingBoard/Board/TouchBoard").position); }
 
         static Board FindBoard(Component cut)
         {
@@ -92,7 +91,7 @@ namespace Game.Tests
             Assert.False(banana.GetComponent<Animation>().isPlaying);
             for (int i = 0; i < 4; i++)
             {
-                Swipe(OnScreen(banana.transform.position) + new Vector2(0, 20), new Vector2(0, -160), 4);
+                Swipe(BakeryVisitTests.OnScreen(banana.transform.position) + new Vector2(0, 20), new Vector2(0, -160), 4);
                 Wait(0.3f);
             }
             Assert.True(peel == null);
@@ -119,7 +118,7 @@ namespace Game.Tests
         /// <summary>Circles the finger round the apple, clockwise on screen when step is negative.</summary>
         static void Circle(Component around, float step, int moves)
         {
-            Vector2 c = OnScreen(around.transform.position);
+            Vector2 c = BakeryVisitTests.OnScreen(around.transform.position);
             System.Func<float, Vector2> at = deg => c + 100f * new Vector2(Mathf.Cos(deg * Mathf.Deg2Rad), Mathf.Sin(deg * Mathf.Deg2Rad));
             InputState.MoveMouse(at(90f));
             InputState.PressMouse();
@@ -173,7 +172,7 @@ namespace Game.Tests
 
         static void Peel(Vector3 spot)
         {
-            Swipe(OnScreen(spot) + new Vector2(0, 70), new Vector2(0, -180), 6);
+            Swipe(BakeryVisitTests.OnScreen(spot) + new Vector2(0, 70), new Vector2(0, -180), 6);
             Wait(0.5f);
         }
 
@@ -261,14 +260,14 @@ namespace Game.Tests
             GameObject fruit = holder.transform.Find("Fruit").gameObject;
             Wait(1.6f);
             Vector3 start = holder.transform.position;
-            Swipe(OnScreen(start), new Vector2(0, 80), 3, false);
+            Swipe(BakeryVisitTests.OnScreen(start), new Vector2(0, 80), 3, false);
             Assert.NotEqual(start, holder.transform.position);
             InputState.ReleaseMouse();
             Wait(0.4f);
             Assert.Equal(start, holder.transform.position);
 
             Vector3 tip = bowl.transform.Find("DragTag").position + new Vector3(0.08f, -0.08f, 0.04f);
-            Swipe(OnScreen(start), OnScreen(tip) - OnScreen(start), 6);
+            Swipe(BakeryVisitTests.OnScreen(start), BakeryVisitTests.OnScreen(tip) - BakeryVisitTests.OnScreen(start), 6);
             Wait(3.2f);
             Assert.Equal(new[] { CakeStep.Banana_Bowl }, done);
             Assert.Same(batter, fruit.transform.parent);

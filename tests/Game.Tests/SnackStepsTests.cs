@@ -39,19 +39,13 @@ namespace Game.Tests
             return renderer;
         }
 
-        static Vector2 ScreenOf(Vector3 world)
-        {
-            Vector3 s = Camera.main.WorldToScreenPoint(world);
-            return new Vector2(s.x, s.y);
-        }
-
         static string[] Names(Transform parent) { return parent.Cast<Transform>().Select(t => t.name.Replace("(Clone)", "")).ToArray(); }
 
         /// <summary>Pulls the panel's button of the choice out, drops it where the scene point is seen, waits for it to be back.</summary>
         static void DragOnto(int choice, Vector3 world, float settle = 0f)
         {
             GameObject button = Object.FindObjectsOfType<TallenorScrollDragButton>().First(b => b.name == "Button" + choice).gameObject;
-            Vector2 target = ScreenOf(world);
+            Vector2 target = BakeryVisitTests.OnScreen(world);
             Vector3 home = button.transform.localPosition;
             Pointer.Down(button, new Vector2(900, 100));
             Pointer.Drag(new Vector2(900, 160));
@@ -81,13 +75,13 @@ namespace Game.Tests
         /// <summary>Drags the scene object from where it is seen to the screen point.</summary>
         static void DragObject(Transform obj, Vector2 to)
         {
-            Vector2 from = ScreenOf(obj.position);
+            Vector2 from = BakeryVisitTests.OnScreen(obj.position);
             Swipe(new[] { from }.Concat(Line(from + new Vector2(0f, 6f), to, 5)).ToArray());
         }
 
         static void Hold(Vector3 world, float seconds)
         {
-            InputState.MoveMouse(ScreenOf(world));
+            InputState.MoveMouse(BakeryVisitTests.OnScreen(world));
             InputState.PressMouse();
             Player.StepSeconds(seconds);
             InputState.ReleaseMouse();
@@ -175,7 +169,7 @@ namespace Game.Tests
             GameCakeJuiceWaterControl water = Juicer("Manual");
             GameCakeJuiceControl juicer = Object.FindObjectOfType<GameCakeJuiceControl>();
             Player.StepSeconds(11f);
-            Vector2 centre = ScreenOf(juicer.transform.Find("Crank").position);
+            Vector2 centre = BakeryVisitTests.OnScreen(juicer.transform.Find("Crank").position);
 
             Turn(centre, -1, 10);
             Assert.Equal(0f, water.GetPercent());
@@ -235,7 +229,7 @@ namespace Game.Tests
             for (int i = 0; i < 4; i++)
             {
                 // Along the cutter's own row, then straight onto the piece, so no other piece is crossed.
-                Vector2 from = ScreenOf(cutter.position), to = ScreenOf(control.transform.Find("Cut/Piece" + i).position), turn = new Vector2(to.x, from.y);
+                Vector2 from = BakeryVisitTests.OnScreen(cutter.position), to = BakeryVisitTests.OnScreen(control.transform.Find("Cut/Piece" + i).position), turn = new Vector2(to.x, from.y);
                 Swipe(new[] { from }.Concat(Line(from + new Vector2(0f, 8f), turn, 4)).Concat(Line(turn, to, 4)).ToArray());
                 Player.StepSeconds(3f);
             }
@@ -262,7 +256,7 @@ namespace Game.Tests
             Transform[] slots = control.transform.Find("Oil").GetComponentsInChildren<GameOilColliderTag>().Select(t => t.transform).ToArray();
             for (int i = 0; i < 4; i++)
             {
-                DragObject(ringsNow[i], ScreenOf(slots[3 - i].position));
+                DragObject(ringsNow[i], BakeryVisitTests.OnScreen(slots[3 - i].position));
                 Player.StepSeconds(1f);
                 Assert.Same(slots[3 - i], ringsNow[i].parent);
             }
@@ -272,7 +266,7 @@ namespace Game.Tests
             Assert.Equal(Vector3.zero, ringsNow[2].localPosition);
             for (int i = 0; i < 4; i++)
             {
-                DragObject(ringsNow[i], ScreenOf(plate.position));
+                DragObject(ringsNow[i], BakeryVisitTests.OnScreen(plate.position));
                 Player.StepSeconds(1f);
                 Assert.Same(plate, ringsNow[i].parent.parent);
             }
