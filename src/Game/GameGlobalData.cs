@@ -262,6 +262,11 @@ namespace Game
 				default:
 					List<GameRecipeDecorationCategory> cake = Categories(DecorationCategory.Cake_Frosting, DecorationCategory.Cake_Patten, DecorationCategory.Cake_Cream,
 						DecorationCategory.Cake_Ribbon, DecorationCategory.Cake_Topper, DecorationCategory.Cake_Decoration3D);
+					// Only birthday cakes have top cream (GameBakeryCommonData.GetTopCreamName).
+					if (type != RecipeType.RecipeType_BirthdayCake)
+					{
+						cake.RemoveAt(2);
+					}
 					// The pattern colours (GameBakeryCommonData.GetDecorateColor) cover patterns 1 to 6,
 					// and 1 to 8 on wedding cakes.
 					cake[1].m_CategoryItemCount = type == RecipeType.RecipeType_WeddingCake ? 8 : 6;

@@ -18,13 +18,18 @@ namespace ZenmeNia
 		public int Width { get; private set; }
 		public int Height { get; private set; }
 		/// <summary>
-		/// The picture's pixels, row by row from the bottom.
+		/// The picture's pixels, row by row from the bottom; null when made from no texture (no
+		/// picture: the brush lays plain white).
 		/// </summary>
 		public Color32[] PatternPixels { get; private set; }
 
 		public TallenorMakeupPattern(Texture2D texture, FillMode mode)
 		{
 			Mode = mode;
+			if (texture == null)
+			{
+				return;
+			}
 			Width = texture.width;
 			Height = texture.height;
 			PatternPixels = texture.GetPixels32();
@@ -35,6 +40,10 @@ namespace ZenmeNia
 		/// </summary>
 		public Color32 PixelAt(float u, float v)
 		{
+			if (PatternPixels == null)
+			{
+				return Color.white;
+			}
 			int x = Mathf.Clamp((int)(u * Width), 0, Width - 1);
 			int y = Mathf.Clamp((int)(v * Height), 0, Height - 1);
 			return PatternPixels[y * Width + x];

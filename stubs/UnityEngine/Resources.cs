@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Resources: Load returns what the host part put under the path
 // (StandIn.ResourceStore), and otherwise a blank placeholder of the asked type named after the
-// path's last part (a prefab placeholder is an empty asset object, out of the scene). Unloading
-// does nothing.
+// path's last part (a prefab placeholder is an empty asset object, out of the scene); an empty
+// path loads nothing, as in the engine. Unloading does nothing.
 using System;
 using System.Linq;
 using UnityEngine.StandIn;
@@ -23,6 +23,7 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             ResourceStore.Requests.Add(path);
+            if (path == "") return null;
             Object found = ResourceStore.Find(path, systemTypeInstance);
             if (found != null) return found;
             if (systemTypeInstance == typeof(Object)) found = ResourceStore.Find(path, typeof(GameObject));

@@ -127,6 +127,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WeddingFrosting_IsTheItemsColourAlongTheBrush_AndTheCakeOffersNoCream()
+        {
+            Build(g => g.m_CurRecipeItemID = RecipeItemID.ChocolateWeddingCake);
+            Assert.Null(categories.GridGroup.transform.Find(DecorationCategory.Cake_Cream.ToString()));
+            var layers = control.m_RecipeObject.GetComponentsInChildren<CakeColorControl>();
+            Assert.Equal(2, layers.Length);
+            DragItem(Item<GameCakeFrostingButton>(1), CakePoint + new Vector2(-20, 0), CakePoint);
+            Color hsl = bakery.GetFrostingColor(CakeFrostingType.FrostingType_Wedding, 1);
+            Color32 colour = TallenorColorConvert.Hsl2Rgb(hsl.r, hsl.g, hsl.b);
+            Color32[] painted = layers.SelectMany(l => l.m_PaintKit.Texture.GetPixels32()).ToArray();
+            Assert.Contains(painted, p => p.r == colour.r && p.g == colour.g && p.b == colour.b && p.a == 255);
+            Assert.Contains(painted, p => p.a == 0);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
         public void Pattern_PipesColourAndRelief_AndTheEraserTakesItOff()
         {
             Build();
