@@ -119,7 +119,12 @@ public static partial class Scenes
 
     static TallenorUINormalButton UIButton(GameObject parent, string key, TallenorUIButtonID id = TallenorUIButtonID.None)
     {
-        var button = Child(parent, key).AddComponent<TallenorUINormalButton>();
+        return UIButton<TallenorUINormalButton>(parent, key, id);
+    }
+
+    static T UIButton<T>(GameObject parent, string key, TallenorUIButtonID id = TallenorUIButtonID.None) where T : TallenorUINormalButton
+    {
+        var button = Child(parent, key).AddComponent<T>();
         Player.SetField(button, "m_ButtonKey", key);
         Player.SetField(button, "m_ButtonID", id);
         return button;
@@ -224,8 +229,10 @@ public static partial class Scenes
             needCom.coinPosCN[i] = new Vector3(-40f + 12f * i, 20f, 0f);
             needCom.coinPosEN[i] = new Vector3(60f + 14f * i, 20f, 0f);
         }
-        Button getNow = Child(needCoin, "GetNow").AddComponent<Button>();
-        getNow.onClick.AddListener(needCom.GetNowBtnClicked);
+        // Get Now reports itself as the map's store button, so the map opens the store as for that button.
+        GameObject getNow = Child(needCoin, "GetNow");
+        getNow.AddComponent<Button>().onClick.AddListener(needCom.GetNowBtnClicked);
+        Player.SetField(getNow.AddComponent<TallenorUINormalButton>(), "m_ButtonKey", "MapStore");
         CloseButton(needCoin);
 
         GameObject dialog = ResourceStore.NewPrefab(TalkDialogManager.PrefabPath);

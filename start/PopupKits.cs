@@ -16,7 +16,7 @@ public static partial class Scenes
         GameObject content = Child(mainStore, "Content");
         Player.SetField(mainStore.AddComponent<GameMainStorePopManager>(), "m_Content", content);
         foreach (TallenorStoreID id in new[] { TallenorStoreID.FullVersion, TallenorStoreID.AllItems, TallenorStoreID.NoAds, TallenorStoreID.Coins, TallenorStoreID.Makers })
-            UIButton(content, id.ToString());
+            UIButton(content, id.ToString()).gameObject.AddComponent<StorePopItem>();
         CloseButton(content);
 
         GameObject miniStore = ResourceStore.NewPrefab(TallenorMainController.MiniStorePopupName);
@@ -49,6 +49,7 @@ public static partial class Scenes
 
         GameObject skip = ResourceStore.NewPrefab("DebugSkipRVPopup");
         GameObject entity = Child(skip, "Entity");
+        skip.AddComponent<TabTale.AppModalView>();
         var skipView = skip.AddComponent<GameDebugSkipRVPopup>();
         Player.SetField(skipView, "m_Entity", entity.AddComponent<TallenorTweenShowOrHide>());
         Player.SetField(skipView, "m_YesButton", Child(entity, "Yes").AddComponent<Button>());

@@ -1,6 +1,6 @@
-// The start: does only the engine's host part. It builds scene 0 in code (a GameObject holding
-// Game.GameStartup, as the scene would), builds each scene the game then asks for (Scenes.cs),
-// steps frames, and prints what the game did and asked for.
+// The start: does only the engine's host part. It builds scene 0 in code (Scenes.BuildStartup: a
+// GameObject holding Game.GameStartup and the localized logos, as the scene would), builds each
+// scene the game then asks for (Scenes.cs), steps frames, and prints what the game did and asked for.
 using System;
 using System.IO;
 using UnityEngine;
@@ -14,8 +14,8 @@ static class Program
         Console.WriteLine("data folder: " + Player.DataPath);
         Scenes.Install();
 
-        Console.WriteLine("scene 0: GameStartup");
-        new GameObject("GameStartup").AddComponent<Game.GameStartup>();
+        Console.WriteLine("scene 0: GameStartup and the logos");
+        Scenes.BuildStartup();
         Player.StepSeconds(3f);
 
         Console.WriteLine("frames run: " + Time.frameCount);

@@ -23,7 +23,23 @@ public static partial class Scenes
         else if ("Bakery_Common".Equals(scene)) BuildBakery();
     }
 
-    /// <summary>Scene 1: the main controller with its cameras and UI canvas (seen by the orthographic, pixel-sized UI camera), and the popups any scene opens.</summary>
+    /// <summary>Scene 0: the object holding GameStartup, and a canvas with the title and content logos, each picked by the device language.</summary>
+    public static Game.GameStartup BuildStartup()
+    {
+        GameObject canvas = new GameObject("Canvas");
+        canvas.AddComponent<Canvas>();
+        foreach (string key in new[] { "tex_logo_title", "tex_logo_content" })
+        {
+            Image image = Child(canvas, key).AddComponent<Image>();
+            image.material = new Material((Shader)null);
+            var logo = image.gameObject.AddComponent<SetLogoByLanguage>();
+            logo.key = key;
+            logo.isFirstScene = true;
+        }
+        return new GameObject("GameStartup").AddComponent<Game.GameStartup>();
+    }
+
+    /// <summary>Scene 1: the main controller with its cameras and UI canvas (seen by the orthographic, pixel-sized UI camera) holding the debug god and store-reset buttons, and the popups any scene opens.</summary>
     public static TallenorMainController BuildMain()
     {
         PutPopups();
@@ -48,6 +64,8 @@ public static partial class Scenes
         var canvasUI = canvas.AddComponent<Canvas>();
         canvasUI.worldCamera = uiCam;
         Player.SetField(controller, "m_CanvasUI", canvasUI);
+        UIButton<TempGodButton>(canvas, "TempGodButton");
+        UIButton<StoreResetButton>(canvas, "StoreResetButton");
         root.SetActive(true);
         return controller;
     }

@@ -14,7 +14,7 @@ namespace Game.Tests
         [Fact]
         public void Boot_SetsFrameRateThenAsksForSceneOneAfterTwoFrameEnds()
         {
-            new GameObject("GameStartup").AddComponent<GameStartup>();
+            Scenes.BuildStartup();
 
             Player.Step(1);
             Assert.Equal(30, Application.targetFrameRate);

@@ -109,26 +109,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LocalizedLogo_FollowsTheDeviceLanguage()
+        public void SceneZero_ShowsTheLogosOfTheDeviceLanguage()
         {
-            GameWorld.Start();
-            Device.Language = SystemLanguage.Chinese;
-            var logo = new GameObject("Logo");
-            logo.SetActive(false);
-            Image image = logo.AddComponent<Image>();
-            image.material = new Material((Shader)null);
-            SetLogoByLanguage setter = logo.AddComponent<SetLogoByLanguage>();
-            setter.key = "tex_logo_title";
-            setter.isFirstScene = true;
-            logo.SetActive(true);
-            Player.Step(1);
-            Assert.Equal("logo_title_cn", image.material.mainTexture.name);
-
-            Device.Language = SystemLanguage.German;
-            var other = UnityEngine.Object.Instantiate(logo);
-            Player.Step(1);
-            Assert.Empty(Player.Errors);
-            Assert.Equal("logo_title_en", other.GetComponent<Image>().material.mainTexture.name);
+            foreach (SystemLanguage language in new[] { SystemLanguage.English, SystemLanguage.Chinese })
+            {
+                GameWorld.NewDataFolder();
+                Device.Language = language;
+                Scenes.BuildStartup();
+                Player.Step(1);
+                string suffix = language == SystemLanguage.Chinese ? "_cn" : "_en";
+                Assert.Equal("logo_title" + suffix, GameObject.Find("tex_logo_title").GetComponent<Image>().material.mainTexture.name);
+                Assert.Equal("logo_content" + suffix, GameObject.Find("tex_logo_content").GetComponent<Image>().material.mainTexture.name);
+            }
         }
     }
 }

@@ -202,7 +202,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ShopUnlock_WithTooFewCoins_TheNeedCoinPopupShowsTheShopsPrice()
+        public void ShopUnlock_WithTooFewCoins_TheNeedCoinPopupShowsTheShopsPriceAndGetNowOpensTheStore()
         {
             OpenShop3Lock(100);
             Click(MapBuildingLockPopup.UnlockKey);
@@ -219,6 +219,7 @@ namespace Game.Tests
             Click("GetNow");
             System.Console.SetOut(console);
             Assert.Contains("analytics: Not_Enough_Coins_PopUp_GetNow", log.ToString());
+            Assert.NotNull(TallenorMainController.Canvas_UI.GetComponentInChildren<GameMainStorePopManager>());
             Assert.Empty(Player.Errors);
         }
 

@@ -18,27 +18,14 @@ namespace Game.Tests
 
         public StoresTests() { Console.SetOut(log); }
 
-        public void Dispose() { Console.SetOut(console); }
+        public void Dispose()
+        {
+            Console.SetOut(console);
+            TallenorDebugSettingsData.Instance.IsSkipRVPopupEnabled = false;
+        }
 
         /// <summary>Scene 1 as the start builds it, the first scene entered.</summary>
         static void MainScene() { GameWorld.BootMain(); }
-
-        static T Button<T>(Transform parent, string key, TallenorUIButtonID id = TallenorUIButtonID.None) where T : TallenorUINormalButton
-        {
-            var go = new GameObject(key);
-            go.transform.SetParent(parent, false);
-            var button = go.AddComponent<T>();
-            Player.SetField(button, "m_ButtonKey", key);
-            Player.SetField(button, "m_ButtonID", id);
-            return button;
-        }
-
-        static GameObject Child(Transform parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            return go;
-        }
 
         static void Click(string name)
         {
@@ -130,9 +117,9 @@ namespace Game.Tests
         public void StoreItem_BreathesGrowsWhilePressedAndBreathesAgainAfterRelease()
         {
             MainScene();
-            GameObject item = Child(TallenorMainController.Canvas_UI.transform, "Item");
-            item.AddComponent<StorePopItem>();
+            TallenorMainController.Instance.ShowMainStorePopup(Vector3.zero);
             Player.Step(1);
+            GameObject item = GameObject.Find("Coins");
             Assert.Equal(0.9f, item.transform.localScale.x, 2);
             Player.StepSeconds(0.8f);
             Assert.Equal(1f, item.transform.localScale.x, 2);
@@ -222,20 +209,35 @@ namespace Game.Tests
             return TallenorMainController.Canvas_UI.GetComponentInChildren<GameDebugSkipRVPopup>(true);
         }
 
+        static bool SkipRVPopupOpen { get { return UnityEngine.Object.FindObjectOfType<GameDebugSkipRVPopup>() != null; } }
+
         [Fact]
-        public void DebugSkipRV_ReportsTheAnswerOnceItHasHiddenThenCloses()
+        public void DebugSkipRV_OnTheContestsVideoSlotNoAsksForTheVideoYesSkipsIt_AndThePopupGoesOnceHidden()
         {
-            MainScene();
-            GameDebugSkipRVPopup popup = OpenSkipRVPopup();
-            bool? answer = null;
-            popup.onButtonClicked += skip => answer = skip;
+            GameWorld.BootMain(true);
+            TallenorRoot.GetInstance<GameRecordStateModel>().guideIndex = 8;
+            PSDKMgr.Instance.GetRewardedAdsService().SetAdReady(true);
+            TallenorDebugSettingsData.Instance.IsSkipRVPopupEnabled = true;
+            TallenorMainController.EnterScene(TallenorSceneID.Contest);
+            Assert.True(Player.StepUntil(() => GameObject.Find("Slot3") != null));
             Player.StepSeconds(0.5f);
 
-            Click("No");
-            Assert.Null(answer);
+            Click("Slot3");
             Player.StepSeconds(0.5f);
-            Assert.False(answer);
-            Assert.False(TallenorMainController.isPopupShowing);
+            Click("No");
+            Assert.True(SkipRVPopupOpen);
+            Assert.DoesNotContain("rewarded video:", log.ToString());
+            Player.StepSeconds(0.5f);
+            Assert.False(SkipRVPopupOpen);
+            Assert.Contains("rewarded video: ", log.ToString());
+            Assert.Equal("Contest", Player.SceneRequests[Player.SceneRequests.Count - 1]);
+
+            Click("Slot3");
+            Player.StepSeconds(0.5f);
+            Click("Yes");
+            Player.StepSeconds(1f);
+            Assert.False(SkipRVPopupOpen);
+            Assert.Equal("Bakery_Common", Player.SceneRequests[Player.SceneRequests.Count - 1]);
         }
 
         [Fact]
@@ -260,9 +262,7 @@ namespace Game.Tests
             PlayerPrefs.SetString("seen", "1");
             TallenorRoot.GetInstance<GameRecordStateModel>().GlodCount = 500;
             Assert.True(File.Exists(StateModel<object>.StorePath));
-            Button<StoreResetButton>(TallenorMainController.Canvas_UI.transform, "StoreReset");
-
-            Click("StoreReset");
+            Click("StoreResetButton");
             Assert.False(PlayerPrefs.HasKey("seen"));
             Assert.False(File.Exists(StateModel<object>.StorePath));
             Assert.Equal(0, new GameRecordStateModel().GlodCount);
@@ -277,9 +277,7 @@ namespace Game.Tests
             MainScene();
             var record = TallenorRoot.GetInstance<GameRecordStateModel>();
             record.totalExpValue = 100;
-            Button<TempGodButton>(TallenorMainController.Canvas_UI.transform, "God");
-
-            Click("God");
+            Click("TempGodButton");
             var reread = new GameRecordStateModel();
             Assert.Equal(13, reread.curUserLevel);
             Assert.Equal(50000, reread.totalExpValue);
