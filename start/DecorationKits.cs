@@ -24,7 +24,7 @@ public static partial class Scenes
             GameRecipeItemData recipe = global.GetRecipeItemData(id);
             bool cake = recipe.m_RecipeType == RecipeType.RecipeType_BirthdayCake || recipe.m_RecipeType == RecipeType.RecipeType_WeddingCake || recipe.m_RecipeType == RecipeType.RecipeType_PrincessCake;
             if (cake) PutCake(recipe);
-            else PutSnacks(recipe);
+            else PutSnacks(recipe.m_RecipeItemPath, recipe.m_RecipeType);
         }
 
         GameObject categoryButton = ResourceStore.NewPrefab(GameDecorationCategoryButton.PrefabPath);
@@ -49,7 +49,7 @@ public static partial class Scenes
                 if (kind != "wedding") ResourceStore.Put(string.Format("{0}_cake_{1:D3}", kind, i), frosting);
                 ResourceStore.Put(string.Format("{0}_decoration_2d_{1:D3}", kind, i), patten);
                 ResourceStore.Put(string.Format("{0}_decoration_2d_{1:D3}_nm", kind, i), relief);
-                Child(ResourceStore.NewPrefab(string.Format("cake_top/{0}_decoration_topper_{1:D3}", kind, i)), "Topper").AddComponent<MeshRenderer>();
+                CakeTopper(kind, i);
                 if (kind != "wedding") Decoration3D(string.Format("cake_3d/{0}_decoration_3d_{1:D3}", kind, i));
             }
         // The ribbons of shape 0 (every recipe's) for each item and cake layer.
@@ -63,31 +63,54 @@ public static partial class Scenes
         GameObject tool = ResourceStore.NewPrefab("caketool_patten");
         tool.AddComponent<Animator>();
         Child(tool, "Tip").AddComponent<CakePattenPointTag>();
-        GameObject photo = ResourceStore.NewPrefab("cake_top/birthday_decoration_topper_001");
-        MeshRenderer picture = Child(photo, "Photo").AddComponent<MeshRenderer>();
-        picture.sharedMaterial = new Material(Shader.Find("Standard")) { name = "photo_topper" };
-        Player.SetField(photo.AddComponent<CakePhotoTopperView>(), "m_PhotoRenderer", picture);
 
-        // The snacks' frostings (the doughnut's is made by the item button) and toppings; the
-        // cupcake and drink frostings in rows of six, each a collider on the layer the cupcake
-        // toppers are cast down onto; the cupcake toppers and the drink straws.
-        if (!Physics.LayerNames.Contains("SnackCollider")) Physics.LayerNames.Add("SnackCollider");
+        // The snacks' frostings (the doughnut's is made by the item button) and toppings, and the
+        // drink straws.
         for (int i = 1; i <= DecorationItems; i++)
         {
-            GameObject cream = ResourceStore.NewPrefab(string.Format("papercup_cream_{0:D3}_{1:D3}", (i - 1) / 6 + 1, (i - 1) % 6 + 1));
-            cream.layer = LayerMask.NameToLayer("SnackCollider");
-            var creamBox = cream.AddComponent<BoxCollider>();
-            creamBox.center = new Vector3(0f, 0.02f, 0f);
-            creamBox.size = new Vector3(0.05f, 0.04f, 0.05f);
-            Child(ResourceStore.NewPrefab(string.Format("Papercup_decoration_{0:D3}", i)), "Topper").AddComponent<MeshRenderer>();
+            SnackCream(i);
+            SnackTopping(i);
             Child(ResourceStore.NewPrefab(string.Format("drink_straw_{0:D3}", i)), "Straw").AddComponent<MeshRenderer>();
-            ResourceStore.NewPrefab(string.Format("donuts_frosting_{0:D3}", i)).AddComponent<GameDoughnutFrostingControl>();
-            GameObject icing = ResourceStore.NewPrefab(string.Format("biscuit_decoration_{0:D3}", i));
-            icing.AddComponent<GameCookieFrostingControl>();
-            Child(icing, "Icing").AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-            foreach (string sprinkles in new[] { "donuts_particles", "biscuit_particles", "papercup_grain" })
-                Child(ResourceStore.NewPrefab(string.Format("{0}_{1:D3}", sprinkles, i)), "Bit").AddComponent<GameDrainObject>();
         }
+    }
+
+    /// <summary>A cake's topper; the birthday cake's first holds the photo.</summary>
+    static void CakeTopper(string kind, int i)
+    {
+        GameObject topper = ResourceStore.NewPrefab(string.Format("cake_top/{0}_decoration_topper_{1:D3}", kind, i));
+        if (kind != "birthday" || i != 1)
+        {
+            Child(topper, "Topper").AddComponent<MeshRenderer>();
+            return;
+        }
+        MeshRenderer picture = Child(topper, "Photo").AddComponent<MeshRenderer>();
+        picture.sharedMaterial = new Material(Shader.Find("Standard")) { name = "photo_topper" };
+        Player.SetField(topper.AddComponent<CakePhotoTopperView>(), "m_PhotoRenderer", picture);
+    }
+
+    /// <summary>The cupcake and drink frosting of number i, in rows of six: a collider on the layer
+    /// the cupcake toppers are cast down onto.</summary>
+    static void SnackCream(int i)
+    {
+        if (!Physics.LayerNames.Contains("SnackCollider")) Physics.LayerNames.Add("SnackCollider");
+        GameObject cream = ResourceStore.NewPrefab(string.Format("papercup_cream_{0:D3}_{1:D3}", (i - 1) / 6 + 1, (i - 1) % 6 + 1));
+        cream.layer = LayerMask.NameToLayer("SnackCollider");
+        var creamBox = cream.AddComponent<BoxCollider>();
+        creamBox.center = new Vector3(0f, 0.02f, 0f);
+        creamBox.size = new Vector3(0.05f, 0.04f, 0.05f);
+    }
+
+    /// <summary>The snack toppings of number i: the cupcake topper, the doughnut frosting, the
+    /// cookie icing and the sprinkles of each.</summary>
+    static void SnackTopping(int i)
+    {
+        Child(ResourceStore.NewPrefab(string.Format("Papercup_decoration_{0:D3}", i)), "Topper").AddComponent<MeshRenderer>();
+        ResourceStore.NewPrefab(string.Format("donuts_frosting_{0:D3}", i)).AddComponent<GameDoughnutFrostingControl>();
+        GameObject icing = ResourceStore.NewPrefab(string.Format("biscuit_decoration_{0:D3}", i));
+        icing.AddComponent<GameCookieFrostingControl>();
+        Child(icing, "Icing").AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+        foreach (string sprinkles in new[] { "donuts_particles", "biscuit_particles", "papercup_grain" })
+            Child(ResourceStore.NewPrefab(string.Format("{0}_{1:D3}", sprinkles, i)), "Bit").AddComponent<GameDrainObject>();
     }
 
     /// <summary>A 3D decoration: a mesh the size of a sprinkle, which the placed decoration's collider takes.</summary>
@@ -121,10 +144,10 @@ public static partial class Scenes
 
     /// <summary>Cupcakes, drinks, doughnuts or cookies: a row of snacks, each a GameSnacksCollider
     /// with its decoration parent (and, for doughnuts, its dough and baked renderers).</summary>
-    static void PutSnacks(GameRecipeItemData recipe)
+    static void PutSnacks(string path, RecipeType type)
     {
-        GameObject root = ResourceStore.NewPrefab(recipe.m_RecipeItemPath);
-        int count = recipe.m_RecipeType == RecipeType.RecipeType_Cookie ? 3 : 4;
+        GameObject root = ResourceStore.NewPrefab(path);
+        int count = type == RecipeType.RecipeType_Cookie ? 3 : 4;
         var snacks = new GameSnacksCollider[count];
         for (int i = 0; i < count; i++)
         {
@@ -133,16 +156,16 @@ public static partial class Scenes
             go.AddComponent<BoxCollider>().size = new Vector3(0.05f, 0.04f, 0.05f);
             snacks[i] = go.AddComponent<GameSnacksCollider>();
             snacks[i].m_Index = i;
-            Player.SetField(snacks[i], "m_RecipeType", recipe.m_RecipeType);
+            Player.SetField(snacks[i], "m_RecipeType", type);
             Player.SetField(snacks[i], "m_IsDecoration", true);
             GameObject top = Child(go, "Top");
             top.transform.localPosition = new Vector3(0f, 0.02f, 0f);
             Player.SetField(snacks[i], "m_DecorationParent", top.transform);
-            if (recipe.m_RecipeType != RecipeType.RecipeType_Donuts) continue;
+            if (type != RecipeType.RecipeType_Donuts) continue;
             Player.SetField(snacks[i], "m_DoughBakeRenderer", go.AddComponent<MeshRenderer>());
             Player.SetField(snacks[i], "m_DoughRenderer", Child(go, "Dough").AddComponent<MeshRenderer>());
         }
-        if (recipe.m_RecipeType == RecipeType.RecipeType_Cookie) root.AddComponent<GameFoodCookieControl>().m_CookieCollider = snacks;
+        if (type == RecipeType.RecipeType_Cookie) root.AddComponent<GameFoodCookieControl>().m_CookieCollider = snacks;
     }
 
     static Texture2D Filled(int size, Color color)

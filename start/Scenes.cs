@@ -54,10 +54,11 @@ public static partial class Scenes
 
     /// <summary>The contest scene: its manager with the talk bubble, the skip button, the vote step
     /// (title, VS badge, two vote buttons with their shares, six round ticks, two plates) and three
-    /// result podiums, the countdown and an event system; and the popups it opens.</summary>
+    /// result podiums, the countdown and an event system; and the popups and rival dishes it loads.</summary>
     public static ContestSceneManager BuildContest()
     {
         PutContestPopups();
+        PutContestKits();
         var root = new GameObject("ContestScene");
         root.SetActive(false);
         Child(root, "EventSystem").AddComponent<EventSystem>();

@@ -406,12 +406,14 @@ public static partial class Scenes
         Player.SetField(ui.GetComponent<TControl>(), "mFirstButton", first);
     }
 
-    /// <summary>A glass or paper cup that fills in half a second, with its fill effect.</summary>
+    /// <summary>A glass or paper cup that fills in half a second, with its fill (a renderer) and fill effect.</summary>
     static void FillingCup(string path)
     {
-        GameObject fill = SnackObj(ResourceStore.NewPrefab(path), "Fill", Vector3.zero);
+        GameObject cup = ResourceStore.NewPrefab(path);
+        GameObject fill = SnackObj(cup, "Fill", Vector3.zero);
         Clips(fill, 0.5f, "fill");
-        Player.SetField(fill.AddComponent<GameButterPourItem>(), "m_CompleteEffect", fill.AddComponent<ParticleSystem>());
+        SnackRend<MeshRenderer>(fill);
+        Player.SetField(cup.AddComponent<GameButterPourItem>(), "m_CompleteEffect", fill.AddComponent<ParticleSystem>());
     }
 
     /// <summary>The glass stage (slots, juicer jug with its pour clips, juice renderers), its glass panel and the glasses.</summary>
@@ -453,11 +455,17 @@ public static partial class Scenes
         for (int i = 1; i <= PaperCupChoices; i++)
         {
             FillingCup(string.Format("CupCake_PourItem_{0:D3}", i));
-            GameObject cake = ResourceStore.NewPrefab(string.Format("cake@baking_cupcake_cake_{0:D2}", i));
-            var baking = cake.AddComponent<GameCakeBakingItem>();
-            Player.SetField(baking, "m_Render", SnackRend<MeshRenderer>(SnackObj(cake, "batter", Vector3.zero)));
-            Player.SetField(baking, "m_EndEffect", cake.AddComponent<ParticleSystem>());
+            CupcakeCake(i);
         }
+    }
+
+    /// <summary>The baked cupcake of paper cup i.</summary>
+    static void CupcakeCake(int i)
+    {
+        GameObject cake = ResourceStore.NewPrefab(string.Format("cake@baking_cupcake_cake_{0:D2}", i));
+        var baking = cake.AddComponent<GameCakeBakingItem>();
+        Player.SetField(baking, "m_Render", SnackRend<MeshRenderer>(SnackObj(cake, "batter", Vector3.zero)));
+        Player.SetField(baking, "m_EndEffect", cake.AddComponent<ParticleSystem>());
     }
 
     // ---------------------------------------------------------------- cookies and doughnuts
@@ -513,6 +521,12 @@ public static partial class Scenes
         Player.SetField(control, "m_CutCookieParentObj", cut);
         Player.SetField(control, "m_CookiePlateTrans", Enumerable.Range(0, 6).Select(i => SnackObj(plate, "Place" + i, Vector3.zero).transform).ToArray());
         DragPanel<GameCookieMouleControl, GameCookieMouleButton>("CookiesMould_UI", CutterChoices);
+        CutterPieces();
+    }
+
+    /// <summary>Each cutter's cut dough and cut-out, and each baked cookie.</summary>
+    static void CutterPieces()
+    {
         for (int i = 1; i <= CutterChoices; i++)
         {
             foreach (string piece in new[] { "cake@dough_cookie{0:D3}", "cake@dough_cookie{0:D3}_shear", "cake@dough_cookie{0:D3}_shear_01" })

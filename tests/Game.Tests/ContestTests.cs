@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using TabTale;
 using TabTale.Plugins.PSDK;
 using UnityEngine;
@@ -88,27 +89,57 @@ namespace Game.Tests
             Assert.Empty(Player.Errors);
         }
 
-        [Fact]
-        public void Contest_ChooseBakeVoteResultThenTheMap()
+        /// <summary>A rival dish that the game's own code built on a plate or podium: a birthday cake
+        /// recoloured, its topper and 3D decorations on it, or doughnuts each frosted and sprinkled.</summary>
+        static void AssertRivalDish(Transform plate, RecipeType type)
+        {
+            if (type == RecipeType.RecipeType_BirthdayCake)
+            {
+                var cake = plate.GetComponentInChildren<ContestRandomCakeControl>();
+                Assert.StartsWith("vote_birthday_cake_colormat_", cake.cakeModels[0].GetComponent<Renderer>().sharedMaterial.name);
+                Assert.StartsWith("vote_birthday_decoration_2d_", cake.cakeDecorations[0].GetComponent<Renderer>().sharedMaterial.name);
+                Assert.Contains(cake.topModel.transform.Cast<Transform>(), t => t.name.StartsWith("birthday_decoration_topper_"));
+                Assert.InRange(cake.transform.Cast<Transform>().Count(t => t.name.StartsWith("birthday_decoration_3d_")), 4, 9);
+                return;
+            }
+            GameSnacksCollider[] doughnuts = plate.GetComponentsInChildren<GameSnacksCollider>();
+            Assert.Equal(4, doughnuts.Length);
+            foreach (GameSnacksCollider doughnut in doughnuts)
+            {
+                Assert.True(doughnut.GetComponentInChildren<GameDoughnutFrostingControl>().showFinalEffect);
+                Assert.Contains(doughnut.transform.Cast<Transform>(), t => t.name.StartsWith("donuts_particles_"));
+            }
+        }
+
+        [Theory]
+        [InlineData(7, "Slot1", RecipeType.RecipeType_BirthdayCake)] // the first contest's cake
+        [InlineData(8, "Slot0", RecipeType.RecipeType_Donuts)] // a drawn snack
+        public void Contest_ChooseBakeVoteResultThenTheMap(int guide, string slot, RecipeType type)
         {
             MainScene();
+            Record.guideIndex = guide;
             EnterForChallenge();
-            Click("Slot0");
+            Click(slot);
             Assert.True(Player.StepUntil(() => "Bakery_Common".Equals(LastScene)));
+            Assert.Equal(type, ContestData.curContestType);
             Player.StepSeconds(2f);
             Click("Skip");
             Player.StepSeconds(5f);
-            // A snack dish is frosted first: Next waits for it.
+            // The dish is frosted first (each snack of a snack dish): Next waits for it.
             var ui = UnityEngine.Object.FindObjectOfType<GameCakeDecorationUIControl>();
-            foreach (GameSnacksCollider snack in UnityEngine.Object.FindObjectsOfType<GameSnacksCollider>())
-                BakeryVisitTests.DragItem(ui, 1, BakeryVisitTests.OnScreen(snack.transform.position));
+            GameSnacksCollider[] snacks = UnityEngine.Object.FindObjectsOfType<GameSnacksCollider>();
+            foreach (Transform food in snacks.Length > 0 ? snacks.Select(s => s.transform) : new[] { UnityEngine.Object.FindObjectOfType<GameCakeDecorationControl>().m_RecipeObject.transform })
+                BakeryVisitTests.DragItem(ui, 1, BakeryVisitTests.OnScreen(food.position));
             Click("NextBtn");
             Assert.True(Player.StepUntil(() => "Contest".Equals(LastScene), 600));
             Player.Step(3);
             var manager = UnityEngine.Object.FindObjectOfType<ContestSceneManager>();
             Assert.True(Player.StepUntil(() => manager.voteStepManager.GetComponent<CanvasGroup>().blocksRaycasts));
+            AssertRivalDish(manager.voteStepManager.leftPlate.transform, type);
             Click("ContestNext");
             Assert.True(Player.StepUntil(() => GameObject.Find("Ok") != null && GameObject.Find("Ok").activeSelf));
+            AssertRivalDish(manager.resultPlates[0].transform, type);
+            AssertRivalDish(manager.resultPlates[2].transform, type);
             Click("ContestResultOk");
             Assert.True(Player.StepUntil(() => "Map".Equals(LastScene)));
             Assert.Empty(Player.Errors);
@@ -188,8 +219,8 @@ namespace Game.Tests
             for (int round = 0; round < 5; round++)
             {
                 Assert.True(Player.StepUntil(() => group.blocksRaycasts));
-                Assert.NotNull(vote.leftPlate.transform.Find("BirthdayCakeParent"));
-                Assert.NotNull(vote.rightPlate.transform.Find("BirthdayCakeParent"));
+                AssertRivalDish(vote.leftPlate.transform, RecipeType.RecipeType_BirthdayCake);
+                AssertRivalDish(vote.rightPlate.transform, RecipeType.RecipeType_BirthdayCake);
                 Pointer.Click(round % 2 == 0 ? vote.voteLeftBtn.gameObject : vote.voteRightBtn.gameObject);
                 Player.Step(1);
                 int l = int.Parse(left.text.TrimEnd('%')), r = int.Parse(right.text.TrimEnd('%'));
