@@ -17,6 +17,9 @@ namespace Game.Tests
             Player.Reset();
             // The game centre keeps the models of the game that first asked for it; each test is a new game.
             typeof(GameCenterData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // So do the contest's draw pools, which a process keeps and draws from without replacement.
+            foreach (string pool in new[] { "randomContestIds", "randomContestTypes" })
+                typeof(ContestData).GetField(pool, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Player.DataPath = folder;
             return folder;
