@@ -14,6 +14,9 @@ public static partial class Scenes
     /// <summary>Where the fruit cut kits stand: the kitchen corner the cut cameras look at.</summary>
     static readonly Vector3 FruitCorner = new Vector3(-1.65f, 0.583f, -1.736f);
 
+    /// <summary>Where the juicers, their fruit bowls and the milk carton stand: in front of the juice step's cameras.</summary>
+    static readonly Vector3 JuicerSpot = new Vector3(-0.955f, 0.65f, -1.6f);
+
     /// <summary>The four glass and paper-cup slots of the drink and cupcake stages.</summary>
     public static readonly Vector3[] CupSpots =
     {
@@ -331,6 +334,7 @@ public static partial class Scenes
         {
             if (type == CakeJuiceType.Milk) continue;
             var bowl = ResourceStore.NewPrefab(type.GetJuicePrefabsName()).AddComponent<GameCakeJuiceBowl>();
+            bowl.transform.position = JuicerSpot;
             GameObject move = SnackObj(bowl.gameObject, "Move", Vector3.zero), pour = SnackObj(move, "Pour", Vector3.zero);
             SnackObj(pour, "Fruit", Vector3.zero).AddComponent<Rigidbody>().isKinematic = true;
             Player.SetField(bowl, "m_MoveObj", move);
@@ -339,6 +343,7 @@ public static partial class Scenes
         }
 
         GameObject milk = ResourceStore.NewPrefab(CakeJuiceType.Milk.GetJuicePrefabsName());
+        milk.transform.position = JuicerSpot;
         Clips(milk, 1.5f, "pour");
         GameObject flow = SnackObj(milk, "Flow", Vector3.zero);
         SnackRend<MeshRenderer>(flow);
@@ -349,7 +354,7 @@ public static partial class Scenes
         Player.SetField(milk.GetComponent<GameCakeJuiceMilk>(), "m_UVAni", uv);
 
         JuicerKit("cake_juice_electric");
-        GameObject crank = SnackObj(JuicerKit("cake_juice_manual"), "Crank", new Vector3(0f, 0.8f, -0.5f));
+        GameObject crank = SnackObj(JuicerKit("cake_juice_manual"), "Crank", new Vector3(0f, 0.15f, 0.1f));
         Player.SetField(crank.AddComponent<GameJuiceManaualControl>(), "m_RotateTrans", crank.transform);
     }
 
@@ -357,7 +362,8 @@ public static partial class Scenes
     static GameObject JuicerKit(string path)
     {
         GameObject root = ResourceStore.NewPrefab(path);
-        GameObject switchObj = SnackObj(root, "Switch", new Vector3(0f, 0.8f, -0.5f)), jug = SnackObj(root, "Juicer", Vector3.zero);
+        root.transform.position = JuicerSpot;
+        GameObject switchObj = SnackObj(root, "Switch", new Vector3(0.08f, 0.03f, 0.1f)), jug = SnackObj(root, "Juicer", Vector3.zero);
         Clips(switchObj, 0.2f, "on", "off");
         var switchControl = switchObj.AddComponent<GameCakeSwitchControl>();
         Player.SetField(switchControl, "m_MeshRender", SnackRend<MeshRenderer>(switchObj));

@@ -273,6 +273,9 @@ namespace Game.Tests
 
         internal static Vector2 OnScreen(Vector3 world) { return TallenorMainController.MainCamera.WorldToScreenPoint(world); }
 
+        /// <summary>Whether the screen point is on the screen, where a player can tap it.</summary>
+        internal static bool Seen(Vector2 point) { return new Rect(0f, 0f, Screen.width, Screen.height).Contains(point); }
+
         internal static void Drag(Vector2 from, Vector2 to)
         {
             InputState.MoveMouse(from);

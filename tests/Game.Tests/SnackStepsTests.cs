@@ -122,6 +122,13 @@ namespace Game.Tests
             return Object.FindObjectOfType<GameCakeStepControl>().waterControl;
         }
 
+        /// <summary>Taps the object where it is seen, which must be on the screen.</summary>
+        static void TapOnScreen(GameObject target)
+        {
+            Assert.True(BakeryVisitTests.Seen(Pointer.ScreenPositionOf(target)));
+            Pointer.Click(target);
+        }
+
         [Fact]
         public void FruitMix_Electric_FruitAndMilkIn_TwoSwitchTapsBlend_FourGlassesPoured_FinishesMixFruit()
         {
@@ -132,13 +139,13 @@ namespace Game.Tests
             Player.StepSeconds(11f);
             Assert.Equal(new[] { "Pour", "Pour", "cake_juice_milk" }, Names(fruit));
             Assert.False(water.gameObject.activeSelf);
-            Pointer.Click(GameGenericSceneBase.Guide.Touch);
+            TapOnScreen(GameGenericSceneBase.Guide.Touch);
             Player.StepSeconds(1f);
             Assert.True(water.gameObject.activeSelf);
             Assert.False(fruit.gameObject.activeSelf);
             Player.StepSeconds(4.5f);
             Assert.Null(Object.FindObjectOfType<GameDrinkOverControl>());
-            Pointer.Click(GameGenericSceneBase.Guide.Touch);
+            TapOnScreen(GameGenericSceneBase.Guide.Touch);
             Player.StepSeconds(4.5f);
             var stage = Object.FindObjectOfType<GameDrinkOverControl>();
             Assert.True(juicer == null);
@@ -170,6 +177,7 @@ namespace Game.Tests
             GameCakeJuiceControl juicer = Object.FindObjectOfType<GameCakeJuiceControl>();
             Player.StepSeconds(11f);
             Vector2 centre = BakeryVisitTests.OnScreen(juicer.transform.Find("Crank").position);
+            Assert.True(BakeryVisitTests.Seen(centre));
 
             Turn(centre, -1, 10);
             Assert.Equal(0f, water.GetPercent());
