@@ -170,13 +170,18 @@ public static partial class Scenes
         uiGo.AddComponent<RectTransform>();
         ui = uiGo.AddComponent<GameCakeDecorationUIControl>();
         GameObject categoryPanel = Child(uiGo, "CategoryPanel");
-        GameObject next = UIButton(uiGo, "NextBtn").gameObject;
+        // Pre and Next stand at the top right in the panel that slides in to x -125 and, once the
+        // finish starts, off the screen to x 400.
+        GameObject categoryParent = Child(uiGo, "CategoryParent");
+        GameObject next = UIButton(categoryParent, "NextBtn").gameObject, pre = UIButton(categoryParent, "PreBtn").gameObject;
+        next.transform.localPosition = new Vector3(900f, 560f, 0f);
+        pre.transform.localPosition = new Vector3(800f, 560f, 0f);
         Player.SetField(ui, "m_CategoryScroll", Scroll(uiGo, "Items"));
         Player.SetField(ui, "m_DecorationCategoryScroll", Scroll(categoryPanel, "Categories"));
         Player.SetField(ui, "m_CakeDecorationControl", control);
-        Player.SetField(ui, "m_PreButton", UIButton(uiGo, "PreBtn").gameObject);
+        Player.SetField(ui, "m_PreButton", pre);
         Player.SetField(ui, "m_NextButton", next.AddComponent<GameSceneNextButton>());
-        Player.SetField(ui, "mDecorationCategoryParentObj", Child(uiGo, "CategoryParent"));
+        Player.SetField(ui, "mDecorationCategoryParentObj", categoryParent);
         Player.SetField(ui, "m_StatusBarObj", Child(uiGo, "StatusBar"));
         GameObject photo = Child(uiGo, "PhotoCamera");
         photo.SetActive(false);

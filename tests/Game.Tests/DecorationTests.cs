@@ -40,7 +40,7 @@ namespace Game.Tests
             control = UnityEngine.Object.FindObjectOfType<GameCakeDecorationControl>();
             ui = UnityEngine.Object.FindObjectOfType<GameCakeDecorationUIControl>();
             categories = ui.transform.Find("CategoryPanel/Categories").GetComponent<TallenorScrollControl>();
-            next = ui.transform.Find("NextBtn").GetComponent<GameSceneNextButton>();
+            next = ui.transform.Find("CategoryParent/NextBtn").GetComponent<GameSceneNextButton>();
             recipeParent = control.transform.Find("RecipeParent").gameObject;
             // The rotator stands still here, so two strokes at one point meet on the cake.
             Player.SetField(recipeParent.GetComponentInChildren<CCRotate>(), "m_Speed", Vector3.zero);

@@ -60,12 +60,18 @@ namespace Game.Tests
             int coins = record.GlodCount, exp = record.curExpValue;
             DragItem(Live<GameCakeDecorationUIControl>(), 1, OnScreen(Live<GameCakeDecorationControl>().m_RecipeObject.transform.position));
             Assert.Equal(new[] { 1 }, TallenorRoot.GetInstance<GameBakeryCommonData>().m_CakeFrostingCategory);
+            Assert.True(Seen(Pointer.ScreenPositionOf(GameObject.Find("NextBtn"))));
             Click("NextBtn");
+            // The finish slides Next off the screen with its panel, so it is not tapped for a second payment.
+            Player.StepSeconds(1f);
+            GameObject next = GameObject.Find("NextBtn");
+            Assert.True(next == null || !Seen(Pointer.ScreenPositionOf(next)));
             Assert.True(Player.StepUntil(() => record.GlodCount > coins, 900));
             Assert.True(global.MakerFoodCoins >= global.GetRecipeItemData(global.m_CurRecipeItemID).m_Coin);
             Assert.Equal(coins + global.MakerFoodCoins, record.GlodCount);
             Assert.Equal(exp + global.MakerFoodXP, record.curExpValue);
             Player.StepSeconds(20f);
+            Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "Custom_Food");
             GameObject food = GameObject.Find("Custom_Food");
             Drag(OnScreen(food.transform.position), OnScreen(GameObject.Find("Customer").transform.position + Vector3.up));
             Assert.True(Entered("Map"));
