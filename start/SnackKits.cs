@@ -501,7 +501,7 @@ public static partial class Scenes
     }
 
     /// <summary>The cookie dough stage (six cut spots, six plate places), its cutter panel, each
-    /// cutter with its cut dough and cut-out, and each baked cookie.</summary>
+    /// cutter with its cut dough and cut-out, and each baked cookie (its dough, and its baked look over it, in the recipe's colour).</summary>
     static void CookieKits()
     {
         var control = DoughStage<GameFlattenTheCokiesControl>("flatten_the_cookie", out GameObject cut, out GameObject plate);
@@ -524,7 +524,12 @@ public static partial class Scenes
             foreach (string piece in new[] { "cake@dough_cookie{0:D3}", "cake@dough_cookie{0:D3}_shear", "cake@dough_cookie{0:D3}_shear_01" })
                 SnackRend<MeshRenderer>(ResourceStore.NewPrefab(string.Format(piece, i)));
             GameObject baked = ResourceStore.NewPrefab(string.Format("cake@bake_cookie_{0:D3}", i));
-            Player.SetField(baked.AddComponent<GameCookieBakingItem>(), "m_BakeRenderer", SnackRend<MeshRenderer>(SnackObj(baked, "batter", Vector3.zero)));
+            MeshRenderer look = SnackRend<MeshRenderer>(SnackObj(baked, "batter", Vector3.zero));
+            Player.SetField(baked.AddComponent<GameCookieBakingItem>(), "m_BakeRenderer", look);
+            var colour = baked.AddComponent<GameCookiesColor>();
+            Player.SetField(colour, "m_Index", i);
+            Player.SetField(colour, "m_DoughtRenderer", SnackRend<MeshRenderer>(SnackObj(baked, "dough", Vector3.zero)));
+            Player.SetField(colour, "m_BakeryRenderer", look);
         }
     }
 

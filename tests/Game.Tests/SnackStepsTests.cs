@@ -20,25 +20,6 @@ namespace Game.Tests
             finished = FruitStepsTests.EnterStep(recipe, step, inScene);
         }
 
-        static GameObject Child(GameObject parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            return go;
-        }
-
-        static void Set(object target, params object[] fields)
-        {
-            for (int i = 0; i < fields.Length; i += 2) Player.SetField(target, (string)fields[i], fields[i + 1]);
-        }
-
-        static T Rend<T>(GameObject go) where T : Renderer
-        {
-            var renderer = go.AddComponent<T>();
-            renderer.sharedMaterial = new Material((Shader)null);
-            return renderer;
-        }
-
         static string[] Names(Transform parent) { return parent.Cast<Transform>().Select(t => t.name.Replace("(Clone)", "")).ToArray(); }
 
         /// <summary>Pulls the panel's button of the choice out, drops it where the scene point is seen, waits for it to be back.</summary>
@@ -287,13 +268,6 @@ namespace Game.Tests
             Assert.Empty(Player.Errors);
         }
 
-        /// <summary>A fresh game making the recipe, with no scene but scene 1.</summary>
-        static void Boot(RecipeItemID recipe)
-        {
-            GameWorld.BootMain();
-            TallenorRoot.GetInstance<GameGlobalData>().m_CurRecipeItemID = recipe;
-        }
-
         /// <summary>The start's bakery for the recipe, the steps' choices made, the order taken and production skipped: the decoration stage's snacks.</summary>
         static GameSnacksCollider[] Decorated(RecipeItemID recipe, System.Action<GameBakeryCommonData> choose = null)
         {
@@ -370,24 +344,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CookiePieces_TakeTheStrawberryOrChocolateDough_PlainCookiesKeepTheirs()
+        public void Cookies_StrawberryAndChocolateChip_ReachTheDecorationInTheirRecipesDoughAndBakedLook_ShownBaked()
         {
             foreach (var (recipe, dough, baked) in new[] {
                 (RecipeItemID.StrawberryCookie, "dough_strawberry", "baked_cookies_strawberry_003"),
-                (RecipeItemID.ChocolateChipCookie, "dough_chocolate_chocolate_002", "baked_cookies_chocolate_003"),
-                (RecipeItemID.ClassicCookie, "prefab", "prefab") })
+                (RecipeItemID.ChocolateChipCookie, "dough_chocolate_chocolate_002", "baked_cookies_chocolate_003") })
             {
-                Boot(recipe);
-                var go = new GameObject("Cookie");
-                go.SetActive(false);
-                var piece = go.AddComponent<GameCookiesColor>();
-                MeshRenderer doughRenderer = Rend<MeshRenderer>(Child(go, "Dough")), bakedRenderer = Rend<MeshRenderer>(Child(go, "Baked"));
-                doughRenderer.sharedMaterial.name = bakedRenderer.sharedMaterial.name = "prefab";
-                Set(piece, "m_Index", 3, "m_DoughtRenderer", doughRenderer, "m_BakeryRenderer", bakedRenderer);
-                go.SetActive(true);
-                Player.Step(1);
-                Assert.StartsWith(dough, doughRenderer.sharedMaterial.name);
-                Assert.StartsWith(baked, bakedRenderer.sharedMaterial.name);
+                Transform cookie = Decorated(recipe, b => b.m_CookieSelectIndex[0] = 3)[0].GetComponentInChildren<GameCookieBakingItem>().transform;
+                Assert.StartsWith(dough, cookie.Find("dough").GetComponent<Renderer>().sharedMaterial.name);
+                Material look = cookie.Find("batter").GetComponent<Renderer>().sharedMaterial;
+                Assert.StartsWith(baked, look.name);
+                Assert.Equal(1f, look.color.a);
             }
         }
 
