@@ -350,12 +350,22 @@ namespace Game.Tests
                 (RecipeItemID.StrawberryCookie, "dough_strawberry", "baked_cookies_strawberry_003"),
                 (RecipeItemID.ChocolateChipCookie, "dough_chocolate_chocolate_002", "baked_cookies_chocolate_003") })
             {
-                Transform cookie = Decorated(recipe, b => b.m_CookieSelectIndex[0] = 3)[0].GetComponentInChildren<GameCookieBakingItem>().transform;
+                Transform cookie = Cookie(recipe);
                 Assert.StartsWith(dough, cookie.Find("dough").GetComponent<Renderer>().sharedMaterial.name);
                 Material look = cookie.Find("batter").GetComponent<Renderer>().sharedMaterial;
                 Assert.StartsWith(baked, look.name);
                 Assert.Equal(1f, look.color.a);
             }
+            // A plain cookie keeps the kit's materials.
+            Transform plain = Cookie(RecipeItemID.ClassicCookie);
+            Assert.DoesNotContain("dough_", plain.Find("dough").GetComponent<Renderer>().sharedMaterial.name);
+            Assert.DoesNotContain("baked_cookies_", plain.Find("batter").GetComponent<Renderer>().sharedMaterial.name);
+        }
+
+        /// <summary>The first baked cookie (cutter 3) of the recipe as the decoration shows it.</summary>
+        static Transform Cookie(RecipeItemID recipe)
+        {
+            return Decorated(recipe, b => b.m_CookieSelectIndex[0] = 3)[0].GetComponentInChildren<GameCookieBakingItem>().transform;
         }
 
         [Fact]
