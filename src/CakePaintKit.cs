@@ -113,9 +113,9 @@ public class CakePaintKit
 				pixelIndex++;
 				maskIndexRow += brushMaskXScale;
 			}
-			// Jumps to the start of the clipped span on the next row.
+			// Jumps to the start of the clipped span and the mask row of the next row.
 			pixelIndex += m_TextureWidth - brushWidth;
-			maskIndexRow = (int)(maskStartY + y * brushMaskYScale) * CurrentBrush.MaskWidth + maskStartX;
+			maskIndexRow = (int)(maskStartY + (y + 1) * brushMaskYScale) * CurrentBrush.MaskWidth + maskStartX;
 		}
 	}
 	

@@ -55,8 +55,8 @@ namespace Game
 		private bool m_Inited = false;
 
 		/// <summary>
-		/// Created on first use. m_PattenOffset keeps the CakePattenPointTag tip on the cursor
-		/// point, shifted 0.01 in x and y.
+		/// Created on first use at the scene root, and destroyed with the control. m_PattenOffset
+		/// keeps the CakePattenPointTag tip on the cursor point, shifted 0.01 in x and y.
 		/// </summary>
 		public Animator PattenAnimator{
 			get{
@@ -89,6 +89,9 @@ namespace Game
 			m_MainPatten = null;
 			m_NormalPatten = null;
 			CurrentBrush = null;
+			if ( m_PattenAnimator != null ){
+				Destroy (m_PattenAnimator.gameObject);
+			}
 			if ( m_PattenItemList != null ){
 				m_PattenItemList.Clear();
 			}

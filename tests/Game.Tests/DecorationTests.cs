@@ -165,6 +165,39 @@ namespace Game.Tests
         static Texture MainTex(CakePattenItem item) { return item.GetComponent<MeshRenderer>().material.GetTexture("_MainTex"); }
 
         [Fact]
+        public void PatternTool_GoesWithTheCake()
+        {
+            Build();
+            ChooseCategory(DecorationCategory.Cake_Patten);
+            Vector2 at = CakePoint + new Vector2(80, 50);
+            DragItem(Item<GameCakePattenButton>(101), at + new Vector2(0, 5), at);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<CakePattenPointTag>());
+            // Loading the recipe again replaces the cake and its pattern control.
+            control.Init();
+            Player.Step(2);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<CakePattenPointTag>());
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void PatternPaintKit_StampsTheBrushMaskRowByRow()
+        {
+            // A 4x4 brush opaque in its lower two rows, stamped at the middle of the texture.
+            var mask = new Texture2D(4, 4);
+            mask.SetPixels32(Enumerable.Range(0, 16).Select(i => i < 8 ? (Color32)Color.white : new Color32(0, 0, 0, 0)).ToArray());
+            var pattern = new Texture2D(256, 256);
+            pattern.SetPixels32(Enumerable.Repeat((Color32)Color.red, 256 * 256).ToArray());
+            var material = new Material((Shader)null);
+            var kit = new CakePaintKit(material, "_MainTex", new Color32(0, 0, 0, 0));
+            kit.SetBrush(new TallenorMakeupBrush(mask));
+            kit.SetPattern(new TallenorMakeupPattern(pattern, TallenorMakeupPattern.FillMode.BrushArea));
+            kit.PaintProcess(new Vector2(0.5f, 0.5f));
+            Color32[] painted = ((Texture2D)material.GetTexture("_MainTex")).GetPixels32();
+            // The stamp spans rows 126 to 129; only its lower two are painted.
+            Assert.Equal(new[] { 126, 127 }, Enumerable.Range(0, 256).Where(y => painted[y * 256 + 128].a > 0));
+        }
+
+        [Fact]
         public void CreamAndToppers_AppearOnTheCake_AndTheOrderFollows()
         {
             Build();
