@@ -38,6 +38,11 @@ public class CakePattenItem : MonoBehaviour
 	{
 		m_MeshRenderer = null;
 		m_collider = null;
+		if (m_MainPaintKit != null) {
+			m_MainPaintKit.ClearAsset ();
+			m_NormalPaintKit.ClearAsset ();
+		}
+		Destroy (m_TargetMaterial);
 	}
 
 	public void Init ()

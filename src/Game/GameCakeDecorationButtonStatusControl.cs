@@ -20,7 +20,7 @@ namespace Game
         public override void InitState(TallenorLockableItemData stateData, ITallenorLockStateModel dataModel)
         {
             m_Count = recordStateModel.GetInt(stateData.itemId);
-            m_CountText.text = m_Count.ToString ();
+            m_CountText.text = m_Count > 9 ? "9+" : m_Count.ToString ();
             base.InitState(stateData, dataModel);
 
             // Free currency items hide the count label.

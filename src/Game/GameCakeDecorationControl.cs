@@ -30,7 +30,7 @@ namespace Game
         int m_TopCreamIndex = -1;
         int m_PhotoIndex = -1;
 
-        private bool m_CameraRotateEnable;
+        private bool m_CameraRotateEnable = true;
         private bool m_RotateEnable = true;
         bool m_EnableTouch = true;
         private DragMoveType m_DragMoveType = DragMoveType.None;
@@ -145,6 +145,9 @@ namespace Game
                 Resources.UnloadUnusedAssets();
                 m_RecipeObject = null;
             }
+            // Each recipe starts from the default tilt range; only cupcakes and drinks widen it.
+            m_MaxCameraAngle = 40;
+            m_MinCameraAngle = 0;
             switch (m_CurRecipeItemData.m_RecipeType)
             {
                 case RecipeType.RecipeType_BirthdayCake:
@@ -342,7 +345,7 @@ namespace Game
                             // degrees.
                             m_RecipeParent.transform.Rotate(0, pDragGesture.DeltaMove.x * -0.3f, 0);
                         }
-                        else if (m_DragMoveType == DragMoveType.Vertical && !m_InMoveCamera)
+                        else if (m_DragMoveType == DragMoveType.Vertical && !m_InMoveCamera && m_CameraRotateEnable)
                         {
                             // Each pixel of vertical movement tilts the camera 0.1 degrees the
                             // other way. The running angle is clamped to the min and max range,
@@ -474,6 +477,7 @@ namespace Game
         /// </summary>
         public IEnumerator MoveCamera(DecorationCategory cur)
         {
+            m_InMoveCamera = true;
             CakeFrostingType frostingType = gameGlobalData.GetRecipeItemData(gameGlobalData.m_CurRecipeItemID).m_CakeFrostingType;
             RecipeType rType = m_CurRecipeItemData.m_RecipeType;
             switch (cur)

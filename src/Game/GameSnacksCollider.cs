@@ -192,7 +192,7 @@ namespace Game
         {
             yield return StartCoroutine(m_DoughnutFrosting.GetComponent<GameDoughnutFrostingControl>().Show());
 
-            if(m_CurDoughnutDecoration3dIndex != -1)
+            if(m_CurDoughnutDecoration3dIndex != -1 && m_DoughnutDecoration3d == null)
             {
                 m_DoughnutDecoration3d = TallenorLoad.Instantiate("donuts_particles" + string.Format("_{0:D3}", m_CurDoughnutDecoration3dIndex), transform, TallenorLoad.TransStayOption.Local);
                 StartCoroutine(ShowDrainAni(m_DoughnutDecoration3d));
@@ -251,7 +251,7 @@ namespace Game
         {
             yield return new WaitForSeconds(0.5f);
 
-            if(m_CurCookiesDecoration3dIndex != -1)
+            if(m_CurCookiesDecoration3dIndex != -1 && m_CookiesDecoration3d == null)
             {
                 m_CookiesDecoration3d = TallenorLoad.Instantiate("biscuit_particles" + string.Format("_{0:D3}", m_CurCookiesDecoration3dIndex), transform, TallenorLoad.TransStayOption.Local);
                 StartCoroutine(ShowDrainAni(m_CookiesDecoration3d));
