@@ -333,14 +333,14 @@ public class ContestVoteStepManager : GameView
 		voteVsUi.transform.localScale = Vector3.zero;
 
 		// Five rounds in total. Earlier rounds loop back into ProcessVoteOperation after the
-		// plates leave. That coroutine is not stored in processOperationCoro, so SkipVoteStep
-		// cannot stop it.
+		// plates leave. That coroutine is stored in processOperationCoro, so SkipVoteStep can
+		// stop it.
 		if(totalCompleteNum<5)
 		{
 			yield return new WaitForSeconds(0.6f);
 			// The 0.6 s wait outlasts the 0.5 s plate exit, so the old food is destroyed before
 			// PrepareFoodOnPlate builds the next pair.
-			StartCoroutine(ProcessVoteOperation());
+			processOperationCoro = StartCoroutine(ProcessVoteOperation());
 		}
 		else
 		{

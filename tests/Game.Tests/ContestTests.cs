@@ -252,6 +252,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Vote_SkipWhileTheSecondRoundComesInStopsThatRound()
+        {
+            MainScene();
+            ContestVoteStepManager vote = BackFromBakery(0, 0).voteStepManager;
+            var group = vote.GetComponent<CanvasGroup>();
+            Assert.True(Player.StepUntil(() => group.blocksRaycasts));
+            Pointer.Click(vote.voteLeftBtn.gameObject);
+            Assert.True(Player.StepUntil(() => vote.leftPlate.transform.localPosition.x >= 2.2f));
+            Assert.True(Player.StepUntil(() => vote.leftPlate.transform.localPosition.x < 2.2f));
+
+            Click("ContestNext");
+            Player.StepSeconds(2f);
+
+            Assert.False(group.blocksRaycasts);
+            Assert.Equal(Vector3.zero, vote.voteLeftBtn.transform.localScale);
+            Assert.Equal(2.22f, vote.leftPlate.transform.localPosition.x, 3);
+        }
+
+        [Fact]
         public void Result_AWinRaisesThePodiumsSavesTheGradeCountsTheWinAndTheRewardsReachTheRecord()
         {
             MainScene();
