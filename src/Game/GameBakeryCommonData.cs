@@ -287,7 +287,7 @@ namespace Game
         /// <summary>
         /// Takes one item out of the order. For list categories only the first matching entry is
         /// removed, and an index that is not present is ignored. For the two single-choice
-        /// categories the slot is overwritten with the given index, just as in AddCompleteRequest.
+        /// categories a slot holding the given index goes back to 0, nothing chosen.
         /// </summary>
         public void RemoveCompleteRequest(DecorationCategory category, int index)
         {
@@ -295,7 +295,10 @@ namespace Game
             {
                 case DecorationCategory.Cake_Topper:
                 case DecorationCategory.Cake_Cream:
-                    m_SingleCategory[category] = index;
+                    if (m_SingleCategory[category] == index)
+                    {
+                        m_SingleCategory[category] = 0;
+                    }
                     break;
                 case DecorationCategory.Cake_Decoration3D:
                     if (m_CakeDecoration3DCategory.Contains(index))
@@ -779,12 +782,13 @@ namespace Game
                     };
                     break;
                 case CustomType.Custom_Boy:
+                    // The boys have no link-walk clip of their own: they walk on into their standby.
                     customWalks = new List<CCAnimationData>() 
                     { 
                         gameAnimatorData.CA_Bakery_PlayerWalk,
                         gameAnimatorData.CA_Bakery_PlayerWalk,
-                        gameAnimatorData.CA_Bakery_GirlsLinkWalk,
-                        gameAnimatorData.CA_Bakery_GirlsStandby,
+                        gameAnimatorData.CA_Bakery_PlayerWalk,
+                        gameAnimatorData.CA_Bakery_BoyStandby,
                     };
                     break;
             }

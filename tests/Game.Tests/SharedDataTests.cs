@@ -78,6 +78,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BakeryData_ARemovedCreamOrTopperIsNoLongerInTheOrder()
+        {
+            GameWorld.Start();
+            var bakery = TallenorRoot.GetInstance<GameBakeryCommonData>();
+            foreach (DecorationCategory single in new[] { DecorationCategory.Cake_Cream, DecorationCategory.Cake_Topper })
+            {
+                bakery.AddCompleteRequest(single, 3);
+                bakery.RemoveCompleteRequest(single, 3);
+                Assert.False(bakery.GetCompleteRequest(single, 3));
+            }
+        }
+
+        [Fact]
+        public void BakeryData_ABoyCustomerWalksInOnNoGirlsClipAndEndsInHisStandby()
+        {
+            GameWorld.Start();
+            var bakery = TallenorRoot.GetInstance<GameBakeryCommonData>();
+            List<CCAnimationData> walk = bakery.GetCustomWalkAni(CustomType.Custom_Boy);
+            Assert.DoesNotContain(walk, clip => clip.AnimationName.StartsWith("bakery_girls_"));
+            Assert.Same(bakery.GetCustomStandyAni(CustomType.Custom_Boy), walk[walk.Count - 1]);
+        }
+
+        [Fact]
         public void BakeryData_TextureAndColourLookups()
         {
             GameWorld.Start();
