@@ -271,9 +271,9 @@ namespace Game
 
                 pCurValue = Mathf.MoveTowards(pCurValue, pToValue, Time.deltaTime * pSpeed);
 
-                // Rounding up lets a rising count reach the target; a falling count stops at most
-                // one above it until the last step lands exactly.
-                curTempGold = Mathf.CeilToInt(pCurValue);
+                // Rounding toward the target moves the count at least one coin a frame, even when
+                // a frame's step is below one coin; the last step lands exactly.
+                curTempGold = pToValue > curTempGold ? Mathf.CeilToInt(pCurValue) : (int)Mathf.Floor(pCurValue);
 
                 UpdateGold();
                 if (curTempGold == recordStateModel.GlodCount)

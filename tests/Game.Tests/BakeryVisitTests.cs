@@ -55,6 +55,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Coins_SyncingDownByLessThanACoinAFrameReachesTheSavedTotal()
+        {
+            GameGlodControl counter = BakeryCoins(() => Record.GlodCount = 500);
+            Record.GlodCount = 470;
+            counter.StartCoroutine(counter.StartSyncGoldText(2f));
+            Player.StepSeconds(3f);
+            Assert.Equal("470", GoldText(counter));
+        }
+
+        [Fact]
         public void Coins_AFreeBuyReleasesAtOnceAndSpendsNothing()
         {
             GameGlodControl counter = BakeryCoins(() => Record.GlodCount = 50);
