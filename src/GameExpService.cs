@@ -29,6 +29,8 @@ public class GameExpService : GameView
 	private int curExp;
 	private int tempCurExp;
 	private int totalExp;
+	// Exp of the stars still on their way to the bar.
+	private int flyingExp;
 
     private Action addExpFinished;
 
@@ -62,8 +64,8 @@ public class GameExpService : GameView
 	}
 
 	/// <summary>
-	/// Eases curExp toward tempCurExp each frame; rounding up guarantees it lands exactly, which is
-	/// what fires addExpFinished.
+	/// Eases curExp toward tempCurExp each frame; rounding up guarantees it lands exactly, which,
+	/// once no star is still on its way, is what fires addExpFinished.
 	/// </summary>
 	void Update ()
 	{
@@ -71,7 +73,7 @@ public class GameExpService : GameView
 			curExp = Mathf.CeilToInt (Mathf.Lerp (curExp, tempCurExp, Time.deltaTime * 5.0f));
 			UpdateExpStatus ();
 
-			if (curExp == tempCurExp) {
+			if (curExp == tempCurExp && flyingExp == 0) {
 				Debug.LogError ("XXXX Exp finished " + curExp);
 				if (addExpFinished != null) {
 					addExpFinished ();
@@ -84,6 +86,7 @@ public class GameExpService : GameView
 	void OnAddExpEvent (int pStarCount, int pAddExp, Action pFinishAction)
 	{
 		AddExpToDB (pAddExp);
+		flyingExp += pAddExp;
         // Only one finish callback is kept; a second event before the first completes replaces it.
         addExpFinished = pFinishAction;
 		StartCoroutine (StartCreateStars (pStarCount, pAddExp));
@@ -124,6 +127,7 @@ public class GameExpService : GameView
 	void AddTempScore (int pValue)
 	{
 		tempCurExp += pValue;
+		flyingExp -= pValue;
 		PlayAddExpEffect (pValue);
 	}
 

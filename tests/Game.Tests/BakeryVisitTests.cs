@@ -193,6 +193,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Experience_TheFinishCallsBackOnceWhenTheLastStarIsTakenIn()
+        {
+            GameExpService exp = ExpBar();
+            var seen = new List<string>();
+            exp.addExpSignal.Dispatch(6, 60, () => seen.Add(exp.expText.text));
+            Assert.True(Player.StepUntil(() => exp.expText.text == "100/100", 600));
+            Player.StepSeconds(1f);
+            Assert.Equal(new[] { "100/100" }, seen);
+        }
+
+        [Fact]
         public void Experience_BelowTheTargetLeavesTheFlag_AndTheRecordStopsAtTheTotal()
         {
             GameExpService exp = ExpBar();
