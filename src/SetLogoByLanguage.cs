@@ -118,7 +118,11 @@ public class SetLogoByLanguage : MonoBehaviour {
 		switch(Application.systemLanguage)
 		{
 		case SystemLanguage.Chinese:
+		case SystemLanguage.ChineseSimplified:
 			mLanguage = TallenorLanguage.ChineseSimplified;
+			break;
+		case SystemLanguage.ChineseTraditional:
+			mLanguage = TallenorLanguage.ChineseTraditional;
 			break;
 		case SystemLanguage.Japanese:
 			mLanguage = TallenorLanguage.Japanese;
