@@ -54,9 +54,8 @@ public class ContestSpecialPopup : GameView, IBackButtonListener
     void HidePopup()
     {
         EnablePopupEvent(false);
-        // The tween runs to Vector3.one, the scale the popup already has, so it only delays the
-        // close by 0.4 seconds and does not shrink the popup.
-        LeanTween.scale(scaleParent, Vector3.one, 0.4f).setEase(LeanTweenType.easeOutBack).setOnComplete
+        // The popup shrinks away over 0.4 seconds before it closes.
+        LeanTween.scale(scaleParent, Vector3.zero, 0.4f).setEase(LeanTweenType.easeInBack).setOnComplete
         (
             () =>
             {

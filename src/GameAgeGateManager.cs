@@ -32,10 +32,10 @@ public class GameAgeGateDragView : GameView, IBeginDragHandler, IDragHandler, IE
 	public void SetAge(int age)
 	{
 		targetAge = age;
-		// Ages above 80 show as "80+". Below 1, the "--" row stands for no age chosen.
+		// Ages above 80 show as "80+". Below 0, the "--" row stands for no age chosen.
 		if (age > 80) {
 			m_AgeText.text = "80+";
-		} else if(age < 1){
+		} else if(age < 0){
 			m_AgeText.text = "--";
 		}
 		else {

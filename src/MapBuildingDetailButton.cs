@@ -179,10 +179,11 @@ public class MapBuildingDetailButton : TallenorUINormalButton {
 	}
 
 	/// <summary>
-	/// The listener is added per purchase and removed only on hide or unregister. Each later
-	/// purchase adds it again.
+	/// The listener is added per purchase and removed when it runs, on hide or on unregister, so
+	/// only the button that was bought answers its gold animation.
 	/// </summary>
 	private void AfterGoldMoveAnim(){
+		releaseGoldLockSignal.RemoveListener (AfterGoldMoveAnim);
 		TallenorLoad.Instantiate ("particle_getfree", transform, TallenorLoad.TransStayOption.Local);
 		TallenorAudio.PlaySound ("sound_effect/sound_mesh_particle_effect", false);
 		handleClick = true;

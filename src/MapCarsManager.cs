@@ -43,8 +43,8 @@ public class MapCarsManager : MonoBehaviour {
 			pInstantCar.transform.localScale = new Vector3 (-pDir, 1, 1) * 0.7f;
 			startPos = pInstantCar.transform.localPosition;
 			MapCarControl carControl = pInstantCar.GetComponent<MapCarControl> ();
-			// The second argument is true for both lanes, so both get sorting order 6.
-			carControl.SetCarSpeed (pDir * pSpeed, true);
+			// The lower lane passes false, so its cars get sorting order 7 and the upper lane's 6.
+			carControl.SetCarSpeed (pDir * pSpeed, false);
 		}
 	}
 }
