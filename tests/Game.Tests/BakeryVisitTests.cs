@@ -55,6 +55,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Coins_SyncingDownByLessThanACoinAFrameReachesTheSavedTotal()
+        {
+            GameGlodControl counter = BakeryCoins(() => Record.GlodCount = 500);
+            Record.GlodCount = 470;
+            counter.StartCoroutine(counter.StartSyncGoldText(2f));
+            Player.StepSeconds(3f);
+            Assert.Equal("470", GoldText(counter));
+        }
+
+        [Fact]
         public void Coins_AFreeBuyReleasesAtOnceAndSpendsNothing()
         {
             GameGlodControl counter = BakeryCoins(() => Record.GlodCount = 50);
@@ -180,6 +190,17 @@ namespace Game.Tests
             Assert.True(Player.StepUntil(() => exp.expText.text == "100/100", 600));
             Assert.Equal(1f, exp.fillImage.fillAmount, 3);
             Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Experience_TheFinishCallsBackOnceWhenTheLastStarIsTakenIn()
+        {
+            GameExpService exp = ExpBar();
+            var seen = new List<string>();
+            exp.addExpSignal.Dispatch(6, 60, () => seen.Add(exp.expText.text));
+            Assert.True(Player.StepUntil(() => exp.expText.text == "100/100", 600));
+            Player.StepSeconds(1f);
+            Assert.Equal(new[] { "100/100" }, seen);
         }
 
         [Fact]
