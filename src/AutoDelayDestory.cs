@@ -15,7 +15,7 @@ public class AutoDelayDestory : MonoBehaviour
 	{
 		GameObject.Destroy (gameObject);
 	}
-	private void Destory()
+	private void OnDestroy()
 	{
 		LeanTween.cancel (gameObject);
 	}

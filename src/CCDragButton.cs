@@ -131,7 +131,7 @@ public class CCDragButton : GameView, IBeginDragHandler, IDragHandler, IEndDragH
         InDrag = true;
 
         // Global touch stays off until IMoveBack finishes, so every drag must end through
-        // StopDrag.
+        // StopDrag, or through OnDisable when the object is deactivated mid-drag.
         TallenorMainController.Instance.TouchEnable = false;
         OnButtonPress(false);
     }
@@ -205,5 +205,12 @@ public class CCDragButton : GameView, IBeginDragHandler, IDragHandler, IEndDragH
     protected override void OnDisable()
     {
         base.OnDisable();
+        // Deactivating stops IMoveBack, so a drag or glide-back cut short gives touch back here.
+        if (InDrag || InMoveBack)
+        {
+            InDrag = false;
+            InMoveBack = false;
+            TallenorMainController.Instance.TouchEnable = true;
+        }
     }
 }

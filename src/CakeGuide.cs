@@ -101,7 +101,7 @@ public class CakeGuide : MonoBehaviour
         m_GuideImage = m_DragGuide;
         m_GuideImage.transform.position = startPos;
         m_DragGuidePos = m_GuideImage.transform.position;
-        m_GuideImage.transform.rotation = Quaternion.FromToRotation(startPos, endPos - startPos);
+        m_GuideImage.transform.rotation = Quaternion.FromToRotation(Vector3.left, endPos - startPos);
 
         m_GuideImage.gameObject.SetActive(true);
         if (m_MoveCoroutine != null)
@@ -119,7 +119,7 @@ public class CakeGuide : MonoBehaviour
         m_GuideImage = m_DragGuide;
         m_GuideImage.transform.position = startPos;
         m_DragGuidePos = m_GuideImage.transform.position;
-        m_GuideImage.transform.rotation = Quaternion.FromToRotation(rotate_start, rotate_end - rotate_start);
+        m_GuideImage.transform.rotation = Quaternion.FromToRotation(Vector3.left, rotate_end - rotate_start);
         m_GuideImage.gameObject.SetActive(true);
         if (m_MoveCoroutine != null)
         {
@@ -136,7 +136,7 @@ public class CakeGuide : MonoBehaviour
         m_GuideImage = m_ShakeGuide;
         m_GuideImage.transform.position = startPos;
         // The shake hint blinks in place instead of sliding.
-        m_GuideImage.transform.rotation = Quaternion.FromToRotation(rotate_start, rotate_end - rotate_start);
+        m_GuideImage.transform.rotation = Quaternion.FromToRotation(Vector3.left, rotate_end - rotate_start);
 
         m_GuideImage.gameObject.SetActive(true);
         if (m_FadeCoroutine != null)
@@ -167,6 +167,14 @@ public class CakeGuide : MonoBehaviour
         m_FrameCount = 0;
         m_GuideImage = m_RotateGuide;
         m_GuideImage.gameObject.SetActive(true);
+        if (m_MoveCoroutine != null)
+        {
+            StopCoroutine(m_MoveCoroutine);
+        }
+        if (m_FadeCoroutine != null)
+        {
+            StopCoroutine(m_FadeCoroutine);
+        }
         m_FadeCoroutine = StartCoroutine(UpdateDragAlpha());
     }
 
@@ -178,6 +186,14 @@ public class CakeGuide : MonoBehaviour
         m_GuideImage.transform.position = pos;
         m_GuideImage = m_RotateGuide;
         m_GuideImage.gameObject.SetActive(true);
+        if (m_MoveCoroutine != null)
+        {
+            StopCoroutine(m_MoveCoroutine);
+        }
+        if (m_FadeCoroutine != null)
+        {
+            StopCoroutine(m_FadeCoroutine);
+        }
         m_FadeCoroutine = StartCoroutine(UpdateDragAlpha());
     }
 
@@ -187,8 +203,16 @@ public class CakeGuide : MonoBehaviour
         m_FrameCount = 0;
         m_GuideImage = m_LayRotateGuide;
         m_GuideImage.transform.position = pos;
-        m_GuideImage = m_RotateGuide;
+        m_GuideImage = m_LayRotateGuide;
         m_GuideImage.gameObject.SetActive(true);
+        if (m_MoveCoroutine != null)
+        {
+            StopCoroutine(m_MoveCoroutine);
+        }
+        if (m_FadeCoroutine != null)
+        {
+            StopCoroutine(m_FadeCoroutine);
+        }
         m_FadeCoroutine = StartCoroutine(UpdateDragAlpha());
     }
 

@@ -127,6 +127,28 @@ namespace Game.Tests
             Assert.True(TallenorMainController.Instance.TouchEnable);
         }
 
+        [Fact]
+        public void CCDragButton_HiddenWhileGlidingBack_GivesTouchBack_AndPressesAgain()
+        {
+            GameWorld.BootMain();
+            var button = UIObject<CCDragButton>("Stirrer");
+            button.transform.localPosition = new Vector3(100, 100, 0);
+            int presses = 0;
+            button.onPress += (b, press) => { if (press) presses++; };
+            Player.Step(1);
+
+            Pointer.Down(button.gameObject, new Vector2(100, 100));
+            Pointer.Drag(new Vector2(400, 250));
+            Pointer.Up(new Vector2(400, 250));
+            Player.Step(2);
+            button.gameObject.SetActive(false);
+            Assert.True(TallenorMainController.Instance.TouchEnable);
+
+            button.gameObject.SetActive(true);
+            Pointer.Down(button.gameObject, new Vector2(100, 100));
+            Assert.Equal(2, presses);
+        }
+
         static (ScrollRect strip, TallenorScrollDragButton button) Strip()
         {
             var strip = UIObject<ScrollRect>("Strip");
@@ -293,6 +315,51 @@ namespace Game.Tests
             guide.AddGuideFrame();
             Assert.False(guide.InGuide);
             Assert.False(shake.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void CakeGuide_DragArrowBetweenTwoPoints_SlidesFromTheStartTowardTheEnd()
+        {
+            GameWorld.BootMain();
+            CakeGuide guide = MakeGuide();
+            Transform arrow = guide.transform.Find("m_DragGuide");
+            guide.ShowDragGuide(new Vector3(300, 300, 0), new Vector3(300, 100, 0));
+            Player.StepSeconds(0.4f);
+            Assert.InRange(arrow.position.y, 298.5f, 299.5f);
+            Assert.Equal(300f, arrow.position.x, 2);
+        }
+
+        [Fact]
+        public void CakeGuide_LayRotateHintShowsAndBlinksItsOwnImage()
+        {
+            GameWorld.BootMain();
+            CakeGuide guide = MakeGuide();
+            Image lay = guide.transform.Find("m_LayRotateGuide").GetComponent<Image>();
+            guide.ShowLayRotateGuide(new Vector3(150, 150, 0));
+            Assert.True(lay.gameObject.activeSelf);
+            Assert.False(guide.transform.Find("m_RotateGuide").gameObject.activeSelf);
+            Player.StepSeconds(0.7f);
+            Assert.True(lay.color.a < 1f);
+        }
+
+        [Fact]
+        public void CakeGuide_RotateHintAfterADragArrowOrAgain_StopsTheEarlierLoops()
+        {
+            GameWorld.BootMain();
+            CakeGuide guide = MakeGuide();
+            Image rotate = guide.transform.Find("m_RotateGuide").GetComponent<Image>();
+            guide.ShowDragGuide(new Vector3(300, 300, 0), GuideArrowType.Down);
+            Player.StepSeconds(0.2f);
+            Vector3 at = rotate.transform.position;
+            guide.ShowRotateGuide();
+            Player.StepSeconds(1.5f);
+            Assert.Equal(at, rotate.transform.position);
+
+            guide.ShowRotateGuide(new Vector3(200, 200, 0));
+            Player.StepSeconds(0.7f);
+            guide.SetDragPress(true);
+            Player.StepSeconds(1f);
+            Assert.Equal(0.5f, rotate.color.a, 3);
         }
 
         [Fact]
