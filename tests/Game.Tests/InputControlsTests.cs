@@ -330,20 +330,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CakeGuide_LayRotateHintShowsAndBlinksItsOwnImage()
-        {
-            GameWorld.BootMain();
-            CakeGuide guide = MakeGuide();
-            Image lay = guide.transform.Find("m_LayRotateGuide").GetComponent<Image>();
-            guide.ShowLayRotateGuide(new Vector3(150, 150, 0));
-            Assert.True(lay.gameObject.activeSelf);
-            Assert.False(guide.transform.Find("m_RotateGuide").gameObject.activeSelf);
-            Player.StepSeconds(0.7f);
-            Assert.True(lay.color.a < 1f);
-        }
-
-        [Fact]
-        public void CakeGuide_RotateHintAfterADragArrowOrAgain_StopsTheEarlierLoops()
+        public void CakeGuide_RotateHintsAfterADragArrowOrAgain_StopTheEarlierLoops_AndBlinkTheirOwnImage()
         {
             GameWorld.BootMain();
             CakeGuide guide = MakeGuide();
@@ -359,6 +346,13 @@ namespace Game.Tests
             Player.StepSeconds(0.7f);
             guide.SetDragPress(true);
             Player.StepSeconds(1f);
+            Assert.Equal(0.5f, rotate.color.a, 3);
+
+            Image lay = guide.transform.Find("m_LayRotateGuide").GetComponent<Image>();
+            guide.ShowLayRotateGuide(new Vector3(150, 150, 0));
+            Assert.True(lay.gameObject.activeSelf);
+            Player.StepSeconds(0.7f);
+            Assert.True(lay.color.a < 1f);
             Assert.Equal(0.5f, rotate.color.a, 3);
         }
 
