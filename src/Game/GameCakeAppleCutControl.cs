@@ -134,15 +134,18 @@ namespace Game
             ShatterTool tool_02 = GetShatter(m_CutPos_02.position);
 
             // If both points hit the same piece it is split once; otherwise each piece is split by
-            // the same plane.
+            // the same plane. A point whose ray misses every piece splits nothing.
             if (tool_01 == tool_02)
             {
-                tool_01.TestSplit(new Plane(m_CutPlane.right, m_CutPlane.position));
+                if (tool_01 != null)
+                    tool_01.TestSplit(new Plane(m_CutPlane.right, m_CutPlane.position));
             }
             else
             {
-                tool_01.TestSplit(new Plane(m_CutPlane.right, m_CutPlane.position));
-                tool_02.TestSplit(new Plane(m_CutPlane.right, m_CutPlane.position));
+                if (tool_01 != null)
+                    tool_01.TestSplit(new Plane(m_CutPlane.right, m_CutPlane.position));
+                if (tool_02 != null)
+                    tool_02.TestSplit(new Plane(m_CutPlane.right, m_CutPlane.position));
             }
         }
 

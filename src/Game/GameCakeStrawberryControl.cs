@@ -219,10 +219,12 @@ namespace Game
 
 
         /// <summary>
-        /// Pieces fall under physics for 0.5 s, then are frozen and moved by tween.
+        /// Pieces fall under physics for 0.5 s, then are frozen and moved by tween. Input is blocked
+        /// until the next strawberry has slid in.
         /// </summary>
         public void PostSplit(GameObject[] newGameObjects)
         {
+            m_InLoad = true;
             foreach (var newGameObject in newGameObjects)
             {
                 Rigidbody _Rigidbody = newGameObject.GetComponent<Rigidbody>();

@@ -23,16 +23,16 @@ namespace Game{
         }
 
         /// <summary>
-        /// Ignored when already on; stops a pending off so the last request wins, and the state and
-        /// texture change only after the clip has played.
+        /// Ignored when already on or turning on; stops a pending off so the last request wins. The
+        /// state changes at the request, the texture only after the clip has played.
         /// </summary>
         public void PlayOn(Action action = null){
             if (m_SwitchState)return;
             StopAllCoroutines();
+            m_SwitchState = true;
 
 		    StartCoroutine(m_Animation.WaitForPlay("on", () =>{
 
-                m_SwitchState = true;
                 m_MeshRender.material.SetTexture("_MainTex", m_Texture_On);
                 if (action != null) {
                     action();
@@ -43,8 +43,8 @@ namespace Game{
         public void PlayOff(Action action = null){
             if (!m_SwitchState) return;
             StopAllCoroutines();
+            m_SwitchState = false;
             StartCoroutine(m_Animation.WaitForPlay("off", () => {
-                m_SwitchState = false;
                 m_MeshRender.material.SetTexture("_MainTex", m_Texture_Off);
                 if (action != null) {
                     action();

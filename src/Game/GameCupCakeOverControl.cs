@@ -195,7 +195,9 @@ namespace Game
                 m_CupCakePourItems[m_CurButterIndex].GetComponentInChildren<GameButterPourItem>().playBatterAni(mTime);
                 if (m_Frame >= m_MaxFrame)
                 {
+                    // Tapping stays off until the next cup is ready, and for good after the last.
                     m_CanPour = false;
+                    m_CanTap = false;
                     m_CupCakePourItems[m_CurButterIndex].GetComponentInChildren<GameButterPourItem>().ShowCompleteEffect();
 
                     // The step ends after cups 0 to 3. This needs at least four pour items and

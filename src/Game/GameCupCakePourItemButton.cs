@@ -76,8 +76,7 @@ public class GameCupCakePourItemButton : TallenorScrollDragButton {
 		}
 
 		RaycastHit tRayHit;
-		// A ray that hits a collider without GameCupCakePourItem leaves the spawned cup in the
-		// scene, unparented; only a complete miss destroys it.
+		// A cup dropped anywhere but on a cup slot is destroyed.
 		Physics.Raycast(ray,out tRayHit,100);
 		if (tRayHit.collider != null) {
 			GameCupCakePourItem tCupCakePourItem = tRayHit.collider.gameObject.GetComponent<GameCupCakePourItem> ();
@@ -87,6 +86,8 @@ public class GameCupCakePourItemButton : TallenorScrollDragButton {
 				// either way.
 				tCupCakePourItem.setCupCakePourItem (m_CupCakePourItem,m_Index);
 				m_UIControl.EndSelectCupCake ();
+			} else {
+				Destroy (m_CupCakePourItem.gameObject);
 			}
 		} else {
 			Destroy (m_CupCakePourItem.gameObject);

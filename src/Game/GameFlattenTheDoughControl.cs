@@ -226,7 +226,8 @@ namespace Game
                         TallenorAudio.PlaySound(Game.TallenorAudioID.Knead_Dough_002, true);
                     }
 
-                    if(m_FlattenStatus== FlattenDoughStatus.Cut)
+                    // The tool cannot be taken again while a cut is still being played.
+                    if(m_FlattenStatus== FlattenDoughStatus.Cut && !m_ToolCut)
                     {
                         RaycastHit hit = CCCollider.GetColliderHit(Camera.main, m_DragCollider, Input.mousePosition);
                         if (hit.collider != null)

@@ -251,6 +251,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Strawberries_ASecondSwipeBeforeTheNextOneIsIn_CutsNothing()
+        {
+            EnterStep(RecipeItemID.StrawberryBirthdayCake, CakeStep.StrawBerry_Cut);
+            var cut = Object.FindObjectOfType<GameCakeStrawberryControl>();
+            Wait(2.1f);
+            Swipe(new Vector2(500, 500), new Vector2(0, -150), 3);
+            Wait(0.3f);
+            Swipe(new Vector2(500, 500), new Vector2(0, -150), 3);
+            // The knife stays up: nothing is cut until the next strawberry has slid in.
+            Assert.Equal(0.07f, cut.transform.Find("Knife").localPosition.z, 3);
+            Assert.Equal(6, Pieces(cut.gameObject));
+            Wait(1.7f);
+            Assert.Equal(4, Pieces(cut.gameObject));
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
         public void FruitBowl_DraggedToTheMixingBowlAndTipped_LeavesTheFruitThere()
         {
             List<CakeStep> done = EnterStep(RecipeItemID.BananaChocolateCupCake, CakeStep.Banana_Bowl);

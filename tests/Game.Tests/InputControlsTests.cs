@@ -409,6 +409,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MixerSwitch_AskedTheOtherWayWhileItsClipPlays_TheLastRequestWins()
+        {
+            GameWorld.BootMain();
+            Scenes.PutBakeryKits();
+            var control = Object.Instantiate(Resources.Load<GameObject>("cake_juice_electric").transform.Find("Switch").gameObject).GetComponent<GameCakeSwitchControl>();
+            var calls = new List<string>();
+            control.PlayOn(() => calls.Add("on"));
+            Player.StepSeconds(0.1f);
+            control.PlayOff(() => calls.Add("off"));
+            Player.StepSeconds(0.1f);
+            control.PlayOn(() => calls.Add("on again"));
+            Player.StepSeconds(0.3f);
+            Assert.Equal(new[] { "on again" }, calls);
+        }
+
+        [Fact]
         public void Effects_DestroyThemselves_WhenTheirTimeOrParticlesAreOver()
         {
             GameWorld.BootMain();

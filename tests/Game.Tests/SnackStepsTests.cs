@@ -22,18 +22,20 @@ namespace Game.Tests
 
         static string[] Names(Transform parent) { return parent.Cast<Transform>().Select(t => t.name.Replace("(Clone)", "")).ToArray(); }
 
-        /// <summary>Pulls the panel's button of the choice out, drops it where the scene point is seen, waits for it to be back.</summary>
-        static void DragOnto(int choice, Vector3 world, float settle = 0f)
+        /// <summary>Pulls the panel's button of the choice out, holds it for the given time, drops it where
+        /// the scene point is then seen, and (when back) waits for it to be back.</summary>
+        static void DragOnto(int choice, Vector3 world, float settle = 0f, float hold = 0f, bool back = true)
         {
             GameObject button = Object.FindObjectsOfType<TallenorScrollDragButton>().First(b => b.name == "Button" + choice).gameObject;
-            Vector2 target = BakeryVisitTests.OnScreen(world);
             Vector3 home = button.transform.localPosition;
             Pointer.Down(button, new Vector2(900, 100));
             Pointer.Drag(new Vector2(900, 160));
+            Player.StepSeconds(hold);
+            Vector2 target = BakeryVisitTests.OnScreen(world);
             InputState.MoveMouse(target);
             Pointer.Drag(target);
             Pointer.Up(target);
-            Assert.True(Player.StepUntil(() => button == null || (TallenorMainController.Instance.TouchEnable && button.transform.localPosition == home)));
+            if (back) Assert.True(Player.StepUntil(() => button == null || (TallenorMainController.Instance.TouchEnable && button.transform.localPosition == home)));
             Player.StepSeconds(settle);
         }
 
@@ -69,13 +71,20 @@ namespace Game.Tests
             Player.Step(2);
         }
 
-        [Fact]
-        public void Cupcake_FourCupsPlacedAndPipedWhileHeld_SavesTheCupsAndFinishesFillTheCups()
+        /// <summary>The start's cupcake stage with the first cups placed, each of paper cup 3.</summary>
+        GameCupCakeOverControl CupcakeStage(int cups)
         {
             Enter(RecipeItemID.StrawberryVanillaCupCake, CakeStep.FillTheCups);
             var stage = Object.FindObjectOfType<GameCupCakeOverControl>();
             Player.StepSeconds(2.5f);
-            foreach (Vector3 spot in Scenes.CupSpots) DragOnto(3, spot);
+            foreach (Vector3 spot in Scenes.CupSpots.Take(cups)) DragOnto(3, spot);
+            return stage;
+        }
+
+        [Fact]
+        public void Cupcake_FourCupsPlacedAndPipedWhileHeld_SavesTheCupsAndFinishesFillTheCups()
+        {
+            var stage = CupcakeStage(4);
             Assert.Equal(new[] { 3, 3, 3, 3 }, TallenorRoot.GetInstance<GameBakeryCommonData>().m_CupCakeSelectIndex);
             Assert.All(stage.m_CupCakePourItems, s => Assert.NotNull(s.GetComponentInChildren<GameButterPourItem>()));
 
@@ -90,6 +99,28 @@ namespace Game.Tests
             Assert.Equal(new[] { CakeStep.FillTheCups }, finished);
             Player.StepSeconds(1.2f);
             Assert.True(stage == null);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Cupcake_TheBagPressedAgainAfterTheFourthCupIsFull_PipesNoFifth()
+        {
+            Transform piping = CupcakeStage(4).transform.Find("Bag");
+            for (int i = 0; i < 4; i++) { Player.StepSeconds(1.2f); Hold(piping.position, 0.8f); }
+            Hold(piping.position, 0.3f);
+            Player.StepSeconds(1.2f);
+            Assert.Equal(new[] { CakeStep.FillTheCups }, finished);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Cupcake_ACupDroppedOnTheComingPipingBag_IsNotLeftInTheScene()
+        {
+            CupcakeStage(3);
+            DragOnto(3, Scenes.CupSpots[3], back: false);
+            // Pulled out as the panel leaves, dropped on the bag as it hovers over the first cup.
+            DragOnto(1, Scenes.CupSpots[0] + new Vector3(0f, 0.08f, 0f), hold: 0.4f);
+            Assert.DoesNotContain(Object.FindObjectsOfType<GameButterPourItem>(), c => c.transform.parent == null);
             Assert.Empty(Player.Errors);
         }
 
@@ -205,21 +236,33 @@ namespace Game.Tests
             Assert.Empty(Player.Errors);
         }
 
-        [Fact]
-        public void Doughnuts_RolledByDragging_FourRingsCutWithTheCutter_FinishFlattenTheDough()
+        /// <summary>The start's doughnut dough stage, rolled out by dragging.</summary>
+        GameFlattenTheDoughControl RolledDough()
         {
             Enter(RecipeItemID.ChocolateDonut, CakeStep.FlattenTheDough);
             var control = Object.FindObjectOfType<GameFlattenTheDoughControl>();
             Player.StepSeconds(1.5f);
             Swipe(Rolling);
             Player.StepSeconds(2.5f);
+            return control;
+        }
+
+        /// <summary>Drags the cutter from where it is seen onto the piece.</summary>
+        static void CutPiece(GameFlattenTheDoughControl control, int i)
+        {
+            // Along the cutter's own row, then straight onto the piece, so no other piece is crossed.
+            Vector2 from = BakeryVisitTests.OnScreen(control.transform.Find("Tools/Cutter").position), to = BakeryVisitTests.OnScreen(control.transform.Find("Cut/Piece" + i).position), turn = new Vector2(to.x, from.y);
+            Swipe(new[] { from }.Concat(Line(from + new Vector2(0f, 8f), turn, 4)).Concat(Line(turn, to, 4)).ToArray());
+        }
+
+        [Fact]
+        public void Doughnuts_RolledByDragging_FourRingsCutWithTheCutter_FinishFlattenTheDough()
+        {
+            var control = RolledDough();
             Assert.StartsWith("dough_chocolate", control.transform.Find("Cut/Piece0").GetComponent<Renderer>().sharedMaterial.name);
-            Transform cutter = control.transform.Find("Tools/Cutter");
             for (int i = 0; i < 4; i++)
             {
-                // Along the cutter's own row, then straight onto the piece, so no other piece is crossed.
-                Vector2 from = BakeryVisitTests.OnScreen(cutter.position), to = BakeryVisitTests.OnScreen(control.transform.Find("Cut/Piece" + i).position), turn = new Vector2(to.x, from.y);
-                Swipe(new[] { from }.Concat(Line(from + new Vector2(0f, 8f), turn, 4)).Concat(Line(turn, to, 4)).ToArray());
+                CutPiece(control, i);
                 Player.StepSeconds(3f);
             }
             Assert.Equal(new[] { CakeStep.FlattenTheDough }, finished);
@@ -227,6 +270,21 @@ namespace Game.Tests
             Assert.All(control.transform.Find("Plate").Cast<Transform>(), r => Assert.True(r.gameObject.activeSelf));
             Player.StepSeconds(1f);
             Assert.True(control == null);
+            Assert.Empty(Player.Errors);
+        }
+
+        [Fact]
+        public void Doughnuts_TheCutterTakenAgainWhileACutPlays_CutsNoSecondRingUntilItIsBack()
+        {
+            var control = RolledDough();
+            CutPiece(control, 0);
+            Player.StepSeconds(0.2f);
+            CutPiece(control, 1);
+            Player.StepSeconds(3f);
+            Assert.True(control.transform.Find("Cut/Piece1").gameObject.activeSelf);
+            for (int i = 1; i < 4; i++) { CutPiece(control, i); Player.StepSeconds(3f); }
+            Assert.Equal(new[] { CakeStep.FlattenTheDough }, finished);
+            Assert.All(control.transform.Find("Plate").Cast<Transform>(), r => Assert.True(r.gameObject.activeSelf));
             Assert.Empty(Player.Errors);
         }
 
