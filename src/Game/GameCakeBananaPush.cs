@@ -132,7 +132,8 @@ namespace Game
             if (m_InInited) {
                 return;
             }
-            if (!m_CanDrag) {
+            // A release during a sweep still resets the guide and the sound.
+            if (!m_CanDrag && pDragGesture.Phase != ContinuousGesturePhase.Ended) {
                 return;
             }
             switch (pDragGesture.Phase)
@@ -171,7 +172,10 @@ namespace Game
                     StopSound();
                     m_Guide.SetDragPress(false);
                     m_Guide.SetLoopEnable(true);
-                    m_Knife.transform.position = m_PushInit.position;
+                    // A sweep still running returns the knife when it ends.
+                    if (m_CanDrag) {
+                        m_Knife.transform.position = m_PushInit.position;
+                    }
                     break;
             }
         }

@@ -484,8 +484,7 @@ namespace Game
         }
 
         /// <summary>
-        /// Re-shows the drag hint after 3 s with no guide shown. m_OnDrag is never set in the shown
-        /// code, so only m_InGuide resets the wait.
+        /// Re-shows the drag hint after 3 s with no guide shown and no drag of the sieve.
         /// </summary>
         IEnumerator GuideLoop()
         {
@@ -563,6 +562,7 @@ namespace Game
                 m_HitPoint = hit.point;
                 m_Offset =  m_HitPoint - m_DragRoot.position;
                 m_InDrag = true;
+                m_OnDrag = true;
                 m_StopCount = 0;
                 if (m_InGuide)
                 {
@@ -605,6 +605,7 @@ namespace Game
             if (m_InDrag)
             {
                 m_InDrag = false;
+                m_OnDrag = false;
                 // Eases the sieve back to its rest position when released.
                 LeanTween.moveLocal(m_DragRoot.gameObject, Vector3.zero, 0.5f);
             }

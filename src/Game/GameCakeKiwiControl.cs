@@ -145,6 +145,8 @@ namespace Game
 
             m_Tool.gameObject.SetActive(false);
             StopSound();
+            // A new touch starts afresh, even on the segment touched last.
+            m_LastAnimation = null;
         }
 
 

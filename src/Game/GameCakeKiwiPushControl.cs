@@ -138,7 +138,8 @@ namespace Game
 			if (m_InInited)
 				return;
 			
-			if (!this.m_CanDrag)
+			// A release during a push stroke still resets the guide and the sound.
+			if (!this.m_CanDrag && pDragGesture.Phase != ContinuousGesturePhase.Ended)
 				return;
 			
 			switch (pDragGesture.Phase) {
@@ -181,9 +182,10 @@ namespace Game
 				this.StopSound ();
 				this.m_Guide.SetDragPress (false);
 				this.m_Guide.SetLoopEnable (true);
-				// Releasing always returns the knife to its start, even if the drag never hit the
-				// board.
-				m_Knife.transform.position = m_PushInit.position;
+				// Releasing returns the knife to its start, even if the drag never hit the board; a
+				// push stroke still running returns it when it ends.
+				if (this.m_CanDrag)
+					m_Knife.transform.position = m_PushInit.position;
 				if(!this.m_InDrag)
 					break;
 				break;

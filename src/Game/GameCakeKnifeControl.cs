@@ -29,12 +29,12 @@ namespace Game
 		private Vector3 m_offset;
 
 		/// <summary>
-		/// Named Destroy, so Unity does not call it as a lifecycle message.
+		/// The knife's drag guide goes with the knife.
 		/// </summary>
-		void Destroy()
+		void OnDestroy()
 		{
 			if (this.m_Guide != null)
-				Destroy (this.m_Guide);
+				Destroy (this.m_Guide.gameObject);
 		}
 
 		public void Init()
