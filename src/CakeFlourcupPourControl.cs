@@ -10,9 +10,7 @@ public class CakeFlourcupPourControl : GameView
     {
         // Loads the "cake_pour_flourcup" prefab and keeps its local transform values under no
         // parent.
-        var newO = TallenorLoad.Instantiate<CakeFlourcupPourControl> ("cake_pour_flourcup", null, TallenorLoad.TransStayOption.Local);
-
-        return newO;
+        return TallenorLoad.Instantiate<CakeFlourcupPourControl> ("cake_pour_flourcup", null, TallenorLoad.TransStayOption.Local);
     }
 
 	#region Property

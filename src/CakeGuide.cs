@@ -52,9 +52,7 @@ public class CakeGuide : MonoBehaviour
                 parent = TallenorMainController.UICamera.GetComponentInChildren<Canvas>().transform;
             }
         }
-        CakeGuide GuideObject = TallenorLoad.Instantiate<CakeGuide>("cake_guide", parent, TallenorLoad.TransStayOption.Non);
-
-        return GuideObject;
+        return TallenorLoad.Instantiate<CakeGuide>("cake_guide", parent, TallenorLoad.TransStayOption.Non);
     }
 
     public void ShowDragGuide(Vector3 position, GuideArrowType type)

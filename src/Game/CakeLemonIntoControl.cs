@@ -19,8 +19,7 @@ namespace Game
 
         public static CakeLemonIntoControl Create(Transform parent)
         {
-            CakeLemonIntoControl uiTemplate = TallenorLoad.Instantiate<CakeLemonIntoControl>("lemon_pour", parent, TallenorLoad.TransStayOption.Local);
-            return uiTemplate;
+            return TallenorLoad.Instantiate<CakeLemonIntoControl>("lemon_pour", parent, TallenorLoad.TransStayOption.Local);
         }
 
         [SerializeField]

@@ -50,8 +50,7 @@ namespace Game
 
         public static GameCakeAppleCutControl Create()
         {
-            GameCakeAppleCutControl control = TallenorLoad.Instantiate<GameCakeAppleCutControl>("cake_apple_cut", null, TallenorLoad.TransStayOption.Local);
-            return control;
+            return TallenorLoad.Instantiate<GameCakeAppleCutControl>("cake_apple_cut", null, TallenorLoad.TransStayOption.Local);
         }
 
         #region LOAD

@@ -47,8 +47,7 @@ namespace Game
 
         public static GameCakeApplePeelControl Create()
         {
-            GameCakeApplePeelControl control = TallenorLoad.Instantiate<GameCakeApplePeelControl>("cake_apple_peel", null, TallenorLoad.TransStayOption.Local);
-            return control;
+            return TallenorLoad.Instantiate<GameCakeApplePeelControl>("cake_apple_peel", null, TallenorLoad.TransStayOption.Local);
         }
 
         #region LOAD

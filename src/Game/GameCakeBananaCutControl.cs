@@ -30,8 +30,7 @@ namespace Game
         public CakeStepFinishedSingal   m_FinishedSingal { get; set; }
 
         public static GameCakeBananaCutControl Create() {
-            var go=TallenorLoad.Instantiate<GameCakeBananaCutControl>("cake_banana_cut") as GameCakeBananaCutControl;
-            return go;
+            return TallenorLoad.Instantiate<GameCakeBananaCutControl>("cake_banana_cut");
         }
 
         protected override void AddListeners()

@@ -52,8 +52,7 @@ namespace Game
 
         public static GameCakeBananaPeel Create()
         {
-            GameCakeBananaPeel control = TallenorLoad.Instantiate<GameCakeBananaPeel>("cake_banana_peel", null, TallenorLoad.TransStayOption.Local);
-            return control;
+            return TallenorLoad.Instantiate<GameCakeBananaPeel>("cake_banana_peel", null, TallenorLoad.TransStayOption.Local);
         }
 
         #region LOAD

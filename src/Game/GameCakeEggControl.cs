@@ -42,8 +42,7 @@ namespace Game
 
         public static GameCakeEggControl Create( Transform parent )
         {
-            GameCakeEggControl view = TallenorLoad.Instantiate<GameCakeEggControl>("CakeEggControl", parent, TallenorLoad.TransStayOption.Non);
-            return view;
+            return TallenorLoad.Instantiate<GameCakeEggControl>("CakeEggControl", parent, TallenorLoad.TransStayOption.Non);
         }
         protected override void Awake()
         {

@@ -135,8 +135,7 @@ namespace Game
 
         public static GameCakeFlourControl Create(Transform parent)
         {
-            GameCakeFlourControl control = TallenorLoad.Instantiate<GameCakeFlourControl>("cake_flour", parent, TallenorLoad.TransStayOption.Non);
-            return control;
+            return TallenorLoad.Instantiate<GameCakeFlourControl>("cake_flour", parent, TallenorLoad.TransStayOption.Non);
         }
 
 

@@ -23,10 +23,8 @@ namespace Game
 
         public static GameCakeJuiceBowl Create(CakeJuiceType juicetype,Transform parent)
         {
-            GameCakeJuiceBowl ret = TallenorLoad.Instantiate<GameCakeJuiceBowl>
+            return TallenorLoad.Instantiate<GameCakeJuiceBowl>
                 (juicetype.GetJuicePrefabsName(),parent,TallenorLoad.TransStayOption.Non);
-
-            return ret;
         }
 
         public IEnumerator  Play(Transform pourParent)

@@ -13,8 +13,7 @@ namespace Game {
 		private Animation m_Animation;
 
         public static GameCakeJuiceMilk Create(Transform parent) {
-            var milk = TallenorLoad.Instantiate<GameCakeJuiceMilk>("cake_juice_milk", parent, TallenorLoad.TransStayOption.Non);
-            return milk;
+            return TallenorLoad.Instantiate<GameCakeJuiceMilk>("cake_juice_milk", parent, TallenorLoad.TransStayOption.Non);
         }
 
 		/// <summary>

@@ -62,8 +62,7 @@ namespace Game
 
         public static GameCakeKiwiControl Create()
         {
-            GameCakeKiwiControl obj = TallenorLoad.Instantiate<GameCakeKiwiControl>("cake_kiwi_peel");
-            return obj;
+            return TallenorLoad.Instantiate<GameCakeKiwiControl>("cake_kiwi_peel");
         }
 
         protected override void AddListeners()

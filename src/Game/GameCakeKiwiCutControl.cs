@@ -16,8 +16,7 @@ namespace Game
 		public CakeStepFinishedSingal m_FinishedSingal {get; set;}
         public static GameCakeKiwiCutControl Create()
         {
-            GameCakeKiwiCutControl uiTemplate = TallenorLoad.Instantiate<GameCakeKiwiCutControl>("cake_kiwi_cut", null, TallenorLoad.TransStayOption.Local);
-            return uiTemplate;
+            return TallenorLoad.Instantiate<GameCakeKiwiCutControl>("cake_kiwi_cut", null, TallenorLoad.TransStayOption.Local);
         }
 
         [SerializeField]

@@ -52,8 +52,7 @@ namespace Game
 
         public static GameCakeMangoControl Create()
         {
-            GameCakeMangoControl obj = TallenorLoad.Instantiate<GameCakeMangoControl>("cake_mango_peel");
-            return obj;
+            return TallenorLoad.Instantiate<GameCakeMangoControl>("cake_mango_peel");
         }
 
         protected override void AddListeners()

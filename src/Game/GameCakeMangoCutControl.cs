@@ -16,8 +16,7 @@ namespace Game
 		public CakeStepFinishedSingal m_FinishedSingal {get; set;}
         public static GameCakeMangoCutControl Create()
         {
-            GameCakeMangoCutControl uiTemplate = TallenorLoad.Instantiate<GameCakeMangoCutControl>("cake_mango_cut", null, TallenorLoad.TransStayOption.Local);
-            return uiTemplate;
+            return TallenorLoad.Instantiate<GameCakeMangoCutControl>("cake_mango_cut", null, TallenorLoad.TransStayOption.Local);
         }
 
         [SerializeField]

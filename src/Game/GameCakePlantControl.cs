@@ -28,8 +28,7 @@ namespace Game
         /// </summary>
         public static GameCakePlantControl Create(Transform transform = null)
         {
-            GameCakePlantControl control = TallenorLoad.Instantiate<GameCakePlantControl>("cakescene_plant", transform, TallenorLoad.TransStayOption.Local);
-            return control;
+            return TallenorLoad.Instantiate<GameCakePlantControl>("cakescene_plant", transform, TallenorLoad.TransStayOption.Local);
         }
 
         public void PlayBowlShake()

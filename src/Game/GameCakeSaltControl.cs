@@ -14,8 +14,7 @@ namespace Game
 
 		public static GameCakeSaltControl Create( Transform parent )
 		{
-			GameCakeSaltControl control = ZenmeNia.TallenorLoad.Instantiate<GameCakeSaltControl>( "cake_salt", parent, ZenmeNia.TallenorLoad.TransStayOption.Non );
-			return control;
+			return ZenmeNia.TallenorLoad.Instantiate<GameCakeSaltControl>( "cake_salt", parent, ZenmeNia.TallenorLoad.TransStayOption.Non );
 		}
 
 		Animation m_Animation;

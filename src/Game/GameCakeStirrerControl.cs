@@ -45,8 +45,7 @@ namespace Game
 
         public static GameCakeStirrerControl Create(Transform parent)
         {
-            GameCakeStirrerControl control = TallenorLoad.Instantiate<GameCakeStirrerControl>("cake_stirrer", parent, TallenorLoad.TransStayOption.Non);
-            return control;
+            return TallenorLoad.Instantiate<GameCakeStirrerControl>("cake_stirrer", parent, TallenorLoad.TransStayOption.Non);
         }
 
         protected override void Start()

@@ -53,8 +53,7 @@ namespace Game
 
         public static GameCakeStrawberryControl Create()
         {
-            GameCakeStrawberryControl obj = TallenorLoad.Instantiate<GameCakeStrawberryControl>("cake_strawberry_cut");
-            return obj;
+            return TallenorLoad.Instantiate<GameCakeStrawberryControl>("cake_strawberry_cut");
         }
 
         protected override void Start()

@@ -37,8 +37,7 @@ namespace Game
 
         public static GameCupCakeOverControl Create()
 		{
-            GameCupCakeOverControl obj = TallenorLoad.Instantiate<GameCupCakeOverControl>("cupcake_over");
-			return obj;
+            return TallenorLoad.Instantiate<GameCupCakeOverControl>("cupcake_over");
 		}
 
 		protected override void Start()

@@ -37,8 +37,7 @@ namespace Game
         int m_CurButterIndex = 0;
 
         public static GameDrinkOverControl Create() {
-		    GameDrinkOverControl tScene = TallenorLoad.Instantiate<GameDrinkOverControl> ("drink_over", (Transform)null, TallenorLoad.TransStayOption.Local);
-            return tScene ;
+		    return TallenorLoad.Instantiate<GameDrinkOverControl> ("drink_over", null, TallenorLoad.TransStayOption.Local);
 	    }
 
         protected override void Start() {

@@ -32,7 +32,7 @@ namespace Game
             base.OnStartDarg();
             m_Icon.gameObject.SetActive(false) ;
             GameGenericSceneBase.Guide.HideFinger() ;
-            m_DrinkPourItem = TallenorLoad.Instantiate(string.Format("cake@juice_cup_{0:D2}",m_Index), (Transform)null, TallenorLoad.TransStayOption.Non);
+            m_DrinkPourItem = TallenorLoad.Instantiate(string.Format("cake@juice_cup_{0:D2}",m_Index), null, TallenorLoad.TransStayOption.Non);
             m_DrinkPourItem.transform.localEulerAngles = new Vector3(-90,0,0);
             m_DrinkPourItem.transform.localScale = Vector3.one * 0.65f ;
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);

@@ -64,8 +64,7 @@ namespace Game
 
 		public static GameFlattenTheCokiesControl Create(Transform parent)
 		{
-			GameFlattenTheCokiesControl tPrefab = TallenorLoad.Instantiate<GameFlattenTheCokiesControl>("flatten_the_cookie", parent, TallenorLoad.TransStayOption.Local);
-			return tPrefab;
+			return TallenorLoad.Instantiate<GameFlattenTheCokiesControl>("flatten_the_cookie", parent, TallenorLoad.TransStayOption.Local);
 		}
 
 

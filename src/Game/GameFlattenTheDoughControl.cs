@@ -114,9 +114,7 @@ namespace Game
         #region Public
         public static GameFlattenTheDoughControl Create(Transform parent)
         {
-            var newO = TallenorLoad.Instantiate<GameFlattenTheDoughControl> ("flatten_the_dough", parent, TallenorLoad.TransStayOption.Local);
-
-            return newO;
+            return TallenorLoad.Instantiate<GameFlattenTheDoughControl> ("flatten_the_dough", parent, TallenorLoad.TransStayOption.Local);
         }
 
         /// <summary>

@@ -95,10 +95,8 @@ namespace Game
 
 		public static GameFriedDoughControl Create(Transform parent)
 		{
-			GameFriedDoughControl control = TallenorLoad.Instantiate<GameFriedDoughControl>(
+			return TallenorLoad.Instantiate<GameFriedDoughControl>(
 				"fried_donuts", parent, TallenorLoad.TransStayOption.Local);
-			
-			return control;
 		}
 
 		[Inject]

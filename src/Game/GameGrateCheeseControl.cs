@@ -18,8 +18,7 @@ namespace Game
 		/// </summary>
 		public static GameGrateCheeseControl Create( )
 		{
-			var control = ZenmeNia.TallenorLoad.Instantiate<GameGrateCheeseControl>( "cake_cheese_grate", null, ZenmeNia.TallenorLoad.TransStayOption.Local );
-			return control;
+			return ZenmeNia.TallenorLoad.Instantiate<GameGrateCheeseControl>( "cake_cheese_grate", null, ZenmeNia.TallenorLoad.TransStayOption.Local );
 		}
 
 		private const int m_LoopCount = 20;
