@@ -385,12 +385,12 @@ namespace Game
 
         private void MoveDragRoot()
         {
-            Ray pScreenPointToRay = Camera.main.ScreenPointToRay(Input.mousePosition);
+            Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             // Intersects the touch ray with the plane z = m_HitPoint.z, so the container stays at
             // the depth where it was grabbed. This divides by direction.z, which assumes the
             // camera is not looking edge-on to that plane.
-            float num = (m_HitPoint.z - pScreenPointToRay.origin.z) / pScreenPointToRay.direction.z;
-            Vector3 point_o = pScreenPointToRay.GetPoint(num) - m_DragOffset;
+            float distance = (m_HitPoint.z - ray.origin.z) / ray.direction.z;
+            Vector3 point_o = ray.GetPoint(distance) - m_DragOffset;
             Vector3 point_d = m_DragTag.position;
 
             bool reachEnd = false;

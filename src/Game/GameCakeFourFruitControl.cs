@@ -168,11 +168,11 @@ namespace Game
 
         private void MoveDragRoot()
         {
-            Ray pScreenPointToRay = Camera.main.ScreenPointToRay(Input.mousePosition);
+            Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             // Keeps the dragged object at its grab depth; see the same math in the drag-pour
             // control.
-            float num = (m_HitPoint.z - pScreenPointToRay.origin.z) / pScreenPointToRay.direction.z;
-            Vector3 point_o = pScreenPointToRay.GetPoint(num) - m_DragOffset;
+            float distance = (m_HitPoint.z - ray.origin.z) / ray.direction.z;
+            Vector3 point_o = ray.GetPoint(distance) - m_DragOffset;
             Vector3 point_d = m_DragTag.position;
 
             bool reachEnd = false;

@@ -234,9 +234,9 @@ namespace Game
             var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             // Solves origin.z + t * direction.z = hit Z; with an origin Z of -1 and a hit Z of 0.5
             // along a ray Z of 0.5, t is 3.
-            var dis = m_HitPoint.z - ray.origin.z;
-            var dis2 = dis / ray.direction.z;
-            var newpos = ray.GetPoint(dis2) - m_DragOffset;
+            var depth = m_HitPoint.z - ray.origin.z;
+            var distance = depth / ray.direction.z;
+            var newpos = ray.GetPoint(distance) - m_DragOffset;
             var botPos = m_DragTag.position;
 
             bool bReset = false;
