@@ -139,8 +139,7 @@ namespace Game
             if (hit.collider == null)
                 return null;
 
-            var mesh = hit.collider.GetComponent<ShatterTool>();
-            return mesh;
+            return hit.collider.GetComponent<ShatterTool>();
         }
 
         /// <summary>
@@ -149,9 +148,9 @@ namespace Game
         /// </summary>
         private void Cut()
         {
-            var array = m_RotateRoot.GetComponentsInChildren<ShatterTool>();
+            var tools = m_RotateRoot.GetComponentsInChildren<ShatterTool>();
 
-            foreach (var item in array)
+            foreach (var item in tools)
             {
                 if (m_MoveList.Contains(item.gameObject))
                     continue;
@@ -191,8 +190,8 @@ namespace Game
         {
             m_Step = FruitCutStep.Push;
 
-            var array = m_RotateRoot.GetComponentsInChildren<ShatterTool>();
-            foreach (var slice in array)
+            var tools = m_RotateRoot.GetComponentsInChildren<ShatterTool>();
+            foreach (var slice in tools)
             {
                 slice.GetComponent<MeshCollider>().convex = true;
                 var rigidBody = slice.GetComponent<Rigidbody>();
@@ -211,19 +210,19 @@ namespace Game
         /// Runs after a split with the two resulting pieces; m_CutCount has already been raised in
         /// OnCut, so it selects the animation for that cut.
         /// </summary>
-        private void OnCutPost(GameObject[] array)
+        private void OnCutPost(GameObject[] pieces)
         {
             if (m_CutCount == 1)
             {
-                StartCoroutine(MoveCut_01(array));
+                StartCoroutine(MoveCut_01(pieces));
             }
             else if (m_CutCount == 2)
             {
-                StartCoroutine(MoveCut_02(array));
+                StartCoroutine(MoveCut_02(pieces));
             }
             else if (m_CutCount >= 3)
             {
-                StartCoroutine(MoveCut_03(array));
+                StartCoroutine(MoveCut_03(pieces));
             }
         }
 
@@ -231,11 +230,11 @@ namespace Game
         /// First cut: the right end slides off and is destroyed, and the left piece is turned 90
         /// degrees to lie ready for the next cuts.
         /// </summary>
-        private IEnumerator MoveCut_01(GameObject[] array)
+        private IEnumerator MoveCut_01(GameObject[] pieces)
         {
             m_InRotate = true;
-            var left = array[0];
-            var right = array[1];
+            var left = pieces[0];
+            var right = pieces[1];
             left.name = "left";
             right.name = "right";
             left.GetComponent<ShatterTool>().onPost = OnCutPost;
@@ -255,10 +254,10 @@ namespace Game
         /// Second cut: both halves are nudged 0.002 apart and turned together under a new root, so
         /// both remain cuttable.
         /// </summary>
-        private IEnumerator MoveCut_02(GameObject[] array)
+        private IEnumerator MoveCut_02(GameObject[] pieces)
         {
-            var left = array[0];
-            var right = array[1];
+            var left = pieces[0];
+            var right = pieces[1];
             left.name = "left";
             right.name = "right";
             left.transform.AddLocal_X(0.002f);
@@ -290,12 +289,12 @@ namespace Game
         /// Cuts 3 to 5: the right piece becomes a finished slice, and the knife steps by 0.2/30
         /// (about 0.0067) left, then right, then to 0.02 for the next cut.
         /// </summary>
-        private IEnumerator MoveCut_03(GameObject[] array)
+        private IEnumerator MoveCut_03(GameObject[] pieces)
         {
             m_InRotate = true;
-            var left = array[0];
+            var left = pieces[0];
             left.GetComponent<ShatterTool>().onPost = OnCutPost;
-            var right = array[1];
+            var right = pieces[1];
             m_MoveList.Add(right);
             // Names carry the cut number, for example "left_03" and "right_03".
             left.name = string.Format("left_{0:D2}", m_CutCount);

@@ -128,8 +128,7 @@ namespace Game
             if (hit.collider == null)
                 return null;
 
-            var mesh = hit.collider.GetComponent<ShatterTool>();
-            return mesh;
+            return hit.collider.GetComponent<ShatterTool>();
         }
 
         /// <summary>
@@ -137,9 +136,9 @@ namespace Game
         /// </summary>
         private void Cut()
         {
-            var array = m_RotateRoot.GetComponentsInChildren<ShatterTool>();
+            var tools = m_RotateRoot.GetComponentsInChildren<ShatterTool>();
 
-            foreach (var item in array)
+            foreach (var item in tools)
             {
                 if (m_MoveList.Contains(item.gameObject))
                     continue;
@@ -175,8 +174,8 @@ namespace Game
         {
             m_Step = FruitCutStep.Push;
 
-            var array = m_RotateRoot.GetComponentsInChildren<ShatterTool>();
-            foreach (var slice in array)
+            var tools = m_RotateRoot.GetComponentsInChildren<ShatterTool>();
+            foreach (var slice in tools)
             {
                 slice.GetComponent<MeshCollider>().convex = true;
                 var rigidBody = slice.GetComponent<Rigidbody>();
@@ -194,30 +193,30 @@ namespace Game
         /// <summary>
         /// m_CutCount is raised in OnCut before the split, so it picks the animation for this cut.
         /// </summary>
-        private void OnCutPost(GameObject[] array)
+        private void OnCutPost(GameObject[] pieces)
         {
             if (m_CutCount == 1)
             {
-                StartCoroutine(MoveCut_01(array));
+                StartCoroutine(MoveCut_01(pieces));
             }
             else if (m_CutCount == 2)
             {
-                StartCoroutine(MoveCut_02(array));
+                StartCoroutine(MoveCut_02(pieces));
             }
             else if (m_CutCount >= 3)
             {
-                StartCoroutine(MoveCut_03(array));
+                StartCoroutine(MoveCut_03(pieces));
             }
         }
 
         /// <summary>
         /// The end piece slides away and is destroyed; the rest is rotated into place for slicing.
         /// </summary>
-        private IEnumerator MoveCut_01(GameObject[] array)
+        private IEnumerator MoveCut_01(GameObject[] pieces)
         {
             m_InRotate = true;
-            var left = array[0];
-            var right = array[1];
+            var left = pieces[0];
+            var right = pieces[1];
             left.name = "left";
             right.name = "right";
             left.GetComponent<ShatterTool>().onPost = OnCutPost;
@@ -237,10 +236,10 @@ namespace Game
         /// The halves separate by 0.002 each and turn on a root offset 0.015 in X to center the
         /// mango.
         /// </summary>
-        private IEnumerator MoveCut_02(GameObject[] array)
+        private IEnumerator MoveCut_02(GameObject[] pieces)
         {
-            var left = array[0];
-            var right = array[1];
+            var left = pieces[0];
+            var right = pieces[1];
             left.name = "left";
             right.name = "right";
             left.transform.AddLocal_X(0.002f);
@@ -269,12 +268,12 @@ namespace Game
         /// <summary>
         /// Cut 5 moves the knife to 0.022 instead of the kiwi's 0.02 to fit the mango's size.
         /// </summary>
-        private IEnumerator MoveCut_03(GameObject[] array)
+        private IEnumerator MoveCut_03(GameObject[] pieces)
         {
             m_InRotate = true;
-            var left = array[0];
+            var left = pieces[0];
             left.GetComponent<ShatterTool>().onPost = OnCutPost;
-            var right = array[1];
+            var right = pieces[1];
             m_MoveList.Add(right);
             left.name = string.Format("left_{0:D2}", m_CutCount);
             right.name = string.Format("right_{0:D2}", m_CutCount);
