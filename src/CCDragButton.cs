@@ -15,7 +15,7 @@ public class CCDragButton : GameView, IBeginDragHandler, IDragHandler, IEndDragH
     public TallenorAudioID m_SoundType = TallenorAudioID.Button_Click_01;
 
     public Action<CCDragButton> onClick = (CCDragButton button) => { };
-    public Action<CCDragButton, bool> onPress = (CCDragButton CCDragButton, bool press) => { };
+    public Action<CCDragButton, bool> onPress = (CCDragButton button, bool press) => { };
     public Vector3 dragOffset = Vector3.zero;
     public bool BackAnimation = true;
     public bool m_UsePressAnim = true;

@@ -145,8 +145,8 @@ namespace Game
 
             StartCoroutine(CCAction.MoveGameobject(Camera.main.gameObject, new Vector3(-0.945f, 1.085f, -1.264f), new Vector3(40f, 180f, 0f), 0.5f, LeanTweenType.linear, null));
 
-            var m_Animation = m_ButterObj.GetComponent<Animation>();
-            yield return m_Animation.WaitForPlay();
+            var animation = m_ButterObj.GetComponent<Animation>();
+            yield return animation.WaitForPlay();
 
             CCAction.MoveLocal(m_DragCollider.gameObject, new Vector3(-0.5f, 0.39f, 0.01359008f), 0.3f, LeanTweenType.linear);
 

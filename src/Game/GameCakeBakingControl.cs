@@ -41,18 +41,18 @@ public class GameCakeBakingControl:CCDragGameView
 			case RecipeType.RecipeType_Cookie:
 			{
 				var items=GetComponentsInChildren<GameCookieBakingItem>();
-				foreach(var _item in items)
+				foreach(var item in items)
 				{
-					_item.PlayBaking();
+					item.PlayBaking();
 				}
 				break;
 			}
 			default:
 			{
 				var items=GetComponentsInChildren<GameCakeBakingItem>();
-				foreach(var _item in items)
+				foreach(var item in items)
 				{
-					_item.Play();
+					item.Play();
 				}
 				break;
 			}

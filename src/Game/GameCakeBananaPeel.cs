@@ -196,8 +196,8 @@ namespace Game
 
             // The cut control is created before this object is destroyed; the peel step never
             // dispatches a finished signal itself.
-            GameCakeBananaCutControl m_Cutcontrol = GameCakeBananaCutControl.Create();
-            m_Cutcontrol.Play();
+            GameCakeBananaCutControl cutControl = GameCakeBananaCutControl.Create();
+            cutControl.Play();
 
             Destroy(gameObject);
             yield break;

@@ -448,9 +448,9 @@ namespace Game
 
         private void PlayFadeOut()
         {
-            List<GameCakeMeltItem> list = new List<GameCakeMeltItem>(GetComponentsInChildren<GameCakeMeltItem>());
+            List<GameCakeMeltItem> items = new List<GameCakeMeltItem>(GetComponentsInChildren<GameCakeMeltItem>());
 
-            foreach (var item in list)
+            foreach (var item in items)
             {
                 item.FadeOut();
             }

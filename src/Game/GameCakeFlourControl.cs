@@ -414,13 +414,13 @@ namespace Game
 
             if (speed == 0)
             {
-                float temp = Mathf.Abs(m_RoateSpeed);
-                if (temp < 16)
+                float absSpeed = Mathf.Abs(m_RoateSpeed);
+                if (absSpeed < 16)
                 {
                     m_RoateSpeed = 0;
                     return;
                 }
-                m_RoateSpeed = (temp - 16) * (m_RoateSpeed/temp);
+                m_RoateSpeed = (absSpeed - 16) * (m_RoateSpeed/absSpeed);
             }
             else if (speed > 0)
             {

@@ -69,19 +69,19 @@ namespace Game
 
         void SetGravityEnabel(bool enable)
         {
-            Rigidbody[] rs=m_PourRoot.GetComponentsInChildren<Rigidbody>();
+            Rigidbody[] bodies=m_PourRoot.GetComponentsInChildren<Rigidbody>();
 
-            foreach(var v in rs)
+            foreach(var body in bodies)
             {
                 if(enable)
                 {
-                    v.isKinematic=false;
-                    v.useGravity=true;
+                    body.isKinematic=false;
+                    body.useGravity=true;
                 }
                 else
                 {
-                    v.isKinematic=true;
-                    v.useGravity=false;
+                    body.isKinematic=true;
+                    body.useGravity=false;
                 }
             }
         }

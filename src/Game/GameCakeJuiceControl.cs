@@ -287,11 +287,11 @@ namespace Game
 		{
 			GameGlobalData data = TallenorRoot.GetInstance<GameGlobalData> ();
 			this.m_RotateList = new List<GameObject> ();
-			List<CakeJuiceType> list = data.GetRecipeItemData (data.m_CurRecipeItemID).m_AddJuiceTypes;
-			if (list == null)
+			List<CakeJuiceType> juiceTypes = data.GetRecipeItemData (data.m_CurRecipeItemID).m_AddJuiceTypes;
+			if (juiceTypes == null)
 				yield break;
 
-			foreach (CakeJuiceType type in list) {
+			foreach (CakeJuiceType type in juiceTypes) {
 				if (type == CakeJuiceType.Milk) {
 					GameCakeJuiceMilk milk = GameCakeJuiceMilk.Create (this.transform);
 					yield return milk.Play (this.m_RotateFruitRoot.transform);

@@ -231,8 +231,8 @@ namespace Game
 				Vector3 offset = m_Right.position - m_Left.position;
 				// Maps x onto the segment from m_Left to m_Right, e.g. with Left.x 0.2 and Right.x
 				// -0.2, x 0 gives the midpoint.
-				Vector3 pUpdatePos = m_Left.position + (x - m_Left.position.x) / offset.x * offset;
-				pUpdatePos.y += 0.013f;
+				Vector3 fixPoint = m_Left.position + (x - m_Left.position.x) / offset.x * offset;
+				fixPoint.y += 0.013f;
 
 				this.m_PushObj.transform.position = m_PushInit.position;
 				LeanTween.move (m_Knife, m_Left.position, 1f);
@@ -258,15 +258,15 @@ namespace Game
 				float x  = Mathf.Clamp(pos.x, m_Right.position.x, m_Left.position.x);
 
 				Vector3 offset = m_Right.position - m_Left.position;
-				Vector3 pUpdatePos = m_Left.position + (x - m_Left.position.x) / offset.x * offset;
-				pUpdatePos.y += 0.013f;
+				Vector3 fixPoint = m_Left.position + (x - m_Left.position.x) / offset.x * offset;
+				fixPoint.y += 0.013f;
 
-				m_Knife.transform.position = pUpdatePos;
+				m_Knife.transform.position = fixPoint;
 				if (length < 0f) {
-					m_PushObj.transform.position = pUpdatePos;
+					m_PushObj.transform.position = fixPoint;
 				} else {
 					this.m_PushObj.transform.position = m_PushInit.position;
-					LeanTween.move (m_PushObj, pUpdatePos, 0.8f);
+					LeanTween.move (m_PushObj, fixPoint, 0.8f);
 				}
 			}
 		}

@@ -20,11 +20,11 @@ namespace Game
             Vector3 pos = ray.GetPoint(t);
             transform.position = pos;
             //工具的旋转方向始终计算为此时工具的坐标点-骨头的坐标点
-            Vector3 ro = transform.position - m_LookTrans.position;
+            Vector3 lookDir = transform.position - m_LookTrans.position;
             // y is zeroed so the tool only turns about the vertical axis; if it sits right above
             // m_LookTrans the vector is zero and LookRotation has no direction.
-            ro.y = 0;
-            transform.rotation = Quaternion.LookRotation(ro);
+            lookDir.y = 0;
+            transform.rotation = Quaternion.LookRotation(lookDir);
         }
 
     }

@@ -46,9 +46,9 @@ namespace Game
         /// </summary>
         public CCFrameAniamtion GetBowlFrameAniamtion()
         {
-            CCFrameAniamtion fram = m_BowCollider.gameObject.AddComponent<CCFrameAniamtion>();
-            fram.Init("loop", 1);
-            return fram;
+            CCFrameAniamtion frameAnimation = m_BowCollider.gameObject.AddComponent<CCFrameAniamtion>();
+            frameAnimation.Init("loop", 1);
+            return frameAnimation;
         }
 
         public void showFinishEffect( )

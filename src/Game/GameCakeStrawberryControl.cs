@@ -226,11 +226,11 @@ namespace Game
             m_InLoad = true;
             foreach (var newGameObject in newGameObjects)
             {
-                Rigidbody _Rigidbody = newGameObject.GetComponent<Rigidbody>();
+                Rigidbody body = newGameObject.GetComponent<Rigidbody>();
 
-                _Rigidbody.constraints = RigidbodyConstraints.None;
-                _Rigidbody.useGravity = true;
-                _Rigidbody.isKinematic = false;
+                body.constraints = RigidbodyConstraints.None;
+                body.useGravity = true;
+                body.isKinematic = false;
             }
 
             StartCoroutine(MoveAway(newGameObjects));
@@ -244,13 +244,13 @@ namespace Game
             int i = 0;
             foreach (GameObject obj in newGameObjects)
             {
-                Rigidbody _Rigidbody = obj.GetComponent<Rigidbody>();
+                Rigidbody body = obj.GetComponent<Rigidbody>();
 
-                _Rigidbody.constraints = RigidbodyConstraints.FreezeAll;
+                body.constraints = RigidbodyConstraints.FreezeAll;
 
-                _Rigidbody.velocity = Vector3.zero;
-                _Rigidbody.useGravity = false;
-                _Rigidbody.isKinematic = true;
+                body.velocity = Vector3.zero;
+                body.useGravity = false;
+                body.isKinematic = true;
                 i++;
 
                 Vector3 end;
@@ -258,11 +258,11 @@ namespace Game
                 // 0.0363.
                 if (i % 2 != 0)
                 {
-                    end = _Rigidbody.transform.position + new Vector3(0.16f, 0.0363f, 0f);
+                    end = body.transform.position + new Vector3(0.16f, 0.0363f, 0f);
                 }
                 else
                 {
-                    end = _Rigidbody.transform.position - new Vector3(0.36f, -0.0363f, 0f);
+                    end = body.transform.position - new Vector3(0.36f, -0.0363f, 0f);
                 }
                 CCAction.Move(obj, end, 0.5f, LeanTweenType.linear);
             }
