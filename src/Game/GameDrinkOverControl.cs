@@ -71,18 +71,18 @@ namespace Game
             GameRecipeItemData tItemData = tGameGlobalData.GetRecipeItemData(tGameGlobalData.m_CurRecipeItemID);
             switch (tItemData.m_CakeColorType) {
                 case CakeColorType.Greend:
-                    m_ButterRenderer.material = Instantiate(Resources.Load<Material>("mat_green/juice_002_green")) as Material;
+                    m_ButterRenderer.material = Instantiate(Resources.Load<Material>("mat_green/juice_002_green"));
                     Material[] tMats = {
-                        Instantiate(Resources.Load<Material>("mat_green/fruit_juice_001_01_green")) as Material,
-                        Instantiate(Resources.Load<Material>("mat_green/fruit_juice_001_green")) as Material
+                        Instantiate(Resources.Load<Material>("mat_green/fruit_juice_001_01_green")),
+                        Instantiate(Resources.Load<Material>("mat_green/fruit_juice_001_green"))
                     };
                     m_JuiceMeshRenderer.materials = tMats;
                     break;
                 case CakeColorType.Yellow:
-                    m_ButterRenderer.material = Instantiate(Resources.Load<Material>("mat_yellow/juice_002_yellow")) as Material;
+                    m_ButterRenderer.material = Instantiate(Resources.Load<Material>("mat_yellow/juice_002_yellow"));
                     tMats = new Material[] {
-                        Instantiate(Resources.Load<Material>("mat_yellow/fruit_juice_001_01_yellow")) as Material,
-                        Instantiate(Resources.Load<Material>("mat_yellow/fruit_juice_001_yellow")) as Material
+                        Instantiate(Resources.Load<Material>("mat_yellow/fruit_juice_001_01_yellow")),
+                        Instantiate(Resources.Load<Material>("mat_yellow/fruit_juice_001_yellow"))
                     };
                     m_JuiceMeshRenderer.materials = tMats;
                     break;

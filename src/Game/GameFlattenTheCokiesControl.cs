@@ -163,7 +163,7 @@ namespace Game
 			// Each accepted drag update advances the roll-out by one step, regardless of drag
 			// distance or speed. Rolling is complete after m_FlattenMaxFrame updates. For example,
 			// a 2 s loop clip gives 60 steps.
-			var tNrom = (float)m_FlattenFrame / (float)m_FlattenMaxFrame;
+			var tNrom = (float)m_FlattenFrame / m_FlattenMaxFrame;
 			var tTime = tNrom * m_FlattenAnilength;
 			m_FlattenClip.SampleAnimation (m_CookieAnimation.gameObject, tTime);
 			m_FlattenFrame ++;

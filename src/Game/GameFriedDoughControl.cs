@@ -141,36 +141,36 @@ namespace Game
 			case CakeColorType.Brown:
 				for (int i = 0; i < m_DoughRenderer.Length; ++i)
 				{
-					m_DoughRenderer[i].material = Instantiate(Resources.Load<Material>("chocolate_mat/dough_chocolate")) as Material;
+					m_DoughRenderer[i].material = Instantiate(Resources.Load<Material>("chocolate_mat/dough_chocolate"));
 				}
 				
 				for (int i = 0; i < m_DoughBakeRenderer.Length; ++i)
 				{
 					// Fried rings use numbered materials, so ring 0 loads suffix 001, ring 3 loads
 					// 004; each array entry needs a matching asset.
-					m_DoughBakeRenderer[i].material = Instantiate(Resources.Load<Material>(string.Format("chocolate_mat/doughnut_chocolate_{0:D3}", i + 1))) as Material;
+					m_DoughBakeRenderer[i].material = Instantiate(Resources.Load<Material>(string.Format("chocolate_mat/doughnut_chocolate_{0:D3}", i + 1)));
 				}
 				break;
 			case CakeColorType.Rainbow:
 				for (int i = 0; i < m_DoughRenderer.Length; ++i)
 				{
-					m_DoughRenderer[i].material = Instantiate(Resources.Load<Material>("rainbow_mat/dough_rainbow_002")) as Material;
+					m_DoughRenderer[i].material = Instantiate(Resources.Load<Material>("rainbow_mat/dough_rainbow_002"));
 				}
 				
 				for (int i = 0; i < m_DoughBakeRenderer.Length; ++i)
 				{
-					m_DoughBakeRenderer[i].material = Instantiate(Resources.Load<Material>(string.Format("rainbow_mat/doughnut_rainbow_{0:D3}",i + 1))) as Material;
+					m_DoughBakeRenderer[i].material = Instantiate(Resources.Load<Material>(string.Format("rainbow_mat/doughnut_rainbow_{0:D3}",i + 1)));
 				}
 				break;
 			case CakeColorType.Funfetti:
 				for (int i = 0; i < m_DoughRenderer.Length; ++i)
 				{
-					m_DoughRenderer[i].material = Instantiate(Resources.Load<Material>("funfetti_mat/dough_funfetti_002")) as Material;
+					m_DoughRenderer[i].material = Instantiate(Resources.Load<Material>("funfetti_mat/dough_funfetti_002"));
 				}
 				
 				for (int i = 0; i < m_DoughBakeRenderer.Length; ++i)
 				{
-					m_DoughBakeRenderer[i].material = Instantiate(Resources.Load<Material>(string.Format("funfetti_mat/doughnut_funfetti_{0:D3}", i + 1))) as Material;
+					m_DoughBakeRenderer[i].material = Instantiate(Resources.Load<Material>(string.Format("funfetti_mat/doughnut_funfetti_{0:D3}", i + 1)));
 				}
 				break;
 			}
