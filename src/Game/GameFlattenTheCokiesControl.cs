@@ -267,7 +267,7 @@ namespace Game
 			m_CurCutIndex ++;
 			// Completion is counted by cuts made, not by checking PutedIndex. Six cuts finish the
 			// step even if the same spot is cut twice.
-			if (m_CurCutIndex >= 6) 
+			if (m_CurCutIndex >= m_CookieCount) 
 			{
 				m_CookieMouleUIControl.HideUI ();
 				LeanTween.moveLocalX (TallenorMainController.MainCamera.gameObject, -0.67f, 0.5f);

@@ -405,7 +405,7 @@ namespace Game
 			m_DoughCollider[m_CurDoughIndex].GetComponentInChildren<GameDoughnutTorusControl>().ShowDoughnutTorus(time);
 			m_DoughCollider[m_CurDoughIndex].GetComponentInChildren<Animation>().Play();
 			m_CurDoughIndex++;
-			if (m_CurDoughIndex >= 4)
+			if (m_CurDoughIndex >= m_DoughtCount)
 			{
 				// The plate turns 90 degrees per ring, a full turn over four, bringing the next
 				// empty spot forward.
@@ -469,7 +469,7 @@ namespace Game
 			putPlanIndex[doughIndex] = true;
 			m_CurDoughIndex++;
 
-			if (m_CurDoughIndex >= 4)
+			if (m_CurDoughIndex >= m_DoughtCount)
 			{
 				yield return new WaitForSeconds(0.2f);
 
