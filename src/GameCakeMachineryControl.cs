@@ -131,9 +131,9 @@ public class GameCakeMachineryControl:GameView
 		}
 		}
 	}
-	void Move(Vector2 _DeltaMove)
+	void Move(Vector2 deltaMove)
 	{
-		var v=_DeltaMove*move_scale;
+		var v=deltaMove*move_scale;
 		// Screen x and y become local -x and -z, scaled by move_scale (0.0006 per pixel).
 		m_MoveTrans.AddLocal(new Vector3(-v.x,0,-v.y));
 		var p=m_MoveTrans.localPosition-startPos;
