@@ -52,8 +52,7 @@ namespace Game
 
         public static GameCakeBananaPeel Create()
         {
-            GameCakeBananaPeel control = TallenorLoad.Instantiate<GameCakeBananaPeel>("cake_banana_peel", null, TallenorLoad.TransStayOption.Local);
-            return control;
+            return TallenorLoad.Instantiate<GameCakeBananaPeel>("cake_banana_peel", null, TallenorLoad.TransStayOption.Local);
         }
 
         #region LOAD
@@ -197,8 +196,8 @@ namespace Game
 
             // The cut control is created before this object is destroyed; the peel step never
             // dispatches a finished signal itself.
-            GameCakeBananaCutControl m_Cutcontrol = GameCakeBananaCutControl.Create();
-            m_Cutcontrol.Play();
+            GameCakeBananaCutControl cutControl = GameCakeBananaCutControl.Create();
+            cutControl.Play();
 
             Destroy(gameObject);
             yield break;

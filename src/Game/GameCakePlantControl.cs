@@ -28,8 +28,7 @@ namespace Game
         /// </summary>
         public static GameCakePlantControl Create(Transform transform = null)
         {
-            GameCakePlantControl control = TallenorLoad.Instantiate<GameCakePlantControl>("cakescene_plant", transform, TallenorLoad.TransStayOption.Local);
-            return control;
+            return TallenorLoad.Instantiate<GameCakePlantControl>("cakescene_plant", transform, TallenorLoad.TransStayOption.Local);
         }
 
         public void PlayBowlShake()
@@ -47,9 +46,9 @@ namespace Game
         /// </summary>
         public CCFrameAniamtion GetBowlFrameAniamtion()
         {
-            CCFrameAniamtion fram = m_BowCollider.gameObject.AddComponent<CCFrameAniamtion>();
-            fram.Init("loop", 1);
-            return fram;
+            CCFrameAniamtion frameAnimation = m_BowCollider.gameObject.AddComponent<CCFrameAniamtion>();
+            frameAnimation.Init("loop", 1);
+            return frameAnimation;
         }
 
         public void showFinishEffect( )

@@ -64,8 +64,7 @@ namespace Game
 
 		public static GameFlattenTheCokiesControl Create(Transform parent)
 		{
-			GameFlattenTheCokiesControl tPrefab = TallenorLoad.Instantiate<GameFlattenTheCokiesControl>("flatten_the_cookie", parent, TallenorLoad.TransStayOption.Local);
-			return tPrefab;
+			return TallenorLoad.Instantiate<GameFlattenTheCokiesControl>("flatten_the_cookie", parent, TallenorLoad.TransStayOption.Local);
 		}
 
 
@@ -164,7 +163,7 @@ namespace Game
 			// Each accepted drag update advances the roll-out by one step, regardless of drag
 			// distance or speed. Rolling is complete after m_FlattenMaxFrame updates. For example,
 			// a 2 s loop clip gives 60 steps.
-			var tNrom = (float)m_FlattenFrame / (float)m_FlattenMaxFrame;
+			var tNrom = (float)m_FlattenFrame / m_FlattenMaxFrame;
 			var tTime = tNrom * m_FlattenAnilength;
 			m_FlattenClip.SampleAnimation (m_CookieAnimation.gameObject, tTime);
 			m_FlattenFrame ++;
@@ -268,7 +267,7 @@ namespace Game
 			m_CurCutIndex ++;
 			// Completion is counted by cuts made, not by checking PutedIndex. Six cuts finish the
 			// step even if the same spot is cut twice.
-			if (m_CurCutIndex >= 6) 
+			if (m_CurCutIndex >= m_CookieCount) 
 			{
 				m_CookieMouleUIControl.HideUI ();
 				LeanTween.moveLocalX (TallenorMainController.MainCamera.gameObject, -0.67f, 0.5f);
