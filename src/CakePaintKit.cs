@@ -70,8 +70,8 @@ public class CakePaintKit
 		int brushOriginTextureY = (int)pPaintPos.y;
 		int brushWidth = (int)CurrentBrush.Size.x;
 		int brushHeight = (int)CurrentBrush.Size.y;
-		float brushMaskXScale = (float)CurrentBrush.MaskWidth / (float)brushWidth;
-		float brushMaskYScale = (float)CurrentBrush.MaskHeight / (float)brushHeight;
+		float brushMaskXScale = (float)CurrentBrush.MaskWidth / brushWidth;
+		float brushMaskYScale = (float)CurrentBrush.MaskHeight / brushHeight;
 		// The half-step offset samples the mask at the middle of each texel.
 		float maskStartX = brushMaskXScale * 0.5f, maskStartY = brushMaskYScale * 0.5f;
 		//check boundary

@@ -54,8 +54,8 @@ public class CakePattenItem : MonoBehaviour
 		m_MeshRenderer.material = m_TargetMaterial;
 
 		// Main starts as transparent white and normal at 128 grey; erasing restores these values.
-		m_MainPaintKit = new CakePaintKit (m_TargetMaterial, CakePattenControl.m_StrTexture_Base, new Color32 ((byte)255, (byte)255, (byte)255, (byte)0));
-		m_NormalPaintKit = new CakePaintKit (m_TargetMaterial, CakePattenControl.m_StrTexture_Normal, new Color32 ((byte)128, (byte)128, (byte)128, (byte)128));
+		m_MainPaintKit = new CakePaintKit (m_TargetMaterial, CakePattenControl.m_StrTexture_Base, new Color32 (255, 255, 255, 0));
+		m_NormalPaintKit = new CakePaintKit (m_TargetMaterial, CakePattenControl.m_StrTexture_Normal, new Color32 (128, 128, 128, 128));
 	}
 
 	public void SetPatten(TallenorMakeupPattern main , TallenorMakeupPattern norlmal)
