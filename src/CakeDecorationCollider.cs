@@ -17,8 +17,8 @@ public class CakeDecorationCollider : MonoBehaviour {
 
 	private GameCakeDecorationControl m_CakeControl;		
 
-	public void SetMoveTarget(GameObject obj){
-		m_MoveObject = obj;
+	public void SetMoveTarget(GameObject moveObject){
+		m_MoveObject = moveObject;
 	}
 
 	// Use this for initialization
@@ -114,8 +114,7 @@ public class CakeDecorationCollider : MonoBehaviour {
 			return null ;
 		}
 
-		CakeDecorationCollider cdc = hit.collider.gameObject.GetComponent<CakeDecorationCollider> ();
-		return cdc;
+		return hit.collider.gameObject.GetComponent<CakeDecorationCollider> ();
 	}
 		
 
