@@ -106,8 +106,7 @@ namespace Game
 				return;
 			}
 			m_Inited = true;
-			Texture2D texture = Texture2D.whiteTexture;
-			CurrentBrush = new TallenorMakeupBrush (texture);
+			CurrentBrush = new TallenorMakeupBrush (Texture2D.whiteTexture);
 			CurrentBrush.Size = new Vector2 (BRUSH_SIZE, 64);
 			CurrentBrush.PointMaxSpacing = new Vector2 (BRUSH_SIZE, 64);
 
@@ -142,8 +141,8 @@ namespace Game
 			// The tool follows the cursor on every call, whether or not it paints.
 			SetDisablState ();
 			// The ray uses the same screen_offset (-80,-50) as the tool position.
-			Vector3 post = screenPos + screen_offset;
-			List<RaycastHit> hit_list = CCCollider.GetHitList (post);
+			Vector3 ray_pos = screenPos + screen_offset;
+			List<RaycastHit> hit_list = CCCollider.GetHitList (ray_pos);
 			// The first hit that belongs to any item paints and returns. The press animation
 			// changes only when the state flips.
 			foreach ( RaycastHit hit in hit_list){
@@ -191,16 +190,16 @@ namespace Game
 				Texture2D tex = Resources.Load<Texture2D>(tex_name);
 
 				string tex_normal = bakeryCommonData.GetPattenNormalName(m_CurRecipeItemData.m_CakeFrostingType,m_ItemIndex);		
-				Texture2D tex2 = Resources.Load<Texture2D>(tex_normal);
+				Texture2D normal_tex = Resources.Load<Texture2D>(tex_normal);
 
 			
 				m_MainPatten = new TallenorMakeupPattern (tex,TallenorMakeupPattern.FillMode.BrushArea);
-				m_NormalPatten = new TallenorMakeupPattern (tex2,TallenorMakeupPattern.FillMode.BrushArea);
+				m_NormalPatten = new TallenorMakeupPattern (normal_tex,TallenorMakeupPattern.FillMode.BrushArea);
 				foreach ( CakePattenItem item in m_PattenItemList ){
 					item.SetPatten (m_MainPatten, m_NormalPatten);
 				}
 				Resources.UnloadAsset(tex);
-				Resources.UnloadAsset(tex2);
+				Resources.UnloadAsset(normal_tex);
 
 			}
 
@@ -217,23 +216,23 @@ namespace Game
 
 
 		public void SetColorIndex(int index){
-			int hair_index = index / 100;
+			int item_index = index / 100;
 			int color_index = index % 100;
 
-			Color color = bakeryCommonData.GetDecorateColor ( m_CurRecipeItemData.m_CakeFrostingType ,hair_index,color_index);
+			Color color = bakeryCommonData.GetDecorateColor ( m_CurRecipeItemData.m_CakeFrostingType ,item_index,color_index);
 
 			
 			// GetDecorateColor's r,g,b are used as H,S,L. Its alpha then scales the converted RGB
 			// (0.5 halves each channel) while the converted alpha is kept.
-			Color nc = TallenorColorConvert.Hsl2Rgb (color.r, color.g, color.b);
+			Color mix_color = TallenorColorConvert.Hsl2Rgb (color.r, color.g, color.b);
 
-			float a = nc.a;
-			nc = nc * color.a;
-			nc.a = a;
+			float alpha = mix_color.a;
+			mix_color = mix_color * color.a;
+			mix_color.a = alpha;
 			
 			
 			foreach(  CakePattenItem item in m_PattenItemList ){
-				item.SetMixColor(nc);
+				item.SetMixColor(mix_color);
 			}
 		}
 
