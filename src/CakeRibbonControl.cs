@@ -32,19 +32,19 @@ public class CakeRibbonControl : GameView {
 	/// -1.
 	/// </summary>
 	public int GetTouchLayer(Vector3 pOffset){
-		List<RaycastHit> list = CCCollider.GetHitList (Input.mousePosition + pOffset);
-		int layer1 = GetHitPattenLayer (list);
-		if (layer1 == -1) {
+		List<RaycastHit> hits = CCCollider.GetHitList (Input.mousePosition + pOffset);
+		int pattenLayer = GetHitPattenLayer (hits);
+		if (pattenLayer == -1) {
 			return -1;
 		}
-		int layer2 = GetHitColorLayer (list);
-		if (layer1 == layer2) {
-			return layer1;
+		int colorLayer = GetHitColorLayer (hits);
+		if (pattenLayer == colorLayer) {
+			return pattenLayer;
 		}
 		return -1;
 	}
-	private int GetHitPattenLayer(List<RaycastHit> list ){
-		foreach ( RaycastHit hit in list ){
+	private int GetHitPattenLayer(List<RaycastHit> hits ){
+		foreach ( RaycastHit hit in hits ){
 			foreach ( CakePattenItem item in m_PattenList){
 				if ( item.IsTouch (hit.collider)){
 					return item.m_layer;
@@ -54,8 +54,8 @@ public class CakeRibbonControl : GameView {
 		return -1;
 	}
 
-	private int GetHitColorLayer(List<RaycastHit> list ){
-		foreach ( RaycastHit hit in list ){
+	private int GetHitColorLayer(List<RaycastHit> hits ){
+		foreach ( RaycastHit hit in hits ){
 			foreach ( CakeColorControl item in m_ColorList){
 				if ( item.IsTouch (hit.collider)){
 					return item.LayerNumber;

@@ -11,8 +11,8 @@ public class CakeRibbonTag : MonoBehaviour {
 	void Start () {
 		// The instance name must contain '(' (a clone suffix) and three underscore fields after
 		// the prefix, or Substring or int.Parse throws.
-		string name2 =  name.Substring (0, name.IndexOf('('));
-		string[] contents = name2.Split ('_');
+		string baseName =  name.Substring (0, name.IndexOf('('));
+		string[] contents = baseName.Split ('_');
 		shapeindex = int.Parse (contents[1]);
 		index = int.Parse (contents [2]);
 		layer = int.Parse (contents [3]);
