@@ -14,9 +14,9 @@ namespace Game
 		GameCakeDecorationControl m_CakeControl;
 		public static GameCakeDecoration3DButton CreateButton(Transform parent, CakeItemData _data)
 		{
-			var component = TallenorLoad.Instantiate<GameCakeDecoration3DButton>("cake_category/cakedecoration_button_decoration3d", parent);
-			component.InitInfo(_data);
-			return component;
+			var button = TallenorLoad.Instantiate<GameCakeDecoration3DButton>("cake_category/cakedecoration_button_decoration3d", parent);
+			button.InitInfo(_data);
+			return button;
 		}
 		protected override void Awake ()
 		{
@@ -45,8 +45,8 @@ namespace Game
 			m_MoveObject = TallenorLoad.Instantiate(bakeryCommonData.GetDecorationName(recipeItem.m_CakeFrostingType, m_ItemData.index));
 			m_MoveObject.transform.localScale = Vector3.one * 0.6f;
 			Added = false;
-			var collider = m_MoveObject.GetComponentInChildren<MeshRenderer>();
-			m_Collider = collider.gameObject.AddComponent<CakeDecorationCollider>();
+			var meshRenderer = m_MoveObject.GetComponentInChildren<MeshRenderer>();
+			m_Collider = meshRenderer.gameObject.AddComponent<CakeDecorationCollider>();
 			m_Collider.m_Index = m_ItemData.index;
 			m_Collider.SetMoveTarget(m_MoveObject);
 		}

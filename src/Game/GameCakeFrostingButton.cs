@@ -20,9 +20,9 @@ namespace Game
 		bool isUse;
 		public static GameCakeFrostingButton CreateButton(Transform parent, CakeItemData _data)
 		{
-			var component = TallenorLoad.Instantiate<GameCakeFrostingButton>("cake_category/cakedecoration_button_frosting", parent);
-			component.InitInfo(_data);
-			return component;
+			var button = TallenorLoad.Instantiate<GameCakeFrostingButton>("cake_category/cakedecoration_button_frosting", parent);
+			button.InitInfo(_data);
+			return button;
 		}
 		protected override void Awake ()
 		{
@@ -84,8 +84,8 @@ namespace Game
 				return;
 			}
 			var hit = rayList[0];
-			var component = rayList[0].collider.GetComponent<CakeColorControl>();
-			m_ColorSignal.Dispatch(m_ItemData.index, component.LayerNumber, hit.textureCoord);	
+			var colorControl = rayList[0].collider.GetComponent<CakeColorControl>();
+			m_ColorSignal.Dispatch(m_ItemData.index, colorControl.LayerNumber, hit.textureCoord);	
 			m_ResultChanged = true;
 			if(!m_InDraw)
 			{
