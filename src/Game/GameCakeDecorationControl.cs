@@ -355,16 +355,16 @@ namespace Game
                             float add = pDragGesture.DeltaMove.y * -0.1f;
                             float oldAngle = m_CurCameraAngle;
                             m_CurCameraAngle = Mathf.Clamp(m_CurCameraAngle + add, m_MinCameraAngle, m_MaxCameraAngle);
-                            float curAngle = m_CurCameraAngle - oldAngle;
+                            float deltaAngle = m_CurCameraAngle - oldAngle;
                             // The angle is already at a limit, so there is nothing to rotate.
-                            if (curAngle == 0)
+                            if (deltaAngle == 0)
                             {
                                 break;
                             }
                             // The camera orbits the item around the world left axis, so
                             // m_CurCameraAngle must stay in step with the camera's real tilt. Any
                             // other code that moves the camera has to reset it.
-                            Camera.main.transform.RotateAround(m_RecipeObject.transform.position, Vector3.left, curAngle);
+                            Camera.main.transform.RotateAround(m_RecipeObject.transform.position, Vector3.left, deltaAngle);
                         }
                     }
                     break;
@@ -725,10 +725,10 @@ namespace Game
             // step.
             float oldAngle = m_CurCameraAngle;
             m_CurCameraAngle = m_MaxCameraAngle;
-            float curAngle = m_CurCameraAngle - oldAngle;
-            if (curAngle != 0)
+            float deltaAngle = m_CurCameraAngle - oldAngle;
+            if (deltaAngle != 0)
             {
-                Camera.main.transform.RotateAround(m_CameratRototate.position, Vector3.left, curAngle);
+                Camera.main.transform.RotateAround(m_CameratRototate.position, Vector3.left, deltaAngle);
             }
 
             // A photo topper always takes index 1, the same slot as the permission check in

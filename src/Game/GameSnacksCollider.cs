@@ -281,11 +281,11 @@ namespace Game
         /// Blocks all touch for 0.5 s while the toppings fall into place, so a second pick cannot
         /// start mid-effect. Overlapping calls re-enable touch when the first one ends.
         /// </summary>
-        IEnumerator ShowDrainAni(GameObject obj)
+        IEnumerator ShowDrainAni(GameObject decoration)
         {
             m_CakeControl.EnableTouch = false;
             TallenorMainController.Instance.TouchEnable = false;
-            GameDrainObject[] drainObjs = obj.GetComponentsInChildren<GameDrainObject>();
+            GameDrainObject[] drainObjs = decoration.GetComponentsInChildren<GameDrainObject>();
             for(int i = 0; i < drainObjs.Length; ++i)
             {
                 drainObjs[i].ShowDecoration3d();
