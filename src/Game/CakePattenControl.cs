@@ -166,8 +166,7 @@ namespace Game
 		private bool IsPress = false;
 
 		private void SetDisablState(){
-			Vector3 source_pos = Input.mousePosition ;
-			Vector3 pos = source_pos + screen_offset;
+			Vector3 pos = Input.mousePosition + screen_offset;
 			pos.z = 0.5f;
 			Vector3 wpos = Camera.main.ScreenToWorldPoint (pos);
 			PattenAnimator.transform.position = wpos + m_PattenOffset;
