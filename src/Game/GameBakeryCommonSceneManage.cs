@@ -72,7 +72,7 @@ namespace Game
         [SerializeField]
         private GameExpService expService;
 
-        private int index;
+        private int m_GoldPieceCount;
 
         private bool m_ClickFood;
         [SerializeField]
@@ -537,13 +537,13 @@ namespace Game
             {
                 // Range(0, 8) yields 0 to 7 and selects a random customer appearance. The tutorial
                 // always uses a girl customer.
-                int RandomValue = UnityEngine.Random.Range(0, 8);
+                int pSkinColorIndex = UnityEngine.Random.Range(0, 8);
                 if (CCRandom.Bool || m_FirstEnterScene)
                 {
                     m_CustomerInitPos = GameBakeryCommonData.GirlsCustomInitRequestPos;
                     m_CustomerRequestPos = GameBakeryCommonData.GirlsCustomRequestPos;
                     bakeryCommonData.CurCustomType = CustomType.Custom_Girls;
-                    m_Customer = GlobalData.CreateRandomGirlCustomer("Customer", RandomValue);
+                    m_Customer = GlobalData.CreateRandomGirlCustomer("Customer", pSkinColorIndex);
                     m_Customer.Animation.SetAnimationData(new GameBakeryCustomGirlsAnimationData());
                     m_Customer.Animation.SetAnimatorController("Bakery_Custom_Girls_animator");
                     m_Customer.Animation.SetAutoSwithEnable(false);
@@ -555,7 +555,7 @@ namespace Game
                     m_CustomerInitPos = GameBakeryCommonData.BoyCustomInitRequestPos;
                     m_CustomerRequestPos = GameBakeryCommonData.BoyCustomRequestPos;
                     bakeryCommonData.CurCustomType = CustomType.Custom_Boy;
-                    m_Customer = GlobalData.CreateRandomBoyCustomer("Customer", RandomValue);
+                    m_Customer = GlobalData.CreateRandomBoyCustomer("Customer", pSkinColorIndex);
                     m_Customer.Animation.SetAnimationData(new GameBakeryCustomBoyAnimationData());
                     m_Customer.Animation.SetAnimatorController("Bakery_Custom_Boy_animator");
                     m_Customer.Animation.SetAutoSwithEnable(false);
@@ -1164,16 +1164,16 @@ namespace Game
             	Destroy(collider);
             }
 
-            GameObject obj = TallenorLoad.Instantiate(GetFoodBoxName(), m_Food.transform, TallenorLoad.TransStayOption.Local);
-            obj.transform.localPosition = Vector3.zero;
+            GameObject pFoodBox = TallenorLoad.Instantiate(GetFoodBoxName(), m_Food.transform, TallenorLoad.TransStayOption.Local);
+            pFoodBox.transform.localPosition = Vector3.zero;
 
             switch (m_CurRecipeItemData.m_RecipeType)
             {
                 case RecipeType.RecipeType_Juice:
-                    obj.transform.localScale = Vector3.one * 0.8f;
+                    pFoodBox.transform.localScale = Vector3.one * 0.8f;
                     break;
                 case RecipeType.RecipeType_Cookie:
-                    obj.transform.localEulerAngles = new Vector3(0f, 90f, 0f);
+                    pFoodBox.transform.localEulerAngles = new Vector3(0f, 90f, 0f);
                     break;
             }
 
@@ -1307,7 +1307,7 @@ namespace Game
             // 45 waits 1.5 s.
             yield return new WaitForSeconds(paymentAniData.m_StartPaymentFrame / 30f);
 
-            index = 0;
+            m_GoldPieceCount = 0;
             bool isGoldFinished = false;
             int pTotalGoldValue = GlobalData.MakerFoodCoins;
             // The full amount is written to storage at once. The six-part effect below only
@@ -1328,8 +1328,8 @@ namespace Game
             glodControl.goldAddSignal.Dispatch(6, pTotalGoldValue, 0.4f, (value) =>
             {
                 glodControl.AddGoldForEffect(value);
-                index ++;
-                if(index >= 6)
+                m_GoldPieceCount ++;
+                if(m_GoldPieceCount >= 6)
                 {
                     isGoldFinished = true;
                 }
@@ -1438,7 +1438,7 @@ namespace Game
             yield return new WaitForSeconds(paymentAniData.m_StartPaymentFrame / 30f);
             // The counter is shared with ShowPayment. It is reset so the six callbacks count up
             // again.
-            index = 0;
+            m_GoldPieceCount = 0;
 
             // Add Coin
             int pTotalGoldValue = GlobalData.MakerFoodCoins;
@@ -1450,8 +1450,8 @@ namespace Game
             glodControl.goldAddSignal.Dispatch(6, pTotalGoldValue, 0.4f, (value) =>
             {
                 glodControl.AddGoldForEffect(value);
-                index ++;
-                if(index >= 6)
+                m_GoldPieceCount ++;
+                if(m_GoldPieceCount >= 6)
                 {
                     // Handing over the food starts from the sixth callback, so it runs once after
                     // all pieces arrive.
@@ -1638,7 +1638,7 @@ namespace Game
             switch (pDragGesture.Phase)
             {
                 case ContinuousGesturePhase.Started:
-                    if (TallenorMainController.MainCamera.IsTouchCollider(m_FoodCollider, (Vector3)pDragGesture.Position))
+                    if (TallenorMainController.MainCamera.IsTouchCollider(m_FoodCollider, pDragGesture.Position))
                     {
                         m_InDrag = true;
                         m_FoodStartPos = m_Food.transform.position;
