@@ -96,44 +96,44 @@ public class ContestData
 
 	public string GetNameByRecipeId(Game.RecipeItemID pId){
 		// Ids without a case keep this fallback text.
-		string tRe = "Empty";
+		string tName = "Empty";
 		switch (pId) {
 		case Game.RecipeItemID.BananaChocolateCupCake:
-			tRe = ZenmeNia.GameLocalization.Get ("txt_contest_cupcake");
+			tName = ZenmeNia.GameLocalization.Get ("txt_contest_cupcake");
 			break;
 		case Game.RecipeItemID.StrawberryBirthdayCake:
-			tRe = ZenmeNia.GameLocalization.Get ("txt_contest_valentine");
+			tName = ZenmeNia.GameLocalization.Get ("txt_contest_valentine");
 			break;
 		case Game.RecipeItemID.AppleYogurtSmoothie:
-			tRe = ZenmeNia.GameLocalization.Get ("txt_contest_freshstart");
+			tName = ZenmeNia.GameLocalization.Get ("txt_contest_freshstart");
 			break;
 		case Game.RecipeItemID.ChocolateChipCookie:
-			tRe = ZenmeNia.GameLocalization.Get ("txt_contest_cookie");
+			tName = ZenmeNia.GameLocalization.Get ("txt_contest_cookie");
 			break;
 		case Game.RecipeItemID.PrincessCake:
-			tRe = ZenmeNia.GameLocalization.Get ("txt_contest_princessday");
+			tName = ZenmeNia.GameLocalization.Get ("txt_contest_princessday");
 			break;
 		case Game.RecipeItemID.ChocolateBirthdayCake:
-			tRe = ZenmeNia.GameLocalization.Get ("txt_contest_chocolate");
+			tName = ZenmeNia.GameLocalization.Get ("txt_contest_chocolate");
 			break;
 		case Game.RecipeItemID.FunfettiDonut:
-			tRe = ZenmeNia.GameLocalization.Get ("txt_contest_donut");
+			tName = ZenmeNia.GameLocalization.Get ("txt_contest_donut");
 			break;
 		case Game.RecipeItemID.CheeseWeddingCake:
-			tRe = ZenmeNia.GameLocalization.Get ("txt_contest_forever");
+			tName = ZenmeNia.GameLocalization.Get ("txt_contest_forever");
 			break;
 		case Game.RecipeItemID.StrawberryVanillaCupCake:
-			tRe = ZenmeNia.GameLocalization.Get ("txt_contest_pinkkiss");
+			tName = ZenmeNia.GameLocalization.Get ("txt_contest_pinkkiss");
 			break;
 		case Game.RecipeItemID.MangoBananaSmoothie:
-			tRe = ZenmeNia.GameLocalization.Get ("txt_contest_tropical");
+			tName = ZenmeNia.GameLocalization.Get ("txt_contest_tropical");
 			break;
 		case Game.RecipeItemID.RainbowDonut:
-			tRe = ZenmeNia.GameLocalization.Get ("txt_contest_rainbow");
+			tName = ZenmeNia.GameLocalization.Get ("txt_contest_rainbow");
 			break;
 
 		}
-		return tRe;
+		return tName;
 	}
 }
 

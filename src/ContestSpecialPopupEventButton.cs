@@ -407,8 +407,8 @@ public class ContestSpecialPopupEventButton : TallenorUINormalButton
 
     void ReportImpressionFlurry(bool pEnable)
     {
-        string _mark = pEnable ? "_unlocked" : "_locked";
-        TallenorFlurry.LogEvent("Contest_Event_Impressions", "Event", btnData.recipeItemID.ToString() + _mark);
+        string pSuffix = pEnable ? "_unlocked" : "_locked";
+        TallenorFlurry.LogEvent("Contest_Event_Impressions", "Event", btnData.recipeItemID.ToString() + pSuffix);
     }
     #endregion
 }
