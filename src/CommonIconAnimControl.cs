@@ -62,7 +62,7 @@ public class CommonIconAnimControl : MonoBehaviour
         int pGetValue = totalValue;
         // Each coin gets the integer share and the last one takes the remainder, so values always
         // sum to totalValue; 100 over 3 gives 33, 33, 34.
-        int temp = totalValue / iconCount;
+        int pShareValue = totalValue / iconCount;
         for (int i = 0; i < iconCount; i++)
         {
             GameObject pIcon = Resources.Load<GameObject>(iconPrefab);
@@ -81,9 +81,9 @@ public class CommonIconAnimControl : MonoBehaviour
             // Coins stay untouchable until their sideways move ends, so a touch cannot start a fly
             // mid-fall.
             pIconEvent.SetTouchDisable();
-            pIconEvent.iconValue = (i == iconCount - 1) ? pGetValue : temp;
+            pIconEvent.iconValue = (i == iconCount - 1) ? pGetValue : pShareValue;
             iconUisList.Add(pIconEvent);
-            pGetValue -= temp;
+            pGetValue -= pShareValue;
         }
 
         StartCoroutine(StartFallIcons());

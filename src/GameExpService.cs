@@ -112,8 +112,7 @@ public class GameExpService : GameView
 	protected void CreatDropStar (int starValue)
 	{
 		Vector3 screenPos = new Vector3 (UnityEngine.Random.Range (-200f, 200f), -5, 0);
-		float f = UnityEngine.Random.Range (-20.0f, 20.0f);
-		screenPos += new Vector3 (f, 0, 0);
+		screenPos += new Vector3 (UnityEngine.Random.Range (-20.0f, 20.0f), 0, 0);
 		GameObject pObj = ZenmeNia.TallenorLoad.Instantiate ("Star_AddStar", fallIconsParent, TallenorLoad.TransStayOption.Non);
 		pObj.SetActive (true);
 		pObj.transform.localScale = Vector3.one;
@@ -135,7 +134,7 @@ public class GameExpService : GameView
 	{
 		// totalExp of zero gives a non-finite fill amount; the text clamps the shown value to the
 		// total but the fill is not clamped.
-		fillImage.fillAmount = (float)(curExp) / (float)(totalExp);
+		fillImage.fillAmount = (float)curExp / totalExp;
 
 		if (expText != null) {
 			expText.text = string.Format ("{0}/{1}", Mathf.Min (curExp, totalExp), totalExp);

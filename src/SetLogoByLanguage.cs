@@ -24,8 +24,8 @@ public class SetLogoByLanguage : MonoBehaviour {
         {
             if(!string.IsNullOrEmpty(value)&&GetComponent<Image>()!=null&&GetComponent<Image>().material!=null)
             {
-                Material materials = GetComponent<Image>().material;
-                materials.mainTexture = Resources.Load<Texture>(value);
+                Material material = GetComponent<Image>().material;
+                material.mainTexture = Resources.Load<Texture>(value);
             }
         }
     }
@@ -53,10 +53,10 @@ public class SetLogoByLanguage : MonoBehaviour {
         // also empty, no texture is loaded.
         if(string.IsNullOrEmpty(key))
         {
-            Text component = base.GetComponent<Text>();
-            if (component != null)
+            Text label = base.GetComponent<Text>();
+            if (label != null)
             {
-                key = component.text;
+                key = label.text;
             }
         }
         if (!string.IsNullOrEmpty(key))
