@@ -405,7 +405,7 @@ public class GameTasksManager : GameView
     /// </summary>
     void SetDataByDifficulty(GameTaskData pData)
     {
-        var pLevel = BakeryStore.None;
+        var pStore = BakeryStore.None;
         int pTempLevel = 1;
         //业务处理
         if (UnityEngine.Random.value > 0.3f)
@@ -422,9 +422,9 @@ public class GameTasksManager : GameView
             // range is empty and Random.Range returns 1.
             pTempLevel = Mathf.Clamp(UnityEngine.Random.Range(1, recordStateModel.curUserLevel - 2), 1, 13);
         }
-        pLevel = (BakeryStore)pTempLevel;
+        pStore = (BakeryStore)pTempLevel;
 
-        pData.bakeryStore = pLevel;
+        pData.bakeryStore = pStore;
         // At guide step 5 the order is fixed to a free smoothie at shop_2 so the tutorial is
         // predictable.
         if (recordStateModel.guideIndex == 5)

@@ -848,9 +848,7 @@ namespace Game
 
         public CCAnimationData GetPlayerDilogAni()
         {
-            int index = 0;
-            index = Random.Range(0, m_PlayerDilogAnis.Count);
-            return m_PlayerDilogAnis[index];
+            return m_PlayerDilogAnis[Random.Range(0, m_PlayerDilogAnis.Count)];
         }
 
         /// <summary>

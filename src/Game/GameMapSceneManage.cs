@@ -97,7 +97,7 @@ namespace Game
 		protected override void OnPopupClose(string key)
 		{
 			switch (key) {
-			case "Tasks_popup":
+			case GameMapData.taskPopup:
 				if (recordStateModel.guideIndex == 5 && TallenorMainController.sceneSwitchControl == null) {
 					StartCoroutine (StartStorySix ());
 				}
@@ -111,13 +111,13 @@ namespace Game
 					StartCoroutine (CheckLockedBuildings ());
 				}
 				break;
-			case "MapBuildingLockPopup":
+			case GameMapData.buildingLockPopup:
 				if (mapData.hasNewBuilding) {
 					mapData.hasNewBuilding = false;
 					StartCoroutine (ShowUnlockBuildingEffect ());
 				}
 				break;
-			case "MapBuildingDetailPanel":
+			case GameMapData.buildingDetailPanel:
 				expTipParticle.Stop ();
 				handTip.SetActive (false);
 				break;
@@ -355,10 +355,10 @@ namespace Game
 		private void OnCreateMapPopupEvent(string pPopup)
 		{
 			switch (pPopup) {
-			case "Tasks_popup":
+			case GameMapData.taskPopup:
 				ShowTaskPopup ();
 				break;
-			case "MapBuildingLockPopup":
+			case GameMapData.buildingLockPopup:
 				ShowBuildingLockPopup ();
 				break;
 			}
@@ -372,8 +372,8 @@ namespace Game
 				// then removed so each shop is logged once per visit.
 				if (Mathf.Abs(pPos.x) < 350f) {
 					string pState = mapData.isBuildingLockedByStore (allBuildingsList [i].bakeryStore) ? "locked" : "unlocked";
-					string pView = string.Format ("Shop_Impression_{0}_{1}", allBuildingsList [i].bakeryStore, pState);
-					TallenorFlurry.LogEvent (pView);
+					string pEventName = string.Format ("Shop_Impression_{0}_{1}", allBuildingsList [i].bakeryStore, pState);
+					TallenorFlurry.LogEvent (pEventName);
 
 					allBuildingsList.RemoveAt (i);
 					// Steps the index back because RemoveAt shifted the next entry into slot i.
