@@ -72,16 +72,16 @@ public class GoldAddStarControl : GameView
         TallenorMainController.FingerControl.ForceEnable = false;
     }
 
-    void CreateStar(int startCount, int targetScore, float time, Action<int> onAddScore)
+    void CreateStar(int starCount, int targetScore, float time, Action<int> onAddScore)
     {
         // A request arriving while stars are still playing is dropped entirely, including its
         // callback.
         if (IsPlayStar)
             return;
         m_Time = time;
-        m_StarCount = startCount;
+        m_StarCount = starCount;
         AddScore = onAddScore;
-        StartCoroutine(StartPlayStar(startCount, targetScore));
+        StartCoroutine(StartPlayStar(starCount, targetScore));
     }
 
     /// <summary>
@@ -90,8 +90,6 @@ public class GoldAddStarControl : GameView
     /// </summary>
     int GetRandomIndex()
     {
-        int index = 0;
-
         List<int> canUseList = new List<int> { 0, 1, 2, 3, 4 };
 
         foreach (GameMoveStar star in mListStars)
@@ -107,9 +105,7 @@ public class GoldAddStarControl : GameView
             return CCRandom.Range(0, 5);
         }
 
-        index = canUseList[UnityEngine.Random.Range(0, tListCount)];
-
-        return index;
+        return canUseList[UnityEngine.Random.Range(0, tListCount)];
     }
 
     IEnumerator StartPlayStar(int starCount, int targetScore)
@@ -175,9 +171,9 @@ public class GoldAddStarControl : GameView
             case ContinuousGesturePhase.Started:
             case ContinuousGesturePhase.Updated:
             List<GameMoveStar> gameMoveStars = CCCollider.GetComponents<GameMoveStar>(renderCamera, Input.mousePosition);
-            foreach (GameMoveStar p in gameMoveStars)
+            foreach (GameMoveStar pStar in gameMoveStars)
             {
-                p.MoveToEnd();
+                pStar.MoveToEnd();
             }
             break;
             case ContinuousGesturePhase.Ended:

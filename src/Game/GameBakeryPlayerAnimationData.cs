@@ -15,12 +15,10 @@ namespace Game
 			if(m_RandomCount <= 0)
 			{
 				m_RandomCount = Random.Range(4,7);
-				int tIndex = GetRandomIndex();
-				return m_PoseData[tIndex];
+				return m_PoseData[GetRandomIndex()];
 			}
 			m_RandomCount --;
-			int index = Random.Range(0, m_basicData.Count);
-			return m_basicData[index];
+			return m_basicData[Random.Range(0, m_basicData.Count)];
 		}
 	}
 
@@ -45,12 +43,10 @@ namespace Game
 			if(m_RandomCount <= 0)
 			{
 				m_RandomCount = Random.Range(4,7);
-				int tIndex = GetRandomIndex();
-				return m_PoseData[tIndex];
+				return m_PoseData[GetRandomIndex()];
 			}
 			m_RandomCount --;
-			int index = Random.Range(0, m_basicData.Count);
-			return m_basicData[index];
+			return m_basicData[Random.Range(0, m_basicData.Count)];
 		}
 	}
 
@@ -74,12 +70,10 @@ namespace Game
 		{
 			if (m_RandomCount <= 0) {
 				m_RandomCount = Random.Range (4, 7);
-				int tIndex = GetRandomIndex ();
-				return m_PoseData [tIndex];
+				return m_PoseData [GetRandomIndex ()];
 			}
 			m_RandomCount--;
-			int index = Random.Range (0, m_basicData.Count);
-			return m_basicData [index];
+			return m_basicData [Random.Range (0, m_basicData.Count)];
 		}
 	}
 }
