@@ -66,7 +66,7 @@ public class CommonIconAnimControl : MonoBehaviour
         for (int i = 0; i < iconCount; i++)
         {
             GameObject pIcon = Resources.Load<GameObject>(iconPrefab);
-            pIcon = Instantiate(pIcon) as GameObject;
+            pIcon = Instantiate(pIcon);
             pIcon.transform.SetParent(transform);
             pIcon.transform.localEulerAngles = Vector3.zero;
             pIcon.transform.localScale = iconScale;

@@ -68,7 +68,7 @@ public class ContestResultPopup : TallenorGenericPopupBase {
 		glodControl.transform.localScale = Vector3.zero;
 		expService.transform.localScale = Vector3.zero;
 
-		GameRecipeItemData m_CurRecipeItem = globalData.GetRecipeItemData (globalData.m_CurRecipeItemID);
+		GameRecipeItemData pRecipeItem = globalData.GetRecipeItemData (globalData.m_CurRecipeItemID);
 		titleText.text = contestData.GetNameByRecipeId(globalData.m_CurRecipeItemID);
 
 		lightUis.SetActive (false);

@@ -147,7 +147,7 @@ public class ContestSceneManager : GameGenericSceneBase
         switch (key)
         {
 
-            case "ContestSpecialPopup":
+            case ContestData.specialPopupName:
 
                 break;
 
@@ -211,7 +211,7 @@ public class ContestSceneManager : GameGenericSceneBase
         mainCamera.transform.localPosition = new Vector3(0, 1.7f, 7.35f);
         mainCamera.transform.localEulerAngles = new Vector3(20, 180, 0);
 
-        TallenorMainController.ShowPopup("ContestSpecialPopup", IModalMaskType.NonMasked, TallenorAudioID.None);
+        TallenorMainController.ShowPopup(ContestData.specialPopupName, IModalMaskType.NonMasked, TallenorAudioID.None);
         yield return new WaitForSeconds(0.4f);
 
         curEventSysterm.enabled = true;

@@ -21,7 +21,7 @@ public class MapCarsManager : MonoBehaviour {
 		float pSpeed = Random.Range (250, 350);
 
 		for ( int i = 0; i < 7; ++i) {
-			GameObject pInstantCar = Object.Instantiate (allCarPrefabs[Random.Range(0, allCarPrefabs.Length)]) as GameObject;
+			GameObject pInstantCar = Object.Instantiate (allCarPrefabs[Random.Range(0, allCarPrefabs.Length)]);
 			pInstantCar.transform.SetParent (carUpParent);
 			// Each car is placed 1000–1380 units to the right of the previous one. Seven cars
 			// starting near -4350 end around +3000 to +5300, and Update wraps any that start past
@@ -37,7 +37,7 @@ public class MapCarsManager : MonoBehaviour {
 		startPos = new Vector3 (Random.Range (-4400, -4300), 0, 0);
 		pSpeed = Random.Range (250, 350);
 		for ( int i = 0; i < 6; ++i) {
-			GameObject pInstantCar = Object.Instantiate (allCarPrefabs[Random.Range(0, allCarPrefabs.Length)]) as GameObject;
+			GameObject pInstantCar = Object.Instantiate (allCarPrefabs[Random.Range(0, allCarPrefabs.Length)]);
 			pInstantCar.transform.SetParent (carDownParent);
 			pInstantCar.transform.localPosition = startPos + Vector3.right * Random.Range (1000f, 1600f);
 			pInstantCar.transform.localScale = new Vector3 (-pDir, 1, 1) * 0.7f;
