@@ -17,32 +17,6 @@ namespace Game
 		Portuguese
 	}
 
-}
-
-namespace ZenmeNia
-{
-	public enum TallenorRoleBoneID
-	{
-		None,
-		Root,
-		Head,
-		Body
-	}
-
-	public enum TallenorRoleRendererID
-	{
-		None,
-		Head,
-		Body,
-		Eyelash,
-		EyeBall,
-		EyeBrow
-	}
-
-}
-
-namespace Game
-{
 	public enum TallenorSceneID
 	{
 		None,
