@@ -3,7 +3,7 @@ using UnityEngine;
 namespace ZenmeNia
 {
 	/// <summary>
-	/// Takes Game.TallenorAudioID, whose values differ from the Fake enum of the same name.
+	/// Takes Game.TallenorAudioID, the game's own list of sound ids.
 	/// </summary>
 	public interface ITallenorAudioData
 	{
