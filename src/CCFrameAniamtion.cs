@@ -31,7 +31,7 @@ public class CCFrameAniamtion : MonoBehaviour
 			Debug.LogError (this.name + " doesn't containt [CCFrameAniamtion]");
 			return;
 		}
-		var nextClip = this.m_Animation.GetClipCount ();
+		var clipCount = this.m_Animation.GetClipCount ();
 		if (string.IsNullOrEmpty (animation_name))
 			this.m_Clip = this.m_Animation.clip; 
 		else
@@ -48,7 +48,7 @@ public class CCFrameAniamtion : MonoBehaviour
 		// zero here.
 		if (this.m_Frame > this.m_MaxFrame)
 			this.m_Frame = this.m_Frame % this.m_MaxFrame;
-		float time = (float)this.m_Frame / (float)this.m_MaxFrame * this.m_Anilength;
+		float time = (float)this.m_Frame / this.m_MaxFrame * this.m_Anilength;
 		this.m_Clip.SampleAnimation (this.m_Animation.gameObject, time);
 		this.m_Frame++;
 		// onFinished fires on every call after the last frame, not once.
@@ -64,11 +64,11 @@ public class CCFrameAniamtion : MonoBehaviour
 	{
 		if (this.m_MaxFrame == 0)
 			return 0f;
-		return (float)this.m_Frame / (float)this.m_MaxFrame;
+		return (float)this.m_Frame / this.m_MaxFrame;
 	}
 
 	public float GetTime()
 	{
-		return (float)this.m_Frame / (float)this.m_MaxFrame * this.m_Anilength;
+		return (float)this.m_Frame / this.m_MaxFrame * this.m_Anilength;
 	}
 }
