@@ -110,8 +110,7 @@ namespace Game
             }
 
             // ToString, not ToJson, so a string value comes back without JSON quotes.
-            string str = JsData[key].ToString();
-            return str;
+            return JsData[key].ToString();
         }
 
         public bool HasKey(string key)
