@@ -94,7 +94,7 @@ namespace Game
             TallenorFlurry.TimeEnd(eventKey);
         }
 
-        public void SceneEntryEvent(string pPopupName, bool pLocked = false)
+        public void SceneEntryEvent(string pSceneName, bool pLocked = false)
         {
             Dictionary<string, object> eventData = new Dictionary<string, object>();
             eventData.Add("Game_Duration", GlobalRecordModel.GameDuration); ;
@@ -108,7 +108,7 @@ namespace Game
             eventData.Add("Coins_Ballance", GetCoinBalanceValue);
             eventData.Add("XP_Balance", GetExpBalanceValue);
             string lockStatus = pLocked ? "_entry_locked" : "_entry_unlocked";
-            string eventKey = pPopupName + lockStatus;
+            string eventKey = pSceneName + lockStatus;
             TallenorFlurry.LogEvent(eventKey, eventData);
         }
         #endregion
@@ -118,13 +118,13 @@ namespace Game
         /// SetSceneEntryType runs first, so a special entry source set earlier is used for this one
         /// event and then cleared.
         /// </summary>
-        public void SendSceneEntry(string pPopupName, bool pLocked = false)
+        public void SendSceneEntry(string pSceneName, bool pLocked = false)
         {
             SetSceneEntryType();
 
             string lockStatus = pLocked ? "_locked" : "_unlocked";
 
-            string sceneFlurryName = pPopupName + lockStatus;
+            string sceneFlurryName = pSceneName + lockStatus;
 
             Dictionary<string, object> log = new Dictionary<string, object>();
             switch (m_CurSceneEntryFrom)
@@ -165,11 +165,11 @@ namespace Game
         /// <summary>
         /// Builds the same payload as SendSceneEntry but never changes FunnelSceneCount.
         /// </summary>
-        public void SendAppCloseEvent(string pPopupName, bool pLocked = false)
+        public void SendAppCloseEvent(string pSceneName, bool pLocked = false)
         {
             SetSceneEntryType();
             string lockStatus = pLocked ? "_locked" : "_unlocked";
-            string sceneFlurryName = pPopupName + lockStatus;
+            string sceneFlurryName = pSceneName + lockStatus;
 
             Dictionary<string, object> log = new Dictionary<string, object>();
             switch (m_CurSceneEntryFrom)
