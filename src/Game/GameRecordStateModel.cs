@@ -325,12 +325,12 @@ namespace Game
 
         public void SetRoleSkinColor(Transform pRole, int pIndex)
         {
-            string[] str = new string[] { "girl_body", "girl_head", "boy_body", "boy_head" };
+            string[] partNames = new string[] { "girl_body", "girl_head", "boy_body", "boy_head" };
 
-            for (int i = 0; i < str.Length; i++)
+            for (int i = 0; i < partNames.Length; i++)
             {
                 // The first child of pRole must exist; named parts it lacks are skipped.
-                Transform child = pRole.GetChild(0).FindChild(str[i]);
+                Transform child = pRole.GetChild(0).FindChild(partNames[i]);
 
                 if (child != null)
                 {
