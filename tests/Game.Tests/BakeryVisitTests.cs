@@ -12,7 +12,7 @@ using ZenmeNia;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 10: the bakery visit from EnterScene (order, production, decoration, payment, hand-over; task and contest runs), its coins, coin-star payout, experience and reward burst.</summary>
+    /// <summary>The bakery visit from EnterScene (order, production, decoration, payment, hand-over; task and contest runs), its coins, coin-star payout, experience and reward burst.</summary>
     public class BakeryVisitTests : IDisposable
     {
         readonly StringWriter log = new StringWriter();

@@ -11,7 +11,7 @@ using ZenmeNia;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 12: the contest (choosing a challenge, the voting rounds, the result).</summary>
+    /// <summary>The contest (choosing a challenge, the voting rounds, the result).</summary>
     public class ContestTests : IDisposable
     {
         readonly StringWriter log = new StringWriter();

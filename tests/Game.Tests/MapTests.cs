@@ -10,7 +10,7 @@ using ZenmeNia;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 11: the map (start/MapScene.cs, entered as the game enters it), its guide, shops, recipes, story invites, customer orders and cars.</summary>
+    /// <summary>The map (start/MapScene.cs, entered as the game enters it), its guide, shops, recipes, story invites, customer orders and cars.</summary>
     public class MapTests
     {
         static GameMapSceneManage Map { get { return Object.FindObjectOfType<GameMapSceneManage>(); } }

@@ -10,7 +10,7 @@ using ZenmeNia;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 13: the stores, the age gate and the debug tools.</summary>
+    /// <summary>The stores, the age gate and the debug tools.</summary>
     public class StoresTests : IDisposable
     {
         readonly StringWriter log = new StringWriter();
