@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 using ZenmeNia;
-using static Game.Tests.StepsOneTests;
+using static Game.Tests.ProductionStepsTests;
 using static Game.Tests.BakeryVisitTests;
 
 namespace Game.Tests
@@ -50,7 +50,7 @@ namespace Game.Tests
             var global = TallenorRoot.GetInstance<GameGlobalData>();
             var steps = global.GetRecipeItemData(global.m_CurRecipeItemID).m_CakeSteps;
             foreach (CakeStep step in steps.Skip(1).TakeWhile(s => s != CakeStep.CakeDesign)) PlayStep(step);
-            Assert.Equal(CakeStep.CakeDesign, Sc.m_CurStep);
+            Assert.Equal(CakeStep.CakeDesign, StepControl.m_CurStep);
             Assert.True(Player.StepUntil(() => Live<GameCakeDecorationUIControl>() != null && Live<GameCakeDecorationUIControl>().gameObject.activeInHierarchy, 600));
             Player.StepSeconds(2f);
 

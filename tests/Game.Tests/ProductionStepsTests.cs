@@ -12,8 +12,8 @@ using Pointer = UnityEngine.StandIn.Pointer;
 
 namespace Game.Tests
 {
-    /// <summary>Production steps I: each step started by the bakery's step chain, played by mouse, on the start's kits.</summary>
-    public class StepsOneTests : IDisposable
+    /// <summary>Production steps: each step started by the bakery's step chain, played by mouse, on the start's kits.</summary>
+    public class ProductionStepsTests : IDisposable
     {
         readonly List<CakeStep> done = new List<CakeStep>();
 
@@ -24,10 +24,10 @@ namespace Game.Tests
         static GameGlobalData Global { get { return TallenorRoot.GetInstance<GameGlobalData>(); } }
 
         /// <summary>The bakery's step control.</summary>
-        internal static GameCakeStepControl Sc { get { return Live<GameCakeStepControl>(); } }
+        internal static GameCakeStepControl StepControl { get { return Live<GameCakeStepControl>(); } }
 
         /// <summary>Scene 1 with the start's scenes, past the first visit's guide.</summary>
-        public StepsOneTests()
+        public ProductionStepsTests()
         {
             GameWorld.BootMain(true);
             TallenorRoot.GetInstance<GameRecordStateModel>().guideIndex = 1;
@@ -50,18 +50,18 @@ namespace Game.Tests
         {
             Player.StepSeconds(4f);
             Pointer.Click(GameObject.Find("CustomBubble"));
-            Assert.True(Player.StepUntil(() => Sc.m_CurStep != CakeStep.None, 300));
+            Assert.True(Player.StepUntil(() => StepControl.m_CurStep != CakeStep.None, 300));
         }
 
         /// <summary>Waits until the chain starts the step, then a frame.</summary>
         internal static void Begin(CakeStep step)
         {
-            Assert.True(Player.StepUntil(() => Sc.m_CurStep == step, 600));
+            Assert.True(Player.StepUntil(() => StepControl.m_CurStep == step, 600));
             Player.Step(1);
         }
 
         /// <summary>Steps until the chain has gone past the step.</summary>
-        internal static void Ended(CakeStep step) { Assert.True(Player.StepUntil(() => Sc.m_CurStep != step, 600)); }
+        internal static void Ended(CakeStep step) { Assert.True(Player.StepUntil(() => StepControl.m_CurStep != step, 600)); }
 
         internal static Vector2 Screen(Component c) { return Camera.main.WorldToScreenPoint(c.transform.position); }
 
@@ -241,7 +241,7 @@ namespace Game.Tests
             Assert.Equal(new[] { CakeStep.Milk }, done);
             Assert.Equal(Vector3.zero, cup.localPosition);
             Assert.False(cup.GetComponentInChildren<Collider>(true).gameObject.activeSelf);
-            Assert.Same(Sc.PlantControl.RotateRoot, Live<GameCakeDragPourControl>().transform.parent);
+            Assert.Same(StepControl.PlantControl.RotateRoot, Live<GameCakeDragPourControl>().transform.parent);
         }
 
         [Fact]
@@ -401,7 +401,7 @@ namespace Game.Tests
             Flick(Screen(Get<Animation>(cup, "m_DragAnimation")), new Vector2(250, -75));
             Player.StepSeconds(2.5f);
             Assert.Equal(steps, done);
-            Assert.Same(Sc.GetFlourTexture(5), Get<MeshRenderer>(cup, "m_FlourRender").material.mainTexture);
+            Assert.Same(StepControl.GetFlourTexture(5), Get<MeshRenderer>(cup, "m_FlourRender").material.mainTexture);
             Player.StepSeconds(0.6f);
             Assert.Null(Live<CakeFlourcupPourControl>());
         }
@@ -464,7 +464,7 @@ namespace Game.Tests
                 var batter = Get<Renderer>(Live<GameCakeBakingItem>(), "m_Render");
                 Assert.Equal("00:00", Get<Text>(oven, "m_TimeText").text);
                 Assert.Equal(1f, batter.transform.localScale.y);
-                Assert.Same(Sc.TextureControl.GetBakingTexture(), batter.material.mainTexture);
+                Assert.Same(StepControl.TextureControl.GetBakingTexture(), batter.material.mainTexture);
             });
             Assert.Equal(new[] { CakeStep.Baking }, done);
             Player.StepSeconds(3f);

@@ -7,8 +7,8 @@ using ZenmeNia;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 20: lock labels, achievement coins on the counter, the shop-count achievement, session figures, the text table and the photo camera, through the start's scenes.</summary>
-    public class SmallGapsTests
+    /// <summary>Lock labels, achievement coins on the counter, the shop-count achievement, session figures, the text table and the photo camera, through the start's scenes.</summary>
+    public class LabelsAchievementsAndCameraTests
     {
         static GameRecordStateModel Record { get { return TallenorRoot.GetInstance<GameRecordStateModel>(); } }
         static GameMapSceneManage Map { get { return Object.FindObjectOfType<GameMapSceneManage>(); } }
