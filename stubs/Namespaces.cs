@@ -1,8 +1,8 @@
 // Stand-in for the plug-in namespaces that the game's files import but take nothing from
 // (dependency injection and tween libraries, the studio's camera module, an audio plug-in, the
-// PlayMaker state machines, the publisher's ads plug-in, the I2 localization plug-in). Each
-// (dependency injection and tween libraries, the studio's camera module, an audio plug-in, a shared module). Each
-// holds one internal marker, since a namespace with no type does not exist for the compiler.
+// PlayMaker state machines, the publisher's ads plug-ins, the I2 localization plug-in, DragonBones,
+// a shared module). Each holds one internal marker, since a namespace with no type does not exist
+// for the compiler.
 namespace Adic { internal static class NamespaceMarker { } }
 namespace Zenject { internal static class NamespaceMarker { } }
 namespace DG.Tweening { internal static class NamespaceMarker { } }
