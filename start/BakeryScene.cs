@@ -47,29 +47,29 @@ public static partial class Scenes
         SnackScene(root, steps);
         GameCakeDecorationControl decoration = DecorationStage(root, canvasGo, out GameCakeDecorationUIControl decorationUI);
 
-        var sm = Child(root, "GameBakeryCommonSceneManage").AddComponent<GameBakeryCommonSceneManage>();
-        Player.SetField(steps, "bakeryCommonSceneManage", sm);
-        Player.SetField(sm, "m_SceneParent", Child(root, "SceneParent").transform);
-        Player.SetField(sm, "m_BackBtnObj", back.gameObject.AddComponent<Image>());
-        Player.SetField(sm, "m_FontBtnSpr", Sprite.Create(null, new Rect(0f, 0f, 80f, 80f), Vector2.zero));
-        Player.SetField(sm, "m_CameraTransition", root.AddComponent<CameraTransition>());
-        Player.SetField(sm, "m_EffectType", CameraTransitionEffects.Fold);
-        Player.SetField(sm, "m_CameraSwitchTime", 0.5f);
-        Player.SetField(sm, "m_SwitchCamera", switchCamera.GetComponent<Camera>());
-        Player.SetField(sm, "m_CurRequestTaskView", RequestView(canvasGo));
-        Player.SetField(sm, "m_BubbleTipObj", Child(uiPanel, "BubbleTip"));
-        Player.SetField(sm, "m_CustomerBubbleView", CustomerBubble(canvasGo));
-        Player.SetField(sm, "uiParentPanel", uiPanel);
-        Player.SetField(sm, "cakeStepControl", steps);
-        Player.SetField(sm, "m_ProductionFinishEffect", Child(root, "ProductionFinishEffect").AddComponent<ParticleSystem>());
-        Player.SetField(sm, "cakeDecorationUIControl", decorationUI);
-        Player.SetField(sm, "cakeDecorationControl", decoration);
-        Player.SetField(sm, "m_SceneCameraParent", Child(root, "SceneCameraParent").transform);
-        Player.SetField(sm, "m_ParticleSystem", Child(root, "Particle").AddComponent<ParticleSystem>());
-        Player.SetField(sm, "glodControl", CoinCounter(canvasGo));
-        Player.SetField(sm, "expService", ExpCounter(canvasGo));
-        Player.SetField(sm, "m_RoleCamera", roleCamera);
-        Player.SetField(sm, "m_FinisheSceneBtn", UIButton(canvasGo, "EndScene").gameObject);
+        var manager = Child(root, "GameBakeryCommonSceneManage").AddComponent<GameBakeryCommonSceneManage>();
+        Player.SetField(steps, "bakeryCommonSceneManage", manager);
+        Player.SetField(manager, "m_SceneParent", Child(root, "SceneParent").transform);
+        Player.SetField(manager, "m_BackBtnObj", back.gameObject.AddComponent<Image>());
+        Player.SetField(manager, "m_FontBtnSpr", Sprite.Create(null, new Rect(0f, 0f, 80f, 80f), Vector2.zero));
+        Player.SetField(manager, "m_CameraTransition", root.AddComponent<CameraTransition>());
+        Player.SetField(manager, "m_EffectType", CameraTransitionEffects.Fold);
+        Player.SetField(manager, "m_CameraSwitchTime", 0.5f);
+        Player.SetField(manager, "m_SwitchCamera", switchCamera.GetComponent<Camera>());
+        Player.SetField(manager, "m_CurRequestTaskView", RequestView(canvasGo));
+        Player.SetField(manager, "m_BubbleTipObj", Child(uiPanel, "BubbleTip"));
+        Player.SetField(manager, "m_CustomerBubbleView", CustomerBubble(canvasGo));
+        Player.SetField(manager, "uiParentPanel", uiPanel);
+        Player.SetField(manager, "cakeStepControl", steps);
+        Player.SetField(manager, "m_ProductionFinishEffect", Child(root, "ProductionFinishEffect").AddComponent<ParticleSystem>());
+        Player.SetField(manager, "cakeDecorationUIControl", decorationUI);
+        Player.SetField(manager, "cakeDecorationControl", decoration);
+        Player.SetField(manager, "m_SceneCameraParent", Child(root, "SceneCameraParent").transform);
+        Player.SetField(manager, "m_ParticleSystem", Child(root, "Particle").AddComponent<ParticleSystem>());
+        Player.SetField(manager, "glodControl", CoinCounter(canvasGo));
+        Player.SetField(manager, "expService", ExpCounter(canvasGo));
+        Player.SetField(manager, "m_RoleCamera", roleCamera);
+        Player.SetField(manager, "m_FinisheSceneBtn", UIButton(canvasGo, "EndScene").gameObject);
 
         GameObject verdict = Child(canvasGo, "BkuangBubble");
         var verdictView = verdict.AddComponent<GameCustomerBkuangBubbleView>();
@@ -77,7 +77,7 @@ public static partial class Scenes
         Player.SetField(verdictView, "m_Happy", Child(verdict, "Happy"));
         Player.SetField(verdictView, "m_Sad", Child(verdict, "Sad"));
         root.SetActive(true);
-        return sm;
+        return manager;
     }
 
     /// <summary>The coin counter, with the coin-star spawner on the same object.</summary>

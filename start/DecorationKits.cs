@@ -188,10 +188,10 @@ public static partial class Scenes
     /// price's coin the place the bought coins fly to.</summary>
     static void ItemButton<T>(string path) where T : GameCakeItemButton
     {
-        GameObject p = ResourceStore.NewPrefab(path);
-        p.AddComponent<RectTransform>();
-        Image icon = Child(p, "Icon").AddComponent<Image>();
-        GameObject state = Child(p, "State");
+        GameObject prefab = ResourceStore.NewPrefab(path);
+        prefab.AddComponent<RectTransform>();
+        Image icon = Child(prefab, "Icon").AddComponent<Image>();
+        GameObject state = Child(prefab, "State");
         GameObject count = Child(state, "Count");
         GameObject price = Child(state, "Price");
         Child(price, "Text").AddComponent<Text>();
@@ -202,13 +202,13 @@ public static partial class Scenes
         Player.SetField(status, "m_LockLabel", Child(state, "Lock"));
         Player.SetField(status, "m_GetFreeLabel", Child(state, "Free"));
         Player.SetField(status, "m_GoldTrans", Child(price, "Coin").transform);
-        var button = p.AddComponent<T>();
+        var button = prefab.AddComponent<T>();
         Player.SetField(button, "m_Icon", icon);
-        Player.SetField(button, "m_SelectObj", Child(p, "Select"));
+        Player.SetField(button, "m_SelectObj", Child(prefab, "Select"));
         Player.SetField(button, "m_StateControl", status);
         if (button is GameCakeFrostingButton)
         {
-            Player.SetField(button, "m_HandTran", Child(p, "Hand").transform);
+            Player.SetField(button, "m_HandTran", Child(prefab, "Hand").transform);
             Player.SetField(button, "m_DrawTran", Child(icon.gameObject, "Draw").transform);
         }
     }

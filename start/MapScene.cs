@@ -38,7 +38,7 @@ public static partial class Scenes
         ScrollRect scrollRect = scroll.AddComponent<ScrollRect>();
         scrollRect.vertical = false;
         GameObject buildings = Child(scroll, "MapBuildings");
-        scrollRect.content = (RectTransform)buildings.AddComponent<RectTransform>().transform;
+        scrollRect.content = buildings.AddComponent<RectTransform>();
         GameObject tempPos = Child(scroll, "TempPos");
         tempPos.transform.localPosition = new Vector3(-1400f, 0f, 0f);
         GameEnterSceneButton[] shops = new GameEnterSceneButton[13];

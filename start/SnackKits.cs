@@ -99,10 +99,10 @@ public static partial class Scenes
     }
 
     /// <summary>A box mesh of the half size, so a fruit can be cut through.</summary>
-    static Mesh FruitMesh(Vector3 h)
+    static Mesh FruitMesh(Vector3 half)
     {
         var m = new Mesh();
-        m.vertices = Enumerable.Range(0, 8).Select(i => new Vector3((i & 1) != 0 ? h.x : -h.x, (i & 2) != 0 ? h.y : -h.y, (i & 4) != 0 ? h.z : -h.z)).ToArray();
+        m.vertices = Enumerable.Range(0, 8).Select(i => new Vector3((i & 1) != 0 ? half.x : -half.x, (i & 2) != 0 ? half.y : -half.y, (i & 4) != 0 ? half.z : -half.z)).ToArray();
         m.triangles = new[] { 0, 2, 1, 1, 2, 3, 4, 5, 6, 5, 7, 6, 0, 1, 4, 1, 5, 4, 2, 6, 3, 3, 6, 7, 0, 4, 2, 2, 4, 6, 1, 3, 5, 3, 7, 5 };
         return m;
     }
@@ -298,24 +298,24 @@ public static partial class Scenes
     /// <summary>The bowl of cut fruit that is dragged over the mixing bowl and tipped into it.</summary>
     static void FruitBowlKit(CakeJuiceType fruitType)
     {
-        Vector3 f = new Vector3(-1f, 0.8f, -1.2f);
+        Vector3 holderAt = new Vector3(-1f, 0.8f, -1.2f);
         var bowl = SnackPrefab<GameCakeFourFruitControl>(fruitType.GetFlourPrefabsName(), Vector3.zero);
         GameObject root = bowl.gameObject;
         Transform cam = SnackMark(root, "Camera", new Vector3(-1f, 1.1f, -0.8f), PeelCamera);
-        GameObject holder = SnackObj(root, "Holder", f);
+        GameObject holder = SnackObj(root, "Holder", holderAt);
         GameObject fruit = SnackObj(holder, "Fruit", Vector3.zero);
         SnackObj(fruit, "Piece", Vector3.zero).AddComponent<Rigidbody>().isKinematic = true;
         Player.SetField(bowl, "m_MoveObj", holder);
         Player.SetField(bowl, "m_Bowl", SnackObj(holder, "Bowl", Vector3.zero));
         Player.SetField(bowl, "m_PourRoot", fruit);
         Player.SetField(bowl, "m_DragCollider", SnackBox(holder, Vector3.one * 0.08f));
-        Player.SetField(bowl, "m_GuideObj", SnackObj(root, "Guide", f));
-        Player.SetField(bowl, "m_DragPlayTrans", SnackMark(root, "Play", f + new Vector3(0.1f, -0.05f, 0f)));
+        Player.SetField(bowl, "m_GuideObj", SnackObj(root, "Guide", holderAt));
+        Player.SetField(bowl, "m_DragPlayTrans", SnackMark(root, "Play", holderAt + new Vector3(0.1f, -0.05f, 0f)));
         Player.SetField(bowl, "m_CameraInit", cam);
         Player.SetField(bowl, "m_CameraPlay", cam);
-        Player.SetField(bowl, "m_DragInit", SnackMark(root, "DragInit", f + new Vector3(-0.3f, 0.05f, 0f)));
-        Player.SetField(bowl, "m_DragStart", SnackMark(root, "DragStart", f + new Vector3(-0.1f, 0.05f, 0f)));
-        Player.SetField(bowl, "m_DragTag", SnackMark(root, "DragTag", f + new Vector3(0.05f, 0f, 0f)));
+        Player.SetField(bowl, "m_DragInit", SnackMark(root, "DragInit", holderAt + new Vector3(-0.3f, 0.05f, 0f)));
+        Player.SetField(bowl, "m_DragStart", SnackMark(root, "DragStart", holderAt + new Vector3(-0.1f, 0.05f, 0f)));
+        Player.SetField(bowl, "m_DragTag", SnackMark(root, "DragTag", holderAt + new Vector3(0.05f, 0f, 0f)));
     }
 
     // ---------------------------------------------------------------- drinks

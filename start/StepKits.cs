@@ -69,9 +69,9 @@ public static partial class Scenes
 
         foreach (CakeShapeType shape in new[] { CakeShapeType.Round, CakeShapeType.Heart, CakeShapeType.Ball }) PourTin(shape.GetPourPrefabsName());
         var flourCup = ResourceStore.NewPrefab("cake_pour_flourcup").AddComponent<CakeFlourcupPourControl>();
-        var bag = Clips(StepObj("Cup", flourCup.transform).transform, 0.3f, "drag");
-        StepGrip(bag.transform);
-        Player.SetField(flourCup, "m_DragAnimation", bag);
+        var dragAnimation = Clips(StepObj("Cup", flourCup.transform).transform, 0.3f, "drag");
+        StepGrip(dragAnimation.transform);
+        Player.SetField(flourCup, "m_DragAnimation", dragAnimation);
         Clips(StepField<Animation>(Wire(flourCup), "m_PlayAnimation"), 0.5f, "play");
         StepPlace(flourCup);
 
