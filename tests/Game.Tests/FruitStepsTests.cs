@@ -118,8 +118,8 @@ namespace Game.Tests
         /// <summary>Circles the finger round the apple, clockwise on screen when step is negative.</summary>
         static void Circle(Component around, float step, int moves)
         {
-            Vector2 c = BakeryVisitTests.OnScreen(around.transform.position);
-            System.Func<float, Vector2> at = deg => c + 100f * new Vector2(Mathf.Cos(deg * Mathf.Deg2Rad), Mathf.Sin(deg * Mathf.Deg2Rad));
+            Vector2 centre = BakeryVisitTests.OnScreen(around.transform.position);
+            System.Func<float, Vector2> at = deg => centre + 100f * new Vector2(Mathf.Cos(deg * Mathf.Deg2Rad), Mathf.Sin(deg * Mathf.Deg2Rad));
             InputState.MoveMouse(at(90f));
             InputState.PressMouse();
             Player.Step(1);
