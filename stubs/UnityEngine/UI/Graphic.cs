@@ -114,6 +114,4 @@ namespace UnityEngine.UI
             };
         }
     }
-
-    public class RectMask2D : UIBehaviour { }
 }
