@@ -97,7 +97,7 @@ namespace Game
         public void SceneEntryEvent(string pSceneName, bool pLocked = false)
         {
             Dictionary<string, object> eventData = new Dictionary<string, object>();
-            eventData.Add("Game_Duration", GlobalRecordModel.GameDuration); ;
+            eventData.Add("Game_Duration", GlobalRecordModel.GameDuration);
             eventData.Add("Session_Number", GlobalRecordModel.SessionNumber);
 
             // Clamps the user level to 0 to 12 before casting it to BakeryStore, so out-of-range
@@ -296,7 +296,7 @@ namespace Game
                 else
                 {
                     string x = Mathf.Abs(recordStateModel.GlodCount) >= 100000 ? "+Inf" : recordStateModel.GlodCount.ToString();
-                    string y = Mathf.Abs(recordStateModel.needCoinValue) >= 100000 ? "+Inf" : recordStateModel.needCoinValue.ToString(); ;
+                    string y = Mathf.Abs(recordStateModel.needCoinValue) >= 100000 ? "+Inf" : recordStateModel.needCoinValue.ToString();
                     coinbalance = $"{x}_{y}";
                 }
 
@@ -319,7 +319,7 @@ namespace Game
                 else
                 {
                     string x = Mathf.Abs(recordStateModel.curExpValue) >= 100000 ? "+Inf" : recordStateModel.curExpValue.ToString();
-                    string y = Mathf.Abs(recordStateModel.totalExpValue) >= 100000 ? "+Inf" : recordStateModel.totalExpValue.ToString(); ;
+                    string y = Mathf.Abs(recordStateModel.totalExpValue) >= 100000 ? "+Inf" : recordStateModel.totalExpValue.ToString();
                     expbalance = $"{x}_{y}";
                 }
 
