@@ -165,14 +165,7 @@ public class CakeGuide : MonoBehaviour
         m_FrameCount = 0;
         m_GuideImage = m_RotateGuide;
         m_GuideImage.gameObject.SetActive(true);
-        if (m_MoveCoroutine != null)
-        {
-            StopCoroutine(m_MoveCoroutine);
-        }
-        if (m_FadeCoroutine != null)
-        {
-            StopCoroutine(m_FadeCoroutine);
-        }
+        StopLoops();
         m_FadeCoroutine = StartCoroutine(UpdateDragAlpha());
     }
 
@@ -184,14 +177,7 @@ public class CakeGuide : MonoBehaviour
         m_GuideImage.transform.position = pos;
         m_GuideImage = m_RotateGuide;
         m_GuideImage.gameObject.SetActive(true);
-        if (m_MoveCoroutine != null)
-        {
-            StopCoroutine(m_MoveCoroutine);
-        }
-        if (m_FadeCoroutine != null)
-        {
-            StopCoroutine(m_FadeCoroutine);
-        }
+        StopLoops();
         m_FadeCoroutine = StartCoroutine(UpdateDragAlpha());
     }
 
@@ -203,14 +189,7 @@ public class CakeGuide : MonoBehaviour
         m_GuideImage.transform.position = pos;
         m_GuideImage = m_LayRotateGuide;
         m_GuideImage.gameObject.SetActive(true);
-        if (m_MoveCoroutine != null)
-        {
-            StopCoroutine(m_MoveCoroutine);
-        }
-        if (m_FadeCoroutine != null)
-        {
-            StopCoroutine(m_FadeCoroutine);
-        }
+        StopLoops();
         m_FadeCoroutine = StartCoroutine(UpdateDragAlpha());
     }
 
@@ -235,17 +214,22 @@ public class CakeGuide : MonoBehaviour
     {
         m_InGuide = false;
         m_FrameCount = 0;
+        StopLoops();
+        // Only the current image is hidden. Other guide images keep their active state.
+        m_GuideImage.gameObject.SetActive(false);
+    }
+
+    /// <summary>Stops the slide and blink loops.</summary>
+    void StopLoops()
+    {
         if (m_MoveCoroutine != null)
         {
             StopCoroutine(m_MoveCoroutine);
         }
-
         if (m_FadeCoroutine != null)
         {
             StopCoroutine(m_FadeCoroutine);
         }
-        // Only the current image is hidden. Other guide images keep their active state.
-        m_GuideImage.gameObject.SetActive(false);
     }
 
     /// <summary>
